@@ -1,0 +1,104 @@
+namespace alleBex
+{
+    using System;
+    using System.Windows.Forms;
+    using Autodesk.Revit.Attributes;
+    using Autodesk.Revit.DB;
+    using Autodesk.Revit.UI;
+    using DevExpress.XtraEditors;
+    using DevExpress.XtraEditors.Controls;
+
+    /// <summary>
+    /// Manual mode means Revit opens no transaction for this command, so any document change must
+    /// run inside one the command's own code opens.
+    /// </summary>
+    [Transaction(TransactionMode.Manual), Regeneration(RegenerationOption.Manual)]
+    internal class AngleSelectionCommand : ExternalCommandBase
+    {
+        private static string helpLinkUrl;
+        public AngleSelectionCommand()
+        {
+        }
+
+        /// <summary>
+        /// Starts as an empty array rather than null, so readers get no choices until one is
+        /// assigned. The setter stores whatever it is given, null included.
+        /// </summary>
+        private static string[] availableAngleSelections = new string[0];
+
+        protected override string ButtonText =>
+            ResourceStrings.GetString(14521);
+
+        protected override string ToolTip =>
+            ResourceStrings.GetString(14540);
+
+        internal static string HelpLinkUrl
+        {
+            get
+            {
+                return helpLinkUrl;
+            }
+            set
+            {
+                helpLinkUrl = value;
+            }
+        }
+
+        public override string ClassName =>
+            MenuWriter.Invoke();
+
+        public override System.IO.Stream IconResource =>
+            ResourceLoader.LoadStream(StaticInstanceHolder89.Invoke(), ResourceStrings.GetString(14637));
+
+        protected override bool IsEnabled =>
+            IntConstants.Get(3236) != 0;
+
+        internal static string[] AvailableAngleSelections
+        {
+            get
+            {
+                return availableAngleSelections;
+            }
+            set
+            {
+                availableAngleSelections = value;
+            }
+        }
+
+        protected override Autodesk.Revit.UI.Result Execute(Autodesk.Revit.UI.ExternalCommandData commandData, ref string message, Autodesk.Revit.DB.ElementSet elements)
+        {
+            IWin32Window owner = DialogResultProvider.OwnerWindow;
+            string prompt = ResourceStrings.GetString(14684);
+            string caption = DialogCaption;
+            // The starting value is read from the active document before the box is built, so the
+            // box opens on the current setting.
+            double defaultValue = SingletonHolder075.Apply(ActiveDocumentProvider.Invoke());
+            DevExpress.XtraEditors.XtraInputBoxArgs args = InputBoxArgsFactory.Invoke(owner, prompt, caption, Sentinel016.Invoke(ref defaultValue));
+            DevExpress.XtraEditors.ComboBoxEdit editor = StaticHolder1042.Invoke();
+            ComboBoxItemCollection items = Holder05.Apply(ComboEditAccessor.Apply(editor));
+            object[] angles = InternalSelfHolder87.Invoke();
+            Sentinel097.Apply(items, angles);
+            StaticHolder1102.Apply(MaskPropertiesAccessor.Apply(ComboEditAccessor.Apply(editor)), (DevExpress.XtraEditors.Mask.MaskType)IntConstants.Get(3240));
+            InputBoxShower.Apply(args, editor);
+            // Attached before the result is requested on the next line, so the handler is
+            // registered before the box can show its form.
+            MessageShowingHook.Apply(args, new System.EventHandler<DevExpress.XtraEditors.XtraMessageShowingArgs>(OnMessageShowing));
+            object result = InputBoxResult.Invoke(args);
+            // A null result returns here, before the write below, so nothing is stored in the
+            // document.
+            if (result == null)
+            {
+                return (Autodesk.Revit.UI.Result)IntConstants.Get(3244);
+            }
+            // The result is read as text and converted before being written back to the same
+            // active document.
+            SingletonHolder0911.Apply(ActiveDocumentProvider.Invoke(), InstanceHolder0305.Invoke(StringValueReader.Apply(result)));
+            return (Autodesk.Revit.UI.Result)IntConstants.Get(3248);
+        }
+
+        private void OnMessageShowing(object sender, DevExpress.XtraEditors.XtraMessageShowingArgs e)
+        {
+            EditorEventBinder.Bind((DevExpress.XtraEditors.XtraForm)InstanceHolder0293.Apply(e), this, IntConstants.Get(3252) != 0);
+        }
+    }
+}

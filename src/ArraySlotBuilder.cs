@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+
+namespace alleBex
+{
+	internal class ArraySlotBuilder : SlotBuilderBase
+	{
+		/// <summary>
+		/// Private so Instance stays the only instance.
+		/// </summary>
+		private ArraySlotBuilder()
+		{
+		}
+
+		/// <summary>
+		/// Ignores existing and options; the result depends only on value.
+		/// </summary>
+		public override IEnumerable<ValueConverter> BuildSlots(ValueConverter value, IEnumerable<ValueConverter> existing, BuildOptions options)
+		{
+			ValueConverter[] array = OpaqueArrayFactory1.CreateArray(IntConstants.Get(84636));
+			array[IntConstants.Get(84640)] = value;
+			return array;
+		}
+
+		public static readonly ArraySlotBuilder Instance = new ArraySlotBuilder();
+	}
+}

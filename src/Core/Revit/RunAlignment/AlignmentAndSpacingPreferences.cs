@@ -1,0 +1,37 @@
+using System;
+
+namespace alleBex.Core.Revit.RunAlignment
+{
+    /// <summary>
+    /// Binary-serializable settings for elevation alignment and horizontal spacing; both passes are
+    /// on by default.
+    /// </summary>
+    [Serializable]
+    public class AlignmentAndSpacingPreferences
+    {
+        /// <summary>
+        /// Public parameterless constructor so a serializer can create instances.
+        /// </summary>
+        public AlignmentAndSpacingPreferences() { }
+
+        public bool RunElevationAlignment { get; set; } = true;
+        public AlignmentType ElevationAlignmentType { get; set; } = AlignmentType.Center;
+        public AlignmentBasis AlignmentBasis { get; set; }
+        public int SelectedReferencePlaneElementId { get; set; } = -1;
+        public double OffsetValue { get; set; }
+        public double UserEnteredZ { get; set; }
+        public bool IncludeInsulation { get; set; }
+
+        public bool RunHorizontalSpacing { get; set; } = true;  
+        public SpacingType SpacingType { get; set; } = SpacingType.CommonSpacing;
+
+        /// <summary>
+        /// Spacing values start at zero.
+        /// </summary>
+        public double CenterToCenterRounding { get; set; } = 0.0;
+        public double CenterToCenterPadding { get; set; } = 0.0;
+        public double EdgeToEdgeRounding { get; set; } = 0.0;
+        public double EdgeToEdgeSpacing { get; set; } = 0.0;
+        public double CommonSpacing { get; set; } = 0.0;
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using System.IO;
+using log4net.Util;
+using log4net.Layout.Pattern;
+using log4net.Layout;
+using log4net;
+namespace alleBex
+{
+    internal sealed class DirectEventTextConverter : log4net.Layout.Pattern.PatternLayoutConverter
+    {
+        public DirectEventTextConverter()
+        {
+        }
+        override protected void Convert(System.IO.TextWriter writer, log4net.Core.LoggingEvent loggingEvent)
+        {
+            // Unlike its siblings, this passes the whole logging event to the transform, with no
+            // extraction step.
+            TextWriterHelper.Write(writer, InstanceHolder158.Transform(loggingEvent));
+        }
+    }
+}

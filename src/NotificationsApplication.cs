@@ -1,0 +1,53 @@
+using System;
+using System.Diagnostics;
+using System.Reflection;
+
+namespace alleBex
+{
+    internal class NotificationsApplication : IAppLifecycle
+    {
+        internal static string NotificationsDataUrl { get; set; }
+        internal static string EffectiveNotificationFile { get; set; } = null;
+        internal static bool NewNotificationAvailable { get; set; } = false;
+
+        public bool OnStartup(Autodesk.Revit.UI.UIControlledApplication application)
+        {
+            // Auto-launch needs a debugger and both settings exactly "true".
+            if (Debugger.IsAttached && Utility.ReadSetting("AutoLaunchAttached") == "true")
+            {
+                if (Utility.ReadSetting("AutoLaunchRFAWithDebug") == "true")
+                {
+                    Utility.AutoLaunchRFA();
+                }
+            }   
+
+            // Sets the flag from stored data before the download finishes.
+            CheckForNewNotifications();
+            System.Net.WebClient wc = new System.Net.WebClient();
+            try
+            {
+                // Reruns the check when the download ends, even after an error or cancel, since
+                // the handler ignores e.
+                wc.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler((sender, e) => CheckForNewNotifications());
+                wc.DownloadFileAsync(new Uri(Utility.ReadSetting("StartupNotificationApi")), EffectiveNotificationFile);
+            }
+            finally
+            {
+                if (wc != null) ((IDisposable)wc).Dispose();
+            }
+            return true;
+        }
+
+        public void OnShutdown(Autodesk.Revit.UI.UIControlledApplication application)
+        {
+        }
+
+        internal static void CheckForNewNotifications()
+        {
+            var eveNotification = Utility.DeserializeObject<alleBex.Core.Revit.Notifications.NotificationData>(System.Text.Encoding.UTF8.GetString(Properties.Resources.eveNotificationData), true, true);
+            var newVersionHigher = eveNotification != null ? eveNotification.Version : null;
+            NewNotificationAvailable = !string.IsNullOrEmpty(newVersionHigher) && string.Compare(newVersionHigher, Assembly.GetExecutingAssembly().GetName().Version.ToString()) > 0;
+        }
+
+    }
+}

@@ -1,0 +1,256 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using DevExpress.XtraBars;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraTab;
+
+namespace alleBex
+{
+    internal partial class SheetSpoolPanel<T> : SelectionFilterFormBase where T : SpoolSheetBase, new()
+    {
+        protected override void Dispose(bool disposing)
+        {
+            if(disposing)
+                if(components != null)
+                    components.Dispose();
+
+            // The base is always disposed, even when there are no components.
+            base.Dispose(disposing);
+        }
+
+        /// <summary>
+        /// Bundles the selected spools into one new package. Every check that can abort runs before
+        /// the package name is requested, so a rejected selection never prompts the user.
+        /// </summary>
+        private void CreatePackage(object sender, ItemClickEventArgs e)
+        {
+            var state     = new CreatePackageState();
+            // Materialised once because the same rows feed the assembly lookup and, later, the
+            // mark assignment.
+            var selection = EditorEventBinder.GetSelectedRows<T>(ItemsView).ToArray();
+
+            if(ViewSheetCaster.IsNullOrEmpty(selection))
+            {
+                MessageBoxPresenter.ShowWarning(ElementSetNameFormatter.Call(ResourceStrings.GetString(4651), Holder092.Invoke(SheetsTab), ResourceStrings.GetString(32285)), ResourceStrings.GetString(1889));
+
+                return;
+            }
+
+            if(IsActionBlocked(IntConstants.GetValue(8200) != 0))
+                return;
+
+            var assemblies = selection.Select(DelegateCache.Instance.GetAssembly).ToArray();
+
+            // A single rejected assembly blocks the whole package. Nothing is created for the
+            // other rows.
+            if(assemblies.Any(DelegateCache.Instance.IsRejectedAssembly))
+            {
+                var packageStrings = StringArrayFactories.CreateArray(IntConstants.GetValue(8204));
+
+                packageStrings[IntConstants.GetValue(8208)] = ResourceStrings.GetString(32314);
+                packageStrings[IntConstants.GetValue(8212)] = Holder092.Invoke(SheetsTab);
+                packageStrings[IntConstants.GetValue(8216)] = ResourceStrings.GetString(32357);
+                packageStrings[IntConstants.GetValue(8220)] = InstanceHolder0454.Invoke(packageColumn);
+                packageStrings[IntConstants.GetValue(8224)] = ResourceStrings.GetString(32406);
+
+                MessageBoxPresenter.ShowInformation(StringJoiner.Call(packageStrings), ResourceStrings.GetString(11424));
+
+                return;
+            }
+
+            state.Mark = PreFabPackageWorker.PromptPackageName();
+
+            // A blank name means the user cancelled. Nothing is created and the panel is not
+            // refreshed.
+            if(ComboSelectionReader.IsBlank(state.Mark))
+                return;
+
+            // Made unique against the chosen assemblies before creation, so the stored mark and
+            // the package name match.
+            state.Mark = GeneratorFactory.Invoke(PreFabPackageWorker).GetUniqueName(assemblies, state.Mark);
+
+            try
+            {
+                var package = PreFabPackageWorker.CreatePackage(assemblies, state.Mark);
+
+                Compiler2.Invoke(PreFabPackagesData, package);
+
+                PreFabPackageWorker.Refresh();
+
+                // Marks are written to the rows only after the package is created and added to the
+                // data, so a failure above leaves the rows untouched.
+                CollectionHelper.ForEach(selection, state.AssignMark);
+
+                SingletonHolder213.Invoke(ItemsView);
+
+                if(SheetOptionChecker.Invoke(GeneratorFactory.Invoke(PreFabPackageWorker)))
+                {
+                    // Sheet parameters are set before Apply so that the applied package carries
+                    // them.
+                    SheetParameterSetter.Invoke(package, SingletonHolder303.Invoke(GeneratorFactory.Invoke(PreFabPackageWorker)));
+
+                    package.Apply();
+
+                    // The sheet is opened only when both worker options are on.
+                    if(ViewSheetChecker.Invoke(GeneratorFactory.Invoke(PreFabPackageWorker)))
+                    {
+                        var uiDocument = Holder0593.Call(DialogResultProvider.ActiveDocument);
+                        var views      = ViewSheetArrayFactory.CreateArray(IntConstants.GetValue(8228));
+
+                        views[IntConstants.GetValue(8232)] = SingletonHolder0522.Invoke(package);
+
+                        SheetWriter.OpenSheets(uiDocument, views);
+                    }
+                }
+
+                PreFabPackageWorker.Close();
+            }
+            catch(Exception eX)
+            {
+                // The message names the mark that failed, which is the unique name and not
+                // necessarily what the user typed.
+                MessageBoxPresenter.ShowError(InstanceHolder105.Call(ResourceStrings.GetString(32479), state.Mark, ResourceStrings.GetString(9717), ExceptionMessageReader.Invoke(eX)), ResourceStrings.GetString(2972));
+            }
+
+            // Runs after success or a caught failure, but not after the early returns above.
+            RefreshPanel();
+        }
+
+        private void AssignPackages(object sender, ItemClickEventArgs e)
+        {
+            var state = new AssignPackagesState();
+
+            state.Owner    = this;
+            state.Packages = EditorEventBinder.GetSelectedRows<IPreFabPackage>(PreFabGridView).ToArray();
+
+            if(ViewSheetCaster.IsNullOrEmpty(state.Packages))
+            {
+                MessageBoxPresenter.ShowWarning(ElementSetNameFormatter.Call(ResourceStrings.GetString(4651), Holder092.Invoke(SpoolsTab), ResourceStrings.GetString(32285)), ResourceStrings.GetString(1889));
+
+                return;
+            }
+
+            // Confirmation is asked only when the action is not blocked, because the check
+            // short-circuits.
+            if(IsActionBlocked(IntConstants.GetValue(8236) != 0) ||
+               !MessageBoxPresenter.Confirm(ElementSetNameFormatter.Call(ResourceStrings.GetString(32514), Holder092.Invoke(SpoolsTab), ResourceStrings.GetString(32591)), ResourceStrings.GetString(2386)))
+                return;
+
+            // The assignment itself happens in state.Run, executed against the active document.
+            ElementQueries.Execute(DialogResultProvider.ActiveDocument, Holder101.Invoke(packageButton), state.Run);
+
+            RefreshPanel();
+        }
+
+        /// <summary>
+        /// Opens the sheets and warns when the number opened differs from the expected count in
+        /// tab. There is no warning if opening fails.
+        /// </summary>
+        private static void CheckSheetCount(XtraTabPage page, int tab, IEnumerable<ViewSheet> sheets)
+        {
+            var viewSheets = ViewSheetCaster.Cast<ViewSheet>(sheets).ToArray();
+
+            if(SheetWriter.OpenSheets(Holder0593.Call(DialogResultProvider.ActiveDocument), viewSheets))
+            {
+                if(tab != (int)ViewSheetArrayLengths.GetLength(viewSheets))
+                    MessageBoxPresenter.ShowWarning(ElementSetNameFormatter.Call(ResourceStrings.GetString(32594), Holder092.Invoke(page), ResourceStrings.GetString(32623)), ResourceStrings.GetString(1889));
+            }
+        }
+
+        private void ExportSpools()
+        {
+            // With no rows selected, the export returns without any message.
+            if(ViewSheetCaster.IsNullOrEmpty(EditorEventBinder.GetSelectedRowHandles(ItemsView)))
+                return;
+
+            var                        buttonCaption = Holder101.Invoke(refreshButton);
+            var                        grid          = ItemsView;
+            Action<GridColumn, object> assigment     = FormatSpoolCell;
+            var                        columns       = GridColumnArrayFactory.CreateArray(IntConstants.GetValue(8240));
+
+            columns[IntConstants.GetValue(8244)] = NameColumn;
+
+            PropertyEntry.Export(buttonCaption, grid, assigment, columns, null, ColumnValuesHolder.ColumnValues);
+        }
+
+        private void ExportPackages()
+        {
+            if(ViewSheetCaster.IsNullOrEmpty(EditorEventBinder.GetSelectedRowHandles(PreFabGridView)))
+                return;
+
+            var                        caption = Holder101.Invoke(refreshButton);
+            var                        sender  = PreFabGridView;
+            Action<GridColumn, object> action  = FormatPackageCell;
+            var                        cols    = GridColumnArrayFactory.CreateArray(IntConstants.GetValue(8248));
+
+            cols[IntConstants.GetValue(8252)] = packagesColumn;
+
+            PropertyEntry.Export(caption, sender, action, cols, null, ColumnValuesHolder.ColumnValues);
+        }
+
+        private void PreviewPackages(object sender, ItemClickEventArgs e)
+        {
+            var selection = EditorEventBinder.GetSelectedRows<IPreFabPackage>(PreFabGridView);
+
+            if(ViewSheetCaster.IsNullOrEmpty(selection) || IsActionBlocked(IntConstants.GetValue(8256) != 0))
+                return;
+
+            using(var form = new ReportForm(Holder101.Invoke(SingletonHolder984.Invoke(e))))
+            {
+                EditorEventBinder.SetupForm(form, IconResource, null, IntConstants.GetValue(8260) != 0);
+
+                // Anything but the expected dialog result abandons the preview.
+                if((int)StaticInstanceHolder37.Invoke(form, this) != IntConstants.GetValue(8264))
+                    return;
+
+                var prefabPackage = new IRunContext(DialogResultProvider.ActiveDocument, form.GetReportName(), PreFabPackagesData, selection);
+
+                // Sheets are reloaded only when the run reports a change.
+                if(prefabPackage.Run(this, DelegateCache.Instance.RenameItem))
+                    ReloadSheets();
+            }
+        }
+
+        private void PreviewSpools(object sender, ItemClickEventArgs e)
+        {
+            var state = new PreviewSpoolsState();
+
+            state.Owner = this;
+
+            var selection = EditorEventBinder.GetSelectedRows<T>(ItemsView);
+
+            if(ViewSheetCaster.IsNullOrEmpty(selection) || IsActionBlocked(IntConstants.GetValue(8268) != 0))
+                return;
+
+            using(var form = new ReportForm(Holder101.Invoke(SingletonHolder984.Invoke(e))))
+            {
+                EditorEventBinder.SetupForm(form, IconResource, null, IntConstants.GetValue(8272) != 0);
+
+                if((int)StaticInstanceHolder37.Invoke(form, this) != IntConstants.GetValue(8276))
+                    return;
+
+                state.Context = new IRunContext(DialogResultProvider.ActiveDocument, form.GetReportName(), SpoolsData, selection);
+
+                if(state.Context.Run(this, state.OnRename))
+                    ReloadSheets();
+            }
+        }
+
+        /// <summary>
+        /// mark is passed by ref because printing may replace it. Callers must read it back
+        /// afterwards.
+        /// </summary>
+        private bool ValidateSheets(IEnumerable<ViewSheet> sheets, ref string mark)
+        {
+            // An empty or null set skips the exporter entirely.
+            if(ViewSheetCaster.IsNullOrEmpty(sheets))
+                return IntConstants.GetValue(8280) != 0;
+
+            var service = new SheetSetExporter(DialogResultProvider.ActiveDocument, IconResource);
+
+            return service.PrintSheetSet(this, sheets, ref mark);
+        }
+    }
+}

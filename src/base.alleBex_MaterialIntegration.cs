@@ -1,0 +1,259 @@
+using Autodesk.Revit.Attributes;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Plumbing;
+using Autodesk.Revit.DB.Mechanical;
+using Autodesk.Revit.UI;
+using Autodesk.Revit.UI.Selection;
+using alleBex.Core.Revit.MultiRun;
+using Autodesk.Revit.DB.Electrical;
+using Autodesk.Revit.DB.Fabrication;
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.Exceptions;
+using System.Reflection.Emit;
+
+namespace alleBex
+{
+ /// <summary>
+ /// The property names differ from their backing fields: ServiceId stores refreshRate, Spacing
+ /// stores absHitsNorm, and so on. The constructor sets ServiceId, EndDistance and
+ /// IncludeInsulation from the table. PlacementType starts null, Spacing starts at 0 and
+ /// ServiceButton starts at its default.
+ /// </summary>
+ internal class RunSettings
+ {
+  private int refreshRate;
+
+  private string sceneUrl;
+
+  private double absHitsNorm;
+
+  private double bondInterval;
+
+  private bool visible;
+
+  private ValueTuple<FabricationServiceButton, int> coeff;
+
+  public RunSettings()
+  {
+   refreshRate = IntConstants.GetInt(25048);
+   bondInterval = IntConstants.GetDouble(25052);
+   visible = IntConstants.GetInt(25060) != 0;
+  }
+
+  public MultiRunActionModes ActionMode { get; set; }
+
+  public int ServiceId
+  {
+   get
+   {
+    return refreshRate;
+   }
+
+   set
+   {
+    refreshRate = value;
+   }
+  }
+
+  public string PlacementType
+  {
+   get
+   {
+    return sceneUrl;
+   }
+
+   set
+   {
+    sceneUrl = value;
+   }
+  }
+
+  public double Spacing
+  {
+   get
+   {
+    return absHitsNorm;
+   }
+
+   set
+   {
+    absHitsNorm = value;
+   }
+  }
+
+  public double EndDistance
+  {
+   get
+   {
+    return bondInterval;
+   }
+
+   set
+   {
+    bondInterval = value;
+   }
+  }
+
+  public bool IncludeInsulation
+  {
+   get
+   {
+    return visible;
+   }
+
+   set
+   {
+    visible = value;
+   }
+  }
+
+  public ValueTuple<FabricationServiceButton, int> ServiceButton
+  {
+   get
+   {
+    return coeff;
+   }
+
+   set
+   {
+    coeff = value;
+   }
+  }
+
+  /// <summary>
+  /// Virtual, so a derived run can build or execute its service differently.
+  /// </summary>
+  public virtual void ExecuteRun(Document doc)
+  {
+   RunExecutor.Call(this, ElementQueries.CreateService(doc, InstanceHolder693.Call(this), InstanceHolder333.Call(this), (ToggleState3)IntConstants.GetInt(25040)));
+  }
+
+  /// <summary>
+  /// Gives a fixed answer from the table unless a derived run overrides it.
+  /// </summary>
+  public virtual bool CanRun()
+  {
+   return IntConstants.GetInt(25044) != 0;
+  }
+ }
+
+ static partial class ElementExtensions
+ {
+  /// <summary>
+  /// Invalid elements, and those matching any of the four excluded categories, take the last
+  /// return. validCategories is only enumerated when excludeElbowFittings is true, so it may be
+  /// null otherwise.
+  /// </summary>
+  internal static bool HasConnectorInCategories(this Element pipe, IEnumerable<BuiltInCategory> validCategories, bool excludeElbowFittings = false, XYZ direction = null)
+  {
+   if (!ElementQueries.IsInvalid(pipe) && !CategoryMatcher.Matches(InstanceHolder02.Call(), pipe) && !CategoryMatcher.Matches(CategoryHolder1.Call(), pipe) && !CategoryMatcher.Matches(CategoryHolder2.Call(), pipe) && !CategoryMatcher.Matches(CategoryHolder3.Call(), pipe))
+   {
+    if (excludeElbowFittings && validCategories.Contains(ElementQueries.GetCategory(pipe)))
+    {
+     Connector[] connectors = ElementQueries.GetConnectors(pipe).ToArray();
+     // Direction matters only for elements in validCategories that have exactly the table's
+     // connector count. A null direction accepts them whatever their orientation.
+     if (connectors != null && (int)ConnectorArrayLength.GetLength(connectors) == IntConstants.GetInt(25064))
+     {
+      if (direction != null)
+      {
+       return ElementQueries.IsParallelOrAntiParallel(CobaltCase.Call(Holder0483.Invoke(connectors[IntConstants.GetInt(25068)]), Holder0483.Invoke(connectors[IntConstants.GetInt(25072)])), direction, IntConstants.GetDouble(25076));
+      }
+
+      return IntConstants.GetInt(25084) != 0;
+     }
+    }
+
+    return IntConstants.GetInt(25088) != 0;
+   }
+
+   return IntConstants.GetInt(25092) != 0;
+  }
+
+  internal static (Connector first, Connector second) GetEndConnectors(this Element pipe)
+  {
+   IEnumerable<Connector> align = ElementQueries.GetConnectors(pipe);
+   // The delegate is created once and cached in a shared static, so later calls skip the
+   // allocation.
+   Func<Connector, int> sortKey = ConnectorComparers.cachedSortKey;
+   if (sortKey == null)
+   {
+    sortKey = new Func<Connector, int>(ConnectorComparers.Instance.GetSortKey);
+    ConnectorComparers.cachedSortKey = sortKey;
+   }
+
+   Connector[] array = align.OrderBy(sortKey).ToArray();
+   // With no connectors, both results stay ConnectorHolder.CurrentConnector. If the count does not
+   // exceed the table value, second keeps it.
+   Connector first = ConnectorHolder.CurrentConnector;
+   Connector second = ConnectorHolder.CurrentConnector;
+   if ((int)ConnectorArrayLength.GetLength(array) != 0)
+   {
+    first = array[IntConstants.GetInt(25096)];
+    if ((int)ConnectorArrayLength.GetLength(array) > IntConstants.GetInt(25100))
+    {
+     second = array[IntConstants.GetInt(25104)];
+    }
+   }
+
+   return (first, second);
+  }
+
+  internal static double GetProjectedLength(this Line plumbingPipes, XYZ p)
+  {
+   return Holder53.Invoke(Holder1202.Invoke(plumbingPipes, p));
+  }
+
+  internal static double GetPlaneU(this Plane groundSpace, XYZ point)
+  {
+   UV face = default;
+   double component = default;
+   // The projection fills both face and component; only U is returned.
+   SingletonHolder0613.Invoke(groundSpace, point, ref face, ref component);
+   return UVGetter.Invoke(face);
+  }
+
+  internal static bool IsNearEndConnector(this Element pipe, XYZ pickedPoint)
+  {
+   Connector[] connectors = ElementQueries.GetConnectors(pipe).ToArray();
+   // Only elements with the table's connector count whose two checked connectors are both
+   // unconnected go further.
+   if ((int)ConnectorArrayLength.GetLength(connectors) != IntConstants.GetInt(25140) || (ElementQueries.IsConnected(connectors[IntConstants.GetInt(25144)]) || ElementQueries.IsConnected(connectors[IntConstants.GetInt(25148)])))
+   {
+    return IntConstants.GetInt(25152) != 0;
+   }
+
+   XYZ direction = CobaltCase.Call(Holder0483.Invoke(connectors[IntConstants.GetInt(25156)]), Holder0483.Invoke(connectors[IntConstants.GetInt(25160)]));
+   if (ElementQueries.IsParallelOrAntiParallel(direction, pickedPoint, IntConstants.GetDouble(25164)))
+   {
+    return IntConstants.GetInt(25172) != 0;
+   }
+
+   return InstanceHolder1159.Call(InstanceHolder060.Invoke(VectorOperation.Invoke(pickedPoint, direction))) < IntConstants.GetDouble(25176);
+  }
+
+  [Serializable]
+  internal sealed class ConnectorComparers
+  {
+   /// <summary>
+   /// Public and mutable; GetEndConnectors fills it on first use.
+   /// </summary>
+   public static Func<Connector, int> cachedSortKey;
+
+   public static readonly ConnectorComparers Instance = SingletonHolder004.Call();
+
+   public ConnectorComparers()
+   {
+   }
+
+   internal int GetSortKey(Connector connector)
+   {
+    return NutmegHolder.Invoke(connector);
+   }
+  }
+ }
+}
