@@ -1,0 +1,107 @@
+using System;
+using System.Drawing;
+using System.IO;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using log4net;
+
+namespace alleBex
+{
+    /// <summary>
+    /// The base of the add-in's external commands: what its ribbon button shows, and the command itself.
+    /// </summary>
+    internal abstract class ExternalCommandBase : IExternalCommand
+    {
+        private static readonly ILog Log = LogManager.GetLogger(typeof(ExternalCommandBase));
+
+        /// <summary>Whether the command has a button on the add-in's ribbon panel.</summary>
+        protected virtual bool ShowInRibbon => true;
+
+        /// <summary>Whether the command has a button on the host's add-ins menu.</summary>
+        protected virtual bool ShowInMenu => false;
+
+        /// <summary>Whether the button shows the large icon.</summary>
+        protected virtual bool ShowLargeIcon => false;
+
+        /// <summary>The text of the button.</summary>
+        protected virtual string ButtonText => CommandName;
+
+        /// <summary>The tooltip of the button.</summary>
+        protected virtual string ToolTip => Description;
+
+        /// <summary>The class of the button's availability; the default is always available.</summary>
+        protected virtual Type AvailabilityClassType => typeof(DefaultAvailability);
+
+        /// <summary>The caption of a message that has nothing to say beyond its text.</summary>
+        protected static string DevNullMessage => string.Empty;
+
+        /// <summary>The name of the command.</summary>
+        public virtual string CommandName => GetType().Name;
+
+        /// <summary>The long description of the button.</summary>
+        public virtual string Description => string.Empty;
+
+        /// <summary>The button's icon image, or null for none.</summary>
+        public virtual Stream IconResource => null;
+
+        /// <summary>The help link that the button opens, or null for none.</summary>
+        public virtual string HelpUrl => null;
+
+        /// <summary>Runs the command.</summary>
+        protected abstract Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements);
+
+        Result IExternalCommand.Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            Log.Debug("Executing " + CommandName);
+            return Execute(commandData, ref message, elements);
+        }
+
+        /// <summary>Adds the command's button to the ribbon panel and to the menu panel, as the command asks.</summary>
+        internal void AddButtons(RibbonPanel ribbonPanel, RibbonPanel menuPanel)
+        {
+            if (ShowInRibbon)
+            {
+                ribbonPanel.AddItem(CreateButtonData());
+            }
+            if (ShowInMenu)
+            {
+                menuPanel.AddItem(CreateButtonData());
+            }
+        }
+
+        private PushButtonData CreateButtonData()
+        {
+            Type type = GetType();
+            var data = new PushButtonData(type.FullName, ButtonText, type.Assembly.Location, type.FullName)
+            {
+                ToolTip = ToolTip,
+                LongDescription = Description,
+                AvailabilityClassName = AvailabilityClassType?.FullName
+            };
+            using (Stream icon = IconResource)
+            {
+                if (icon != null)
+                {
+                    Image image;
+                    using (Image source = Image.FromStream(icon))
+                    {
+                        image = new Bitmap(source);
+                    }
+                    if (ShowLargeIcon)
+                    {
+                        data.LargeImage = image;
+                    }
+                    else
+                    {
+                        data.Image = image;
+                    }
+                }
+            }
+            if (!string.IsNullOrEmpty(HelpUrl))
+            {
+                data.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, HelpUrl));
+            }
+            return data;
+        }
+    }
+}

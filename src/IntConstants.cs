@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+
+namespace alleBex
+{
+    /// <summary>
+    /// The add-in's hidden numbers. Their data is not in the repository: a number is 0 unless a job on its
+    /// path needs another value, worked out from its call site and kept in <see cref="Known"/>.
+    /// </summary>
+    internal static class IntConstants
+    {
+        /// <summary>The numbers that a job needs, one a line: key, value, and the call site it is worked out from.</summary>
+        private static readonly Dictionary<int, double> Known = new Dictionary<int, double>
+        {
+        };
+
+        internal static double GetDouble(int key) => Known.TryGetValue(key, out double value) ? value : 0;
+        internal static float GetFloat(int key) => (float)GetDouble(key);
+        internal static int Get(int key) => (int)GetDouble(key);
+        internal static int GetInt(int key) => Get(key);
+        internal static int GetInt32(int key) => Get(key);
+        internal static int GetValue(int key) => Get(key);
+        internal static int Value(int key) => Get(key);
+    }
+}

@@ -1,0 +1,84 @@
+// Stand-in for the host program's window: the ribbon with a button for each push button that the add-ins
+// registered (greyed when its availability class says no), the model's elements, and Save.
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace Host
+{
+    /// <summary>The host's main window.</summary>
+    public class HostWindow : Form
+    {
+        private readonly AddinHost host;
+        private readonly ToolStrip ribbon = new ToolStrip { Dock = DockStyle.Top, ImageScalingSize = new Size(32, 32) };
+        private readonly DataGridView elements = new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells };
+        private readonly StatusStrip status = new StatusStrip();
+        private readonly ToolStripStatusLabel statusText = new ToolStripStatusLabel();
+
+        public HostWindow(AddinHost host)
+        {
+            this.host = host;
+            Text = "Host - " + (host.Document?.Title ?? "no model open");
+            Size = new Size(1000, 600);
+            status.Items.Add(statusText);
+            var save = new Button { Text = "Save", Dock = DockStyle.Bottom, Enabled = host.Document != null };
+            save.Click += (s, e) =>
+            {
+                host.Document.Save();
+                statusText.Text = "Saved " + host.Document.PathName;
+            };
+            foreach (string[] column in new[] { new[] { "Id", "Id" }, new[] { "Class", "Class" }, new[] { "Category", "Category" }, new[] { "Name", "Name" }, new[] { "Level", "Level" }, new[] { "Location", "Location" }, new[] { "Parameters", "Parameters" } })
+            {
+                elements.Columns.Add(column[0], column[1]);
+            }
+            Controls.Add(elements);
+            Controls.Add(save);
+            Controls.Add(ribbon);
+            Controls.Add(status);
+            foreach (RibbonPanel panel in host.Ribbon.Panels)
+            {
+                ribbon.Items.Add(new ToolStripLabel(panel.TabName + " / " + panel.Name + ":"));
+                foreach (PushButton button in panel.Items.OfType<PushButton>())
+                {
+                    var item = new ToolStripButton(button.ItemText, button.LargeImage ?? button.Image) { ToolTipText = button.ToolTip, Tag = button, TextImageRelation = TextImageRelation.ImageAboveText };
+                    item.Click += (s, e) => Press(button);
+                    ribbon.Items.Add(item);
+                }
+                ribbon.Items.Add(new ToolStripSeparator());
+            }
+            ShowStatus(null);
+        }
+
+        private void Press(PushButton button)
+        {
+            Result result = host.Run(button.ClassName, out string message);
+            ShowStatus(button.ClassName + ": " + result + (string.IsNullOrEmpty(message) ? "" : " - " + message));
+        }
+
+        private void ShowStatus(string text)
+        {
+            statusText.Text = text ?? "Ready";
+            foreach (ToolStripButton item in ribbon.Items.OfType<ToolStripButton>())
+            {
+                item.Enabled = host.IsAvailable((PushButton)item.Tag);
+            }
+            elements.Rows.Clear();
+            if (host.Document == null)
+            {
+                return;
+            }
+            foreach (Element element in new FilteredElementCollector(host.Document))
+            {
+                elements.Rows.Add(element.Id.IntegerValue, element.ModelClassName ?? element.GetType().Name, element.Category?.Name, element.Name,
+                    host.Document.GetElement(element.LevelId)?.Name, Describe(element.Location),
+                    string.Join("; ", element.Parameters.Select(p => p.Definition.Name + "=" + p.AsValueString())));
+            }
+        }
+
+        private static string Describe(Location location) =>
+            location is LocationPoint point ? point.Point.ToString() : location is LocationCurve curve ? curve.Curve.ToString() : "";
+    }
+}

@@ -1,0 +1,231 @@
+// Stand-in for the host's API (Autodesk.Revit.DB documents and transactions): a model held in memory,
+// read from and saved to the stand-in's own XML model file (ModelXml), not the host's file format.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.Exceptions;
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>An open model.</summary>
+    public class Document
+    {
+        private readonly Dictionary<ElementId, Element> elements = new Dictionary<ElementId, Element>();
+        private readonly Dictionary<string, Category> categories = new Dictionary<string, Category>();
+        private Stack<Action> undo;
+
+        internal Document(Application application, string pathName)
+        {
+            Application = application;
+            PathName = pathName;
+        }
+
+        public Application Application { get; }
+        public string PathName { get; private set; }
+        public string Title => System.IO.Path.GetFileNameWithoutExtension(PathName);
+        public bool IsModifiable => undo != null;
+
+        internal IEnumerable<Element> Elements => elements.Values.OrderBy(e => e.Id.IntegerValue);
+
+        public Element GetElement(ElementId id) => id != null && elements.TryGetValue(id, out Element element) ? element : null;
+
+        /// <summary>Writes the model to its file.</summary>
+        public void Save() => ModelXml.Save(this, PathName);
+
+        /// <summary>Writes the model to another file, which becomes its file.</summary>
+        public void SaveAs(string path)
+        {
+            ModelXml.Save(this, path);
+            PathName = path;
+        }
+
+        internal Category GetCategory(string name)
+        {
+            if (string.IsNullOrEmpty(name))
+            {
+                return null;
+            }
+            if (!categories.TryGetValue(name, out Category category))
+            {
+                categories[name] = category = new Category(new ElementId(-2000000 - categories.Count), name);
+            }
+            return category;
+        }
+
+        internal void Add(Element element)
+        {
+            element.Document = this;
+            elements[element.Id] = element;
+        }
+
+        /// <summary>Called before every change: refuses it outside a transaction, and records how to undo it.</summary>
+        internal void Changing(Action undoChange)
+        {
+            if (undo == null)
+            {
+                throw new ModificationOutsideTransactionException();
+            }
+            undo.Push(undoChange);
+        }
+
+        internal void BeginChanges() => undo = new Stack<Action>();
+
+        internal void EndChanges(bool keep)
+        {
+            Stack<Action> changes = undo;
+            undo = null;
+            while (!keep && changes.Count > 0)
+            {
+                changes.Pop()();
+            }
+        }
+    }
+
+    /// <summary>The state of a transaction.</summary>
+    public enum TransactionStatus
+    {
+        Uninitialized,
+        Started,
+        RolledBack,
+        Committed,
+        Error
+    }
+
+    /// <summary>A named set of changes to a document, committed or rolled back as one.</summary>
+    public class Transaction : IDisposable
+    {
+        private readonly Document document;
+        private TransactionStatus status = TransactionStatus.Uninitialized;
+
+        public Transaction(Document document, string name)
+        {
+            this.document = document;
+            Name = name;
+        }
+
+        public string Name { get; }
+
+        public string GetName() => Name;
+
+        public bool HasStarted() => status == TransactionStatus.Started;
+
+        public TransactionStatus GetStatus() => status;
+
+        public TransactionStatus Start()
+        {
+            if (document.IsModifiable)
+            {
+                throw new InvalidOperationException("Another transaction is already open.");
+            }
+            document.BeginChanges();
+            return status = TransactionStatus.Started;
+        }
+
+        public TransactionStatus Commit() => End(true, TransactionStatus.Committed);
+
+        public TransactionStatus RollBack() => End(false, TransactionStatus.RolledBack);
+
+        public void Dispose()
+        {
+            if (HasStarted())
+            {
+                RollBack();
+            }
+        }
+
+        private TransactionStatus End(bool keep, TransactionStatus result)
+        {
+            if (!HasStarted())
+            {
+                throw new InvalidOperationException("The transaction has not been started.");
+            }
+            document.EndChanges(keep);
+            return status = result;
+        }
+    }
+
+    /// <summary>Finds the elements of a document that pass its filters.</summary>
+    public class FilteredElementCollector : IEnumerable<Element>
+    {
+        private IEnumerable<Element> elements;
+
+        public FilteredElementCollector(Document document) { elements = document.Elements; }
+
+        public FilteredElementCollector OfClass(Type type)
+        {
+            elements = elements.Where(type.IsInstanceOfType).ToList();
+            return this;
+        }
+
+        public IList<Element> ToElements() => elements.ToList();
+
+        public ICollection<ElementId> ToElementIds() => elements.Select(e => e.Id).ToList();
+
+        public IEnumerator<Element> GetEnumerator() => elements.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>A set of categories.</summary>
+    public class CategorySet : IEnumerable
+    {
+        private readonly List<Category> items = new List<Category>();
+
+        public int Size => items.Count;
+        public bool IsEmpty => items.Count == 0;
+
+        public bool Insert(Category category)
+        {
+            items.Add(category);
+            return true;
+        }
+
+        public IEnumerator GetEnumerator() => items.GetEnumerator();
+    }
+
+    /// <summary>A set of elements.</summary>
+    public class ElementSet : IEnumerable
+    {
+        private readonly List<Element> items = new List<Element>();
+
+        public int Size => items.Count;
+        public bool IsEmpty => items.Count == 0;
+
+        public bool Insert(Element element)
+        {
+            items.Add(element);
+            return true;
+        }
+
+        public IEnumerator GetEnumerator() => items.GetEnumerator();
+    }
+}
+
+namespace Autodesk.Revit.Exceptions
+{
+    /// <summary>A change was tried with no transaction open.</summary>
+    public class ModificationOutsideTransactionException : InvalidOperationException
+    {
+        public ModificationOutsideTransactionException() : base("Attempt to modify the model outside of transaction.") { }
+    }
+
+    /// <summary>The user cancelled a pick.</summary>
+    public class OperationCanceledException : System.OperationCanceledException
+    {
+        public OperationCanceledException() : base("The user aborted the pick operation.") { }
+    }
+}
+
+namespace Autodesk.Revit.ApplicationServices
+{
+    using Autodesk.Revit.DB;
+
+    /// <summary>The host's application: it opens model files.</summary>
+    public class Application
+    {
+        /// <summary>Opens a model file of the stand-in's XML format.</summary>
+        public Document OpenDocumentFile(string fileName) => ModelXml.Load(this, fileName);
+    }
+}

@@ -1,0 +1,196 @@
+// Stand-in for the host's API (Autodesk.Revit.DB elements): elements of an in-memory model with their
+// category, level, location and parameters. Every change goes through Document.Changing, so that it needs
+// an open transaction and can be rolled back.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>The id of an element in its document.</summary>
+    public class ElementId : IEquatable<ElementId>
+    {
+        public ElementId(int id) { IntegerValue = id; }
+
+        public static ElementId InvalidElementId => new ElementId(-1);
+
+        public int IntegerValue { get; }
+
+        public bool Equals(ElementId other) => other is object && other.IntegerValue == IntegerValue;
+        public override bool Equals(object obj) => Equals(obj as ElementId);
+        public override int GetHashCode() => IntegerValue;
+        public static bool operator ==(ElementId a, ElementId b) => a is null ? b is null : a.Equals(b);
+        public static bool operator !=(ElementId a, ElementId b) => !(a == b);
+        public override string ToString() => IntegerValue.ToString();
+    }
+
+    /// <summary>A category of elements, found in its document by name.</summary>
+    public class Category
+    {
+        internal Category(ElementId id, string name)
+        {
+            Id = id;
+            Name = name;
+        }
+
+        public ElementId Id { get; }
+        public string Name { get; }
+    }
+
+    /// <summary>An element of the model.</summary>
+    public class Element
+    {
+        private string name;
+        private Location location;
+
+        public ElementId Id { get; internal set; }
+        public Document Document { get; internal set; }
+        public Category Category { get; internal set; }
+        public ElementId LevelId { get; internal set; } = ElementId.InvalidElementId;
+        public IList<Parameter> Parameters { get; } = new List<Parameter>();
+
+        /// <summary>The class that the model file names, kept for classes that the stand-in does not model.</summary>
+        public string ModelClassName { get; internal set; }
+
+        public virtual string Name
+        {
+            get => name;
+            set
+            {
+                string old = name;
+                Document?.Changing(() => name = old);
+                name = value;
+            }
+        }
+
+        public Location Location
+        {
+            get => location;
+            internal set => location = value;
+        }
+
+        public Parameter LookupParameter(string parameterName) => Parameters.FirstOrDefault(p => p.Definition.Name == parameterName);
+
+        /// <summary>Reads what this class adds to the model file's element attributes.</summary>
+        internal virtual void ReadAttributes(Func<string, string> attribute) { }
+
+        /// <summary>Writes what this class adds to the model file's element attributes.</summary>
+        internal virtual void WriteAttributes(Action<string, object> attribute) { }
+    }
+
+    /// <summary>A level of the model.</summary>
+    public class Level : Element
+    {
+        public double Elevation { get; internal set; }
+
+        internal override void ReadAttributes(Func<string, string> attribute) => Elevation = ModelXml.ToDouble(attribute("Elevation"));
+
+        internal override void WriteAttributes(Action<string, object> attribute) => attribute("Elevation", Elevation);
+    }
+
+    /// <summary>Where an element stands.</summary>
+    public abstract class Location
+    {
+        internal Element Owner { get; set; }
+    }
+
+    /// <summary>A location at one point.</summary>
+    public class LocationPoint : Location
+    {
+        private XYZ point;
+
+        internal LocationPoint(XYZ point) { this.point = point; }
+
+        public XYZ Point
+        {
+            get => point;
+            set
+            {
+                XYZ old = point;
+                Owner?.Document?.Changing(() => point = old);
+                point = value;
+            }
+        }
+    }
+
+    /// <summary>A location along a curve.</summary>
+    public class LocationCurve : Location
+    {
+        private Curve curve;
+
+        internal LocationCurve(Curve curve) { this.curve = curve; }
+
+        public Curve Curve
+        {
+            get => curve;
+            set
+            {
+                Curve old = curve;
+                Owner?.Document?.Changing(() => curve = old);
+                curve = value;
+            }
+        }
+    }
+
+    /// <summary>How a parameter stores its value.</summary>
+    public enum StorageType
+    {
+        None,
+        Integer,
+        Double,
+        String,
+        ElementId
+    }
+
+    /// <summary>The name of a parameter.</summary>
+    public class Definition
+    {
+        internal Definition(string name) { Name = name; }
+
+        public string Name { get; }
+    }
+
+    /// <summary>A parameter of an element, with its value.</summary>
+    public class Parameter
+    {
+        private object value;
+
+        internal Parameter(Element element, string name, StorageType storageType, object value, bool isReadOnly)
+        {
+            Element = element;
+            Definition = new Definition(name);
+            StorageType = storageType;
+            this.value = value;
+            IsReadOnly = isReadOnly;
+        }
+
+        public Element Element { get; }
+        public Definition Definition { get; }
+        public StorageType StorageType { get; }
+        public bool IsReadOnly { get; }
+        public bool HasValue => value != null;
+
+        public string AsString() => value as string;
+        public double AsDouble() => value is double d ? d : 0;
+        public int AsInteger() => value is int i ? i : 0;
+        public ElementId AsElementId() => value as ElementId ?? ElementId.InvalidElementId;
+        public string AsValueString() => Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+
+        public bool Set(string text) => StorageType == StorageType.String && Store(text);
+        public bool Set(double number) => StorageType == StorageType.Double && Store(number);
+        public bool Set(int number) => StorageType == StorageType.Integer && Store(number);
+        public bool Set(ElementId id) => StorageType == StorageType.ElementId && Store(id);
+
+        private bool Store(object newValue)
+        {
+            if (IsReadOnly)
+            {
+                return false;
+            }
+            object old = value;
+            Element.Document?.Changing(() => value = old);
+            value = newValue;
+            return true;
+        }
+    }
+}

@@ -1,0 +1,238 @@
+// Stand-in for the host's API (Autodesk.Revit.UI): the command and application contracts, the objects
+// that the host hands to a command, and the ribbon that records what an add-in registers. Ribbon images
+// are System.Drawing images here (the host's are WPF image sources).
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.DB;
+
+namespace Autodesk.Revit.UI
+{
+    /// <summary>What a command or an application reports back to the host.</summary>
+    public enum Result
+    {
+        Failed = -1,
+        Succeeded = 0,
+        Cancelled = 1
+    }
+
+    /// <summary>A command that the host runs when its button is pressed.</summary>
+    public interface IExternalCommand
+    {
+        Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements);
+    }
+
+    /// <summary>An add-in's application class, called at the host's start and shutdown.</summary>
+    public interface IExternalApplication
+    {
+        Result OnStartup(UIControlledApplication application);
+
+        Result OnShutdown(UIControlledApplication application);
+    }
+
+    /// <summary>Tells the host whether a command's button is enabled.</summary>
+    public interface IExternalCommandAvailability
+    {
+        bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories);
+    }
+
+    /// <summary>What the host hands to a command.</summary>
+    public class ExternalCommandData
+    {
+        public ExternalCommandData(UIApplication application) { Application = application; }
+
+        public UIApplication Application { get; }
+    }
+
+    /// <summary>The host's running session.</summary>
+    public class UIApplication
+    {
+        public UIApplication(Application application) { Application = application; }
+
+        public Application Application { get; }
+
+        /// <summary>The document open in the window; null when none is.</summary>
+        public UIDocument ActiveUIDocument { get; set; }
+    }
+
+    /// <summary>A document as the window shows it.</summary>
+    public class UIDocument
+    {
+        public UIDocument(Document document) { Document = document; }
+
+        public Document Document { get; }
+    }
+
+    /// <summary>What the host hands to an application at start: the ribbon to add to.</summary>
+    public class UIControlledApplication
+    {
+        private readonly List<string> tabs = new List<string>();
+        private readonly List<RibbonPanel> panels = new List<RibbonPanel>();
+
+        /// <summary>The tab that panels go to when none is named.</summary>
+        public const string AddInsTab = "Add-Ins";
+
+        public IReadOnlyList<string> RibbonTabs => tabs;
+        public IReadOnlyList<RibbonPanel> Panels => panels;
+
+        public void CreateRibbonTab(string tabName)
+        {
+            if (tabs.Contains(tabName))
+            {
+                throw new ArgumentException("A tab with this name already exists.");
+            }
+            tabs.Add(tabName);
+        }
+
+        public RibbonPanel CreateRibbonPanel(string panelName) => AddPanel(AddInsTab, panelName);
+
+        public RibbonPanel CreateRibbonPanel(string tabName, string panelName)
+        {
+            if (!tabs.Contains(tabName))
+            {
+                throw new ArgumentException("There is no tab with this name.");
+            }
+            return AddPanel(tabName, panelName);
+        }
+
+        public List<RibbonPanel> GetRibbonPanels(string tabName) => panels.Where(p => p.TabName == tabName).ToList();
+
+        private RibbonPanel AddPanel(string tabName, string panelName)
+        {
+            var panel = new RibbonPanel(tabName, panelName);
+            panels.Add(panel);
+            return panel;
+        }
+    }
+
+    /// <summary>A panel of ribbon buttons.</summary>
+    public class RibbonPanel
+    {
+        private readonly List<RibbonItem> items = new List<RibbonItem>();
+
+        internal RibbonPanel(string tabName, string name)
+        {
+            TabName = tabName;
+            Name = name;
+        }
+
+        public string TabName { get; }
+        public string Name { get; }
+        public IReadOnlyList<RibbonItem> Items => items;
+
+        public RibbonItem AddItem(RibbonItemData itemData)
+        {
+            var data = (PushButtonData)itemData;
+            if (items.Any(i => i.Name == data.Name))
+            {
+                throw new ArgumentException("An item with this name already exists in the panel.");
+            }
+            var button = new PushButton(data);
+            items.Add(button);
+            return button;
+        }
+    }
+
+    /// <summary>What describes a ribbon item before it is added.</summary>
+    public abstract class RibbonItemData
+    {
+        protected RibbonItemData(string name) { Name = name; }
+
+        public string Name { get; }
+        public string ToolTip { get; set; }
+        public string LongDescription { get; set; }
+    }
+
+    /// <summary>What describes a push button: the command class it runs and how it looks.</summary>
+    public class PushButtonData : RibbonItemData
+    {
+        public PushButtonData(string name, string text, string assemblyName, string className) : base(name)
+        {
+            Text = text;
+            AssemblyName = assemblyName;
+            ClassName = className;
+        }
+
+        public string Text { get; set; }
+        public string AssemblyName { get; }
+        public string ClassName { get; }
+        public string AvailabilityClassName { get; set; }
+        public Image Image { get; set; }
+        public Image LargeImage { get; set; }
+        internal ContextualHelp Help { get; private set; }
+
+        public void SetContextualHelp(ContextualHelp help) => Help = help;
+    }
+
+    /// <summary>A ribbon item.</summary>
+    public abstract class RibbonItem
+    {
+        protected RibbonItem(string name) { Name = name; }
+
+        public string Name { get; }
+        public bool Enabled { get; set; } = true;
+    }
+
+    /// <summary>A button on a ribbon panel that runs an external command.</summary>
+    public class PushButton : RibbonItem
+    {
+        internal PushButton(PushButtonData data) : base(data.Name)
+        {
+            ItemText = data.Text;
+            ToolTip = data.ToolTip;
+            LongDescription = data.LongDescription;
+            AssemblyName = data.AssemblyName;
+            ClassName = data.ClassName;
+            AvailabilityClassName = data.AvailabilityClassName;
+            Image = data.Image;
+            LargeImage = data.LargeImage;
+            HelpPath = data.Help?.HelpPath;
+        }
+
+        public string ItemText { get; set; }
+        public string ToolTip { get; set; }
+        public string LongDescription { get; set; }
+        public string AssemblyName { get; }
+        public string ClassName { get; }
+        public string AvailabilityClassName { get; set; }
+        public Image Image { get; set; }
+        public Image LargeImage { get; set; }
+        public string HelpPath { get; }
+    }
+
+    /// <summary>The kind of help a button links to.</summary>
+    public enum ContextualHelpType
+    {
+        Url,
+        ChmFile,
+        ContextId
+    }
+
+    /// <summary>The help that a button opens on F1.</summary>
+    public class ContextualHelp
+    {
+        public ContextualHelp(ContextualHelpType helpType, string helpPath)
+        {
+            HelpType = helpType;
+            HelpPath = helpPath;
+        }
+
+        public ContextualHelpType HelpType { get; }
+        public string HelpPath { get; }
+    }
+}
+
+namespace Autodesk.Revit.UI.Selection
+{
+    using System.Collections.Generic;
+    using Autodesk.Revit.DB;
+
+    /// <summary>The picks that the user makes in a document's window.</summary>
+    public class Selection
+    {
+        /// <summary>The answers that the next picks take, in order, before any dialog is shown (the host's --pick).</summary>
+        public static Queue<ElementId[]> QueuedPicks { get; } = new Queue<ElementId[]>();
+    }
+}
