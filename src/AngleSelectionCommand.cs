@@ -21,10 +21,10 @@ namespace alleBex
         }
 
         /// <summary>
-        /// Starts as an empty array rather than null, so readers get no choices until one is
-        /// assigned. The setter stores whatever it is given, null included.
+        /// The preset angles, in degrees, that the angle box offers. The setter stores whatever it
+        /// is given, null included.
         /// </summary>
-        private static string[] availableAngleSelections = new string[0];
+        private static string[] availableAngleSelections = { "1", "5", "15", "30", "45", "90" };
 
         protected override string ButtonText =>
             ResourceStrings.GetString(14521);

@@ -32,11 +32,20 @@ namespace alleBex
         /// <summary>The class of the button's availability; the default is always available.</summary>
         protected virtual Type AvailabilityClassType => typeof(DefaultAvailability);
 
+        /// <summary>Whether the button is enabled at all.</summary>
+        protected virtual bool IsEnabled => true;
+
         /// <summary>The caption of a message that has nothing to say beyond its text.</summary>
         protected static string DevNullMessage => string.Empty;
 
+        /// <summary>The caption of the command's dialogs.</summary>
+        internal string DialogCaption => CommandName;
+
         /// <summary>The name of the command.</summary>
         public virtual string CommandName => GetType().Name;
+
+        /// <summary>The full name of the button's availability class.</summary>
+        public virtual string ClassName => AvailabilityClassType?.FullName;
 
         /// <summary>The long description of the button.</summary>
         public virtual string Description => string.Empty;
@@ -50,9 +59,14 @@ namespace alleBex
         /// <summary>Runs the command.</summary>
         protected abstract Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements);
 
+        /// <summary>Whether a view of <paramref name="viewType"/> is a plan: floor, ceiling, structural or area plan.</summary>
+        protected static bool IsPlanView(ViewType viewType) =>
+            viewType == ViewType.FloorPlan || viewType == ViewType.CeilingPlan || viewType == ViewType.EngineeringPlan || viewType == ViewType.AreaPlan;
+
         Result IExternalCommand.Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
             Log.Debug("Executing " + CommandName);
+            ActiveDocumentProvider.Application = commandData.Application;
             return Execute(commandData, ref message, elements);
         }
 
@@ -61,11 +75,11 @@ namespace alleBex
         {
             if (ShowInRibbon)
             {
-                ribbonPanel.AddItem(CreateButtonData());
+                ribbonPanel.AddItem(CreateButtonData()).Enabled = IsEnabled;
             }
             if (ShowInMenu)
             {
-                menuPanel.AddItem(CreateButtonData());
+                menuPanel.AddItem(CreateButtonData()).Enabled = IsEnabled;
             }
         }
 
@@ -76,7 +90,7 @@ namespace alleBex
             {
                 ToolTip = ToolTip,
                 LongDescription = Description,
-                AvailabilityClassName = AvailabilityClassType?.FullName
+                AvailabilityClassName = ClassName
             };
             using (Stream icon = IconResource)
             {

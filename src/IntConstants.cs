@@ -11,6 +11,11 @@ namespace alleBex
         /// <summary>The numbers that a job needs, one a line: key, value, and the call site it is worked out from.</summary>
         private static readonly Dictionary<int, double> Known = new Dictionary<int, double>
         {
+            { 3028, 90 },   // AxisCommandBase: the rotation step in degrees (with 3048, one degree)
+            { 3032, 45 },   // AxisCommandBase: the step in alternate mode (Shift held)
+            { 3048, 10 },   // AxisCommandBase: AngleTolerance (0.1 degree) times this is one degree
+            { 3236, 1 },    // AngleSelectionCommand.IsEnabled: the command is enabled
+            { 3244, 1 },    // AngleSelectionCommand: a cancelled box returns Result.Cancelled
         };
 
         internal static double GetDouble(int key) => Known.TryGetValue(key, out double value) ? value : 0;

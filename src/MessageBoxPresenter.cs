@@ -7,5 +7,14 @@ namespace alleBex
     {
         /// <summary>Shows an error.</summary>
         internal static void ErrorMsg(string text, string caption) => MessageBox.Show(text, caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+
+        /// <summary>Shows an error.</summary>
+        internal static void ShowError(string text, string caption) => ErrorMsg(text, caption);
+
+        /// <summary>Shows a warning.</summary>
+        internal static void ShowWarning(string text, string caption) => MessageBox.Show(text, caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+
+        /// <summary>Shows a message.</summary>
+        internal static void ShowMessage(string text, string caption) => MessageBox.Show(text, caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
     }
 }

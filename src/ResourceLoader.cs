@@ -13,5 +13,11 @@ namespace alleBex
             string resource = assembly.GetManifestResourceNames().FirstOrDefault(n => n == name || n.EndsWith("." + name));
             return resource == null ? null : assembly.GetManifestResourceStream(resource);
         }
+
+        /// <summary>As <see cref="GetEmbeddedResourceStream"/>.</summary>
+        internal static Stream GetResourceStream(Assembly assembly, string name) => GetEmbeddedResourceStream(assembly, name);
+
+        /// <summary>As <see cref="GetEmbeddedResourceStream"/>.</summary>
+        internal static Stream LoadStream(Assembly assembly, string name) => GetEmbeddedResourceStream(assembly, name);
     }
 }

@@ -52,9 +52,13 @@ namespace Host
             }
         }
 
-        /// <summary>Whether a button is enabled: its availability class says so, or, with none, a document is open.</summary>
+        /// <summary>Whether a button is enabled: it is, and its availability class says so, or, with none, a document is open.</summary>
         public bool IsAvailable(PushButton button)
         {
+            if (!button.Enabled)
+            {
+                return false;
+            }
             if (string.IsNullOrEmpty(button.AvailabilityClassName))
             {
                 return Document != null;

@@ -14,14 +14,14 @@ namespace Host
     {
         private readonly AddinHost host;
         private readonly ToolStrip ribbon = new ToolStrip { Dock = DockStyle.Top, ImageScalingSize = new Size(32, 32) };
-        private readonly DataGridView elements = new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells };
+        private readonly DataGridView elements = new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, SelectionMode = DataGridViewSelectionMode.FullRowSelect, AllowUserToAddRows = false, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells };
         private readonly StatusStrip status = new StatusStrip();
         private readonly ToolStripStatusLabel statusText = new ToolStripStatusLabel();
 
         public HostWindow(AddinHost host)
         {
             this.host = host;
-            Text = "Host - " + (host.Document?.Title ?? "no model open");
+            Text = "Host - " + (host.Document == null ? "no model open" : host.Document.Title + " - " + host.Document.ActiveView?.Name);
             Size = new Size(1000, 600);
             status.Items.Add(statusText);
             var save = new Button { Text = "Save", Dock = DockStyle.Bottom, Enabled = host.Document != null };
@@ -34,6 +34,8 @@ namespace Host
             {
                 elements.Columns.Add(column[0], column[1]);
             }
+            elements.SelectionChanged += (s, e) => host.UIApplication.ActiveUIDocument?.Selection.SetElementIds(
+                elements.SelectedRows.Cast<DataGridViewRow>().Select(r => new ElementId((int)r.Cells[0].Value)).ToList());
             Controls.Add(elements);
             Controls.Add(save);
             Controls.Add(ribbon);
@@ -79,6 +81,6 @@ namespace Host
         }
 
         private static string Describe(Location location) =>
-            location is LocationPoint point ? point.Point.ToString() : location is LocationCurve curve ? curve.Curve.ToString() : "";
+            location is LocationPoint point ? point.Point + " x " + point.Orientation.BasisX + " z " + point.Orientation.BasisZ : location is LocationCurve curve ? curve.Curve.ToString() : "";
     }
 }

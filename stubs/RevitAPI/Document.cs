@@ -27,6 +27,9 @@ namespace Autodesk.Revit.DB
         public string Title => System.IO.Path.GetFileNameWithoutExtension(PathName);
         public bool IsModifiable => undo != null;
 
+        /// <summary>The view that the window shows: the model file's ActiveView, else its first view.</summary>
+        public View ActiveView { get; internal set; }
+
         internal IEnumerable<Element> Elements => elements.Values.OrderBy(e => e.Id.IntegerValue);
 
         public Element GetElement(ElementId id) => id != null && elements.TryGetValue(id, out Element element) ? element : null;
@@ -225,6 +228,9 @@ namespace Autodesk.Revit.ApplicationServices
     /// <summary>The host's application: it opens model files.</summary>
     public class Application
     {
+        /// <summary>The smallest angle that the host tells apart, in radians (0.1 degree).</summary>
+        public double AngleTolerance => System.Math.PI / 1800;
+
         /// <summary>Opens a model file of the stand-in's XML format.</summary>
         public Document OpenDocumentFile(string fileName) => ModelXml.Load(this, fileName);
     }

@@ -92,14 +92,35 @@ namespace Autodesk.Revit.DB
     public abstract class Location
     {
         internal Element Owner { get; set; }
+
+        /// <summary>Turns the element by <paramref name="angle"/> radians about <paramref name="axis"/>.</summary>
+        public bool Rotate(Line axis, double angle)
+        {
+            Transform rotation = Transform.CreateRotationAtPoint(axis.Direction, angle, axis.GetEndPoint(0));
+            Move(rotation);
+            return true;
+        }
+
+        internal abstract void Move(Transform transform);
     }
 
-    /// <summary>A location at one point.</summary>
+    /// <summary>A location at one point, with the element's orientation there.</summary>
     public class LocationPoint : Location
     {
         private XYZ point;
+        private Transform orientation;
 
-        internal LocationPoint(XYZ point) { this.point = point; }
+        internal LocationPoint(XYZ point, Transform orientation)
+        {
+            this.point = point;
+            this.orientation = orientation;
+        }
+
+        /// <summary>The angle of the element about the Z axis, in radians.</summary>
+        public double Rotation => Math.Atan2(orientation.BasisX.Y, orientation.BasisX.X);
+
+        /// <summary>The element's own axes (the stand-in's record of how the element is turned).</summary>
+        public Transform Orientation => orientation;
 
         public XYZ Point
         {
@@ -110,6 +131,14 @@ namespace Autodesk.Revit.DB
                 Owner?.Document?.Changing(() => point = old);
                 point = value;
             }
+        }
+
+        internal override void Move(Transform transform)
+        {
+            Transform old = orientation;
+            Point = transform.OfPoint(point);
+            Owner.Document.Changing(() => orientation = old);
+            orientation = Transform.CreateBasis(transform.OfVector(old.BasisX), transform.OfVector(old.BasisY), transform.OfVector(old.BasisZ), XYZ.Zero);
         }
     }
 
@@ -130,6 +159,8 @@ namespace Autodesk.Revit.DB
                 curve = value;
             }
         }
+
+        internal override void Move(Transform transform) => Curve = Line.CreateBound(transform.OfPoint(curve.GetEndPoint(0)), transform.OfPoint(curve.GetEndPoint(1)));
     }
 
     /// <summary>How a parameter stores its value.</summary>

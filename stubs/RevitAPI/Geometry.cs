@@ -1,4 +1,4 @@
-// Stand-in for the host's API (Autodesk.Revit.DB geometry): points and lines with real vector math.
+// Stand-in for the host's API (Autodesk.Revit.DB geometry): points, lines and transforms with real vector math.
 using System;
 using System.Globalization;
 
@@ -67,5 +67,41 @@ namespace Autodesk.Revit.DB
         public override XYZ GetEndPoint(int index) => index == 0 ? start : end;
 
         public override string ToString() => start + " - " + end;
+    }
+
+    /// <summary>A rigid transform: a rotation basis and an origin.</summary>
+    public class Transform
+    {
+        private Transform(XYZ basisX, XYZ basisY, XYZ basisZ, XYZ origin)
+        {
+            BasisX = basisX;
+            BasisY = basisY;
+            BasisZ = basisZ;
+            Origin = origin;
+        }
+
+        public static Transform Identity => new Transform(XYZ.BasisX, XYZ.BasisY, XYZ.BasisZ, XYZ.Zero);
+
+        internal static Transform CreateBasis(XYZ basisX, XYZ basisY, XYZ basisZ, XYZ origin) => new Transform(basisX, basisY, basisZ, origin);
+
+        public XYZ BasisX { get; }
+        public XYZ BasisY { get; }
+        public XYZ BasisZ { get; }
+        public XYZ Origin { get; }
+
+        /// <summary>The rotation by <paramref name="angle"/> radians about the axis through <paramref name="origin"/> along <paramref name="axis"/>.</summary>
+        public static Transform CreateRotationAtPoint(XYZ axis, double angle, XYZ origin)
+        {
+            XYZ k = axis.Normalize();
+            double cos = Math.Cos(angle), sin = Math.Sin(angle);
+            // Rodrigues' formula applied to the three unit vectors.
+            Func<XYZ, XYZ> rotate = v => v * cos + k.CrossProduct(v) * sin + k * (k.DotProduct(v) * (1 - cos));
+            XYZ x = rotate(XYZ.BasisX), y = rotate(XYZ.BasisY), z = rotate(XYZ.BasisZ);
+            return new Transform(x, y, z, origin - (x * origin.X + y * origin.Y + z * origin.Z));
+        }
+
+        public XYZ OfVector(XYZ v) => BasisX * v.X + BasisY * v.Y + BasisZ * v.Z;
+
+        public XYZ OfPoint(XYZ p) => Origin + OfVector(p);
     }
 }

@@ -12,10 +12,20 @@ namespace Autodesk.Revit.DB
     {
         internal static double ToDouble(string text) => text == null ? 0 : double.Parse(text, CultureInfo.InvariantCulture);
 
+        /// <summary>A vector written as "x,y,z"; null for no text.</summary>
+        internal static XYZ ToXYZ(string text)
+        {
+            double[] c = text?.Split(',').Select(ToDouble).ToArray();
+            return c == null ? null : new XYZ(c[0], c[1], c[2]);
+        }
+
+        internal static string ToText(XYZ v) => string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", v.X, v.Y, v.Z);
+
         internal static Document Load(Application application, string path)
         {
             var document = new Document(application, System.IO.Path.GetFullPath(path));
-            foreach (XElement node in XDocument.Load(path).Root.Elements("Element"))
+            XElement model = XDocument.Load(path).Root;
+            foreach (XElement node in model.Elements("Element"))
             {
                 string className = (string)node.Attribute("Class") ?? nameof(Element);
                 Type type = typeof(Element).Assembly.GetType(typeof(Element).Namespace + "." + className);
@@ -38,12 +48,17 @@ namespace Autodesk.Revit.DB
                 document.Add(element);
                 SetName(element, (string)node.Attribute("Name"));
             }
+            document.ActiveView = (View)document.GetElement(new ElementId((int?)model.Attribute("ActiveView") ?? -1)) ?? new FilteredElementCollector(document).OfClass(typeof(View)).Cast<View>().FirstOrDefault();
             return document;
         }
 
         internal static void Save(Document document, string path)
         {
             var root = new XElement("Model");
+            if (document.ActiveView != null)
+            {
+                root.Add(new XAttribute("ActiveView", document.ActiveView.Id.IntegerValue));
+            }
             foreach (Element element in document.Elements)
             {
                 var node = new XElement("Element", new XAttribute("Id", element.Id.IntegerValue), new XAttribute("Class", element.ModelClassName ?? element.GetType().Name));
@@ -62,7 +77,7 @@ namespace Autodesk.Revit.DB
                 element.WriteAttributes((name, value) => node.Add(new XAttribute(name, Convert.ToString(value, CultureInfo.InvariantCulture))));
                 if (element.Location is LocationPoint point)
                 {
-                    node.Add(new XElement("Point", Coordinates("", point.Point)));
+                    node.Add(new XElement("Point", Coordinates("", point.Point), new XAttribute("BasisX", ToText(point.Orientation.BasisX)), new XAttribute("BasisY", ToText(point.Orientation.BasisY))));
                 }
                 else if (element.Location is LocationCurve curve)
                 {
@@ -91,7 +106,8 @@ namespace Autodesk.Revit.DB
             XElement point = node.Element("Point");
             if (point != null)
             {
-                return new LocationPoint(ReadPoint(point, ""));
+                XYZ basisX = ToXYZ((string)point.Attribute("BasisX")) ?? XYZ.BasisX, basisY = ToXYZ((string)point.Attribute("BasisY")) ?? XYZ.BasisY;
+                return new LocationPoint(ReadPoint(point, ""), Transform.CreateBasis(basisX, basisY, basisX.CrossProduct(basisY), XYZ.Zero));
             }
             XElement line = node.Element("Line");
             return line == null ? null : new LocationCurve(Line.CreateBound(ReadPoint(line, "0"), ReadPoint(line, "1")));

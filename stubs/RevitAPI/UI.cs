@@ -60,9 +60,15 @@ namespace Autodesk.Revit.UI
     /// <summary>A document as the window shows it.</summary>
     public class UIDocument
     {
-        public UIDocument(Document document) { Document = document; }
+        public UIDocument(Document document)
+        {
+            Document = document;
+            Selection = new Selection.Selection(document);
+        }
 
         public Document Document { get; }
+        public View ActiveView => Document.ActiveView;
+        public Selection.Selection Selection { get; }
     }
 
     /// <summary>What the host hands to an application at start: the ribbon to add to.</summary>
@@ -227,12 +233,73 @@ namespace Autodesk.Revit.UI
 namespace Autodesk.Revit.UI.Selection
 {
     using System.Collections.Generic;
+    using System.Linq;
+    using System.Windows.Forms;
     using Autodesk.Revit.DB;
+    using OperationCanceledException = Autodesk.Revit.Exceptions.OperationCanceledException;
 
-    /// <summary>The picks that the user makes in a document's window.</summary>
+    /// <summary>What a pick takes.</summary>
+    public enum ObjectType
+    {
+        Nothing,
+        Element,
+        PointOnElement,
+        Edge,
+        Face,
+        LinkedElement
+    }
+
+    /// <summary>A picked element.</summary>
+    public class Reference
+    {
+        public Reference(Element element) { ElementId = element.Id; }
+
+        public ElementId ElementId { get; }
+    }
+
+    /// <summary>
+    /// The selected elements of a document's window, and the picks that the user makes there: a pick takes
+    /// the next queued answer (the host's --pick), else shows a small dialog of the elements to choose from.
+    /// </summary>
     public class Selection
     {
+        private readonly Document document;
+        private List<ElementId> selected = new List<ElementId>();
+
+        internal Selection(Document document) { this.document = document; }
+
         /// <summary>The answers that the next picks take, in order, before any dialog is shown (the host's --pick).</summary>
         public static Queue<ElementId[]> QueuedPicks { get; } = new Queue<ElementId[]>();
+
+        public ICollection<ElementId> GetElementIds() => selected.ToList();
+
+        public void SetElementIds(ICollection<ElementId> ids) => selected = ids.ToList();
+
+        /// <summary>Asks for one element; Cancel throws OperationCanceledException.</summary>
+        public Reference PickObject(ObjectType objectType, string statusPrompt) => new Reference(document.GetElement(Pick(statusPrompt)[0]));
+
+        private ElementId[] Pick(string prompt)
+        {
+            if (QueuedPicks.Count > 0)
+            {
+                return QueuedPicks.Dequeue();
+            }
+            Element[] choices = document.Elements.ToArray();
+            using (var form = new Form { Text = prompt, Width = 420, Height = 320, StartPosition = FormStartPosition.CenterParent })
+            {
+                var list = new ListBox { Dock = DockStyle.Fill };
+                list.Items.AddRange(choices.Select(e => (object)(e.Id + "  " + e.Category?.Name + "  " + e.Name)).ToArray());
+                var ok = new Button { Text = "OK", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
+                var cancel = new Button { Text = "Cancel", Dock = DockStyle.Bottom, DialogResult = DialogResult.Cancel };
+                form.Controls.AddRange(new Control[] { list, ok, cancel });
+                form.AcceptButton = ok;
+                form.CancelButton = cancel;
+                if (form.ShowDialog() != DialogResult.OK || list.SelectedIndex < 0)
+                {
+                    throw new OperationCanceledException();
+                }
+                return new[] { choices[list.SelectedIndex].Id };
+            }
+        }
     }
 }

@@ -13,7 +13,10 @@ namespace alleBex.Tests
         internal const string Model =
             "<Model>" +
             "<Element Id='1' Class='Level' Name='Level 1' Elevation='0' />" +
+            "<Element Id='2' Class='ViewPlan' Name='Plan' ViewType='FloorPlan' Level='1' />" +
+            "<Element Id='3' Class='View' Name='Elevation' ViewType='Elevation' Right='1,0,0' Up='0,0,1' ViewDirection='0,-1,0' />" +
             "<Element Id='10' Class='Element' Category='Generic Models' Name='Box' Level='1'><Point X='1' Y='2' Z='0' /></Element>" +
+            "<Element Id='11' Class='Element' Category='Walls' Name='Wall' Level='1'><Line X0='0' Y0='0' Z0='0' X1='20' Y1='0' Z1='0' /></Element>" +
             "</Model>";
 
         /// <summary>Starts the host on <paramref name="model"/>, or on no model when it is null.</summary>
@@ -34,8 +37,11 @@ namespace alleBex.Tests
 
         internal static Result Run(this AddinHost host, string className) => host.Run(className, out _);
 
-        /// <summary>Runs <paramref name="action"/> and closes each dialog that it opens, giving how many it closed.</summary>
-        internal static int CloseDialogs(Action action)
+        /// <summary>
+        /// Runs <paramref name="action"/> and answers each dialog that it opens with <paramref name="answer"/>,
+        /// or closes it; gives how many dialogs it met.
+        /// </summary>
+        internal static int CloseDialogs(Action action, Action<Form> answer = null)
         {
             int count = 0;
             using (var timer = new Timer { Interval = 200 })
@@ -45,7 +51,7 @@ namespace alleBex.Tests
                     foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                     {
                         count++;
-                        form.Close();
+                        (answer ?? (f => f.Close()))(form);
                     }
                 };
                 timer.Start();

@@ -1,0 +1,11 @@
+using Autodesk.Revit.DB;
+
+namespace alleBex
+{
+    internal static partial class ElementQueries
+    {
+        /// <summary>The element's point, or the first point of its curve; null when it has neither.</summary>
+        internal static XYZ GetCurveFirstPoint(Element element) =>
+            element.Location is LocationPoint point ? point.Point : (element.Location as LocationCurve)?.Curve.GetEndPoint(0);
+    }
+}

@@ -1,0 +1,125 @@
+// The obfuscator's helpers of the commands' area: each stands for one call, constructor or property access.
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Mask;
+using DevExpress.XtraEditors.Repository;
+
+namespace alleBex
+{
+    internal static class StaticInstanceHolder89
+    {
+        internal static Assembly Invoke() => Assembly.GetExecutingAssembly();
+        internal static Assembly Get() => Assembly.GetExecutingAssembly();
+        internal static Assembly GetInstance() => Assembly.GetExecutingAssembly();
+        internal static Assembly Call() => Assembly.GetExecutingAssembly();
+        internal static Assembly Create() => Assembly.GetExecutingAssembly();
+        internal static Assembly GetAssembly() => Assembly.GetExecutingAssembly();
+    }
+
+    internal static class ViewSheetCaster
+    {
+        internal static bool IsEmpty(IEnumerable source) => !source.Cast<object>().Any();
+    }
+
+    internal static class MenuWriter
+    {
+        internal static string Invoke() => typeof(FlagAvailability).FullName;
+    }
+
+    internal static class SingletonHolder075
+    {
+        internal static double Apply(Document document) => SingletonHolder0911.Angles.GetOrCreateValue(document).Value;
+    }
+
+    internal static class SingletonHolder0911
+    {
+        /// <summary>The angle value that each open document holds.</summary>
+        internal static readonly ConditionalWeakTable<Document, StrongBox<double>> Angles = new ConditionalWeakTable<Document, StrongBox<double>>();
+
+        internal static void Apply(Document document, double angle) => Angles.GetOrCreateValue(document).Value = angle;
+    }
+
+    internal static class Sentinel016
+    {
+        internal static object Invoke(ref double value) => value.ToString();
+    }
+
+    internal static class InputBoxArgsFactory
+    {
+        internal static XtraInputBoxArgs Invoke(IWin32Window owner, string prompt, string caption, object defaultResponse) => new XtraInputBoxArgs(owner, prompt, caption, defaultResponse);
+    }
+
+    internal static class StaticHolder1042
+    {
+        internal static ComboBoxEdit Invoke() => new ComboBoxEdit();
+    }
+
+    internal static class ComboEditAccessor
+    {
+        internal static RepositoryItemComboBox Apply(ComboBoxEdit edit) => edit.Properties;
+    }
+
+    internal static class Holder05
+    {
+        internal static ComboBoxItemCollection Apply(RepositoryItemComboBox properties) => properties.Items;
+    }
+
+    internal static class InternalSelfHolder87
+    {
+        internal static object[] Invoke() => AngleSelectionCommand.AvailableAngleSelections;
+    }
+
+    internal static class Sentinel097
+    {
+        internal static void Apply(ComboBoxItemCollection items, object[] values) => items.AddRange(values);
+    }
+
+    internal static class MaskPropertiesAccessor
+    {
+        internal static MaskProperties Apply(RepositoryItemComboBox properties) => properties.Mask;
+    }
+
+    internal static class StaticHolder1102
+    {
+        internal static void Apply(MaskProperties mask, MaskType maskType) => mask.MaskType = maskType;
+    }
+
+    internal static class InputBoxShower
+    {
+        internal static void Apply(XtraInputBoxArgs args, BaseEdit editor) => args.Editor = editor;
+    }
+
+    internal static class MessageShowingHook
+    {
+        internal static void Apply(XtraInputBoxArgs args, EventHandler<XtraMessageShowingArgs> handler) => args.Showing += handler;
+    }
+
+    internal static class InputBoxResult
+    {
+        internal static object Invoke(XtraInputBoxArgs args) => XtraInputBox.Show(args);
+    }
+
+    internal static class StringValueReader
+    {
+        internal static string Apply(object value) => value.ToString();
+        internal static string Invoke(object value) => value.ToString();
+    }
+
+    internal static class InstanceHolder0305
+    {
+        internal static double Invoke(string text) => double.Parse(text);
+    }
+
+    internal static class InstanceHolder0293
+    {
+        internal static Form Apply(XtraMessageShowingArgs e) => e.Form;
+        internal static Form Invoke(XtraMessageShowingArgs e) => e.Form;
+    }
+}

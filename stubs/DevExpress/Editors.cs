@@ -1,0 +1,154 @@
+// Stand-in for the control suite's editors (DevExpress.XtraEditors): forms, the combo box editor and the
+// input box, each on the nearest WinForms control.
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+
+namespace DevExpress.XtraEditors
+{
+    /// <summary>The suite's form.</summary>
+    public class XtraForm : Form
+    {
+    }
+
+    /// <summary>An editor with a value; implemented by the editor controls.</summary>
+    public interface BaseEdit
+    {
+        object EditValue { get; set; }
+    }
+
+    /// <summary>A combo box editor: a ComboBox whose value is its text.</summary>
+    public class ComboBoxEdit : ComboBox, BaseEdit
+    {
+        public ComboBoxEdit() { Properties = new RepositoryItemComboBox(this); }
+
+        public RepositoryItemComboBox Properties { get; }
+
+        public object EditValue
+        {
+            get => Text;
+            set => Text = Convert.ToString(value);
+        }
+    }
+
+    /// <summary>What an input box asks: its owner, prompt, caption, default answer and editor.</summary>
+    public class XtraInputBoxArgs
+    {
+        public XtraInputBoxArgs(IWin32Window owner, string prompt, string caption, object defaultResponse)
+        {
+            Owner = owner;
+            Prompt = prompt;
+            Caption = caption;
+            DefaultResponse = defaultResponse;
+        }
+
+        public IWin32Window Owner { get; }
+        public string Prompt { get; }
+        public string Caption { get; }
+        public object DefaultResponse { get; }
+
+        /// <summary>The editor that takes the answer; a text box when none is given.</summary>
+        public BaseEdit Editor { get; set; }
+
+        /// <summary>Raised with the box's form before it is shown.</summary>
+        public event EventHandler<XtraMessageShowingArgs> Showing;
+
+        internal void OnShowing(Form form) => Showing?.Invoke(this, new XtraMessageShowingArgs(form));
+    }
+
+    /// <summary>The form of a message or input box that is about to show.</summary>
+    public class XtraMessageShowingArgs : EventArgs
+    {
+        public XtraMessageShowingArgs(Form form) { Form = form; }
+
+        public Form Form { get; }
+    }
+
+    /// <summary>A dialog that asks for one value.</summary>
+    public static class XtraInputBox
+    {
+        /// <summary>Shows the box; the editor's value on OK, null on Cancel.</summary>
+        public static object Show(XtraInputBoxArgs args)
+        {
+            BaseEdit editor = args.Editor ?? new TextBoxEdit();
+            editor.EditValue = args.DefaultResponse;
+            var control = (Control)editor;
+            using (var form = new XtraForm { Text = args.Caption, FormBorderStyle = FormBorderStyle.FixedDialog, ClientSize = new Size(320, 110), MinimizeBox = false, MaximizeBox = false })
+            {
+                var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(150, 75) };
+                var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(235, 75) };
+                control.Location = new Point(10, 40);
+                control.Width = 300;
+                form.Controls.AddRange(new[] { new Label { Text = args.Prompt, Location = new Point(10, 10), AutoSize = true }, control, ok, cancel });
+                form.AcceptButton = ok;
+                form.CancelButton = cancel;
+                args.OnShowing(form);
+                object result = form.ShowDialog(args.Owner) == DialogResult.OK ? editor.EditValue : null;
+                form.Controls.Remove(control);
+                return result;
+            }
+        }
+
+        private class TextBoxEdit : TextBox, BaseEdit
+        {
+            public object EditValue
+            {
+                get => Text;
+                set => Text = Convert.ToString(value);
+            }
+        }
+    }
+}
+
+namespace DevExpress.XtraEditors.Repository
+{
+    using DevExpress.XtraEditors.Mask;
+
+    /// <summary>The settings of a combo box editor: its items and its mask.</summary>
+    public class RepositoryItemComboBox
+    {
+        internal RepositoryItemComboBox(ComboBox comboBox) { Items = new ComboBoxItemCollection(comboBox); }
+
+        public ComboBoxItemCollection Items { get; }
+        public MaskProperties Mask { get; } = new MaskProperties();
+    }
+}
+
+namespace DevExpress.XtraEditors.Controls
+{
+    /// <summary>The items of a combo box editor.</summary>
+    public class ComboBoxItemCollection
+    {
+        private readonly ComboBox comboBox;
+
+        internal ComboBoxItemCollection(ComboBox comboBox) { this.comboBox = comboBox; }
+
+        public int Count => comboBox.Items.Count;
+
+        public void AddRange(object[] items) => comboBox.Items.AddRange(items);
+    }
+}
+
+namespace DevExpress.XtraEditors.Mask
+{
+    /// <summary>The kind of input mask an editor applies.</summary>
+    public enum MaskType
+    {
+        None,
+        DateTime,
+        DateTimeAdvancingCaret,
+        Numeric,
+        RegEx,
+        Regular,
+        Simple,
+        Custom
+    }
+
+    /// <summary>The input mask of an editor.</summary>
+    public class MaskProperties
+    {
+        public MaskType MaskType { get; set; }
+    }
+}
