@@ -1,6 +1,7 @@
 // Stand-in for the host program's window: the ribbon with a button for each push button that the add-ins
 // registered (greyed when its availability class says no), the model's elements, and Save.
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -17,6 +18,7 @@ namespace Host
         private readonly DataGridView elements = new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, SelectionMode = DataGridViewSelectionMode.FullRowSelect, AllowUserToAddRows = false, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells };
         private readonly StatusStrip status = new StatusStrip();
         private readonly ToolStripStatusLabel statusText = new ToolStripStatusLabel();
+        private bool refreshing;
 
         public HostWindow(AddinHost host)
         {
@@ -34,8 +36,13 @@ namespace Host
             {
                 elements.Columns.Add(column[0], column[1]);
             }
-            elements.SelectionChanged += (s, e) => host.UIApplication.ActiveUIDocument?.Selection.SetElementIds(
-                elements.SelectedRows.Cast<DataGridViewRow>().Select(r => new ElementId((int)r.Cells[0].Value)).ToList());
+            elements.SelectionChanged += (s, e) =>
+            {
+                if (!refreshing)
+                {
+                    host.UIApplication.ActiveUIDocument.Selection.SetElementIds(elements.SelectedRows.Cast<DataGridViewRow>().Select(r => new ElementId((int)r.Cells[0].Value)).ToList());
+                }
+            };
             Controls.Add(elements);
             Controls.Add(save);
             Controls.Add(ribbon);
@@ -67,17 +74,25 @@ namespace Host
             {
                 item.Enabled = host.IsAvailable((PushButton)item.Tag);
             }
-            elements.Rows.Clear();
             if (host.Document == null)
             {
                 return;
             }
+            refreshing = true;
+            elements.Rows.Clear();
+            ICollection<ElementId> selected = host.UIApplication.ActiveUIDocument.Selection.GetElementIds();
             foreach (Element element in new FilteredElementCollector(host.Document))
             {
                 elements.Rows.Add(element.Id.IntegerValue, element.ModelClassName ?? element.GetType().Name, element.Category?.Name, element.Name,
                     host.Document.GetElement(element.LevelId)?.Name, Describe(element.Location),
                     string.Join("; ", element.Parameters.Select(p => p.Definition.Name + "=" + p.AsValueString())));
             }
+            elements.ClearSelection();
+            foreach (DataGridViewRow row in elements.Rows)
+            {
+                row.Selected = selected.Contains(new ElementId((int)row.Cells[0].Value));
+            }
+            refreshing = false;
         }
 
         private static string Describe(Location location) =>
