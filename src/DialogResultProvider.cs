@@ -7,5 +7,8 @@ namespace alleBex
     {
         /// <summary>The window that owns the add-in's dialogs: the host's active window.</summary>
         internal static IWin32Window OwnerWindow => Form.ActiveForm;
+
+        /// <summary>As <see cref="OwnerWindow"/>.</summary>
+        internal static IWin32Window Owner => OwnerWindow;
     }
 }

@@ -7,6 +7,9 @@ namespace alleBex
 {
     internal static partial class EditorEventBinder
     {
+        /// <summary>The key of the editor's messages in <see cref="MessageResolver"/>.</summary>
+        internal static string MessageKey => nameof(EditorEventBinder);
+
         /// <summary>Whether the command runs in its alternate mode: Shift is held as it starts.</summary>
         internal static bool IsAlternateMode(UIDocument document) => (Control.ModifierKeys & Keys.Shift) == Keys.Shift;
 

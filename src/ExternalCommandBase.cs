@@ -35,6 +35,15 @@ namespace alleBex
         /// <summary>Whether the button is enabled at all.</summary>
         protected virtual bool IsEnabled => true;
 
+        /// <summary>Whether the command is offered at all; one that is not gets no button.</summary>
+        protected virtual bool IsAvailable => true;
+
+        /// <summary>Whether the button is hidden: its command then runs only by a keyboard shortcut.</summary>
+        protected virtual bool IsHidden => false;
+
+        /// <summary>The name of the product.</summary>
+        protected string ProductName => new CommandContext().ProductName;
+
         /// <summary>The caption of a message that has nothing to say beyond its text.</summary>
         protected static string DevNullMessage => string.Empty;
 
@@ -73,14 +82,21 @@ namespace alleBex
         /// <summary>Adds the command's button to the ribbon panel and to the menu panel, as the command asks.</summary>
         internal void AddButtons(RibbonPanel ribbonPanel, RibbonPanel menuPanel)
         {
-            if (ShowInRibbon)
+            if (ShowInRibbon && IsAvailable)
             {
-                ribbonPanel.AddItem(CreateButtonData()).Enabled = IsEnabled;
+                AddButton(ribbonPanel);
             }
-            if (ShowInMenu)
+            if (ShowInMenu && IsAvailable)
             {
-                menuPanel.AddItem(CreateButtonData()).Enabled = IsEnabled;
+                AddButton(menuPanel);
             }
+        }
+
+        private void AddButton(RibbonPanel panel)
+        {
+            RibbonItem button = panel.AddItem(CreateButtonData());
+            button.Enabled = IsEnabled;
+            button.Visible = !IsHidden;
         }
 
         private PushButtonData CreateButtonData()

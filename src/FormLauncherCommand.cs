@@ -37,7 +37,7 @@ namespace alleBex
       set => helpLinkUrl = value;
     }
 
-    public override string ToolTipText
+    protected override string ToolTip
     {
       get => InstanceHolder0022.Invoke();
     }
@@ -50,7 +50,7 @@ namespace alleBex
       }
     }
 
-    protected override Type AvailabilityClass
+    protected override Type AvailabilityClassType
     {
       get
       {

@@ -16,6 +16,11 @@ namespace alleBex
             { 3048, 10 },   // AxisCommandBase: AngleTolerance (0.1 degree) times this is one degree
             { 3236, 1 },    // AngleSelectionCommand.IsEnabled: the command is enabled
             { 3244, 1 },    // AngleSelectionCommand: a cancelled box returns Result.Cancelled
+            { 12384, 1 },   // FormLauncherCommand.IsAvailable: the settings dialog is offered
+            { 12388, 1 },   // FormLauncherCommand.IsEnabled: its button is enabled
+            { 12400, 1 },   // FormLauncherCommand: the dialog result that goes on is DialogResult.OK
+            { 12404, 1 },   // FormLauncherCommand: any other result returns Result.Cancelled
+            { 12412, 1 },   // FormLauncherCommand: saved global settings show the restart notice
         };
 
         internal static double GetDouble(int key) => Known.TryGetValue(key, out double value) ? value : 0;

@@ -15,6 +15,9 @@ namespace alleBex
         internal static void ShowWarning(string text, string caption) => MessageBox.Show(text, caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
         /// <summary>Shows a message.</summary>
+        internal static void Show(string text, string caption) => MessageBox.Show(text, caption);
+
+        /// <summary>Shows a message.</summary>
         internal static void ShowMessage(string text, string caption) => MessageBox.Show(text, caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
     }
 }

@@ -1,6 +1,8 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Xml.Serialization;
 
 namespace alleBex
 {
@@ -19,5 +21,20 @@ namespace alleBex
 
         /// <summary>As <see cref="GetEmbeddedResourceStream"/>.</summary>
         internal static Stream LoadStream(Assembly assembly, string name) => GetEmbeddedResourceStream(assembly, name);
+
+        /// <summary>The icon <paramref name="name"/> embedded in the assembly of <paramref name="type"/>, or null.</summary>
+        internal static Stream GetIcon(Type type, string name) => GetEmbeddedResourceStream(type.Assembly, name);
+
+        /// <summary>A deep copy of <paramref name="value"/>, made as its XML serialization stores it.</summary>
+        internal static T DeepClone<T>(T value)
+        {
+            var serializer = new XmlSerializer(typeof(T));
+            using (var buffer = new MemoryStream())
+            {
+                serializer.Serialize(buffer, value);
+                buffer.Position = 0;
+                return (T)serializer.Deserialize(buffer);
+            }
+        }
     }
 }

@@ -16,7 +16,7 @@ namespace alleBex
     {
         private readonly string buttonText = Strings.RunAlignment_Button_Help;
 
-        protected override string ToolTipText => Strings.RunAlignment_Definition;
+        protected override string ToolTip => Strings.RunAlignment_Definition;
 
         protected override string ButtonText => buttonText;
 

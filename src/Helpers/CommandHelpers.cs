@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using DevExpress.XtraEditors;
@@ -35,15 +34,12 @@ namespace alleBex
 
     internal static class SingletonHolder075
     {
-        internal static double Apply(Document document) => SingletonHolder0911.Angles.GetOrCreateValue(document).Value;
+        internal static double Apply(Document document) => DocumentUserSettings.Of(document).Angle;
     }
 
     internal static class SingletonHolder0911
     {
-        /// <summary>The angle value that each open document holds.</summary>
-        internal static readonly ConditionalWeakTable<Document, StrongBox<double>> Angles = new ConditionalWeakTable<Document, StrongBox<double>>();
-
-        internal static void Apply(Document document, double angle) => Angles.GetOrCreateValue(document).Value = angle;
+        internal static void Apply(Document document, double angle) => DocumentUserSettings.Of(document).Angle = angle;
     }
 
     internal static class Sentinel016
@@ -121,5 +117,10 @@ namespace alleBex
     {
         internal static Form Apply(XtraMessageShowingArgs e) => e.Form;
         internal static Form Invoke(XtraMessageShowingArgs e) => e.Form;
+    }
+
+    internal static class ComboSelectionReader
+    {
+        internal static bool IsMissing(string path) => !System.IO.File.Exists(path);
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the control suite's editors (DevExpress.XtraEditors): forms, the combo box editor and the
-// input box, each on the nearest WinForms control.
+// Stand-in for the control suite's editors (DevExpress.XtraEditors): forms, the check box and combo box
+// editors and the input box, each on the nearest WinForms control.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -30,6 +30,16 @@ namespace DevExpress.XtraEditors
         {
             get => Text;
             set => Text = Convert.ToString(value);
+        }
+    }
+
+    /// <summary>A check box editor.</summary>
+    public class CheckEdit : CheckBox, BaseEdit
+    {
+        public object EditValue
+        {
+            get => Checked;
+            set => Checked = Convert.ToBoolean(value);
         }
     }
 

@@ -67,7 +67,10 @@ namespace Host
             return availability.IsCommandAvailable(UIApplication, new CategorySet());
         }
 
-        /// <summary>Runs the command of the button whose class is <paramref name="className"/> (full or short name).</summary>
+        /// <summary>
+        /// Runs the command of the button whose class is <paramref name="className"/> (full or short name), as the
+        /// button or a keyboard shortcut does; a hidden button's command runs too.
+        /// </summary>
         public Result Run(string className, out string message)
         {
             message = string.Empty;

@@ -50,7 +50,7 @@ namespace Host
             foreach (RibbonPanel panel in host.Ribbon.Panels)
             {
                 ribbon.Items.Add(new ToolStripLabel(panel.TabName + " / " + panel.Name + ":"));
-                foreach (PushButton button in panel.Items.OfType<PushButton>())
+                foreach (PushButton button in panel.Items.OfType<PushButton>().Where(b => b.Visible))
                 {
                     var item = new ToolStripButton(button.ItemText, button.LargeImage ?? button.Image) { ToolTipText = button.ToolTip, Tag = button, TextImageRelation = TextImageRelation.ImageAboveText };
                     item.Click += (s, e) => Press(button);

@@ -179,6 +179,7 @@ namespace Autodesk.Revit.UI
 
         public string Name { get; }
         public bool Enabled { get; set; } = true;
+        public bool Visible { get; set; } = true;
     }
 
     /// <summary>A button on a ribbon panel that runs an external command.</summary>
