@@ -44,7 +44,10 @@ namespace alleBex.Core.Revit.Framework
         /// <inheritdoc/>
         public Result OnStartup(UIControlledApplication application)
         {
-            BasicConfigurator.Configure(LogManager.GetRepository(GetType().Assembly));
+            if (!LogManager.GetRepository(GetType().Assembly).Configured)
+            {
+                BasicConfigurator.Configure(LogManager.GetRepository(GetType().Assembly));
+            }
             DebugModeSetter.SetDebugMode(false);
             Current = this;
             application.CreateRibbonTab(TabName);
