@@ -111,10 +111,6 @@ namespace alleBex
     }
     internal partial class DefaultAvailability : IExternalCommandAvailability
     {
-        /// <summary>
-        /// The availability of commands that name no other: always available, with or without a document.
-        /// </summary>
-        public bool IsCommandAvailable(UIApplication application, CategorySet b) => true;
     }
     #endregion
 }

@@ -29,7 +29,7 @@ namespace alleBex
         /// <summary>The tooltip of the button.</summary>
         protected virtual string ToolTip => Description;
 
-        /// <summary>The class of the button's availability; the default is always available.</summary>
+        /// <summary>The class of the button's availability; by default, available while a document is open.</summary>
         protected virtual Type AvailabilityClassType => typeof(DefaultAvailability);
 
         /// <summary>Whether the button is enabled at all.</summary>

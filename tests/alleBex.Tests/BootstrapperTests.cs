@@ -21,11 +21,12 @@ namespace alleBex.Tests
         }
 
         [Fact]
-        public void FlagAvailabilityGreysTheButtonsWithoutADocument()
+        public void FlagAndDefaultAvailabilityGreyTheButtonsWithoutADocument()
         {
             var none = HostSession.Start(null);
             Assert.False(none.IsAvailable(none.Button("MainCommand")));
             Assert.False(none.IsAvailable(none.Button("SecondaryCommand")));
+            Assert.False(none.IsAvailable(none.Button("AxisZCommand")));
             var open = HostSession.Start();
             Assert.True(open.IsAvailable(open.Button("MainCommand")));
             none.Shutdown();
