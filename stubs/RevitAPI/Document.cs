@@ -171,38 +171,31 @@ namespace Autodesk.Revit.DB
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    /// <summary>A set of categories.</summary>
-    public class CategorySet : IEnumerable
+    /// <summary>A set of the host's objects.</summary>
+    public abstract class ObjectSet<T> : IEnumerable
     {
-        private readonly List<Category> items = new List<Category>();
+        private readonly List<T> items = new List<T>();
 
         public int Size => items.Count;
         public bool IsEmpty => items.Count == 0;
 
-        public bool Insert(Category category)
+        public bool Insert(T item)
         {
-            items.Add(category);
+            items.Add(item);
             return true;
         }
 
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }
 
-    /// <summary>A set of elements.</summary>
-    public class ElementSet : IEnumerable
+    /// <summary>A set of categories.</summary>
+    public class CategorySet : ObjectSet<Category>
     {
-        private readonly List<Element> items = new List<Element>();
+    }
 
-        public int Size => items.Count;
-        public bool IsEmpty => items.Count == 0;
-
-        public bool Insert(Element element)
-        {
-            items.Add(element);
-            return true;
-        }
-
-        public IEnumerator GetEnumerator() => items.GetEnumerator();
+    /// <summary>A set of elements.</summary>
+    public class ElementSet : ObjectSet<Element>
+    {
     }
 }
 
