@@ -82,11 +82,15 @@ namespace alleBex
         /// <summary>Adds the command's button to the ribbon panel and to the menu panel, as the command asks.</summary>
         internal void AddButtons(RibbonPanel ribbonPanel, RibbonPanel menuPanel)
         {
-            if (ShowInRibbon && IsAvailable)
+            if (!IsAvailable)
+            {
+                return;
+            }
+            if (ShowInRibbon)
             {
                 AddButton(ribbonPanel);
             }
-            if (ShowInMenu && IsAvailable)
+            if (ShowInMenu)
             {
                 AddButton(menuPanel);
             }

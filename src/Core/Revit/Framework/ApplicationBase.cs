@@ -5,6 +5,7 @@ using System.Linq;
 using Autodesk.Revit.UI;
 using log4net;
 using log4net.Config;
+using log4net.Repository;
 
 namespace alleBex.Core.Revit.Framework
 {
@@ -23,7 +24,7 @@ namespace alleBex.Core.Revit.Framework
         public static string CompanyJsonName => "alleBex";
 
         /// <summary>The name of the add-in's ribbon tab and panels.</summary>
-        protected virtual string TabName => GetType().Assembly.GetName().Name;
+        protected virtual string TabName => new CommandContext().ProductName;
 
         /// <summary>
         /// Whether another environment hosts the add-in inside the host's process: a script shell, an add-in
@@ -44,9 +45,10 @@ namespace alleBex.Core.Revit.Framework
         /// <inheritdoc/>
         public Result OnStartup(UIControlledApplication application)
         {
-            if (!LogManager.GetRepository(GetType().Assembly).Configured)
+            ILoggerRepository log = LogManager.GetRepository(GetType().Assembly);
+            if (!log.Configured)
             {
-                BasicConfigurator.Configure(LogManager.GetRepository(GetType().Assembly));
+                BasicConfigurator.Configure(log);
             }
             DebugModeSetter.SetDebugMode(false);
             Current = this;
