@@ -13,6 +13,9 @@ namespace alleBex
         /// <summary>The active document.</summary>
         internal static Document Invoke() => Application?.ActiveUIDocument?.Document;
 
+        /// <summary>As <see cref="Invoke"/>.</summary>
+        internal static Document Get() => Invoke();
+
         /// <summary>The host's application.</summary>
         internal static RevitApplication GetApplication() => Application?.Application;
     }

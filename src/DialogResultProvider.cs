@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 
 namespace alleBex
@@ -10,5 +11,14 @@ namespace alleBex
 
         /// <summary>As <see cref="OwnerWindow"/>.</summary>
         internal static IWin32Window Owner => OwnerWindow;
+
+        /// <summary>As <see cref="OwnerWindow"/>.</summary>
+        internal static IWin32Window MainWindow => OwnerWindow;
+
+        /// <summary>As <see cref="OwnerWindow"/>.</summary>
+        internal static IWin32Window DefaultOwner => OwnerWindow;
+
+        /// <summary>The user's application data folder, which older versions kept their files in.</summary>
+        internal static string Value => Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
     }
 }

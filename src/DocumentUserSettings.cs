@@ -20,6 +20,9 @@ namespace alleBex
         /// <summary>The user's global settings, as the document's session holds them.</summary>
         internal object GlobalUserSettings { get; } = new GlobalUserSettingsDataBase();
 
+        /// <summary>How the hotkey selection filter listens for keys in the document.</summary>
+        internal Core.Revit.UI.HotKeySettings HotKeySettings { get; } = new Core.Revit.UI.HotKeySettings();
+
         /// <summary>The dialogs whose messages the user suppressed in the document.</summary>
         internal SuppressibleDialogMessage[] SuppressedMessages { get; set; } = Array.Empty<SuppressibleDialogMessage>();
     }

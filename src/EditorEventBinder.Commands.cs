@@ -1,6 +1,9 @@
 using System.Diagnostics;
+using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using Autodesk.Revit.UI;
+using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 
 namespace alleBex
@@ -28,5 +31,42 @@ namespace alleBex
                 form.HelpRequested += (sender, e) => Process.Start(command.HelpUrl);
             }
         }
+
+        /// <summary>As <see cref="Bind(XtraForm, ExternalCommandBase, bool)"/>.</summary>
+        internal static void CenterToParent(XtraForm form, ExternalCommandBase command, bool centerOnOwner) => Bind(form, command, centerOnOwner);
+
+        /// <summary>
+        /// Gives a form the add-in's look: the <paramref name="theme"/> font, the <paramref name="icon"/> when one
+        /// is given and, with <paramref name="centerOnOwner"/>, the place centred on its owner.
+        /// </summary>
+        internal static void ApplyTheme(Form form, Font theme, Stream icon, bool centerOnOwner)
+        {
+            form.Font = theme;
+            if (icon != null)
+            {
+                form.Icon = new Icon(icon);
+            }
+            if (centerOnOwner)
+            {
+                form.StartPosition = FormStartPosition.CenterParent;
+            }
+        }
+
+        /// <summary>Lets a check box size itself to its text.</summary>
+        internal static void Attach(CheckEdit checkEdit) => checkEdit.Properties.AutoWidth = true;
+
+        /// <summary>Enables <paramref name="comboBoxEdit"/> while <paramref name="checkEdit"/> is checked.</summary>
+        internal static void Link(CheckEdit checkEdit, ComboBoxEdit comboBoxEdit)
+        {
+            comboBoxEdit.Enabled = checkEdit.Checked;
+            checkEdit.CheckedChanged += (sender, e) => comboBoxEdit.Enabled = checkEdit.Checked;
+        }
+
+        /// <summary>Lets a form's bars show their buttons' tips.</summary>
+        internal static void Register(BarManager barManager) => barManager.ShowScreenTipsInToolbars = true;
+
+        /// <summary>A file dialog with the file types <paramref name="filter"/>, opening in <paramref name="initialDirectory"/>.</summary>
+        internal static T CreateDialog<T>(string filter, string initialDirectory, string title) where T : XtraFileDialogBase, new() =>
+            new T { Filter = filter, InitialDirectory = initialDirectory, Title = title };
     }
 }

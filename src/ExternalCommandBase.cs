@@ -38,6 +38,9 @@ namespace alleBex
         /// <summary>Whether the command is offered at all; one that is not gets no button.</summary>
         protected virtual bool IsAvailable => true;
 
+        /// <summary>Whether the command runs without a log entry.</summary>
+        protected virtual bool IsSilent => false;
+
         /// <summary>Whether the button is hidden: its command then runs only by a keyboard shortcut.</summary>
         protected virtual bool IsHidden => false;
 
@@ -74,7 +77,10 @@ namespace alleBex
 
         Result IExternalCommand.Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
-            Log.Debug("Executing " + CommandName);
+            if (!IsSilent)
+            {
+                Log.Debug("Executing " + CommandName);
+            }
             ActiveDocumentProvider.Application = commandData.Application;
             return Execute(commandData, ref message, elements);
         }

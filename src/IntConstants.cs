@@ -21,6 +21,48 @@ namespace alleBex
             { 12400, 1 },   // FormLauncherCommand: the dialog result that goes on is DialogResult.OK
             { 12404, 1 },   // FormLauncherCommand: any other result returns Result.Cancelled
             { 12412, 1 },   // FormLauncherCommand: saved global settings show the restart notice
+            { 3708, -1 },   // NoticeCommandBase: a Result.Failed resolve shows the notice
+            { 14792, 1 },   // SelectionFilterStrings: the operands, a text each (14788 is the first, 0)
+            { 14796, 2 },
+            { 14800, 3 },
+            { 14804, 4 },
+            { 14808, 1 },   // SelectionFilterStrings: the operators, a text each (0 is none)
+            { 14812, 2 },
+            { 14816, 3 },
+            { 14820, 4 },
+            { 14824, 5 },
+            { 14828, 6 },
+            { 14832, 7 },
+            { 14836, 8 },
+            { 14840, 9 },
+            { 14844, 10 },
+            { 14848, 11 },
+            { 14852, 12 },
+            { 14856, 13 },
+            { 14860, 14 },
+            { 14872, 1 },   // ImportFilters: the open dialog's result that goes on is DialogResult.OK
+            { 14876, 1 },   // ImportFilters: the JSON is read from the chosen file
+            { 14888, 1 },   // ExportFilters: the save dialog's result that saves is DialogResult.OK
+            { 14892, 1 },   // ExportFilters: a saved export returns true
+            { 14900, 2 },   // SelectionFilterApplication: the container categories, two (slots 0 and 1)
+            { 14912, 1 },
+            { 15068, 10 },  // SelectionFilterForm: the select button keeps to the bottom right
+            { 15072, 1 },   // SelectionFilterForm: the select button closes the dialog with OK
+            { 15084, 300 }, // SelectionFilterForm: the select button's place and size
+            { 15088, 315 },
+            { 15100, 110 },
+            { 15104, 30 },
+            { 15112, 15 },  // SelectionFilterForm: the grid keeps to all four sides
+            { 15116, 10 },  // SelectionFilterForm: the grid's place and size
+            { 15120, 10 },
+            { 15124, 400 },
+            { 15128, 295 },
+            { 15196, 6 },   // SelectionFilterForm: the font's size that the layout was made at
+            { 15200, 13 },
+            { 15204, 1 },   // SelectionFilterForm: the layout scales with the font
+            { 15208, 420 }, // SelectionFilterForm: the dialog's size
+            { 15212, 355 },
+            { 15220, 2 },   // SelectionFilterForm: a double click on a row picks its filter
         };
 
         internal static double GetDouble(int key) => Known.TryGetValue(key, out double value) ? value : 0;

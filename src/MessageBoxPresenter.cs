@@ -5,6 +5,9 @@ namespace alleBex
     /// <summary>Shows the add-in's message boxes.</summary>
     internal static class MessageBoxPresenter
     {
+        /// <summary>Asks a yes-or-no question; true on Yes.</summary>
+        internal static bool Confirm(string text, string caption) => MessageBox.Show(text, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
+
         /// <summary>Shows an error.</summary>
         internal static void ErrorMsg(string text, string caption) => MessageBox.Show(text, caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
 

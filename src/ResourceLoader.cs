@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
 using System.Xml.Serialization;
 
@@ -24,6 +25,19 @@ namespace alleBex
 
         /// <summary>The icon <paramref name="name"/> embedded in the assembly of <paramref name="type"/>, or null.</summary>
         internal static Stream GetIcon(Type type, string name) => GetEmbeddedResourceStream(type.Assembly, name);
+
+        /// <summary>As <see cref="GetEmbeddedResourceStream"/>.</summary>
+        internal static Stream Load(Assembly assembly, string name) => GetEmbeddedResourceStream(assembly, name);
+
+        /// <summary>The resource <paramref name="name"/> embedded in the add-in's assembly, or null.</summary>
+        internal static Stream GetEmbededResource(string name) => GetEmbeddedResourceStream(typeof(ResourceLoader).Assembly, name);
+
+        /// <summary>As <see cref="DeepClone"/>.</summary>
+        internal static T Clone<T>(T value) => DeepClone(value);
+
+        /// <summary>The name of the property that <paramref name="member"/> reads from <paramref name="sample"/>.</summary>
+        internal static string NameOf<T>(T sample, Expression<Func<T, object>> member) =>
+            ((MemberExpression)(member.Body is UnaryExpression convert ? convert.Operand : member.Body)).Member.Name;
 
         /// <summary>A deep copy of <paramref name="value"/>, made as its XML serialization stores it.</summary>
         internal static T DeepClone<T>(T value)

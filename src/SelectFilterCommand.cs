@@ -24,9 +24,13 @@ namespace alleBex
 
         private static string helpLinkUrl;
 
+        private readonly SelectionFilterAction mSelectionFilterAction = SelectionFilterAction.None;
+
+        private readonly bool mIsSelectAction = true;
+
         protected override string ButtonText => _buttonText;
 
-        protected override string ClassName => "About\r\n" + new ResourceLocator().Name.Insert(9, " ") + "...";
+        public override string ClassName => "About\r\n" + new ResourceLocator().Name.Insert(9, " ") + "...";
 
         internal static string HelpLinkUrl
         {
@@ -34,7 +38,7 @@ namespace alleBex
             set { helpLinkUrl = value; }
         }
 
-        public override string ToolTip => typeof(SelectFilterCommand).FullName;
+        protected override string ToolTip => typeof(SelectFilterCommand).FullName;
 
         public override Stream IconResource => _iconResource;
 

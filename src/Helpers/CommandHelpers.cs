@@ -1,6 +1,7 @@
 // The obfuscator's helpers of the commands' area: each stands for one call, constructor or property access.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -25,6 +26,8 @@ namespace alleBex
     internal static class ViewSheetCaster
     {
         internal static bool IsEmpty(IEnumerable source) => !source.Cast<object>().Any();
+        internal static bool IsNullOrEmpty(IEnumerable source) => source == null || !source.Cast<object>().Any();
+        internal static HashSet<T> ToHashSet<T>(IEnumerable<T> source) => new HashSet<T>(source);
     }
 
     internal static class MenuWriter
@@ -122,5 +125,6 @@ namespace alleBex
     internal static class ComboSelectionReader
     {
         internal static bool IsMissing(string path) => !System.IO.File.Exists(path);
+        internal static string Combine(string first, string second) => string.Concat(first, second);
     }
 }

@@ -12,6 +12,7 @@ namespace alleBex
     internal static class FileNames
     {
         internal static string Invoke(string first, string second) => string.Concat(first, second);
+        internal static string Format(string first, string second) => string.Concat(first, second);
     }
 
     internal static class InstanceHolder0022

@@ -13,6 +13,76 @@ namespace DevExpress.XtraEditors
     {
     }
 
+    /// <summary>A control of the suite; implemented by the editor and label controls.</summary>
+    public interface BaseControl
+    {
+    }
+
+    /// <summary>A label.</summary>
+    public class LabelControl : Label, BaseControl
+    {
+        public LabelControl() { AutoSize = true; }
+    }
+
+    /// <summary>A text editor.</summary>
+    public class TextEdit : TextBox, BaseEdit, BaseControl
+    {
+        public object EditValue
+        {
+            get => Text;
+            set => Text = Convert.ToString(value);
+        }
+    }
+
+    /// <summary>A button.</summary>
+    public class SimpleButton : Button
+    {
+    }
+
+    /// <summary>A captioned group of controls.</summary>
+    public class GroupControl : GroupBox
+    {
+    }
+
+    /// <summary>A file dialog: a path box with OK and Cancel (the suite's dialog browses the folders).</summary>
+    public abstract class XtraFileDialogBase : System.ComponentModel.Component
+    {
+        public string Filter { get; set; }
+        public string InitialDirectory { get; set; }
+        public string Title { get; set; }
+        public string FileName { get; set; }
+
+        /// <summary>Asks for the path; OK keeps it in <see cref="FileName"/>.</summary>
+        public DialogResult ShowDialog()
+        {
+            using (var form = new XtraForm { Text = Title, FormBorderStyle = FormBorderStyle.FixedDialog, ClientSize = new Size(420, 80), MinimizeBox = false, MaximizeBox = false })
+            {
+                var path = new TextEdit { Name = nameof(FileName), Location = new Point(10, 10), Width = 400, Text = FileName ?? InitialDirectory ?? "" };
+                var ok = new SimpleButton { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(250, 45) };
+                var cancel = new SimpleButton { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(335, 45) };
+                form.Controls.AddRange(new Control[] { path, ok, cancel });
+                form.AcceptButton = ok;
+                form.CancelButton = cancel;
+                DialogResult result = form.ShowDialog();
+                if (result == DialogResult.OK)
+                {
+                    FileName = path.Text;
+                }
+                return result;
+            }
+        }
+    }
+
+    /// <summary>A dialog that asks for a file to open.</summary>
+    public class XtraOpenFileDialog : XtraFileDialogBase
+    {
+    }
+
+    /// <summary>A dialog that asks for a file to save to.</summary>
+    public class XtraSaveFileDialog : XtraFileDialogBase
+    {
+    }
+
     /// <summary>An editor with a value; implemented by the editor controls.</summary>
     public interface BaseEdit
     {
@@ -34,8 +104,12 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>A check box editor.</summary>
-    public class CheckEdit : CheckBox, BaseEdit
+    public class CheckEdit : CheckBox, BaseEdit, BaseControl
     {
+        public CheckEdit() { Properties = new RepositoryItemCheckEdit(this); }
+
+        public RepositoryItemCheckEdit Properties { get; }
+
         public object EditValue
         {
             get => Checked;
@@ -116,18 +190,80 @@ namespace DevExpress.XtraEditors.Repository
 {
     using DevExpress.XtraEditors.Mask;
 
-    /// <summary>The settings of a combo box editor: its items and its mask.</summary>
-    public class RepositoryItemComboBox
+    /// <summary>The settings of an editor, shared by an editor control or a grid's cells.</summary>
+    public abstract class RepositoryItem
     {
-        internal RepositoryItemComboBox(ComboBox comboBox) { Items = new ComboBoxItemCollection(comboBox); }
+    }
+
+    /// <summary>The settings of a combo box editor: its items and its mask.</summary>
+    public class RepositoryItemComboBox : RepositoryItem
+    {
+        private readonly ComboBox comboBox;
+
+        internal RepositoryItemComboBox(ComboBox comboBox)
+        {
+            this.comboBox = comboBox;
+            Items = new ComboBoxItemCollection(comboBox);
+        }
 
         public ComboBoxItemCollection Items { get; }
         public MaskProperties Mask { get; } = new MaskProperties();
+
+        /// <summary>Whether the text can be typed, or only chosen from the list.</summary>
+        public TextEditStyles TextEditStyle
+        {
+            get => comboBox.DropDownStyle == ComboBoxStyle.DropDown ? TextEditStyles.Standard : TextEditStyles.DisableTextEditor;
+            set => comboBox.DropDownStyle = value == TextEditStyles.Standard ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
+        }
+    }
+
+    /// <summary>The settings of a check box editor.</summary>
+    public class RepositoryItemCheckEdit : RepositoryItem
+    {
+        private readonly CheckBox checkBox;
+
+        internal RepositoryItemCheckEdit(CheckBox checkBox) { this.checkBox = checkBox; }
+
+        /// <summary>Whether the editor sizes itself to its text.</summary>
+        public bool AutoWidth
+        {
+            get => checkBox.AutoSize;
+            set => checkBox.AutoSize = value;
+        }
+
+        /// <summary>Whether the editor takes the focus when tabbed to.</summary>
+        public bool AllowFocused
+        {
+            get => checkBox.TabStop;
+            set => checkBox.TabStop = value;
+        }
+    }
+
+    /// <summary>
+    /// The settings of a look-up editor, used for a grid's cells: the rows of its data source, the member
+    /// that each row shows and the member that it gives as the value.
+    /// </summary>
+    public class RepositoryItemLookUpEdit : RepositoryItem
+    {
+        public object DataSource { get; set; }
+        public string DisplayMember { get; set; }
+        public string ValueMember { get; set; }
+        public int DropDownRows { get; set; } = 7;
+        public bool ShowHeader { get; set; } = true;
+        public TextEditStyles TextEditStyle { get; set; }
     }
 }
 
 namespace DevExpress.XtraEditors.Controls
 {
+    /// <summary>Whether an editor's text can be typed.</summary>
+    public enum TextEditStyles
+    {
+        Standard,
+        DisableTextEditor,
+        HideTextEditor
+    }
+
     /// <summary>The items of a combo box editor.</summary>
     public class ComboBoxItemCollection
     {
@@ -137,7 +273,7 @@ namespace DevExpress.XtraEditors.Controls
 
         public int Count => comboBox.Items.Count;
 
-        public void AddRange(object[] items) => comboBox.Items.AddRange(items);
+        public void AddRange(System.Collections.ICollection items) => comboBox.Items.AddRange(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<object>(items)));
     }
 }
 

@@ -52,18 +52,29 @@ namespace Host
             }
         }
 
-        /// <summary>Whether a button is enabled: it is, and its availability class says so, or, with none, a document is open.</summary>
+        /// <summary>
+        /// Whether a button is enabled: it is, and its availability class says so, or, with none (or a name that
+        /// names no class of its assembly), a document is open.
+        /// </summary>
         public bool IsAvailable(PushButton button)
         {
             if (!button.Enabled)
             {
                 return false;
             }
-            if (string.IsNullOrEmpty(button.AvailabilityClassName))
+            Type availabilityClass = null;
+            try
+            {
+                availabilityClass = string.IsNullOrEmpty(button.AvailabilityClassName) ? null : Assembly.LoadFrom(button.AssemblyName).GetType(button.AvailabilityClassName, false);
+            }
+            catch (ArgumentException)
+            {
+            }
+            if (availabilityClass == null)
             {
                 return Document != null;
             }
-            var availability = (IExternalCommandAvailability)Activator.CreateInstance(Assembly.LoadFrom(button.AssemblyName).GetType(button.AvailabilityClassName, true));
+            var availability = (IExternalCommandAvailability)Activator.CreateInstance(availabilityClass);
             return availability.IsCommandAvailable(UIApplication, new CategorySet());
         }
 

@@ -44,6 +44,16 @@ namespace Host
                 }
             };
             Controls.Add(elements);
+            foreach (KeyValuePair<DockablePaneId, IDockablePaneProvider> pane in host.Ribbon.DockablePanes)
+            {
+                var data = new DockablePaneProviderData();
+                pane.Value.SetupDockablePane(data);
+                DockStyle dock = data.InitialState.DockPosition == DockPosition.Left ? DockStyle.Left : data.InitialState.DockPosition == DockPosition.Top ? DockStyle.Top : data.InitialState.DockPosition == DockPosition.Bottom ? DockStyle.Bottom : DockStyle.Right;
+                var box = new GroupBox { Text = host.Ribbon.DockablePaneTitles[pane.Key], Dock = dock, Width = 280, Height = 180 };
+                data.FrameworkElement.Dock = DockStyle.Fill;
+                box.Controls.Add(data.FrameworkElement);
+                Controls.Add(box);
+            }
             Controls.Add(save);
             Controls.Add(ribbon);
             Controls.Add(status);
@@ -59,6 +69,30 @@ namespace Host
                 ribbon.Items.Add(new ToolStripSeparator());
             }
             ShowStatus(null);
+            Application.Idle += OnIdle;
+            FormClosed += (s, e) => Application.Idle -= OnIdle;
+        }
+
+        /// <summary>Shows a selection that a pane made, and runs the host command that an add-in posted.</summary>
+        private void OnIdle(object sender, EventArgs e)
+        {
+            if (host.Document == null)
+            {
+                return;
+            }
+            RevitCommandId posted = host.UIApplication.PostedCommand;
+            host.UIApplication.PostedCommand = null;
+            if (posted?.Command == PostableCommand.Properties)
+            {
+                PropertiesDialog.Show(this, host.UIApplication.ActiveUIDocument);
+                ShowStatus("Properties");
+                return;
+            }
+            var selected = new HashSet<int>(host.UIApplication.ActiveUIDocument.Selection.GetElementIds().Select(id => id.IntegerValue));
+            if (!selected.SetEquals(elements.SelectedRows.Cast<DataGridViewRow>().Select(r => (int)r.Cells[0].Value)))
+            {
+                ShowStatus("Selected " + selected.Count);
+            }
         }
 
         private void Press(PushButton button)

@@ -49,12 +49,24 @@ namespace Autodesk.Revit.UI
     /// <summary>The host's running session.</summary>
     public class UIApplication
     {
-        public UIApplication(Application application) { Application = application; }
+        public UIApplication(Application application)
+        {
+            Application = application;
+            Current = this;
+        }
+
+        /// <summary>The host's one session, which external events run in.</summary>
+        internal static UIApplication Current { get; private set; }
 
         public Application Application { get; }
 
         /// <summary>The document open in the window; null when none is.</summary>
         public UIDocument ActiveUIDocument { get; set; }
+
+        /// <summary>The host command that the add-in asked to run next, which the host runs when the add-in returns.</summary>
+        public RevitCommandId PostedCommand { get; set; }
+
+        public void PostCommand(RevitCommandId commandId) => PostedCommand = commandId;
     }
 
     /// <summary>A document as the window shows it.</summary>
@@ -67,6 +79,7 @@ namespace Autodesk.Revit.UI
         }
 
         public Document Document { get; }
+        public UIApplication Application => UIApplication.Current;
         public View ActiveView => Document.ActiveView;
         public Selection.Selection Selection { get; }
     }
@@ -82,6 +95,22 @@ namespace Autodesk.Revit.UI
 
         public IReadOnlyList<string> RibbonTabs => tabs;
         public IReadOnlyList<RibbonPanel> Panels => panels;
+
+        /// <summary>The dockable panes that the add-ins registered, by id.</summary>
+        public IDictionary<DockablePaneId, IDockablePaneProvider> DockablePanes { get; } = new Dictionary<DockablePaneId, IDockablePaneProvider>();
+
+        /// <summary>The titles of the registered panes, by id.</summary>
+        public IDictionary<DockablePaneId, string> DockablePaneTitles { get; } = new Dictionary<DockablePaneId, string>();
+
+        public void RegisterDockablePane(DockablePaneId id, string title, IDockablePaneProvider provider)
+        {
+            if (DockablePanes.ContainsKey(id))
+            {
+                throw new ArgumentException("A pane with this id is already registered.");
+            }
+            DockablePanes.Add(id, provider);
+            DockablePaneTitles.Add(id, title);
+        }
 
         public void CreateRibbonTab(string tabName)
         {

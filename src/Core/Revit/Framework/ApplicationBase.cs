@@ -59,6 +59,7 @@ namespace alleBex.Core.Revit.Framework
             {
                 command.AddButtons(ribbonPanel, menuPanel);
             }
+            ElementCollector.Application = application;
             foreach (IAppLifecycle part in CreateAll<IAppLifecycle>())
             {
                 parts.Add(part);

@@ -1,0 +1,110 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+
+namespace alleBex
+{
+    /// <summary>
+    /// A dialog's command button: its text, its tip, its icon from the add-in's resources, and, with
+    /// <see cref="CloseForm"/>, the confirming close of its form.
+    /// </summary>
+    internal class ActionButton : SimpleButton
+    {
+        private readonly ToolTip tip = new ToolTip();
+        private string resourceKey;
+        private bool showIcon;
+
+        public ActionButton()
+        {
+            TextImageRelation = TextImageRelation.ImageBeforeText;
+            Click += (sender, e) =>
+            {
+                Form form = FindForm();
+                if (CloseForm && form != null)
+                {
+                    form.DialogResult = DialogResult.OK;
+                }
+            };
+        }
+
+        public string ButtonText
+        {
+            get => Text;
+            set => Text = value;
+        }
+
+        /// <summary>Whether a click closes the form with OK.</summary>
+        public bool CloseForm { get; set; }
+
+        /// <summary>The button's tip.</summary>
+        public string Description
+        {
+            get => tip.GetToolTip(this);
+            set => tip.SetToolTip(this, value);
+        }
+
+        public bool HasBorder
+        {
+            get => FlatAppearance.BorderSize > 0;
+            set
+            {
+                FlatStyle = FlatStyle.Flat;
+                FlatAppearance.BorderSize = value ? 1 : 0;
+            }
+        }
+
+        /// <summary>Whether the button is its form's main one, shown in bold.</summary>
+        public bool IsPrimary
+        {
+            get => Font.Bold;
+            set => Font = new Font(Font, value ? FontStyle.Bold : FontStyle.Regular);
+        }
+
+        /// <summary>Whether the button can be pressed.</summary>
+        public bool IsActive
+        {
+            get => Enabled;
+            set => Enabled = value;
+        }
+
+        /// <summary>The name of the button's icon among the add-in's embedded resources.</summary>
+        public string ResourceKey
+        {
+            get => resourceKey;
+            set
+            {
+                resourceKey = value;
+                LoadIcon();
+            }
+        }
+
+        public bool ShowIcon
+        {
+            get => showIcon;
+            set
+            {
+                showIcon = value;
+                LoadIcon();
+            }
+        }
+
+        private void LoadIcon()
+        {
+            using (Stream icon = showIcon && resourceKey != null ? ResourceLoader.GetEmbededResource(resourceKey) : null)
+            {
+                Image = icon == null ? null : Image.FromStream(icon);
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                tip.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+    }
+}

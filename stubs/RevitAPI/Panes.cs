@@ -1,0 +1,132 @@
+// Stand-in for the host's API (Autodesk.Revit.UI): dockable panes, external events, posted host commands
+// and the task dialog.
+// A pane's content is a WinForms control here (the host's is a WPF element), and an external event runs
+// its handler at once in the host's session (the host runs it when it is next idle).
+using System;
+using System.Windows.Forms;
+
+namespace Autodesk.Revit.UI
+{
+    /// <summary>The id of a dockable pane.</summary>
+    public class DockablePaneId : IEquatable<DockablePaneId>
+    {
+        public DockablePaneId(Guid guid) { Guid = guid; }
+
+        public Guid Guid { get; }
+
+        public bool Equals(DockablePaneId other) => other is object && other.Guid == Guid;
+        public override bool Equals(object obj) => Equals(obj as DockablePaneId);
+        public override int GetHashCode() => Guid.GetHashCode();
+    }
+
+    /// <summary>Where a pane docks.</summary>
+    public enum DockPosition
+    {
+        Top,
+        Left,
+        Right,
+        Bottom,
+        Floating,
+        Tabbed
+    }
+
+    /// <summary>How a pane first shows.</summary>
+    public class DockablePaneState
+    {
+        public DockPosition DockPosition { get; set; } = DockPosition.Tabbed;
+    }
+
+    /// <summary>What a pane's provider fills in: its content and its first state.</summary>
+    public class DockablePaneProviderData
+    {
+        public Control FrameworkElement { get; set; }
+        public DockablePaneState InitialState { get; set; } = new DockablePaneState();
+    }
+
+    /// <summary>Gives the host a pane's content.</summary>
+    public interface IDockablePaneProvider
+    {
+        void SetupDockablePane(DockablePaneProviderData data);
+    }
+
+    /// <summary>What an external event asks the host to run.</summary>
+    public interface IExternalEventHandler
+    {
+        void Execute(UIApplication app);
+
+        string GetName();
+    }
+
+    /// <summary>What the host answers to a raised external event.</summary>
+    public enum ExternalEventRequest
+    {
+        Accepted,
+        Pending,
+        Denied,
+        TimedOut
+    }
+
+    /// <summary>Lets a pane or a modeless window run code in the host's session.</summary>
+    public class ExternalEvent : IDisposable
+    {
+        private readonly IExternalEventHandler handler;
+
+        private ExternalEvent(IExternalEventHandler handler) { this.handler = handler; }
+
+        public static ExternalEvent Create(IExternalEventHandler handler) => new ExternalEvent(handler);
+
+        public ExternalEventRequest Raise()
+        {
+            handler.Execute(UIApplication.Current);
+            return ExternalEventRequest.Accepted;
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    /// <summary>The host's commands that an add-in may ask it to run.</summary>
+    public enum PostableCommand
+    {
+        Properties
+    }
+
+    /// <summary>The id of a host command.</summary>
+    public class RevitCommandId
+    {
+        private RevitCommandId(PostableCommand command) { Command = command; }
+
+        public PostableCommand Command { get; }
+
+        public static RevitCommandId LookupPostableCommandId(PostableCommand command) => new RevitCommandId(command);
+    }
+
+    /// <summary>The host's message dialog.</summary>
+    public static class TaskDialog
+    {
+        public static TaskDialogResult Show(string title, string mainInstruction)
+        {
+            MessageBox.Show(mainInstruction, title);
+            return TaskDialogResult.Close;
+        }
+    }
+
+    /// <summary>How a task dialog was closed.</summary>
+    public enum TaskDialogResult
+    {
+        None,
+        Ok,
+        Cancel,
+        Close
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>The host's built-in categories; none is named here, since no caller names one.</summary>
+    public enum BuiltInCategory
+    {
+        INVALID = -1
+    }
+}
