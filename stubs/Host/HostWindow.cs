@@ -38,7 +38,7 @@ namespace Host
             }
             elements.SelectionChanged += (s, e) =>
             {
-                if (!refreshing)
+                if (!refreshing && !Disposing)
                 {
                     host.UIApplication.ActiveUIDocument.Selection.SetElementIds(elements.SelectedRows.Cast<DataGridViewRow>().Select(r => new ElementId((int)r.Cells[0].Value)).ToList());
                 }
@@ -70,7 +70,7 @@ namespace Host
             }
             ShowStatus(null);
             Application.Idle += OnIdle;
-            FormClosed += (s, e) => Application.Idle -= OnIdle;
+            Disposed += (s, e) => Application.Idle -= OnIdle;
         }
 
         /// <summary>Shows a selection that a pane made, and runs the host command that an add-in posted.</summary>
