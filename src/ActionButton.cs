@@ -98,6 +98,9 @@ namespace alleBex
             }
         }
 
+        /// <summary>The configuration editor <paramref name="form"/>, which a dialog's buttons act on.</summary>
+        internal static SelectionFilterFormBase Invoke(SelectionFilterFormBase form) => form;
+
         protected override void Dispose(bool disposing)
         {
             if (disposing)

@@ -18,6 +18,15 @@ namespace alleBex
         /// <summary>As <see cref="OwnerWindow"/>.</summary>
         internal static IWin32Window DefaultOwner => OwnerWindow;
 
+        /// <summary>The document of the running command.</summary>
+        internal static Autodesk.Revit.DB.Document ActiveDocument => ActiveDocumentProvider.Invoke();
+
+        /// <summary>As <see cref="ActiveDocument"/>.</summary>
+        internal static Autodesk.Revit.DB.Document CurrentDocument => ActiveDocument;
+
+        /// <summary>The folder of the add-in's shared configuration files: the folder of its assembly.</summary>
+        internal static string ConfigurationDirectory => System.IO.Path.GetDirectoryName(typeof(DialogResultProvider).Assembly.Location);
+
         /// <summary>The user's application data folder, which older versions kept their files in.</summary>
         internal static string Value => Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
     }

@@ -32,6 +32,16 @@ namespace alleBex
             }
         }
 
+        /// <summary>Gives a configuration editor the add-in's look, its <paramref name="icon"/>, and its help at <paramref name="helpPath"/> on F1.</summary>
+        internal static void Bind(Form form, Stream icon, string helpPath, bool centerOnOwner)
+        {
+            ApplyTheme(form, new ResourceLocator().Theme, icon, centerOnOwner);
+            if (!string.IsNullOrEmpty(helpPath))
+            {
+                form.HelpRequested += (sender, e) => Process.Start(helpPath);
+            }
+        }
+
         /// <summary>As <see cref="Bind(XtraForm, ExternalCommandBase, bool)"/>.</summary>
         internal static void CenterToParent(XtraForm form, ExternalCommandBase command, bool centerOnOwner) => Bind(form, command, centerOnOwner);
 

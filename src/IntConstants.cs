@@ -11,17 +11,18 @@ namespace alleBex
         /// <summary>The numbers that a job needs, one a line: key, value, and the call site it is worked out from.</summary>
         private static readonly Dictionary<int, double> Known = new Dictionary<int, double>
         {
+            { 864, 1 },     // ConfigurationHelper.LoadConfiguration: the configuration file is read from its path
             { 3028, 90 },   // AxisCommandBase: the rotation step in degrees (with 3048, one degree)
             { 3032, 45 },   // AxisCommandBase: the step in alternate mode (Shift held)
             { 3048, 10 },   // AxisCommandBase: AngleTolerance (0.1 degree) times this is one degree
             { 3236, 1 },    // AngleSelectionCommand.IsEnabled: the command is enabled
             { 3244, 1 },    // AngleSelectionCommand: a cancelled box returns Result.Cancelled
+            { 3708, -1 },   // NoticeCommandBase: a Result.Failed resolve shows the notice
             { 12384, 1 },   // FormLauncherCommand.IsAvailable: the settings dialog is offered
             { 12388, 1 },   // FormLauncherCommand.IsEnabled: its button is enabled
             { 12400, 1 },   // FormLauncherCommand: the dialog result that goes on is DialogResult.OK
             { 12404, 1 },   // FormLauncherCommand: any other result returns Result.Cancelled
             { 12412, 1 },   // FormLauncherCommand: saved global settings show the restart notice
-            { 3708, -1 },   // NoticeCommandBase: a Result.Failed resolve shows the notice
             { 14792, 1 },   // SelectionFilterStrings: the operands, a text each (14788 is the first, 0)
             { 14796, 2 },
             { 14800, 3 },

@@ -5,6 +5,7 @@ using DevExpress.XtraEditors;
 using System.CodeDom.Compiler;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
+using Point = System.Drawing.Point;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;

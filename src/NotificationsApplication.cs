@@ -6,8 +6,10 @@ namespace alleBex
 {
     internal class NotificationsApplication : IAppLifecycle
     {
+        private static readonly log4net.ILog Log = log4net.LogManager.GetLogger(typeof(NotificationsApplication));
+
         internal static string NotificationsDataUrl { get; set; }
-        internal static string EffectiveNotificationFile { get; set; } = null;
+        internal static string EffectiveNotificationFile { get; set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "alleBexNotificationData.json");
         internal static bool NewNotificationAvailable { get; set; } = false;
 
         public bool OnStartup(Autodesk.Revit.UI.UIControlledApplication application)
@@ -26,9 +28,9 @@ namespace alleBex
             System.Net.WebClient wc = new System.Net.WebClient();
             try
             {
-                // Reruns the check when the download ends, even after an error or cancel, since
-                // the handler ignores e.
-                wc.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler((sender, e) => CheckForNewNotifications());
+                // Reruns the check when the download ends: on the downloaded file, or after an
+                // error or cancel on the stored data again.
+                wc.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler((sender, e) => CheckForNewNotifications(e.Error == null && !e.Cancelled ? EffectiveNotificationFile : null));
                 wc.DownloadFileAsync(new Uri(Utility.ReadSetting("StartupNotificationApi")), EffectiveNotificationFile);
             }
             finally
@@ -42,11 +44,12 @@ namespace alleBex
         {
         }
 
-        internal static void CheckForNewNotifications()
+        internal static void CheckForNewNotifications(string downloadedFile = null)
         {
-            var eveNotification = Utility.DeserializeObject<alleBex.Core.Revit.Notifications.NotificationData>(System.Text.Encoding.UTF8.GetString(Properties.Resources.eveNotificationData), true, true);
+            var eveNotification = Utility.DeserializeObject<alleBex.Core.Revit.Notifications.NotificationData>(System.Text.Encoding.UTF8.GetString(downloadedFile == null ? Properties.Resources.eveNotificationData : System.IO.File.ReadAllBytes(downloadedFile)), true, true);
             var newVersionHigher = eveNotification != null ? eveNotification.Version : null;
             NewNotificationAvailable = !string.IsNullOrEmpty(newVersionHigher) && string.Compare(newVersionHigher, Assembly.GetExecutingAssembly().GetName().Version.ToString()) > 0;
+            Log.Info("New notification available: " + NewNotificationAvailable + " (" + (downloadedFile ?? "stored data") + ")");
         }
 
     }

@@ -1,9 +1,21 @@
+using alleBex.Core.Revit.Framework;
 using DevExpress.XtraEditors;
 
 namespace alleBex
 {
-    /// <summary>The base of the add-in's dialogs.</summary>
+    /// <summary>The base of the add-in's dialogs; a configuration editor keeps the configuration that it opened on.</summary>
     internal class SelectionFilterFormBase : XtraForm
     {
+        /// <summary>The configuration's JSON as the editor last stored it, to tell whether it has changed.</summary>
+        internal string StoredJson { get; set; }
+
+        /// <summary>The configuration that the editor opened on.</summary>
+        internal ConfigurationDataBase Configuration { get; private set; }
+
+        /// <summary>Opens the editor on <paramref name="configuration"/>.</summary>
+        internal void Initialize(ConfigurationDataBase configuration) => Configuration = configuration;
+
+        /// <summary>Whether the editor's settings can be kept; an editor with rules tells the user of the first that fails.</summary>
+        internal virtual bool ValidateSettings() => BindingExtensions.Get(this).Validate();
     }
 }

@@ -126,5 +126,6 @@ namespace alleBex
     {
         internal static bool IsMissing(string path) => !System.IO.File.Exists(path);
         internal static string Combine(string first, string second) => string.Concat(first, second);
+        internal static string Replace(string text, string pattern, string replacement) => System.Text.RegularExpressions.Regex.Replace(text, pattern, replacement);
     }
 }

@@ -61,6 +61,7 @@ namespace alleBex
     internal static class DefaultHolder15
     {
         internal static string Get() => new CommandContext().UserFolder;
+        internal static string Invoke() => new CommandContext().UserFolder;
     }
 
     internal static class FileRelocator

@@ -43,6 +43,7 @@ namespace alleBex
     internal static class InstanceHolder0711
     {
         internal static void Call(Form form, string text) => form.Text = text;
+        internal static void Invoke(Form form, string text) => form.Text = text;
     }
 
     internal static class FormSizeProvider
@@ -58,6 +59,7 @@ namespace alleBex
     internal static class StaticInstanceHolder37
     {
         internal static DialogResult Call(Form form, IWin32Window owner) => form.ShowDialog(owner);
+        internal static DialogResult Invoke(Form form, IWin32Window owner) => form.ShowDialog(owner);
     }
 
     internal static class InstanceHolder0532

@@ -1,7 +1,13 @@
 // Stand-in for the control suite's editors (DevExpress.XtraEditors): forms, the check box and combo box
-// editors and the input box, each on the nearest WinForms control.
+// editors and the input box, each on the nearest WinForms control, and the editor settings (repository items)
+// that a grid's cells and a bar's edit item take.
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
@@ -83,10 +89,12 @@ namespace DevExpress.XtraEditors
     {
     }
 
-    /// <summary>An editor with a value; implemented by the editor controls.</summary>
+    /// <summary>An editor with a value and the text that it shows; implemented by the editor controls.</summary>
     public interface BaseEdit
     {
         object EditValue { get; set; }
+
+        string Text { get; set; }
     }
 
     /// <summary>A combo box editor: a ComboBox whose value is its text.</summary>
@@ -150,6 +158,11 @@ namespace DevExpress.XtraEditors
         public Form Form { get; }
     }
 
+    /// <summary>The form of an input box.</summary>
+    public class XtraInputBoxForm : XtraForm
+    {
+    }
+
     /// <summary>A dialog that asks for one value.</summary>
     public static class XtraInputBox
     {
@@ -159,7 +172,7 @@ namespace DevExpress.XtraEditors
             BaseEdit editor = args.Editor ?? new TextBoxEdit();
             editor.EditValue = args.DefaultResponse;
             var control = (Control)editor;
-            using (var form = new XtraForm { Text = args.Caption, FormBorderStyle = FormBorderStyle.FixedDialog, ClientSize = new Size(320, 110), MinimizeBox = false, MaximizeBox = false })
+            using (var form = new XtraInputBoxForm { Text = args.Caption, FormBorderStyle = FormBorderStyle.FixedDialog, ClientSize = new Size(320, 110), MinimizeBox = false, MaximizeBox = false })
             {
                 var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(150, 75) };
                 var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(235, 75) };
@@ -190,8 +203,51 @@ namespace DevExpress.XtraEditors.Repository
 {
     using DevExpress.XtraEditors.Mask;
 
-    /// <summary>The settings of an editor, shared by an editor control or a grid's cells.</summary>
+    /// <summary>
+    /// The settings of an editor, shared by an editor control or a grid's cells: whether the value can be
+    /// changed, and the handlers that turn a value into the editor's text and the typed text into a value.
+    /// </summary>
     public abstract class RepositoryItem
+    {
+        public bool ReadOnly { get; set; }
+
+        /// <summary>Asks for the value that the editor shows for a value.</summary>
+        public event ConvertEditValueEventHandler FormatEditValue;
+
+        /// <summary>Asks for the value that the editor's typed text stands for.</summary>
+        public event ConvertEditValueEventHandler ParseEditValue;
+
+        /// <summary>The value that the editor shows for <paramref name="value"/>: FormatEditValue's when handled.</summary>
+        internal object Format(object value)
+        {
+            var e = new ConvertEditValueEventArgs(value);
+            FormatEditValue?.Invoke(this, e);
+            return e.Handled ? e.Value : value;
+        }
+
+        /// <summary>Whether ParseEditValue handled <paramref name="text"/>, giving its value.</summary>
+        internal bool TryParse(object text, out object value)
+        {
+            var e = new ConvertEditValueEventArgs(text);
+            ParseEditValue?.Invoke(this, e);
+            value = e.Value;
+            return e.Handled;
+        }
+    }
+
+    /// <summary>The settings of a text editor.</summary>
+    public class RepositoryItemTextEdit : RepositoryItem
+    {
+    }
+
+    /// <summary>The settings of a number editor with spin buttons: whether it takes fractions.</summary>
+    public class RepositoryItemSpinEdit : RepositoryItemTextEdit
+    {
+        public bool IsFloatValue { get; set; } = true;
+    }
+
+    /// <summary>The settings of a text editor whose text runs over several lines (the suite drops a memo down).</summary>
+    public class RepositoryItemMemoExEdit : RepositoryItemTextEdit
     {
     }
 
@@ -222,6 +278,11 @@ namespace DevExpress.XtraEditors.Repository
     {
         private readonly CheckBox checkBox;
 
+        /// <summary>Settings of a grid's check cells, kept on a check box of their own.</summary>
+        public RepositoryItemCheckEdit() : this(new CheckBox())
+        {
+        }
+
         internal RepositoryItemCheckEdit(CheckBox checkBox) { this.checkBox = checkBox; }
 
         /// <summary>Whether the editor sizes itself to its text.</summary>
@@ -240,8 +301,9 @@ namespace DevExpress.XtraEditors.Repository
     }
 
     /// <summary>
-    /// The settings of a look-up editor, used for a grid's cells: the rows of its data source, the member
-    /// that each row shows and the member that it gives as the value.
+    /// The settings of a look-up editor, used for a grid's cells and a bar's edit item: the rows of its data
+    /// source, the member that each row shows and the member that it gives as the value. The suite's list
+    /// shows the <see cref="Columns"/>; the stand-in's list shows the display member.
     /// </summary>
     public class RepositoryItemLookUpEdit : RepositoryItem
     {
@@ -251,11 +313,104 @@ namespace DevExpress.XtraEditors.Repository
         public int DropDownRows { get; set; } = 7;
         public bool ShowHeader { get; set; } = true;
         public TextEditStyles TextEditStyle { get; set; }
+        public LookUpColumnInfoCollection Columns { get; } = new LookUpColumnInfoCollection();
+
+        /// <summary>
+        /// Each row of the data source as its value member and its display member; a member that a row lacks
+        /// gives the row itself.
+        /// </summary>
+        internal IEnumerable<KeyValuePair<object, object>> GetRows() =>
+            ((DataSource as IListSource)?.GetList() ?? DataSource as IEnumerable ?? Enumerable.Empty<object>()).Cast<object>()
+                .Select(r => new KeyValuePair<object, object>(ReadMember(r, ValueMember), ReadMember(r, DisplayMember)));
+
+        /// <summary>The display member of the row whose value member is <paramref name="value"/>; the value itself when no row has it.</summary>
+        internal object GetDisplayValue(object value)
+        {
+            foreach (KeyValuePair<object, object> row in GetRows())
+            {
+                if (Equals(row.Key, value))
+                {
+                    return row.Value;
+                }
+            }
+            return value;
+        }
+
+        private static object ReadMember(object row, string name)
+        {
+            PropertyDescriptor member = TypeDescriptor.GetProperties(row).Find(name ?? "", false);
+            return member == null ? row : member.GetValue(row);
+        }
     }
 }
 
 namespace DevExpress.XtraEditors.Controls
 {
+    /// <summary>A value that an editor turns into its text, or a typed text that it turns into its value.</summary>
+    public class ConvertEditValueEventArgs : EventArgs
+    {
+        public ConvertEditValueEventArgs(object value) { Value = value; }
+
+        public object Value { get; set; }
+
+        /// <summary>Whether the handler gave <see cref="Value"/>; otherwise the editor converts it itself.</summary>
+        public bool Handled { get; set; }
+    }
+
+    public delegate void ConvertEditValueEventHandler(object sender, ConvertEditValueEventArgs e);
+
+    /// <summary>A column of a look-up editor's list: the member of a row that it shows.</summary>
+    public class LookUpColumnInfo
+    {
+        public LookUpColumnInfo(string fieldName) { FieldName = fieldName; }
+
+        public string FieldName { get; set; }
+    }
+
+    /// <summary>The columns of a look-up editor's list.</summary>
+    public class LookUpColumnInfoCollection : Collection<LookUpColumnInfo>
+    {
+    }
+
+    /// <summary>What a button of a button editor shows and does.</summary>
+    public enum ButtonPredefines
+    {
+        Glyph,
+        Close,
+        Right,
+        Left,
+        Up,
+        Down,
+        OK,
+        Plus,
+        Minus,
+        Redo,
+        Undo,
+        Delete,
+        Ellipsis,
+        Combo,
+        SpinUp,
+        SpinDown,
+        SpinRight,
+        SpinLeft,
+        DropDown,
+        Search,
+        Clear,
+        Separator
+    }
+
+    /// <summary>A button of a button editor.</summary>
+    public class EditorButton
+    {
+        public EditorButton()
+        {
+        }
+
+        public EditorButton(ButtonPredefines kind) { Kind = kind; }
+
+        public ButtonPredefines Kind { get; set; } = ButtonPredefines.Ellipsis;
+    }
+
     /// <summary>Whether an editor's text can be typed.</summary>
     public enum TextEditStyles
     {

@@ -1,13 +1,20 @@
 // Stand-in for the control suite's grid (DevExpress.XtraGrid): a GridControl hosts a DataGridView that its
-// GridView fills from the data source, one row a record, with the view's columns, sort and row clicks.
+// GridView fills from the data source, one row a record, with the view's columns, sort and row clicks. When the
+// view is editable the table's cells edit the records (the typed text converted to the member's type), a
+// new-item row or the grid's embedded navigator (a ToolStrip under the table) adds a record to the data source,
+// and a changed row is validated when it loses the focus; the view raises its events from the table's own.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Data;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
@@ -21,19 +28,41 @@ namespace DevExpress.Data
         Ascending,
         Descending
     }
+
+    /// <summary>The type of an unbound column's values; Bound for a column that shows a member of the records.</summary>
+    public enum UnboundColumnType
+    {
+        Bound,
+        Integer,
+        Decimal,
+        DateTime,
+        String,
+        Boolean,
+        Object
+    }
 }
 
 namespace DevExpress.XtraGrid
 {
-    /// <summary>The grid control: shows its main view's rows.</summary>
+    /// <summary>The grid control: shows its main view's rows, with the embedded navigator under them when used.</summary>
     public class GridControl : UserControl, ISupportInitialize
     {
+        /// <summary>The handle of no row.</summary>
+        public const int InvalidRowHandle = int.MinValue;
+
+        /// <summary>The handle of the new-item row.</summary>
+        public const int NewItemRowHandle = int.MinValue + 1;
+
         private object dataSource;
+        private IBindingList boundList;
+        private bool useEmbeddedNavigator;
 
         public GridControl()
         {
             Table.Dock = DockStyle.Fill;
+            EmbeddedNavigator = new GridControlNavigator(this) { Dock = DockStyle.Bottom, Visible = false };
             Controls.Add(Table);
+            Controls.Add(EmbeddedNavigator);
         }
 
         internal DataGridView Table { get; } = new DataGridView
@@ -49,16 +78,41 @@ namespace DevExpress.XtraGrid
         public BaseView MainView { get; set; }
         public List<BaseView> ViewCollection { get; } = new List<BaseView>();
 
-        /// <summary>The records; the main view shows one row each.</summary>
+        /// <summary>The navigator under the rows; shown when <see cref="UseEmbeddedNavigator"/> is set.</summary>
+        public GridControlNavigator EmbeddedNavigator { get; }
+
+        public bool UseEmbeddedNavigator
+        {
+            get => useEmbeddedNavigator;
+            set
+            {
+                useEmbeddedNavigator = value;
+                EmbeddedNavigator.Visible = value;
+            }
+        }
+
+        /// <summary>The records; the main view shows one row each, and a binding list's changes show at once.</summary>
         public object DataSource
         {
             get => dataSource;
             set
             {
+                if (boundList != null)
+                {
+                    boundList.ListChanged -= OnListChanged;
+                }
                 dataSource = value;
-                (MainView as GridView)?.RefreshData();
+                boundList = ListBindingHelper.GetList(value) as IBindingList;
+                if (boundList != null)
+                {
+                    boundList.ListChanged += OnListChanged;
+                }
+                (MainView as ColumnView)?.OnDataSourceChanged();
             }
         }
+
+        /// <summary>Shows the data source's records again.</summary>
+        public void RefreshDataSource() => (MainView as ColumnView)?.RefreshData();
 
         public void BeginInit()
         {
@@ -67,6 +121,18 @@ namespace DevExpress.XtraGrid
         public void EndInit()
         {
         }
+
+        private void OnListChanged(object sender, ListChangedEventArgs e) => (MainView as ColumnView)?.OnListChanged();
+    }
+
+    /// <summary>The grid's navigator: its buttons move the main view's focus, add a record and remove the selected ones.</summary>
+    public class GridControlNavigator : ControlNavigator
+    {
+        private readonly GridControl gridControl;
+
+        internal GridControlNavigator(GridControl gridControl) { this.gridControl = gridControl; }
+
+        internal override void DoAction(NavigatorButtonType buttonType) => (gridControl.MainView as ColumnView)?.DoNavigatorAction(buttonType);
     }
 
     /// <summary>One sort key of a view.</summary>
@@ -92,9 +158,12 @@ namespace DevExpress.XtraGrid.Columns
         public bool AllowSort { get; set; } = true;
         public bool AllowGroup { get; set; } = true;
         public bool FixedWidth { get; set; }
+
+        /// <summary>Whether the column is offered among the columns that a user may show or hide.</summary>
+        public bool ShowInCustomizationForm { get; set; } = true;
     }
 
-    /// <summary>A column of a view: the record's member that it shows.</summary>
+    /// <summary>A column of a view: the record's member that it shows, or an unbound column whose values the view asks for.</summary>
     public class GridColumn
     {
         private string caption;
@@ -126,13 +195,22 @@ namespace DevExpress.XtraGrid.Columns
 
         public OptionsColumn OptionsColumn { get; } = new OptionsColumn();
 
-        /// <summary>The editor of the column's cells; the stand-in's grid shows them read-only.</summary>
-        public DevExpress.XtraEditors.Repository.RepositoryItem ColumnEdit { get; set; }
+        /// <summary>The editor of the column's cells: a check editor shows check boxes, a look-up editor its rows' display member.</summary>
+        public RepositoryItem ColumnEdit { get; set; }
 
-        /// <summary>The format string of the column's values.</summary>
+        /// <summary>The format of the column's values: a format string such as "N2", or a composite one such as "{0:N2} m".</summary>
         public string DisplayFormat { get; set; }
 
         public string ToolTip { get; set; }
+
+        /// <summary>The type of an unbound column's values, which the view's CustomUnboundColumnData gives and takes.</summary>
+        public UnboundColumnType UnboundType { get; set; }
+
+        /// <summary>The view whose columns hold this one.</summary>
+        public ColumnView View { get; internal set; }
+
+        /// <summary>The text of the column's header.</summary>
+        public string GetCaption() => Caption ?? "";
     }
 }
 
@@ -151,21 +229,956 @@ namespace DevExpress.XtraGrid.Views.Base
         {
         }
     }
+
+    /// <summary>An event about a row.</summary>
+    public class RowEventArgs : EventArgs
+    {
+        public RowEventArgs(int rowHandle) { RowHandle = rowHandle; }
+
+        public int RowHandle { get; }
+    }
+
+    /// <summary>An event about a row and its record.</summary>
+    public class RowObjectEventArgs : RowEventArgs
+    {
+        public RowObjectEventArgs(int rowHandle, object row) : base(rowHandle) { Row = row; }
+
+        public object Row { get; }
+    }
+
+    public delegate void RowObjectEventHandler(object sender, RowObjectEventArgs e);
+
+    /// <summary>Asks whether a changed row may be kept; an invalid one keeps the focus and shows <see cref="ErrorText"/>.</summary>
+    public class ValidateRowEventArgs : RowObjectEventArgs
+    {
+        public ValidateRowEventArgs(int rowHandle, object row) : base(rowHandle, row)
+        {
+        }
+
+        public bool Valid { get; set; } = true;
+        public string ErrorText { get; set; }
+    }
+
+    public delegate void ValidateRowEventHandler(object sender, ValidateRowEventArgs e);
+
+    /// <summary>Asks what a cell shows for its value.</summary>
+    public class CustomColumnDisplayTextEventArgs : EventArgs
+    {
+        public CustomColumnDisplayTextEventArgs(GridColumn column, object value, string displayText, int listSourceRowIndex)
+        {
+            Column = column;
+            Value = value;
+            DisplayText = displayText;
+            ListSourceRowIndex = listSourceRowIndex;
+        }
+
+        public GridColumn Column { get; }
+        public object Value { get; }
+        public string DisplayText { get; set; }
+
+        /// <summary>The record's index in the data source.</summary>
+        public int ListSourceRowIndex { get; }
+    }
+
+    public delegate void CustomColumnDisplayTextEventHandler(object sender, CustomColumnDisplayTextEventArgs e);
+
+    /// <summary>Asks for an unbound cell's value, or gives the value that a user typed into it.</summary>
+    public class CustomColumnDataEventArgs : EventArgs
+    {
+        public CustomColumnDataEventArgs(GridColumn column, int listSourceRowIndex, object row, object value, bool isGetData)
+        {
+            Column = column;
+            ListSourceRowIndex = listSourceRowIndex;
+            Row = row;
+            Value = value;
+            IsGetData = isGetData;
+        }
+
+        public GridColumn Column { get; }
+        public int ListSourceRowIndex { get; }
+        public object Row { get; }
+        public object Value { get; set; }
+        public bool IsGetData { get; }
+        public bool IsSetData => !IsGetData;
+    }
+
+    public delegate void CustomColumnDataEventHandler(object sender, CustomColumnDataEventArgs e);
+
+    /// <summary>The focus moved from one row to another.</summary>
+    public class FocusedRowChangedEventArgs : EventArgs
+    {
+        public FocusedRowChangedEventArgs(int prevFocusedRowHandle, int focusedRowHandle)
+        {
+            PrevFocusedRowHandle = prevFocusedRowHandle;
+            FocusedRowHandle = focusedRowHandle;
+        }
+
+        public int PrevFocusedRowHandle { get; }
+        public int FocusedRowHandle { get; }
+    }
+
+    public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);
+
+    /// <summary>A user changed a cell's value, which is now in the record.</summary>
+    public class CellValueChangedEventArgs : EventArgs
+    {
+        public CellValueChangedEventArgs(int rowHandle, GridColumn column, object value)
+        {
+            RowHandle = rowHandle;
+            Column = column;
+            Value = value;
+        }
+
+        public int RowHandle { get; }
+        public GridColumn Column { get; }
+        public object Value { get; }
+    }
+
+    public delegate void CellValueChangedEventHandler(object sender, CellValueChangedEventArgs e);
+
+    /// <summary>
+    /// A view of records in columns, on its grid control's table. A row's handle is its position in the view's
+    /// order; the new-item row has <see cref="GridControl.NewItemRowHandle"/>. A changed row is validated
+    /// (ValidateRow, then RowUpdated) when the focus leaves it or a record is added.
+    /// </summary>
+    public abstract class ColumnView : BaseView
+    {
+        private const string NewItemRowText = "Click here to add a new row";
+        private GridControl gridControl;
+        private List<object> rows = new List<object>();
+        private List<int> sourceIndexes = new List<int>();
+        private int newItemRow = -1;
+        private object modifiedRow;
+        private int focusedRowHandle = GridControl.InvalidRowHandle;
+        private int currentRow = -1;
+        private bool filling;
+        private bool writing;
+        private bool adding;
+        private int tableEvents;
+
+        protected ColumnView()
+        {
+            Columns = new GridColumnCollection(this);
+            SortInfo.Changed += (s, e) => RefreshData();
+        }
+
+        public GridColumnCollection Columns { get; }
+        public GridColumnSortInfoCollection SortInfo { get; } = new GridColumnSortInfoCollection();
+
+        /// <summary>Raised with a record that the new-item row or the navigator has just added.</summary>
+        public event InitNewRowEventHandler InitNewRow;
+
+        public event ValidateRowEventHandler ValidateRow;
+
+        /// <summary>Raised when a changed row has passed ValidateRow.</summary>
+        public event RowObjectEventHandler RowUpdated;
+
+        public event CustomColumnDisplayTextEventHandler CustomColumnDisplayText;
+        public event CustomColumnDataEventHandler CustomUnboundColumnData;
+        public event FocusedRowChangedEventHandler FocusedRowChanged;
+        public event CellValueChangedEventHandler CellValueChanged;
+
+        /// <summary>Raised before a cell's editor opens; cancel to keep the cell as it is.</summary>
+        public event CancelEventHandler ShowingEditor;
+
+        public event EventHandler DataSourceChanged;
+
+        public GridControl GridControl
+        {
+            get => gridControl;
+            set
+            {
+                if (gridControl == value)
+                {
+                    return;
+                }
+                gridControl = value;
+                Attach(gridControl.Table);
+            }
+        }
+
+        /// <summary>The handle of the current row; <see cref="GridControl.InvalidRowHandle"/> when there is none.</summary>
+        public int FocusedRowHandle
+        {
+            get
+            {
+                DataGridViewRow current = gridControl?.Table.CurrentRow;
+                return current == null ? GridControl.InvalidRowHandle : HandleOf(current.Index);
+            }
+            set
+            {
+                DataGridView table = gridControl?.Table;
+                int index = TableIndex(value);
+                if (table == null || index < 0 || index >= table.Rows.Count || table.Columns.Count == 0)
+                {
+                    return;
+                }
+                try
+                {
+                    table.CurrentCell = table[Math.Max(table.CurrentCell?.ColumnIndex ?? 0, 0), index];
+                }
+                catch (InvalidOperationException)
+                {
+                    // The open cell edit could not be ended, and the current cell keeps the focus.
+                    return;
+                }
+                if (!table.Rows[index].Selected)
+                {
+                    table.ClearSelection();
+                    table.Rows[index].Selected = true;
+                }
+            }
+        }
+
+        /// <summary>The column of the current cell.</summary>
+        public GridColumn FocusedColumn => gridControl?.Table.CurrentCell?.OwningColumn?.Tag as GridColumn;
+
+        /// <summary>Whether the view's cells can be edited.</summary>
+        internal virtual bool Editable => true;
+
+        internal virtual NewItemRowPosition NewItemRowPosition => NewItemRowPosition.None;
+
+        /// <summary>Whether the columns share the table's width.</summary>
+        internal virtual bool ColumnAutoWidth => true;
+
+        /// <summary>The handles of the selected rows.</summary>
+        public int[] GetSelectedRows() =>
+            gridControl == null ? new int[0] : gridControl.Table.SelectedRows.Cast<DataGridViewRow>().Where(r => r.Index != newItemRow).Select(r => HandleOf(r.Index)).OrderBy(i => i).ToArray();
+
+        /// <summary>The record of a row.</summary>
+        public object GetRow(int rowHandle) => IsDataRow(rowHandle) ? rows[rowHandle] : null;
+
+        /// <summary>The record of the current row; null when there is none.</summary>
+        public object GetFocusedRow() => GetRow(FocusedRowHandle);
+
+        /// <summary>Whether a handle is a record's row.</summary>
+        public bool IsDataRow(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Count;
+
+        /// <summary>The text that a cell shows.</summary>
+        public string GetRowCellDisplayText(int rowHandle, GridColumn column) => IsDataRow(rowHandle) && column != null ? DisplayText(rowHandle, column) : "";
+
+        /// <summary>Fills the table from the grid's data source, with the shown columns, in the sort's order; the focused record keeps the focus.</summary>
+        public void RefreshData()
+        {
+            if (gridControl == null)
+            {
+                return;
+            }
+            if (tableEvents > 0)
+            {
+                Later(RefreshData);
+                return;
+            }
+            DataGridView table = gridControl.Table;
+            if (table.IsCurrentCellInEditMode && !table.EndEdit())
+            {
+                table.CancelEdit();
+            }
+            object focused = table.SelectedRows.Count > 0 ? GetFocusedRow() : null;
+            int focusedColumn = table.CurrentCell?.ColumnIndex ?? 0;
+            filling = true;
+            try
+            {
+                table.CurrentCell = null;
+                ReadRows();
+                FillColumns(table);
+                FillRows(table);
+                int index = TableIndex(rows.IndexOf(focused));
+                if (focused != null && index >= 0 && index < table.Rows.Count && focusedColumn < table.Columns.Count)
+                {
+                    table.CurrentCell = table[focusedColumn, index];
+                }
+                else
+                {
+                    table.ClearSelection();
+                }
+            }
+            finally
+            {
+                filling = false;
+            }
+            currentRow = table.CurrentCell?.RowIndex ?? -1;
+            if (!rows.Contains(modifiedRow))
+            {
+                modifiedRow = null;
+            }
+            OnFocusedRowMoved();
+        }
+
+        /// <summary>Hooks the view to its grid's table.</summary>
+        internal virtual void Attach(DataGridView table)
+        {
+            table.CellClick += (s, e) => InTableEvent(() =>
+            {
+                if (!filling && e.RowIndex >= 0 && e.RowIndex == newItemRow)
+                {
+                    QueueAddNewRow(e.ColumnIndex);
+                }
+            });
+            table.CellBeginEdit += (s, e) => InTableEvent(() => OnCellBeginEdit(e));
+            table.EditingControlShowing += (s, e) => InTableEvent(() => OnEditingControlShowing(table, e));
+            table.CellValidating += (s, e) => InTableEvent(() => OnCellValidating(table, e));
+            table.CellValueChanged += (s, e) => InTableEvent(() => OnCellValueChanged(table, e));
+            table.CellEndEdit += (s, e) => InTableEvent(() => OnCellEndEdit(table, e));
+            table.CurrentCellDirtyStateChanged += (s, e) =>
+            {
+                if (table.IsCurrentCellDirty && table.CurrentCell is DataGridViewCheckBoxCell)
+                {
+                    table.CommitEdit(DataGridViewDataErrorContexts.Commit);
+                }
+            };
+            table.CurrentCellChanged += (s, e) => InTableEvent(() => OnCurrentCellChanged(table));
+            table.DataError += (s, e) => e.ThrowException = false;
+        }
+
+        /// <summary>The handle of a table row.</summary>
+        internal int HandleOf(int tableIndex) =>
+            tableIndex < 0 ? GridControl.InvalidRowHandle : tableIndex == newItemRow ? GridControl.NewItemRowHandle : tableIndex - (newItemRow == 0 ? 1 : 0);
+
+        internal void OnDataSourceChanged()
+        {
+            RefreshData();
+            DataSourceChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        internal void OnListChanged()
+        {
+            if (!writing && !filling)
+            {
+                RefreshData();
+            }
+        }
+
+        /// <summary>A navigator button's own action.</summary>
+        internal void DoNavigatorAction(NavigatorButtonType buttonType)
+        {
+            int handle = Math.Max(FocusedRowHandle, -1);
+            switch (buttonType)
+            {
+                case NavigatorButtonType.First:
+                    FocusedRowHandle = 0;
+                    break;
+                case NavigatorButtonType.Prev:
+                    FocusedRowHandle = Math.Max(handle - 1, 0);
+                    break;
+                case NavigatorButtonType.Next:
+                    FocusedRowHandle = Math.Min(handle + 1, rows.Count - 1);
+                    break;
+                case NavigatorButtonType.Last:
+                    FocusedRowHandle = rows.Count - 1;
+                    break;
+                case NavigatorButtonType.Append:
+                    AddNewRow();
+                    break;
+                case NavigatorButtonType.Remove:
+                    DeleteSelectedRows();
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Adds a new record to the data source (a list that can grow) and focuses its row, then raises
+        /// InitNewRow with its handle; the row is validated when it loses the focus. Nothing is added while the
+        /// changed row fails its validation.
+        /// </summary>
+        internal void AddNewRow()
+        {
+            if (gridControl == null || !PostEditor())
+            {
+                return;
+            }
+            var list = ListBindingHelper.GetList(gridControl.DataSource) as IList;
+            if (list == null || list.IsReadOnly || list.IsFixedSize)
+            {
+                return;
+            }
+            Type itemType = ListBindingHelper.GetListItemType(gridControl.DataSource);
+            object record;
+            writing = true;
+            try
+            {
+                if (list is IBindingList bindingList && bindingList.AllowNew)
+                {
+                    record = bindingList.AddNew();
+                    (list as ICancelAddNew)?.EndNew(list.IndexOf(record));
+                    (record as IEditableObject)?.EndEdit();
+                }
+                else if (itemType.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    record = Activator.CreateInstance(itemType);
+                    list.Add(record);
+                }
+                else
+                {
+                    return;
+                }
+            }
+            finally
+            {
+                writing = false;
+            }
+            RefreshData();
+            int handle = rows.IndexOf(record);
+            FocusedRowHandle = handle;
+            modifiedRow = record;
+            InitNewRow?.Invoke(this, new InitNewRowEventArgs(handle));
+            UpdateRow(record);
+        }
+
+        /// <summary>Removes the records of the selected rows (or of the focused row) from the data source.</summary>
+        internal void DeleteSelectedRows()
+        {
+            var list = ListBindingHelper.GetList(gridControl?.DataSource) as IList;
+            if (list == null || list.IsReadOnly || list.IsFixedSize)
+            {
+                return;
+            }
+            int[] handles = GetSelectedRows();
+            object[] records = (handles.Length > 0 ? handles : new[] { FocusedRowHandle }).Select(GetRow).Where(r => r != null).ToArray();
+            if (gridControl.Table.IsCurrentCellInEditMode)
+            {
+                gridControl.Table.CancelEdit();
+            }
+            writing = true;
+            try
+            {
+                foreach (object record in records)
+                {
+                    list.Remove(record);
+                }
+            }
+            finally
+            {
+                writing = false;
+            }
+            RefreshData();
+        }
+
+        private void InTableEvent(Action action)
+        {
+            tableEvents++;
+            try
+            {
+                action();
+            }
+            finally
+            {
+                tableEvents--;
+            }
+        }
+
+        /// <summary>Runs an action once the table's event is over.</summary>
+        private void Later(Action action)
+        {
+            if (gridControl.IsHandleCreated)
+            {
+                gridControl.BeginInvoke((Action)(() =>
+                {
+                    if (!gridControl.IsDisposed)
+                    {
+                        action();
+                    }
+                }));
+            }
+            else
+            {
+                action();
+            }
+        }
+
+        private int TableIndex(int rowHandle) =>
+            rowHandle == GridControl.NewItemRowHandle ? newItemRow : rowHandle < 0 ? -1 : rowHandle + (newItemRow == 0 ? 1 : 0);
+
+        /// <summary>Reads the records in the sort's order, each with its index in the data source.</summary>
+        private void ReadRows()
+        {
+            IEnumerable source = ListBindingHelper.GetList(gridControl.DataSource) as IEnumerable ?? Enumerable.Empty<object>();
+            IOrderedEnumerable<KeyValuePair<object, int>> sorted = source.Cast<object>().Select((r, i) => new KeyValuePair<object, int>(r, i)).OrderBy(r => 0);
+            foreach (GridColumnSortInfo sort in SortInfo.Where(s => s.SortOrder != ColumnSortOrder.None))
+            {
+                Func<KeyValuePair<object, int>, object> key = r => Value(r.Key, r.Value, sort.Column);
+                sorted = sort.SortOrder == ColumnSortOrder.Ascending ? sorted.ThenBy(key) : sorted.ThenByDescending(key);
+            }
+            List<KeyValuePair<object, int>> read = sorted.ToList();
+            rows = read.Select(r => r.Key).ToList();
+            sourceIndexes = read.Select(r => r.Value).ToList();
+        }
+
+        /// <summary>A table column for each shown column: check boxes for a bool member or a check editor, text otherwise.</summary>
+        private void FillColumns(DataGridView table)
+        {
+            table.Rows.Clear();
+            table.Columns.Clear();
+            table.ReadOnly = false;
+            table.RowHeadersVisible = Editable;
+            table.AutoSizeColumnsMode = ColumnAutoWidth ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;
+            foreach (GridColumn column in Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex))
+            {
+                PropertyDescriptor member = Member(column);
+                Type type = column.UnboundType == UnboundColumnType.Boolean ? typeof(bool) : member?.PropertyType;
+                bool check = column.ColumnEdit is RepositoryItemCheckEdit || (column.ColumnEdit == null && (type == typeof(bool) || type == typeof(bool?)));
+                DataGridViewColumn tableColumn = check ? new DataGridViewCheckBoxColumn() : (DataGridViewColumn)new DataGridViewTextBoxColumn();
+                tableColumn.Name = column.Name ?? column.FieldName;
+                tableColumn.HeaderText = column.Caption;
+                tableColumn.ToolTipText = column.ToolTip;
+                tableColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
+                tableColumn.Resizable = column.OptionsColumn.FixedWidth ? DataGridViewTriState.False : DataGridViewTriState.True;
+                tableColumn.ReadOnly = !column.OptionsColumn.AllowEdit || (column.ColumnEdit?.ReadOnly ?? false) || (member?.IsReadOnly ?? false);
+                tableColumn.Tag = column;
+                if (column.ColumnEdit is RepositoryItemMemoExEdit)
+                {
+                    tableColumn.DefaultCellStyle.WrapMode = DataGridViewTriState.True;
+                }
+                table.Columns.Add(tableColumn);
+            }
+            table.ReadOnly = !Editable;
+        }
+
+        /// <summary>A row a record, between the new-item row where the view shows one.</summary>
+        private void FillRows(DataGridView table)
+        {
+            newItemRow = -1;
+            if (table.Columns.Count == 0)
+            {
+                return;
+            }
+            if (Editable && NewItemRowPosition == NewItemRowPosition.Top)
+            {
+                AddNewItemRow(table);
+            }
+            for (int handle = 0; handle < rows.Count; handle++)
+            {
+                table.Rows.Add(table.Columns.Cast<DataGridViewColumn>().Select(c => CellValue(handle, c)).ToArray());
+            }
+            if (Editable && NewItemRowPosition == NewItemRowPosition.Bottom)
+            {
+                AddNewItemRow(table);
+            }
+        }
+
+        private void AddNewItemRow(DataGridView table)
+        {
+            newItemRow = table.Rows.Add();
+            DataGridViewRow row = table.Rows[newItemRow];
+            row.DefaultCellStyle.ForeColor = SystemColors.GrayText;
+            DataGridViewCell first = row.Cells.OfType<DataGridViewTextBoxCell>().FirstOrDefault();
+            if (first != null)
+            {
+                first.Value = NewItemRowText;
+            }
+        }
+
+        /// <summary>Shows a record's values again, with their display texts.</summary>
+        private void UpdateRow(object record)
+        {
+            int handle = rows.IndexOf(record);
+            DataGridView table = gridControl?.Table;
+            int index = TableIndex(handle);
+            if (table == null || handle < 0 || index >= table.Rows.Count)
+            {
+                return;
+            }
+            filling = true;
+            try
+            {
+                foreach (DataGridViewCell cell in table.Rows[index].Cells)
+                {
+                    if (!(cell == table.CurrentCell && table.IsCurrentCellInEditMode))
+                    {
+                        cell.Value = CellValue(handle, cell.OwningColumn);
+                    }
+                }
+            }
+            finally
+            {
+                filling = false;
+            }
+        }
+
+        private object CellValue(int rowHandle, DataGridViewColumn tableColumn)
+        {
+            var column = (GridColumn)tableColumn.Tag;
+            return tableColumn is DataGridViewCheckBoxColumn ? (object)(Value(rowHandle, column) is bool value && value) : DisplayText(rowHandle, column);
+        }
+
+        /// <summary>The text of a cell: what its editor shows, in the display format, then CustomColumnDisplayText's.</summary>
+        private string DisplayText(int rowHandle, GridColumn column)
+        {
+            object value = Value(rowHandle, column);
+            var e = new CustomColumnDisplayTextEventArgs(column, value, FormatValue(Shown(column, value), column.DisplayFormat), sourceIndexes[rowHandle]);
+            CustomColumnDisplayText?.Invoke(this, e);
+            return e.DisplayText;
+        }
+
+        /// <summary>The text that a cell's editor starts with: what the editor shows, unformatted.</summary>
+        private string EditText(int rowHandle, GridColumn column) => Convert.ToString(Shown(column, Value(rowHandle, column)), CultureInfo.CurrentCulture);
+
+        /// <summary>What a column's editor shows for a value: FormatEditValue's value, then a look-up row's display member.</summary>
+        private static object Shown(GridColumn column, object value)
+        {
+            object shown = column.ColumnEdit == null ? value : column.ColumnEdit.Format(value);
+            return column.ColumnEdit is RepositoryItemLookUpEdit lookUp ? lookUp.GetDisplayValue(shown) : shown;
+        }
+
+        private static string FormatValue(object value, string format)
+        {
+            if (value == null || string.IsNullOrEmpty(format))
+            {
+                return Convert.ToString(value, CultureInfo.CurrentCulture) ?? "";
+            }
+            if (format.Contains("{"))
+            {
+                return string.Format(CultureInfo.CurrentCulture, format, value);
+            }
+            return value is IFormattable formattable ? formattable.ToString(format, CultureInfo.CurrentCulture) : value.ToString();
+        }
+
+        private object Value(int rowHandle, GridColumn column) => Value(rows[rowHandle], sourceIndexes[rowHandle], column);
+
+        /// <summary>A record's value in a column: its member's, or an unbound column's from CustomUnboundColumnData.</summary>
+        private object Value(object record, int sourceIndex, GridColumn column)
+        {
+            if (column.UnboundType != UnboundColumnType.Bound)
+            {
+                var e = new CustomColumnDataEventArgs(column, sourceIndex, record, null, true);
+                CustomUnboundColumnData?.Invoke(this, e);
+                return e.Value;
+            }
+            return TypeDescriptor.GetProperties(record).Find(column.FieldName ?? "", false)?.GetValue(record);
+        }
+
+        /// <summary>Puts a value into a record's member, or gives it to CustomUnboundColumnData for an unbound column.</summary>
+        private void Write(int rowHandle, GridColumn column, object value)
+        {
+            object record = rows[rowHandle];
+            writing = true;
+            try
+            {
+                if (column.UnboundType != UnboundColumnType.Bound)
+                {
+                    CustomUnboundColumnData?.Invoke(this, new CustomColumnDataEventArgs(column, sourceIndexes[rowHandle], record, value, false));
+                    return;
+                }
+                PropertyDescriptor member = TypeDescriptor.GetProperties(record).Find(column.FieldName ?? "", false);
+                if (member != null && !member.IsReadOnly)
+                {
+                    member.SetValue(record, value);
+                }
+            }
+            finally
+            {
+                writing = false;
+            }
+        }
+
+        /// <summary>The member of the data source's records that a bound column shows.</summary>
+        private PropertyDescriptor Member(GridColumn column) =>
+            column.UnboundType != UnboundColumnType.Bound || gridControl.DataSource == null ? null : ListBindingHelper.GetListItemProperties(gridControl.DataSource).Find(column.FieldName ?? "", false);
+
+        /// <summary>The type of a column's values.</summary>
+        private Type ValueType(GridColumn column)
+        {
+            switch (column.UnboundType)
+            {
+                case UnboundColumnType.Bound:
+                    return Member(column)?.PropertyType ?? typeof(object);
+                case UnboundColumnType.Integer:
+                    return typeof(int);
+                case UnboundColumnType.Decimal:
+                    return typeof(decimal);
+                case UnboundColumnType.DateTime:
+                    return typeof(DateTime);
+                case UnboundColumnType.Boolean:
+                    return typeof(bool);
+                case UnboundColumnType.String:
+                    return typeof(string);
+                default:
+                    return typeof(object);
+            }
+        }
+
+        /// <summary>The value that a typed text stands for: ParseEditValue's, a look-up row's value, or the text converted to the column's type.</summary>
+        private bool TryParse(GridColumn column, object text, out object value)
+        {
+            if (column.ColumnEdit != null && column.ColumnEdit.TryParse(text, out value))
+            {
+                return true;
+            }
+            if (column.ColumnEdit is RepositoryItemLookUpEdit lookUp)
+            {
+                foreach (KeyValuePair<object, object> row in lookUp.GetRows())
+                {
+                    if (Convert.ToString(row.Value, CultureInfo.CurrentCulture) == Convert.ToString(text, CultureInfo.CurrentCulture))
+                    {
+                        value = row.Key;
+                        return true;
+                    }
+                }
+            }
+            Type type = ValueType(column);
+            Type underlying = Nullable.GetUnderlyingType(type) ?? type;
+            value = text;
+            string typed = Convert.ToString(text, CultureInfo.CurrentCulture);
+            if (type == typeof(object) || type.IsInstanceOfType(text))
+            {
+                return true;
+            }
+            if (string.IsNullOrEmpty(typed) && (!type.IsValueType || underlying != type))
+            {
+                value = null;
+                return true;
+            }
+            try
+            {
+                value = underlying.IsEnum ? Enum.Parse(underlying, typed, true) : Convert.ChangeType(typed, underlying, CultureInfo.CurrentCulture);
+                return true;
+            }
+            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException || e is ArgumentException)
+            {
+                return false;
+            }
+        }
+
+        private void OnCellBeginEdit(DataGridViewCellCancelEventArgs e)
+        {
+            if (filling)
+            {
+                return;
+            }
+            if (e.RowIndex == newItemRow)
+            {
+                e.Cancel = true;
+                QueueAddNewRow(e.ColumnIndex);
+                return;
+            }
+            var showing = new CancelEventArgs();
+            ShowingEditor?.Invoke(this, showing);
+            e.Cancel = showing.Cancel;
+        }
+
+        /// <summary>A text cell's editor starts with the value as the editor shows it, not with the cell's display text.</summary>
+        private void OnEditingControlShowing(DataGridView table, DataGridViewEditingControlShowingEventArgs e)
+        {
+            DataGridViewCell cell = table.CurrentCell;
+            if (e.Control is TextBox && cell != null && cell.OwningColumn.Tag is GridColumn column && IsDataRow(HandleOf(cell.RowIndex)))
+            {
+                e.Control.Text = EditText(HandleOf(cell.RowIndex), column);
+            }
+        }
+
+        /// <summary>A typed text that its column's type cannot take keeps the editor open, with its error.</summary>
+        private void OnCellValidating(DataGridView table, DataGridViewCellValidatingEventArgs e)
+        {
+            if (filling || !table.IsCurrentCellInEditMode || e.RowIndex == newItemRow || !(table.CurrentCell is DataGridViewTextBoxCell cell) || !(cell.OwningColumn.Tag is GridColumn column))
+            {
+                return;
+            }
+            bool valid = TryParse(column, e.FormattedValue, out object _);
+            cell.ErrorText = valid ? "" : "Invalid value";
+            e.Cancel = !valid;
+        }
+
+        /// <summary>Puts an edited cell's value into the record, then raises CellValueChanged.</summary>
+        private void OnCellValueChanged(DataGridView table, DataGridViewCellEventArgs e)
+        {
+            if (filling || e.RowIndex < 0 || e.RowIndex == newItemRow || !(table.Columns[e.ColumnIndex].Tag is GridColumn column))
+            {
+                return;
+            }
+            int handle = HandleOf(e.RowIndex);
+            object record = GetRow(handle);
+            DataGridViewCell cell = table[e.ColumnIndex, e.RowIndex];
+            object value;
+            if (cell is DataGridViewCheckBoxCell)
+            {
+                value = cell.Value is bool isChecked && isChecked;
+            }
+            else if (!TryParse(column, cell.Value, out value) || Equals(value, Value(handle, column)))
+            {
+                Later(() => UpdateRow(record));
+                return;
+            }
+            Write(handle, column, value);
+            modifiedRow = record;
+            CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(handle, column, value));
+            Later(() => UpdateRow(record));
+        }
+
+        private void OnCellEndEdit(DataGridView table, DataGridViewCellEventArgs e)
+        {
+            table[e.ColumnIndex, e.RowIndex].ErrorText = "";
+            object record = GetRow(HandleOf(e.RowIndex));
+            if (!filling && record != null)
+            {
+                Later(() => UpdateRow(record));
+            }
+        }
+
+        /// <summary>
+        /// The focus leaving a changed row validates it; a row that fails ValidateRow takes the focus back once the
+        /// table's event is over (the table has no row validation of its own under Mono).
+        /// </summary>
+        private void OnCurrentCellChanged(DataGridView table)
+        {
+            if (filling)
+            {
+                return;
+            }
+            int left = currentRow;
+            currentRow = table.CurrentCell?.RowIndex ?? -1;
+            object record = modifiedRow;
+            if (left != currentRow && record != null && left >= 0 && GetRow(HandleOf(left)) == record && !ValidateModifiedRow())
+            {
+                Later(() => FocusedRowHandle = rows.IndexOf(record));
+                return;
+            }
+            OnFocusedRowMoved();
+        }
+
+        /// <summary>Raises ValidateRow for the changed row: an invalid row shows its error; a valid one raises RowUpdated.</summary>
+        private bool ValidateModifiedRow()
+        {
+            object record = modifiedRow;
+            int handle = rows.IndexOf(record);
+            int index = TableIndex(handle);
+            DataGridViewRow row = index >= 0 && index < gridControl.Table.Rows.Count ? gridControl.Table.Rows[index] : null;
+            var e = new ValidateRowEventArgs(handle, record);
+            ValidateRow?.Invoke(this, e);
+            if (!e.Valid)
+            {
+                if (row != null)
+                {
+                    row.ErrorText = string.IsNullOrEmpty(e.ErrorText) ? "Invalid row" : e.ErrorText;
+                }
+                return false;
+            }
+            if (row != null)
+            {
+                row.ErrorText = "";
+            }
+            modifiedRow = null;
+            RowUpdated?.Invoke(this, new RowObjectEventArgs(handle, record));
+            return true;
+        }
+
+        /// <summary>Ends the open cell edit and validates the changed row; false when either fails.</summary>
+        private bool PostEditor()
+        {
+            DataGridView table = gridControl.Table;
+            if (table.IsCurrentCellInEditMode && !table.EndEdit())
+            {
+                return false;
+            }
+            return modifiedRow == null || ValidateModifiedRow();
+        }
+
+        /// <summary>Adds a record once the table's event is over, then opens the clicked column's editor on it.</summary>
+        private void QueueAddNewRow(int columnIndex)
+        {
+            if (adding)
+            {
+                return;
+            }
+            adding = true;
+            Later(() =>
+            {
+                adding = false;
+                AddNewRow();
+                DataGridView table = gridControl.Table;
+                int index = TableIndex(FocusedRowHandle);
+                if (GetFocusedRow() != null && columnIndex >= 0 && columnIndex < table.Columns.Count && index >= 0)
+                {
+                    table.CurrentCell = table[columnIndex, index];
+                    table.BeginEdit(true);
+                }
+            });
+        }
+
+        private void OnFocusedRowMoved()
+        {
+            int handle = FocusedRowHandle;
+            if (handle == focusedRowHandle)
+            {
+                return;
+            }
+            int previous = focusedRowHandle;
+            focusedRowHandle = handle;
+            FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(previous, handle));
+        }
+    }
 }
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
-    /// <summary>What a user may do with a view's rows.</summary>
+    /// <summary>What a user may do with a view's rows: edit them when editable and not read-only.</summary>
     public class GridOptionsBehavior
     {
-        public bool Editable { get; set; } = true;
-        public bool ReadOnly { get; set; }
+        private bool editable = true;
+        private bool readOnly;
+
+        internal event EventHandler Changed;
+
+        public bool Editable
+        {
+            get => editable;
+            set
+            {
+                editable = value;
+                Changed?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public bool ReadOnly
+        {
+            get => readOnly;
+            set
+            {
+                readOnly = value;
+                Changed?.Invoke(this, EventArgs.Empty);
+            }
+        }
+    }
+
+    /// <summary>Where a view shows the row that adds a record.</summary>
+    public enum NewItemRowPosition
+    {
+        None,
+        Top,
+        Bottom
     }
 
     /// <summary>What a view shows besides its rows.</summary>
     public class GridOptionsView
     {
+        private bool columnAutoWidth = true;
+        private NewItemRowPosition newItemRowPosition;
+
+        internal event EventHandler Changed;
+
+        /// <summary>Whether the panel to group rows by is shown; the stand-in's view has none.</summary>
         public bool ShowGroupPanel { get; set; } = true;
+
+        /// <summary>Whether the columns share the view's width.</summary>
+        public bool ColumnAutoWidth
+        {
+            get => columnAutoWidth;
+            set
+            {
+                columnAutoWidth = value;
+                Changed?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>Where the row that adds a record is; an editable view only shows it.</summary>
+        public NewItemRowPosition NewItemRowPosition
+        {
+            get => newItemRowPosition;
+            set
+            {
+                newItemRowPosition = value;
+                Changed?.Invoke(this, EventArgs.Empty);
+            }
+        }
     }
 
     /// <summary>The sort keys of a view.</summary>
@@ -184,15 +1197,47 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
     }
 
-    /// <summary>The columns of a view.</summary>
+    /// <summary>The columns of a view; each column knows its view.</summary>
     public class GridColumnCollection : Collection<GridColumn>
     {
+        private readonly ColumnView view;
+
+        internal GridColumnCollection(ColumnView view) { this.view = view; }
+
         public void AddRange(GridColumn[] columns)
         {
             foreach (GridColumn column in columns)
             {
                 Add(column);
             }
+        }
+
+        protected override void InsertItem(int index, GridColumn item)
+        {
+            item.View = view;
+            base.InsertItem(index, item);
+        }
+
+        protected override void SetItem(int index, GridColumn item)
+        {
+            this[index].View = null;
+            item.View = view;
+            base.SetItem(index, item);
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            this[index].View = null;
+            base.RemoveItem(index);
+        }
+
+        protected override void ClearItems()
+        {
+            foreach (GridColumn column in this)
+            {
+                column.View = null;
+            }
+            base.ClearItems();
         }
     }
 
@@ -206,85 +1251,72 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public delegate void RowClickEventHandler(object sender, RowClickEventArgs e);
 
-    /// <summary>The plain grid view: a row a record, sorted by its sort keys.</summary>
-    public class GridView : BaseView
+    /// <summary>A record that the view has just added, by its handle.</summary>
+    public class InitNewRowEventArgs : RowEventArgs
     {
-        private GridControl gridControl;
-        private List<object> rows = new List<object>();
-
-        public GridView()
+        public InitNewRowEventArgs(int rowHandle) : base(rowHandle)
         {
-            SortInfo.Changed += (s, e) => RefreshData();
+        }
+    }
+
+    public delegate void InitNewRowEventHandler(object sender, InitNewRowEventArgs e);
+
+    /// <summary>Asks for the editor of a column's filter list.</summary>
+    public class FilterPopupExcelPrepareTemplateEventArgs : EventArgs
+    {
+        public FilterPopupExcelPrepareTemplateEventArgs(GridColumn column, RepositoryItem template)
+        {
+            Column = column;
+            Template = template;
         }
 
-        public GridColumnCollection Columns { get; } = new GridColumnCollection();
-        public GridColumnSortInfoCollection SortInfo { get; } = new GridColumnSortInfoCollection();
+        public GridColumn Column { get; }
+        public RepositoryItem Template { get; set; }
+    }
+
+    public delegate void FilterPopupExcelPrepareTemplateEventHandler(object sender, FilterPopupExcelPrepareTemplateEventArgs e);
+
+    /// <summary>The plain grid view: a row a record, sorted by its sort keys, with its options and row clicks.</summary>
+    public class GridView : ColumnView
+    {
+        public GridView()
+        {
+            OptionsBehavior.Changed += (s, e) => RefreshData();
+            OptionsView.Changed += (s, e) => RefreshData();
+        }
+
         public GridOptionsBehavior OptionsBehavior { get; } = new GridOptionsBehavior();
         public GridOptionsView OptionsView { get; } = new GridOptionsView();
 
         public event RowClickEventHandler RowClick;
 
-        public GridControl GridControl
+#pragma warning disable CS0067 // The stand-in's columns have no filter list, so nothing asks for its editor.
+        public event FilterPopupExcelPrepareTemplateEventHandler FilterPopupExcelPrepareTemplate;
+#pragma warning restore CS0067
+
+        internal override bool Editable => OptionsBehavior.Editable && !OptionsBehavior.ReadOnly;
+
+        internal override NewItemRowPosition NewItemRowPosition => OptionsView.NewItemRowPosition;
+
+        internal override bool ColumnAutoWidth => OptionsView.ColumnAutoWidth;
+
+        internal override void Attach(DataGridView table)
         {
-            get => gridControl;
-            set
+            base.Attach(table);
+            table.CellMouseClick += (s, e) =>
             {
-                gridControl = value;
-                gridControl.Table.CellMouseClick += (s, e) =>
+                if (e.RowIndex >= 0)
                 {
-                    if (e.RowIndex >= 0)
-                    {
-                        RowClick?.Invoke(this, new RowClickEventArgs(e, e.RowIndex));
-                    }
-                };
-                gridControl.Table.CellMouseDoubleClick += (s, e) =>
+                    RowClick?.Invoke(this, new RowClickEventArgs(e, HandleOf(e.RowIndex)));
+                }
+            };
+            table.CellMouseDoubleClick += (s, e) =>
+            {
+                if (e.RowIndex >= 0)
                 {
-                    if (e.RowIndex >= 0)
-                    {
-                        RowClick?.Invoke(this, new RowClickEventArgs(new MouseEventArgs(e.Button, 2, e.X, e.Y, e.Delta), e.RowIndex));
-                    }
-                };
-            }
+                    RowClick?.Invoke(this, new RowClickEventArgs(new MouseEventArgs(e.Button, 2, e.X, e.Y, e.Delta), HandleOf(e.RowIndex)));
+                }
+            };
         }
-
-        /// <summary>The handles of the selected rows.</summary>
-        public int[] GetSelectedRows() => gridControl.Table.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index).OrderBy(i => i).ToArray();
-
-        /// <summary>The record of a row.</summary>
-        public object GetRow(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Count ? rows[rowHandle] : null;
-
-        /// <summary>Fills the table from the grid's data source, with the shown columns, in the sort's order.</summary>
-        public void RefreshData()
-        {
-            if (gridControl == null)
-            {
-                return;
-            }
-            DataGridView table = gridControl.Table;
-            List<GridColumn> shown = Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToList();
-            IEnumerable<object> records = (gridControl.DataSource as IEnumerable)?.Cast<object>() ?? Enumerable.Empty<object>();
-            IOrderedEnumerable<object> sorted = records.OrderBy(r => 0);
-            foreach (GridColumnSortInfo sort in SortInfo.Where(s => s.SortOrder != ColumnSortOrder.None))
-            {
-                Func<object, object> key = r => Value(r, sort.Column);
-                sorted = sort.SortOrder == ColumnSortOrder.Ascending ? sorted.ThenBy(key) : sorted.ThenByDescending(key);
-            }
-            rows = sorted.ToList();
-            table.Columns.Clear();
-            foreach (GridColumn column in shown)
-            {
-                var tableColumn = new DataGridViewTextBoxColumn { Name = column.Name ?? column.FieldName, HeaderText = column.Caption, ToolTipText = column.ToolTip, SortMode = DataGridViewColumnSortMode.NotSortable, Resizable = column.OptionsColumn.FixedWidth ? DataGridViewTriState.False : DataGridViewTriState.True };
-                tableColumn.DefaultCellStyle.Format = column.DisplayFormat;
-                table.Columns.Add(tableColumn);
-            }
-            foreach (object record in rows)
-            {
-                table.Rows.Add(shown.Select(c => Value(record, c)).ToArray());
-            }
-            table.ClearSelection();
-        }
-
-        private static object Value(object record, GridColumn column) =>
-            TypeDescriptor.GetProperties(record).Find(column.FieldName, false)?.GetValue(record);
     }
 }

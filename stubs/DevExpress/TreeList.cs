@@ -30,8 +30,21 @@ namespace DevExpress.XtraTreeList.Nodes
         public int Id { get; }
         internal object Record { get; }
 
+        /// <summary>The node's children: none, the stand-in's list being flat.</summary>
+        public TreeListNodes Nodes { get; } = new TreeListNodes();
+
+        public bool HasChildren => Nodes.Count > 0;
+
         /// <summary>The node's value in a column.</summary>
         public object GetValue(TreeListColumn column) => TreeList.ReadMember(Record, column.FieldName);
+    }
+
+    /// <summary>The children of a node.</summary>
+    public class TreeListNodes : ReadOnlyCollection<TreeListNode>
+    {
+        internal TreeListNodes() : base(new List<TreeListNode>())
+        {
+        }
     }
 }
 
@@ -336,7 +349,7 @@ namespace DevExpress.XtraTreeList
                     CustomNodeCellEdit?.Invoke(this, edit);
                     var lookUp = edit.RepositoryItem as RepositoryItemLookUpEdit;
                     object value = node.GetValue(column);
-                    var display = new GetNodeDisplayValueEventArgs(node, column, lookUp == null ? value : LookUpRows(lookUp).FirstOrDefault(r => Equals(r.Key, value)).Value);
+                    var display = new GetNodeDisplayValueEventArgs(node, column, lookUp == null ? value : lookUp.GetRows().FirstOrDefault(r => Equals(r.Key, value)).Value);
                     GetNodeDisplayValue?.Invoke(this, display);
                     row.Cells.Add(new DataGridViewTextBoxCell { Value = Convert.ToString(display.Value), Tag = lookUp });
                 }
@@ -352,11 +365,6 @@ namespace DevExpress.XtraTreeList
             filling = false;
         }
 
-        /// <summary>A look-up's rows: each row's value member and display member.</summary>
-        private static IEnumerable<KeyValuePair<object, object>> LookUpRows(RepositoryItemLookUpEdit lookUp) =>
-            ((lookUp.DataSource as IListSource)?.GetList() ?? lookUp.DataSource as IEnumerable ?? Enumerable.Empty<object>()).Cast<object>()
-                .Select(r => new KeyValuePair<object, object>(ReadMember(r, lookUp.ValueMember), ReadMember(r, lookUp.DisplayMember)));
-
         /// <summary>Offers a look-up cell's rows in a menu; the row chosen becomes the node's value.</summary>
         private void ShowLookUp(int rowIndex, int columnIndex)
         {
@@ -365,7 +373,7 @@ namespace DevExpress.XtraTreeList
                 return;
             }
             var menu = new ContextMenuStrip();
-            foreach (KeyValuePair<object, object> lookUpRow in LookUpRows(lookUp))
+            foreach (KeyValuePair<object, object> lookUpRow in lookUp.GetRows())
             {
                 menu.Items.Add(Convert.ToString(lookUpRow.Value), null, (s, e) =>
                 {

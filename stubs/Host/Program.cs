@@ -1,8 +1,10 @@
-// Stand-in for the host program: `Host.exe [MODEL.xml] [--run CLASS] [--pick ID[,ID...]]...`.
+// Stand-in for the host program: `Host.exe [MODEL.xml] [--run CLASS] [--pick ID[,ID...]]... [--point X,Y,Z]...`.
 // Opens the model, loads the add-ins whose manifests lie beside it and starts them; then either shows the
-// window, or with --run runs one command, saves the model and exits. OnShutdown runs at exit.
+// window, or with --run runs one command, saves the model and exits. --pick queues the answers to the picks,
+// --point the points that a placement of family instances takes. OnShutdown runs at exit.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
@@ -27,6 +29,11 @@ namespace Host
                 else if (args[i] == "--pick")
                 {
                     Selection.QueuedPicks.Enqueue(args[++i].Split(',').Select(id => new ElementId(int.Parse(id))).ToArray());
+                }
+                else if (args[i] == "--point")
+                {
+                    double[] c = args[++i].Split(',').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+                    Selection.QueuedPoints.Enqueue(new XYZ(c[0], c[1], c[2]));
                 }
                 else
                 {

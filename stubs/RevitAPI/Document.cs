@@ -1,5 +1,5 @@
-// Stand-in for the host's API (Autodesk.Revit.DB documents and transactions): a model held in memory,
-// read from and saved to the stand-in's own XML model file (ModelXml), not the host's file format.
+// Stand-in for the host's API (Autodesk.Revit.DB documents, transactions and transaction groups): a model
+// held in memory, read from and saved to the stand-in's own XML model file (ModelXml), not the host's file format.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,19 +10,25 @@ using Autodesk.Revit.Exceptions;
 namespace Autodesk.Revit.DB
 {
     /// <summary>An open model.</summary>
-    public class Document
+    public partial class Document
     {
         private readonly Dictionary<ElementId, Element> elements = new Dictionary<ElementId, Element>();
         private readonly Dictionary<string, Category> categories = new Dictionary<string, Category>();
+        private readonly Stack<Stack<Action>> groups = new Stack<Stack<Action>>();
         private Stack<Action> undo;
 
         internal Document(Application application, string pathName)
         {
             Application = application;
             PathName = pathName;
+            Create = new Creation.Document(this);
         }
 
         public Application Application { get; }
+
+        /// <summary>Creates new elements in this document.</summary>
+        public Creation.Document Create { get; }
+
         public string PathName { get; private set; }
         public string Title => System.IO.Path.GetFileNameWithoutExtension(PathName);
         public bool IsModifiable => undo != null;
@@ -57,29 +63,112 @@ namespace Autodesk.Revit.DB
             return category;
         }
 
+        /// <summary>
+        /// Deletes the element and the elements that depend on it (a family's types, a type's instances, an
+        /// instance's nested instances); gives the ids of all that were deleted.
+        /// </summary>
+        public ICollection<ElementId> Delete(ElementId elementId)
+        {
+            var deleted = new List<ElementId>();
+            Element element = GetElement(elementId);
+            if (element == null)
+            {
+                throw new ArgumentException("The element does not exist in the document.", nameof(elementId));
+            }
+            RequireTransaction();
+            Remove(element, deleted);
+            return deleted;
+        }
+
+        private void Remove(Element element, List<ElementId> deleted)
+        {
+            foreach (Element dependent in elements.Values.Where(element.Owns).ToList())
+            {
+                Remove(dependent, deleted);
+            }
+            Changing(() => elements[element.Id] = element);
+            elements.Remove(element.Id);
+            deleted.Add(element.Id);
+        }
+
         internal void Add(Element element)
         {
             element.Document = this;
             elements[element.Id] = element;
         }
 
-        /// <summary>Called before every change: refuses it outside a transaction, and records how to undo it.</summary>
-        internal void Changing(Action undoChange)
+        /// <summary>Adds an element made by a change: it takes the next free id, and a rollback takes it out again.</summary>
+        internal void AddNew(Element element)
+        {
+            element.Id = new ElementId(elements.Keys.Select(id => id.IntegerValue).DefaultIfEmpty(0).Max() + 1);
+            Changing(() => elements.Remove(element.Id));
+            Add(element);
+        }
+
+        /// <summary>Refuses a change outside a transaction.</summary>
+        internal void RequireTransaction()
         {
             if (undo == null)
             {
                 throw new ModificationOutsideTransactionException();
             }
+        }
+
+        /// <summary>Called before every change: refuses it outside a transaction, and records how to undo it.</summary>
+        internal void Changing(Action undoChange)
+        {
+            RequireTransaction();
             undo.Push(undoChange);
         }
 
         internal void BeginChanges() => undo = new Stack<Action>();
 
+        /// <summary>Ends the open transaction: a kept one joins the open transaction group, if any, which may still roll it back.</summary>
         internal void EndChanges(bool keep)
         {
             Stack<Action> changes = undo;
             undo = null;
-            while (!keep && changes.Count > 0)
+            End(changes, keep);
+        }
+
+        /// <summary>Opens a transaction group, which gathers the transactions committed while it is open.</summary>
+        internal Stack<Action> BeginGroup()
+        {
+            if (IsModifiable)
+            {
+                throw new InvalidOperationException("A transaction group cannot start while a transaction is open.");
+            }
+            var group = new Stack<Action>();
+            groups.Push(group);
+            return group;
+        }
+
+        /// <summary>Ends the innermost transaction group: kept, its changes join the group around it, if any.</summary>
+        internal void EndGroup(Stack<Action> group, bool keep)
+        {
+            if (IsModifiable || groups.Peek() != group)
+            {
+                throw new InvalidOperationException("A transaction or an inner transaction group is still open.");
+            }
+            End(groups.Pop(), keep);
+        }
+
+        private void End(Stack<Action> changes, bool keep)
+        {
+            if (keep)
+            {
+                if (groups.Count > 0)
+                {
+                    groups.Peek().Push(() => Undo(changes));
+                }
+                return;
+            }
+            Undo(changes);
+        }
+
+        private static void Undo(Stack<Action> changes)
+        {
+            while (changes.Count > 0)
             {
                 changes.Pop()();
             }
@@ -145,6 +234,67 @@ namespace Autodesk.Revit.DB
                 throw new InvalidOperationException("The transaction has not been started.");
             }
             document.EndChanges(keep);
+            return status = result;
+        }
+    }
+
+    /// <summary>
+    /// A set of transactions that are kept or rolled back together: RollBack (or Dispose before the group
+    /// ends) undoes every transaction committed inside it.
+    /// </summary>
+    public class TransactionGroup : IDisposable
+    {
+        private readonly Document document;
+        private readonly string name;
+        private Stack<Action> changes;
+        private TransactionStatus status = TransactionStatus.Uninitialized;
+
+        public TransactionGroup(Document document, string name)
+        {
+            this.document = document;
+            this.name = name;
+        }
+
+        public string GetName() => name;
+
+        public bool HasStarted() => status == TransactionStatus.Started;
+
+        public TransactionStatus GetStatus() => status;
+
+        public TransactionStatus Start()
+        {
+            if (status != TransactionStatus.Uninitialized)
+            {
+                throw new InvalidOperationException("The transaction group has already been started.");
+            }
+            changes = document.BeginGroup();
+            return status = TransactionStatus.Started;
+        }
+
+        /// <summary>Keeps the group's transactions.</summary>
+        public TransactionStatus Commit() => End(true, TransactionStatus.Committed);
+
+        /// <summary>Keeps the group's transactions, merged into one (the host's undo list shows one entry).</summary>
+        public TransactionStatus Assimilate() => End(true, TransactionStatus.Committed);
+
+        /// <summary>Undoes every transaction committed in the group.</summary>
+        public TransactionStatus RollBack() => End(false, TransactionStatus.RolledBack);
+
+        public void Dispose()
+        {
+            if (HasStarted())
+            {
+                RollBack();
+            }
+        }
+
+        private TransactionStatus End(bool keep, TransactionStatus result)
+        {
+            if (!HasStarted())
+            {
+                throw new InvalidOperationException("The transaction group has not been started.");
+            }
+            document.EndGroup(changes, keep);
             return status = result;
         }
     }

@@ -24,6 +24,14 @@ namespace Autodesk.Revit.DB
         public override string ToString() => IntegerValue.ToString();
     }
 
+    /// <summary>A reference to an element, as a pick or a placement gives it (the stand-in refers to no part of its geometry).</summary>
+    public class Reference
+    {
+        public Reference(Element element) { ElementId = element.Id; }
+
+        public ElementId ElementId { get; }
+    }
+
     /// <summary>A category of elements, found in its document by name.</summary>
     public class Category
     {
@@ -69,7 +77,13 @@ namespace Autodesk.Revit.DB
             internal set => location = value;
         }
 
+        /// <summary>False once the element is no longer in its document (deleted, or its creation rolled back).</summary>
+        public bool IsValidObject => Document != null && Document.GetElement(Id) == this;
+
         public Parameter LookupParameter(string parameterName) => Parameters.FirstOrDefault(p => p.Definition.Name == parameterName);
+
+        /// <summary>Whether <paramref name="other"/> depends on this element, so that deleting this one deletes it too.</summary>
+        internal virtual bool Owns(Element other) => false;
 
         /// <summary>Reads what this class adds to the model file's element attributes.</summary>
         internal virtual void ReadAttributes(Func<string, string> attribute) { }
@@ -86,6 +100,11 @@ namespace Autodesk.Revit.DB
         internal override void ReadAttributes(Func<string, string> attribute) => Elevation = ModelXml.ToDouble(attribute("Elevation"));
 
         internal override void WriteAttributes(Action<string, object> attribute) => attribute("Elevation", Elevation);
+    }
+
+    /// <summary>A named reference plane of the model.</summary>
+    public class ReferencePlane : Element
+    {
     }
 
     /// <summary>Where an element stands.</summary>
@@ -212,12 +231,22 @@ namespace Autodesk.Revit.DB
         public bool Set(int number) => StorageType == StorageType.Integer && Store(number);
         public bool Set(ElementId id) => StorageType == StorageType.ElementId && Store(id);
 
-        private bool Store(object newValue)
+        /// <summary>A copy of this parameter, with its value, on <paramref name="element"/>.</summary>
+        internal Parameter CopyTo(Element element) => new Parameter(element, Definition.Name, StorageType, value, IsReadOnly);
+
+        /// <summary>Takes the value of <paramref name="other"/>, even when read-only (a family reload overwriting a type's values).</summary>
+        internal void Overwrite(Parameter other)
         {
-            if (IsReadOnly)
+            if (other.StorageType == StorageType)
             {
-                return false;
+                Replace(other.value);
             }
+        }
+
+        private bool Store(object newValue) => !IsReadOnly && Replace(newValue);
+
+        private bool Replace(object newValue)
+        {
             object old = value;
             Element.Document?.Changing(() => value = old);
             value = newValue;

@@ -1,4 +1,5 @@
 // Stand-in for the host's API (Autodesk.Revit.DB geometry): points, lines and transforms with real vector math.
+// The stand-in's elements have no geometry of their own, so a geometry point refers to no element.
 using System;
 using System.Globalization;
 
@@ -100,8 +101,42 @@ namespace Autodesk.Revit.DB
             return new Transform(x, y, z, origin - (x * origin.X + y * origin.Y + z * origin.Z));
         }
 
+        /// <summary>The transform that undoes this one.</summary>
+        public Transform Inverse
+        {
+            get
+            {
+                // The rows of the inverted basis are the cross products of the other two columns, over the determinant.
+                XYZ r0 = BasisY.CrossProduct(BasisZ), r1 = BasisZ.CrossProduct(BasisX), r2 = BasisX.CrossProduct(BasisY);
+                double determinant = BasisX.DotProduct(r0);
+                if (Math.Abs(determinant) < 1e-12)
+                {
+                    throw new InvalidOperationException("The transform cannot be inverted.");
+                }
+                r0 = r0 * (1 / determinant);
+                r1 = r1 * (1 / determinant);
+                r2 = r2 * (1 / determinant);
+                var basis = new Transform(new XYZ(r0.X, r1.X, r2.X), new XYZ(r0.Y, r1.Y, r2.Y), new XYZ(r0.Z, r1.Z, r2.Z), XYZ.Zero);
+                return new Transform(basis.BasisX, basis.BasisY, basis.BasisZ, basis.OfVector(Origin) * -1);
+            }
+        }
+
         public XYZ OfVector(XYZ v) => BasisX * v.X + BasisY * v.Y + BasisZ * v.Z;
 
         public XYZ OfPoint(XYZ p) => Origin + OfVector(p);
+    }
+
+    /// <summary>A point of geometry.</summary>
+    public class Point
+    {
+        private Point(XYZ coord) { Coord = coord; }
+
+        /// <summary>A free point, which refers to no element, as in the host.</summary>
+        public static Point Create(XYZ coord) => new Point(coord);
+
+        public XYZ Coord { get; }
+
+        /// <summary>The element geometry that the point belongs to: none, since no stand-in element has geometry.</summary>
+        public Reference Reference { get; }
     }
 }

@@ -1,6 +1,9 @@
 // Stand-in for the host's file format: the stand-in's own plain XML model file, one <Element> a line
-// with its class, category, name, level, location and parameters.
+// with its class, category, name, level, location and parameters (a family also with its instance
+// parameters and nested instances), and one <Setting> for each text that an add-in stored in the model.
+// A family file is a model file of the same format.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
@@ -42,11 +45,22 @@ namespace Autodesk.Revit.DB
                 }
                 foreach (XElement p in node.Elements("Parameter"))
                 {
-                    var storage = (StorageType)Enum.Parse(typeof(StorageType), (string)p.Attribute("StorageType") ?? nameof(StorageType.String));
-                    element.Parameters.Add(new Parameter(element, (string)p.Attribute("Name"), storage, ReadValue(storage, (string)p.Attribute("Value")), (bool?)p.Attribute("ReadOnly") ?? false));
+                    element.Parameters.Add(ReadParameter(p, element));
+                }
+                if (element is Family family)
+                {
+                    family.InstanceParameters.AddRange(node.Elements("InstanceParameter").Select(p => ReadParameter(p, family)));
+                    family.Components = node.Elements("Component").Select(c => new FamilyComponent(new ElementId((int)c.Attribute("Symbol")), ReadPoint(c, ""))).ToList();
                 }
                 document.Add(element);
-                SetName(element, (string)node.Attribute("Name"));
+                if (!(element is FamilyInstance))
+                {
+                    SetName(element, (string)node.Attribute("Name"));
+                }
+            }
+            foreach (XElement setting in model.Elements("Setting"))
+            {
+                document.StoredSettings[(Guid.Parse((string)setting.Attribute("Schema")), (string)setting.Attribute("Field"))] = setting.Value;
             }
             document.ActiveView = (View)document.GetElement(new ElementId((int?)model.Attribute("ActiveView") ?? -1)) ?? new FilteredElementCollector(document).OfClass(typeof(View)).Cast<View>().FirstOrDefault();
             return document;
@@ -83,16 +97,31 @@ namespace Autodesk.Revit.DB
                 {
                     node.Add(new XElement("Line", Coordinates("0", curve.Curve.GetEndPoint(0)), Coordinates("1", curve.Curve.GetEndPoint(1))));
                 }
-                foreach (Parameter p in element.Parameters)
+                node.Add(element.Parameters.Select(p => WriteParameter("Parameter", p)));
+                if (element is Family family)
                 {
-                    node.Add(new XElement("Parameter", new XAttribute("Name", p.Definition.Name), new XAttribute("StorageType", p.StorageType),
-                        new XAttribute("Value", p.StorageType == StorageType.ElementId ? p.AsElementId().IntegerValue.ToString() : p.AsValueString() ?? ""),
-                        new XAttribute("ReadOnly", p.IsReadOnly)));
+                    node.Add(family.InstanceParameters.Select(p => WriteParameter("InstanceParameter", p)));
+                    node.Add(family.Components.Select(c => new XElement("Component", new XAttribute("Symbol", c.SymbolId.IntegerValue), Coordinates("", c.Point))));
                 }
                 root.Add(node);
             }
+            foreach (KeyValuePair<(Guid Schema, string Field), string> setting in document.StoredSettings.OrderBy(s => s.Key.Schema).ThenBy(s => s.Key.Field, StringComparer.Ordinal))
+            {
+                root.Add(new XElement("Setting", new XAttribute("Schema", setting.Key.Schema), new XAttribute("Field", setting.Key.Field), setting.Value));
+            }
             new XDocument(root).Save(path);
         }
+
+        private static Parameter ReadParameter(XElement node, Element element)
+        {
+            var storage = (StorageType)Enum.Parse(typeof(StorageType), (string)node.Attribute("StorageType") ?? nameof(StorageType.String));
+            return new Parameter(element, (string)node.Attribute("Name"), storage, ReadValue(storage, (string)node.Attribute("Value")), (bool?)node.Attribute("ReadOnly") ?? false);
+        }
+
+        private static XElement WriteParameter(string tag, Parameter p) =>
+            new XElement(tag, new XAttribute("Name", p.Definition.Name), new XAttribute("StorageType", p.StorageType),
+                new XAttribute("Value", p.StorageType == StorageType.ElementId ? p.AsElementId().IntegerValue.ToString() : p.AsValueString() ?? ""),
+                new XAttribute("ReadOnly", p.IsReadOnly));
 
         private static void SetName(Element element, string name)
         {

@@ -1,12 +1,14 @@
 // Stand-in for the host's API (Autodesk.Revit.UI): the command and application contracts, the objects
-// that the host hands to a command, and the ribbon that records what an add-in registers. Ribbon images
-// are System.Drawing images here (the host's are WPF image sources).
+// that the host hands to a command, the placement of family instances, and the ribbon that records what an
+// add-in registers. Ribbon images are System.Drawing images here (the host's are WPF image sources).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using OperationCanceledException = Autodesk.Revit.Exceptions.OperationCanceledException;
 
 namespace Autodesk.Revit.UI
 {
@@ -82,6 +84,64 @@ namespace Autodesk.Revit.UI
         public UIApplication Application => UIApplication.Current;
         public View ActiveView => Document.ActiveView;
         public Selection.Selection Selection { get; }
+
+        /// <summary>
+        /// Lets the user place instances of <paramref name="familySymbol"/>, one at each point that the user gives,
+        /// each in its own transaction, on the active view's level, until the user ends the placement: that throws
+        /// OperationCanceledException, as the host does, and keeps the instances placed. The points are the queued
+        /// ones (the host's --point) when any are queued, else asked for in a dialog. The stand-in has no faces:
+        /// every instance stands at its point, hosted on no face, whatever the options' FaceBasedPlacementType.
+        /// </summary>
+        public void PromptForFamilyInstancePlacement(FamilySymbol familySymbol, PromptForFamilyInstancePlacementOptions options)
+        {
+            if (Document.IsModifiable)
+            {
+                throw new InvalidOperationException("The placement opens its own transactions, so it cannot start in an open one.");
+            }
+            if (familySymbol?.Document != Document)
+            {
+                throw new ArgumentException("The type is not a type of this document.", nameof(familySymbol));
+            }
+            bool queued = UI.Selection.Selection.QueuedPoints.Count > 0;
+            var level = Document.GetElement(Document.ActiveView?.LevelId) as Level;
+            while (true)
+            {
+                XYZ point = Selection.NextPoint(queued, "Place " + familySymbol.Name);
+                if (point == null)
+                {
+                    throw new OperationCanceledException();
+                }
+                using (var transaction = new Transaction(Document, "Place " + familySymbol.Name))
+                {
+                    transaction.Start();
+                    familySymbol.Activate();
+                    if (level != null)
+                    {
+                        Document.Create.NewFamilyInstance(point, familySymbol, level, StructuralType.NonStructural);
+                    }
+                    else
+                    {
+                        Document.Create.NewFamilyInstance(point, familySymbol, StructuralType.NonStructural);
+                    }
+                    transaction.Commit();
+                }
+            }
+        }
+    }
+
+    /// <summary>How face-based family instances are placed.</summary>
+    public enum FaceBasedPlacementType
+    {
+        Default = 0,
+        PlaceOnVerticalFace = 1,
+        PlaceOnFace = 2,
+        PlaceOnWorkPlane = 3
+    }
+
+    /// <summary>The options of PromptForFamilyInstancePlacement.</summary>
+    public class PromptForFamilyInstancePlacementOptions
+    {
+        public FaceBasedPlacementType FaceBasedPlacementType { get; set; } = FaceBasedPlacementType.Default;
     }
 
     /// <summary>What the host hands to an application at start: the ribbon to add to.</summary>
@@ -263,6 +323,7 @@ namespace Autodesk.Revit.UI
 namespace Autodesk.Revit.UI.Selection
 {
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
     using System.Windows.Forms;
     using Autodesk.Revit.DB;
@@ -279,14 +340,6 @@ namespace Autodesk.Revit.UI.Selection
         LinkedElement
     }
 
-    /// <summary>A picked element.</summary>
-    public class Reference
-    {
-        public Reference(Element element) { ElementId = element.Id; }
-
-        public ElementId ElementId { get; }
-    }
-
     /// <summary>
     /// The selected elements of a document's window, and the picks that the user makes there: a pick takes
     /// the next queued answer (the host's --pick), else shows a small dialog of the elements to choose from.
@@ -301,12 +354,53 @@ namespace Autodesk.Revit.UI.Selection
         /// <summary>The answers that the next picks take, in order, before any dialog is shown (the host's --pick).</summary>
         public static Queue<ElementId[]> QueuedPicks { get; } = new Queue<ElementId[]>();
 
+        /// <summary>The points that the next placements take, in order, before any dialog is shown (the host's --point).</summary>
+        public static Queue<XYZ> QueuedPoints { get; } = new Queue<XYZ>();
+
         public ICollection<ElementId> GetElementIds() => selected.ToList();
 
         public void SetElementIds(ICollection<ElementId> ids) => selected = ids.ToList();
 
         /// <summary>Asks for one element; Cancel throws OperationCanceledException.</summary>
         public Reference PickObject(ObjectType objectType, string statusPrompt) => new Reference(document.GetElement(Pick(statusPrompt)[0]));
+
+        /// <summary>
+        /// The next point of a placement: in <paramref name="queued"/> mode the next queued point, null when none is
+        /// left; else the point that a dialog asks for, null when it is cancelled.
+        /// </summary>
+        internal XYZ NextPoint(bool queued, string prompt)
+        {
+            if (queued)
+            {
+                return QueuedPoints.Count > 0 ? QueuedPoints.Dequeue() : null;
+            }
+            return AskPoint(prompt);
+        }
+
+        /// <summary>Asks for a point, written "X, Y, Z" in feet; null when the dialog is cancelled.</summary>
+        private static XYZ AskPoint(string prompt)
+        {
+            using (var form = new Form { Text = prompt, Width = 360, Height = 140, StartPosition = FormStartPosition.CenterParent })
+            {
+                var label = new Label { Text = "Point X, Y, Z (feet); Cancel ends", Dock = DockStyle.Top };
+                var text = new TextBox { Text = "0, 0, 0", Dock = DockStyle.Top };
+                var ok = new Button { Text = "OK", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
+                var cancel = new Button { Text = "Cancel", Dock = DockStyle.Bottom, DialogResult = DialogResult.Cancel };
+                form.Controls.AddRange(new Control[] { text, label, ok, cancel });
+                form.AcceptButton = ok;
+                form.CancelButton = cancel;
+                while (form.ShowDialog() == DialogResult.OK)
+                {
+                    double[] c = text.Text.Split(',').Select(v => double.TryParse(v.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : double.NaN).ToArray();
+                    if (c.Length == 3 && !c.Any(double.IsNaN))
+                    {
+                        return new XYZ(c[0], c[1], c[2]);
+                    }
+                    MessageBox.Show("Write the point as three numbers: X, Y, Z.", prompt);
+                }
+                return null;
+            }
+        }
 
         private ElementId[] Pick(string prompt)
         {

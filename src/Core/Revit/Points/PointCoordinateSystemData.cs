@@ -55,7 +55,7 @@ namespace alleBex.Core.Revit.Points
             }
         }
 
-        internal override IDocumentSource GetConfigurationSchema()
+        internal override IDocumentSource CreateEditor()
         {
             return null;
         }
