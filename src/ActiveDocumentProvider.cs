@@ -16,6 +16,12 @@ namespace alleBex
         /// <summary>As <see cref="Invoke"/>.</summary>
         internal static Document Get() => Invoke();
 
+        /// <summary>As <see cref="Invoke"/>.</summary>
+        internal static Document GetActive() => Invoke();
+
+        /// <summary>What the active document offers the family browser.</summary>
+        internal static DocumentContext GetCurrent() => new DocumentContext(Application?.ActiveUIDocument);
+
         /// <summary>The host's application.</summary>
         internal static RevitApplication GetApplication() => Application?.Application;
     }

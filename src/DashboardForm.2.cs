@@ -127,6 +127,7 @@ namespace alleBex
       // nothing to check.
       frd.CardViewGroupIndex = CardViewGroupCheckButtons.Select(cb => cb.Checked).ToList().IndexOf(true);
       frd.FilterButtonIndex = FilterCheckButtons.Select(cb => cb.Checked).ToList().IndexOf(true);
+      Revit.FamilyBrowser.RememberedDataToJSON(Revit.FamilyBrowser.RememberedDataJSONPath);
     }
     #endregion
 

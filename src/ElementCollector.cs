@@ -1,10 +1,16 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
 using Autodesk.Revit.UI;
 
 namespace alleBex
 {
-    /// <summary>Gives the add-in's parts their shared objects, and registers their panes with the host.</summary>
+    /// <summary>Gives the add-in's parts their shared objects, registers their panes with the host, and keeps the windows that commands open.</summary>
     internal static class ElementCollector
     {
+        private static readonly Dictionary<Type, Func<Form>> Windows = new Dictionary<Type, Func<Form>>();
+
         /// <summary>What the host handed the add-in at its start.</summary>
         internal static UIControlledApplication Application { get; set; }
 
@@ -16,6 +22,23 @@ namespace alleBex
         {
             var pane = new TPane();
             Application.RegisterDockablePane(pane.PaneId, pane.PaneTitle, pane);
+        }
+
+        /// <summary>Registers <typeparamref name="TForm"/> as the window that the command <typeparamref name="TCommand"/> opens.</summary>
+        internal static void Register<TCommand, TForm>() where TCommand : ExternalCommandBase where TForm : Form, new() => Windows[typeof(TCommand)] = () => new TForm();
+
+        /// <summary>
+        /// Shows the window registered for <paramref name="command"/>, beside the host's window: the open one when
+        /// there is one, else a new one.
+        /// </summary>
+        internal static Form ShowWindow(ExternalCommandBase command)
+        {
+            Func<Form> create = Windows[command.GetType()];
+            Form window = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Tag == (object)create) ?? create();
+            window.Tag = create;
+            window.Show(DialogResultProvider.OwnerWindow);
+            window.Activate();
+            return window;
         }
     }
 }

@@ -64,6 +64,14 @@ namespace alleBex
             { 15208, 420 }, // SelectionFilterForm: the dialog's size
             { 15212, 355 },
             { 15220, 2 },   // SelectionFilterForm: a double click on a row picks its filter
+            { 35096, 1 },   // ModelLevelFamilySelection: a browser item's family is loaded from its library file
+            { 35112, 1 },   // TryLoadFamilySymbol: an item of a SketchUp library is flagged
+            { 35124, 5 },   // TryLoadFamilySymbol: the missing-type message, five parts (slots 0 to 4)
+            { 35132, 1 },
+            { 35136, 2 },
+            { 35140, 3 },
+            { 35144, 4 },
+            { 35152, 1 },   // TryLoadFamilySymbol: a found type returns true
         };
 
         internal static double GetDouble(int key) => Known.TryGetValue(key, out double value) ? value : 0;

@@ -9,6 +9,9 @@ namespace alleBex
 
         /// <summary>Takes the messages kept under <paramref name="key"/> out of the store; false when there were none.</summary>
         internal static bool TryGet(string key, out string message) => Messages.TryRemove(key, out message);
+
+        /// <summary>The message kept under <paramref name="key"/>, or the key itself when none is.</summary>
+        internal static string Resolve(string key) => Messages.TryGetValue(key, out string message) ? message : key;
     }
 
     /// <summary>The add-in's warning messages, kept in <see cref="MessageResolver"/> under <see cref="Key"/>.</summary>

@@ -90,6 +90,7 @@ namespace alleBex
 
 
                 RememberedHotKeysWriter.Write(StaticInstanceHolder94.GetRememberedData(ActiveDocumentProvider.GetActive()), hotKeys);
+                Revit.FamilyBrowser.RememberedDataToJSON(Revit.FamilyBrowser.RememberedDataJSONPath);
 
             }
         }

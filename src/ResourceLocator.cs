@@ -17,4 +17,10 @@ namespace alleBex
         /// <summary>The font of the add-in's windows.</summary>
         internal Font Theme => SystemFonts.MessageBoxFont;
     }
+
+    /// <summary>The product's name as a window's title shows it.</summary>
+    internal class ApplicationInfo
+    {
+        internal string Title => new ResourceLocator().DefaultTitle;
+    }
 }

@@ -28,6 +28,8 @@ namespace alleBex
         internal static bool IsEmpty(IEnumerable source) => !source.Cast<object>().Any();
         internal static bool IsNullOrEmpty(IEnumerable source) => source == null || !source.Cast<object>().Any();
         internal static HashSet<T> ToHashSet<T>(IEnumerable<T> source) => new HashSet<T>(source);
+        internal static bool Any<T>(IEnumerable<T> source) => source.Any();
+        internal static IEnumerable<T> AsSequence<T>(T item) => new[] { item };
     }
 
     internal static class MenuWriter
@@ -126,6 +128,8 @@ namespace alleBex
     {
         internal static bool IsMissing(string path) => !System.IO.File.Exists(path);
         internal static string Combine(string first, string second) => string.Concat(first, second);
+        internal static bool IsBlank(string text) => string.IsNullOrWhiteSpace(text);
+        internal static bool AreEqual(string first, string second) => string.Equals(first, second);
         internal static string Replace(string text, string pattern, string replacement) => System.Text.RegularExpressions.Regex.Replace(text, pattern, replacement);
     }
 }

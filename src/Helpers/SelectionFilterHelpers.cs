@@ -21,6 +21,7 @@ namespace alleBex
     {
         internal static string Get(string first, string second, string third) => string.Concat(first, second, third);
         internal static string Invoke(string first, string second, string third) => string.Concat(first, second, third);
+        internal static string Format(string first, string second, string third) => string.Concat(first, second, third);
     }
 
     internal static class PaneTitleTemplate
@@ -51,6 +52,7 @@ namespace alleBex
     internal static class SingletonHolder844
     {
         internal static bool Get(string path) => File.Exists(path);
+        internal static bool Check(string path) => File.Exists(path);
     }
 
     internal static class StaticHolder66
@@ -97,6 +99,7 @@ namespace alleBex
     {
         internal static IEnumerable<T> ForEach<T>(IEnumerable<T> source, Action<T> action) => source.Select(item => { action(item); return item; }).ToList();
         internal static IEnumerable<T> Each<T>(IEnumerable<T> source, Action<T> action) => ForEach(source, action);
+        internal static string Join(IEnumerable<string> parts, string separator) => string.Join(separator, parts);
     }
 
     internal static class FilterPropertySetter
@@ -293,6 +296,7 @@ namespace alleBex
     internal static class SingletonHolder130
     {
         internal static string Invoke(string format, object argument) => string.Format(format, argument);
+        internal static string Get(string format, object argument) => string.Format(format, argument);
     }
 
     internal static class BarItemImages

@@ -13,6 +13,7 @@ namespace alleBex
     {
         internal static string Invoke(string first, string second) => string.Concat(first, second);
         internal static string Format(string first, string second) => string.Concat(first, second);
+        internal static string Get(string first, string second) => string.Concat(first, second);
     }
 
     internal static class InstanceHolder0022

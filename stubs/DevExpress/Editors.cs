@@ -1,6 +1,6 @@
 // Stand-in for the control suite's editors (DevExpress.XtraEditors): forms, the check box and combo box
-// editors and the input box, each on the nearest WinForms control, and the editor settings (repository items)
-// that a grid's cells and a bar's edit item take.
+// editors, the check button, the hyperlink label and the input box, each on the nearest WinForms control, and
+// the editor settings (repository items) that a grid's cells and a bar's edit item take.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,6 +9,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 
@@ -30,6 +31,21 @@ namespace DevExpress.XtraEditors
         public LabelControl() { AutoSize = true; }
     }
 
+    /// <summary>A label that shows its text as a link: a click on it raises HyperlinkClick as well as Click.</summary>
+    public class HyperlinkLabelControl : LinkLabel, BaseControl
+    {
+        public HyperlinkLabelControl() { AutoSize = true; }
+
+        /// <summary>Raised when the link is clicked, with the link's target: the link's data, or the text when it has none.</summary>
+        public event HyperlinkClickEventHandler HyperlinkClick;
+
+        protected override void OnLinkClicked(LinkLabelLinkClickedEventArgs e)
+        {
+            base.OnLinkClicked(e);
+            HyperlinkClick?.Invoke(this, new HyperlinkClickEventArgs { Link = e.Link?.LinkData as string ?? Text, Text = Text, MouseArgs = new MouseEventArgs(e.Button, 1, 0, 0, 0) });
+        }
+    }
+
     /// <summary>A text editor.</summary>
     public class TextEdit : TextBox, BaseEdit, BaseControl
     {
@@ -43,6 +59,52 @@ namespace DevExpress.XtraEditors
     /// <summary>A button.</summary>
     public class SimpleButton : Button
     {
+    }
+
+    /// <summary>The image of a button.</summary>
+    public class SimpleButtonImageOptions
+    {
+        private readonly ButtonBase button;
+
+        internal SimpleButtonImageOptions(ButtonBase button) { this.button = button; }
+
+        public Image Image
+        {
+            get => button.Image;
+            set => button.Image = value;
+        }
+    }
+
+    /// <summary>
+    /// A button that a click checks or unchecks, staying pressed while checked: a CheckBox with a button's look.
+    /// Checking a button of a group (a <see cref="GroupIndex"/> of 0 or more) unchecks the buttons of the same
+    /// group beside it.
+    /// </summary>
+    public class CheckButton : CheckBox, BaseControl
+    {
+        public CheckButton()
+        {
+            Appearance = Appearance.Button;
+            TextAlign = ContentAlignment.MiddleCenter;
+            ImageOptions = new SimpleButtonImageOptions(this);
+        }
+
+        public SimpleButtonImageOptions ImageOptions { get; }
+
+        /// <summary>The group of buttons that the button is one of; -1 for none.</summary>
+        public int GroupIndex { get; set; } = -1;
+
+        protected override void OnCheckedChanged(EventArgs e)
+        {
+            base.OnCheckedChanged(e);
+            if (Checked && GroupIndex >= 0 && Parent != null)
+            {
+                foreach (CheckButton other in Parent.Controls.OfType<CheckButton>().Where(b => b != this && b.GroupIndex == GroupIndex))
+                {
+                    other.Checked = false;
+                }
+            }
+        }
     }
 
     /// <summary>A captioned group of controls.</summary>

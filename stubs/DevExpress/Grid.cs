@@ -3,6 +3,8 @@
 // view is editable the table's cells edit the records (the typed text converted to the member's type), a
 // new-item row or the grid's embedded navigator (a ToolStrip under the table) adds a record to the data source,
 // and a changed row is validated when it loses the focus; the view raises its events from the table's own.
+// A tile view (Tiles.cs) shows the records as tiles in the table's place. A click raises the view's MouseDown
+// with the grid's coordinates, which CalcHitInfo turns into the row and column under them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,11 +15,14 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Data;
+using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraGrid.Views.Grid.ViewInfo;
+using DevExpress.XtraGrid.Views.Tile;
 
 namespace DevExpress.Data
 {
@@ -56,6 +61,8 @@ namespace DevExpress.XtraGrid
         private object dataSource;
         private IBindingList boundList;
         private bool useEmbeddedNavigator;
+        private BaseView mainView;
+        private ToolTipController toolTipController;
 
         public GridControl()
         {
@@ -75,7 +82,16 @@ namespace DevExpress.XtraGrid
             RowHeadersVisible = false
         };
 
-        public BaseView MainView { get; set; }
+        /// <summary>The view that the grid shows: the table for a grid view, the tiles for a tile view.</summary>
+        public BaseView MainView
+        {
+            get => mainView;
+            set
+            {
+                mainView = value;
+                ShowMainView();
+            }
+        }
         public List<BaseView> ViewCollection { get; } = new List<BaseView>();
 
         /// <summary>The navigator under the rows; shown when <see cref="UseEmbeddedNavigator"/> is set.</summary>
@@ -113,6 +129,31 @@ namespace DevExpress.XtraGrid
 
         /// <summary>Shows the data source's records again.</summary>
         public void RefreshDataSource() => (MainView as ColumnView)?.RefreshData();
+
+        /// <summary>
+        /// The controller that shows the grid's tips: it asks its GetActiveObjectInfo for the object under the
+        /// mouse, with the position in the grid's coordinates.
+        /// </summary>
+        public ToolTipController ToolTipController
+        {
+            get => toolTipController;
+            set
+            {
+                toolTipController?.Detach(this);
+                toolTipController = value;
+                toolTipController?.Attach(this);
+            }
+        }
+
+        /// <summary>Shows the table when the main view is a grid view, else the main tile view's tiles.</summary>
+        internal void ShowMainView()
+        {
+            Table.Visible = !(mainView is TileView);
+            foreach (TileView.TilePanel tiles in Controls.OfType<TileView.TilePanel>())
+            {
+                tiles.Visible = tiles.View == mainView;
+            }
+        }
 
         public void BeginInit()
         {
@@ -178,7 +219,18 @@ namespace DevExpress.XtraGrid.Columns
             set => caption = value;
         }
 
-        public bool Visible { get; set; }
+        private bool visible;
+
+        /// <summary>Whether the column shows; a change shows at once.</summary>
+        public bool Visible
+        {
+            get => visible;
+            set
+            {
+                visible = value;
+                View?.RefreshData();
+            }
+        }
 
         /// <summary>The position among the shown columns; a negative one hides the column, another shows it.</summary>
         public int VisibleIndex
@@ -219,7 +271,48 @@ namespace DevExpress.XtraGrid.Views.Base
     /// <summary>A view of a grid control.</summary>
     public abstract class BaseView : Component, ISupportInitialize
     {
+        private int lastDownTime;
+        private Point lastDownPoint;
+        private MouseButtons lastDownButton;
+
         public string Name { get; set; }
+
+        /// <summary>A mouse button went down on the view, at a point in its grid control's coordinates; Clicks is 2 for a double click.</summary>
+        public event MouseEventHandler MouseDown;
+
+        /// <summary>
+        /// Raises MouseDown for a press on <paramref name="source"/>, one of the grid's inner controls: the point
+        /// in the grid's coordinates, and a second press within the double-click time and distance counted as a
+        /// double click.
+        /// </summary>
+        internal void RaiseMouseDown(GridControl grid, Control source, MouseEventArgs e)
+        {
+            Point point = ToGrid(grid, source, e.Location);
+            int now = Environment.TickCount;
+            Size near = SystemInformation.DoubleClickSize;
+            bool second = e.Button == lastDownButton && unchecked(now - lastDownTime) <= SystemInformation.DoubleClickTime
+                && Math.Abs(point.X - lastDownPoint.X) <= near.Width && Math.Abs(point.Y - lastDownPoint.Y) <= near.Height;
+            int clicks = Math.Max(e.Clicks, second ? 2 : 1);
+            lastDownButton = clicks >= 2 ? MouseButtons.None : e.Button;
+            lastDownTime = now;
+            lastDownPoint = point;
+            MouseDown?.Invoke(this, new MouseEventArgs(e.Button, clicks, point.X, point.Y, e.Delta));
+        }
+
+        /// <summary>A point of one of the grid's inner controls in the grid's coordinates.</summary>
+        internal static Point ToGrid(GridControl grid, Control source, Point point)
+        {
+            Point inGrid = point;
+            for (Control control = source; control != null; control = control.Parent)
+            {
+                if (control == grid)
+                {
+                    return inGrid;
+                }
+                inGrid.Offset(control.Location);
+            }
+            return grid.PointToClient(source.PointToScreen(point));
+        }
 
         public void BeginInit()
         {
@@ -398,7 +491,7 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         /// <summary>The handle of the current row; <see cref="GridControl.InvalidRowHandle"/> when there is none.</summary>
-        public int FocusedRowHandle
+        public virtual int FocusedRowHandle
         {
             get
             {
@@ -458,7 +551,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public string GetRowCellDisplayText(int rowHandle, GridColumn column) => IsDataRow(rowHandle) && column != null ? DisplayText(rowHandle, column) : "";
 
         /// <summary>Fills the table from the grid's data source, with the shown columns, in the sort's order; the focused record keeps the focus.</summary>
-        public void RefreshData()
+        public virtual void RefreshData()
         {
             if (gridControl == null)
             {
@@ -504,6 +597,30 @@ namespace DevExpress.XtraGrid.Views.Base
             }
             OnFocusedRowMoved();
         }
+
+        /// <summary>Ends the open cell edit and validates the focused row's changes; false when either fails.</summary>
+        public bool UpdateCurrentRow()
+        {
+            if (gridControl == null)
+            {
+                return true;
+            }
+            if (!PostEditor())
+            {
+                return false;
+            }
+            UpdateRow(GetFocusedRow());
+            return true;
+        }
+
+        /// <summary>The number of records that the view shows.</summary>
+        internal int RowCount => rows.Count;
+
+        /// <summary>The handle of a record's row; negative when the view doesn't show it.</summary>
+        internal int HandleOfRecord(object record) => record == null ? -1 : rows.IndexOf(record);
+
+        /// <summary>A row's value in a column: its record's member's, or an unbound column's from CustomUnboundColumnData.</summary>
+        internal object RowCellValue(int rowHandle, GridColumn column) => IsDataRow(rowHandle) && column != null ? Value(rowHandle, column) : null;
 
         /// <summary>Hooks the view to its grid's table.</summary>
         internal virtual void Attach(DataGridView table)
@@ -690,7 +807,7 @@ namespace DevExpress.XtraGrid.Views.Base
             rowHandle == GridControl.NewItemRowHandle ? newItemRow : rowHandle < 0 ? -1 : rowHandle + (newItemRow == 0 ? 1 : 0);
 
         /// <summary>Reads the records in the sort's order, each with its index in the data source.</summary>
-        private void ReadRows()
+        internal void ReadRows()
         {
             IEnumerable source = ListBindingHelper.GetList(gridControl.DataSource) as IEnumerable ?? Enumerable.Empty<object>();
             IOrderedEnumerable<KeyValuePair<object, int>> sorted = source.Cast<object>().Select((r, i) => new KeyValuePair<object, int>(r, i)).OrderBy(r => 0);
@@ -951,7 +1068,7 @@ namespace DevExpress.XtraGrid.Views.Base
                 QueueAddNewRow(e.ColumnIndex);
                 return;
             }
-            var showing = new CancelEventArgs();
+            var showing = new CancelEventArgs(gridControl.Table.Columns[e.ColumnIndex].Tag is GridColumn column && !column.OptionsColumn.AllowEdit);
             ShowingEditor?.Invoke(this, showing);
             e.Cancel = showing.Cancel;
         }
@@ -1094,7 +1211,8 @@ namespace DevExpress.XtraGrid.Views.Base
             });
         }
 
-        private void OnFocusedRowMoved()
+        /// <summary>Raises FocusedRowChanged when the focused row is not the one that it last told of.</summary>
+        internal void OnFocusedRowMoved()
         {
             int handle = FocusedRowHandle;
             if (handle == focusedRowHandle)
@@ -1276,7 +1394,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public delegate void FilterPopupExcelPrepareTemplateEventHandler(object sender, FilterPopupExcelPrepareTemplateEventArgs e);
 
-    /// <summary>The plain grid view: a row a record, sorted by its sort keys, with its options and row clicks.</summary>
+    /// <summary>The plain grid view: a row a record, sorted by its sort keys, with its options, row clicks and hit tests.</summary>
     public class GridView : ColumnView
     {
         public GridView()
@@ -1300,9 +1418,49 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         internal override bool ColumnAutoWidth => OptionsView.ColumnAutoWidth;
 
+        /// <summary>What is at a point of the grid control: a row's cell (its handle and column), a header, or nothing.</summary>
+        public GridHitInfo CalcHitInfo(Point pt)
+        {
+            var info = new GridHitInfo();
+            DataGridView table = GridControl?.Table;
+            if (table == null || (GridControl.MainView != null && GridControl.MainView != this) || !table.Bounds.Contains(pt))
+            {
+                return info;
+            }
+            DataGridView.HitTestInfo hit = table.HitTest(pt.X - table.Left, pt.Y - table.Top);
+            info.Column = hit.ColumnIndex >= 0 && hit.ColumnIndex < table.Columns.Count ? table.Columns[hit.ColumnIndex].Tag as GridColumn : null;
+            info.RowHandle = hit.RowIndex >= 0 && hit.RowIndex < table.Rows.Count ? HandleOf(hit.RowIndex) : GridControl.InvalidRowHandle;
+            switch (hit.Type)
+            {
+                case DataGridViewHitTestType.Cell:
+                    info.HitTest = GridHitTest.RowCell;
+                    break;
+                case DataGridViewHitTestType.RowHeader:
+                    info.HitTest = GridHitTest.RowIndicator;
+                    break;
+                case DataGridViewHitTestType.ColumnHeader:
+                    info.HitTest = GridHitTest.Column;
+                    break;
+                case DataGridViewHitTestType.TopLeftHeader:
+                    info.HitTest = GridHitTest.ColumnButton;
+                    break;
+                case DataGridViewHitTestType.HorizontalScrollBar:
+                    info.HitTest = GridHitTest.HScrollBar;
+                    break;
+                case DataGridViewHitTestType.VerticalScrollBar:
+                    info.HitTest = GridHitTest.VScrollBar;
+                    break;
+                default:
+                    info.HitTest = GridHitTest.EmptyRow;
+                    break;
+            }
+            return info;
+        }
+
         internal override void Attach(DataGridView table)
         {
             base.Attach(table);
+            table.MouseDown += (s, e) => RaiseMouseDown(GridControl, table, e);
             table.CellMouseClick += (s, e) =>
             {
                 if (e.RowIndex >= 0)
@@ -1318,5 +1476,38 @@ namespace DevExpress.XtraGrid.Views.Grid
                 }
             };
         }
+    }
+}
+
+namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
+{
+    /// <summary>What a point of a grid view is on.</summary>
+    public enum GridHitTest
+    {
+        None,
+        ColumnButton,
+        Column,
+        RowIndicator,
+        RowCell,
+        EmptyRow,
+        VScrollBar,
+        HScrollBar
+    }
+
+    /// <summary>What a point of a grid view is on: the row's handle and the column, where it is on a row or a header.</summary>
+    public class GridHitInfo
+    {
+        public GridHitTest HitTest { get; internal set; }
+
+        /// <summary>The handle of the row; <see cref="GridControl.InvalidRowHandle"/> off the rows.</summary>
+        public int RowHandle { get; internal set; } = GridControl.InvalidRowHandle;
+
+        public GridColumn Column { get; internal set; }
+
+        /// <summary>Whether the point is on a row's cell.</summary>
+        public bool InRowCell => HitTest == GridHitTest.RowCell;
+
+        /// <summary>Whether the point is on a row: a cell or its indicator.</summary>
+        public bool InRow => HitTest == GridHitTest.RowCell || HitTest == GridHitTest.RowIndicator;
     }
 }

@@ -1,0 +1,34 @@
+using System.Linq;
+using Autodesk.Revit.DB;
+
+namespace alleBex
+{
+    internal static partial class ElementQueries
+    {
+        /// <summary>
+        /// The family <paramref name="familyName"/> of <paramref name="document"/>; when the document has none and
+        /// <paramref name="familyPath"/> is given, the family loaded from that file (in its own transaction), with
+        /// <paramref name="loadOptions"/> when given. Null when neither has it.
+        /// </summary>
+        internal static Family FindFamily(Document document, string familyName, string familyPath, IFamilyLoadOptions loadOptions)
+        {
+            Family family = new FilteredElementCollector(document).OfClass(typeof(Family)).Cast<Family>().FirstOrDefault(f => f.Name == familyName);
+            if (family != null || string.IsNullOrEmpty(familyPath))
+            {
+                return family;
+            }
+            RunInTransaction(document, "Load " + familyName, () =>
+            {
+                if (loadOptions != null)
+                {
+                    document.LoadFamily(familyPath, loadOptions, out family);
+                }
+                else
+                {
+                    document.LoadFamily(familyPath, out family);
+                }
+            });
+            return family;
+        }
+    }
+}
