@@ -27,6 +27,9 @@ namespace alleBex
         /// <summary>The folder of the add-in's shared configuration files: the folder of its assembly.</summary>
         internal static string ConfigurationDirectory => System.IO.Path.GetDirectoryName(typeof(DialogResultProvider).Assembly.Location);
 
+        /// <summary>The host's session of the running command.</summary>
+        internal static Autodesk.Revit.UI.UIApplication DefaultValue => ActiveDocumentProvider.Application;
+
         /// <summary>The user's application data folder, which older versions kept their files in.</summary>
         internal static string Value => Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
     }

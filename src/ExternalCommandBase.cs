@@ -53,6 +53,9 @@ namespace alleBex
         /// <summary>The caption of the command's dialogs.</summary>
         internal string DialogCaption => CommandName;
 
+        /// <summary>The name that the command shows: its button's text.</summary>
+        internal string DisplayName => ButtonText;
+
         /// <summary>The name of the command.</summary>
         public virtual string CommandName => GetType().Name;
 

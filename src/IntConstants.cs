@@ -18,6 +18,14 @@ namespace alleBex
             { 3236, 1 },    // AngleSelectionCommand.IsEnabled: the command is enabled
             { 3244, 1 },    // AngleSelectionCommand: a cancelled box returns Result.Cancelled
             { 3708, -1 },   // NoticeCommandBase: a Result.Failed resolve shows the notice
+            { 5632, 1 },    // SheetGroupCommand: the package pick's one predicate (slot 0)
+            { 5648, 1 },    // SheetGroupCommand: a cancelled package pick returns Result.Cancelled
+            { 5652, 1 },    // SheetGroupCommand: elements of more than one package are refused
+            { 5660, 1 },    // SheetGroupCommand: the package is found with its sheet
+            { 5672, 1 },    // SheetGroupCommand: the membership pick's one predicate (slot 0)
+            { 5684, 1 },    // SheetGroupCommand: the membership pick may end empty
+            { 5688, 1 },    // SheetGroupCommand: a cancelled membership pick returns Result.Cancelled
+            { 5704, 1 },    // SheetGroupCommand: the names are walked one by one
             { 12384, 1 },   // FormLauncherCommand.IsAvailable: the settings dialog is offered
             { 12388, 1 },   // FormLauncherCommand.IsEnabled: its button is enabled
             { 12400, 1 },   // FormLauncherCommand: the dialog result that goes on is DialogResult.OK
@@ -72,6 +80,9 @@ namespace alleBex
             { 35140, 3 },
             { 35144, 4 },
             { 35152, 1 },   // TryLoadFamilySymbol: a found type returns true
+            { 87816, 1 },   // SheetGroupCommand: the package pick takes elements that have a package
+            { 87824, 1 },   // SheetGroupCommand: the membership pick takes valid elements
+            { 87832, 1 },   // SheetGroupCommand: a package left without elements keeps its sheet
         };
 
         internal static double GetDouble(int key) => Known.TryGetValue(key, out double value) ? value : 0;

@@ -23,7 +23,7 @@ namespace alleBex
             }
             catch (Exception e) when (!throwOnError && (e is IOException || e is UnauthorizedAccessException || e is ArgumentException || e is JsonException || e is NotSupportedException))
             {
-                Log.Warn("Can't read " + type.Name + " from " + (fromFile ? source : "text"), e);
+                Log.Debug("Can't read " + type.Name + " from " + (fromFile ? source : "text"), e);
                 return null;
             }
         }

@@ -14,13 +14,13 @@ namespace alleBex
         protected override string Name => name;
 
         /// <summary>
-        /// Yields the Name of every sheet in the document. CreateSheets treats a match as a clash.
+        /// Yields the sheet number of every sheet in the document. CreateSheets treats a match as a clash.
         /// </summary>
         public override IEnumerable<string> GetNumbersFromDocument(Document doc)
         {
             return new FilteredElementCollector(doc)
                 .OfClass(typeof(ViewSheet))
-                .Select(x => x.Name);
+                .Select(x => ((ViewSheet)x).SheetNumber);
         }
     }
 }

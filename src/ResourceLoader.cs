@@ -27,6 +27,9 @@ namespace alleBex
         internal static Stream GetIcon(Type type, string name) => GetEmbeddedResourceStream(type.Assembly, name);
 
         /// <summary>As <see cref="GetEmbeddedResourceStream"/>.</summary>
+        internal static Stream GetStream(Assembly assembly, string name) => GetEmbeddedResourceStream(assembly, name);
+
+        /// <summary>As <see cref="GetEmbeddedResourceStream"/>.</summary>
         internal static Stream Load(Assembly assembly, string name) => GetEmbeddedResourceStream(assembly, name);
 
         /// <summary>The resource <paramref name="name"/> embedded in the add-in's assembly, or null.</summary>

@@ -115,10 +115,11 @@ namespace alleBex
                 return;
 
             // The query is deferred, so each Any() below re-runs it against the current
-            // SubstitutedNumber after IncrementNumber has changed Number.
-            IEnumerable<string> existing = GetNumbersFromDocument(doc)
-                .Where(x => string.Equals(x, sheetName) || string.Equals(x, SubstitutedNumber));
+            // SubstitutedNumber after IncrementNumber has changed Number; once renumbered, the
+            // sheet name no longer counts, since incrementing can't move away from it.
             bool renumbered = false;
+            IEnumerable<string> existing = GetNumbersFromDocument(doc)
+                .Where(x => string.Equals(x, renumbered ? null : sheetName) || string.Equals(x, SubstitutedNumber));
             while (existing.Any())
             {
                 IncrementNumber();

@@ -26,14 +26,13 @@ namespace alleBex
             UIDocument uiDocument = commandData.Application.ActiveUIDocument;
             Document document = uiDocument.Document;
 
-            var packageName = TextHolder.Text;
+            string packageName = null;
             Predicate<Element>[] packageFilters = PredicateArrayFactory.CreateArray(IntConstants.GetValue(5632));
             packageFilters[IntConstants.GetValue(5636)] = IsSelectableElement;
             var packageFilter = new ElementPredicateFilter(packageFilters);
 
-            // The pick repeats until it yields an accepted set of package names. A preset name in
-            // TextHolder.Text skips picking entirely, and cancelling a pick ends the command at
-            // once.
+            // The pick repeats until it yields an accepted set of package names. Cancelling a pick
+            // ends the command at once.
             while (packageName == null)
             {
                 if (!ElementIteratorHelper.PickElements(packageFilter, uiDocument, IntConstants.GetValue(5640) != 0, ResourceStrings.GetString(19991), out var selectedElements, null, IntConstants.GetValue(5644) != 0)) return (Result)IntConstants.GetValue(5648);
@@ -74,7 +73,7 @@ namespace alleBex
             package.FindSheet(ViewSheetEnumerableHolder.ViewSheets);
             package.AddElements(pickedElements);
             // ToDictionary throws ArgumentException if two sheets resolve to the same name.
-            Dictionary<string, ViewSheet> sheetsByName = IPreFabPackage.GetSheets(document, TextHolder.Text).ToDictionary(sheet => PreFabPackageProcessor.GetName(sheet), sheet => sheet);
+            Dictionary<string, ViewSheet> sheetsByName = IPreFabPackage.GetSheets(document, packageName).ToDictionary(sheet => PreFabPackageProcessor.GetName(sheet), sheet => sheet);
 
             // One transaction covers every change, including those made after the confirmation
             // dialogs. Declining a dialog skips only that group of changes.
@@ -134,7 +133,7 @@ namespace alleBex
                             IPreFabPackage sheetPackage = new IPreFabPackage();
                             InstanceHolder10811.Invoke(sheetPackage, entry.Key);
                             SheetParameterSetter.Invoke(sheetPackage, InstanceHolder09.Invoke(ElementQueries.GetSheetValue(sheetsByName[entry.Key])));
-                            package.AddElements(entry.Value);
+                            sheetPackage.AddElements(entry.Value);
                             StepCollection<GeneratorStepRunner.Step> steps = StepCollectionProvider.Call();
                             GeneratorStepRunner.Step step = new GeneratorStepRunner.Step();
                             StepPackageSetter.Invoke(step, sheetPackage);
@@ -178,7 +177,7 @@ namespace alleBex
         private static string helpLinkUrl;
         internal static string HelpLinkUrl { get { return helpLinkUrl; } set { helpLinkUrl = value; } }
 
-        public override string ToolTip
+        protected override string ToolTip
         {
             get { return ToolTipProvider.Call(); }
         }

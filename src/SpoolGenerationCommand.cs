@@ -11,7 +11,6 @@ using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
-using DevExpress.XtraDialogs;
 using Exception = System.Exception;
 using Element = Autodesk.Revit.DB.Element;
 
@@ -31,7 +30,7 @@ namespace alleBex
         {
             get { return ResourceStrings.GetString(20907); }
         }
-        protected override string TooltipText { get { return ResourceStrings.GetString(20936); } }
+        protected override string ToolTip { get { return ResourceStrings.GetString(20936); } }
 
         public override string HelpUrl
         {

@@ -26,10 +26,14 @@ namespace alleBex
     internal static class ViewSheetCaster
     {
         internal static bool IsEmpty(IEnumerable source) => !source.Cast<object>().Any();
+        internal static bool IsEmpty<T>(IEnumerable<T> source) => !source.Any();
         internal static bool IsNullOrEmpty(IEnumerable source) => source == null || !source.Cast<object>().Any();
         internal static HashSet<T> ToHashSet<T>(IEnumerable<T> source) => new HashSet<T>(source);
         internal static bool Any<T>(IEnumerable<T> source) => source.Any();
         internal static IEnumerable<T> AsSequence<T>(T item) => new[] { item };
+        internal static IEnumerable<T> Filter<T>(IEnumerable<object> items) => items.OfType<T>();
+        internal static IEnumerable<T> WhereNotNull<T>(IEnumerable<T> items) where T : class => items.Where(item => item != null);
+        internal static IEnumerable<T> Append<T>(IEnumerable<T> items, T item) => items.Concat(new[] { item });
     }
 
     internal static class MenuWriter
@@ -129,6 +133,10 @@ namespace alleBex
         internal static bool IsMissing(string path) => !System.IO.File.Exists(path);
         internal static string Combine(string first, string second) => string.Concat(first, second);
         internal static bool IsBlank(string text) => string.IsNullOrWhiteSpace(text);
+        internal static bool IsNullOrEmpty(string text) => string.IsNullOrEmpty(text);
+        internal static bool IsSelected(string text) => !string.IsNullOrEmpty(text);
+        internal static bool Check<T>(IEnumerable<T> items) => items.Any();
+        internal static string IncrementNumber(string number) => (long.Parse(number) + 1).ToString(new string('0', number.Length));
         internal static bool AreEqual(string first, string second) => string.Equals(first, second);
         internal static string Replace(string text, string pattern, string replacement) => System.Text.RegularExpressions.Regex.Replace(text, pattern, replacement);
     }

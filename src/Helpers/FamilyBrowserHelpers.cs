@@ -147,6 +147,7 @@ namespace alleBex
     internal static class InstanceHolder09
     {
         internal static string GetName(Element element) => element.Name;
+        internal static string Invoke(Element element) => element?.Name;
     }
 
     internal static class StringArrayFactories

@@ -22,6 +22,8 @@ namespace alleBex
         internal static string Get(string first, string second, string third) => string.Concat(first, second, third);
         internal static string Invoke(string first, string second, string third) => string.Concat(first, second, third);
         internal static string Format(string first, string second, string third) => string.Concat(first, second, third);
+        internal static string Combine(string first, string second, string third) => string.Concat(first, second, third);
+        internal static string Call(string first, string second, string third) => string.Concat(first, second, third);
     }
 
     internal static class PaneTitleTemplate

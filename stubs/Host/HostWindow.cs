@@ -1,5 +1,6 @@
 // Stand-in for the host program's window: the ribbon with a button for each push button that the add-ins
-// registered (greyed when its availability class says no), the model's elements, and Save.
+// registered (greyed when its availability class says no), the model's elements (a sheet by its number and
+// name; an assembly's members, an element's assembly and owner view before its parameters), and Save.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -117,9 +118,10 @@ namespace Host
             ICollection<ElementId> selected = host.UIApplication.ActiveUIDocument.Selection.GetElementIds();
             foreach (Element element in new FilteredElementCollector(host.Document))
             {
-                elements.Rows.Add(element.Id.IntegerValue, element.ModelClassName ?? element.GetType().Name, element.Category?.Name, element.Name,
+                elements.Rows.Add(element.Id.IntegerValue, element.ModelClassName ?? element.GetType().Name, element.Category?.Name,
+                    element is ViewSheet sheet ? sheet.SheetNumber + " - " + sheet.Name : element.Name,
                     host.Document.GetElement(element.LevelId)?.Name, Describe(element.Location),
-                    string.Join("; ", element.Parameters.Select(p => p.Definition.Name + "=" + p.AsValueString())));
+                    string.Join("; ", Relations(element).Concat(element.Parameters.Select(p => p.Definition.Name + "=" + p.AsValueString()))));
             }
             elements.ClearSelection();
             foreach (DataGridViewRow row in elements.Rows)
@@ -127,6 +129,23 @@ namespace Host
                 row.Selected = selected.Contains(new ElementId((int)row.Cells[0].Value));
             }
             refreshing = false;
+        }
+
+        /// <summary>What ties the element to others: an assembly's members, the assembly and the view that the element belongs to.</summary>
+        private static IEnumerable<string> Relations(Element element)
+        {
+            if (element is AssemblyInstance assembly)
+            {
+                yield return "Members=" + string.Join(",", assembly.GetMemberIds().Select(id => id.IntegerValue));
+            }
+            if (element.AssemblyInstanceId != ElementId.InvalidElementId)
+            {
+                yield return "Assembly=" + element.AssemblyInstanceId;
+            }
+            if (element.OwnerViewId != ElementId.InvalidElementId)
+            {
+                yield return "Owner View=" + element.OwnerViewId;
+            }
         }
 
         private static string Describe(Location location) =>

@@ -65,7 +65,8 @@ namespace Autodesk.Revit.DB
 
         /// <summary>
         /// Deletes the element and the elements that depend on it (a family's types, a type's instances, an
-        /// instance's nested instances); gives the ids of all that were deleted.
+        /// instance's nested instances, a view's own elements, an assembly's members); a deleted member leaves its
+        /// assembly, and an assembly left with no member is deleted too. Gives the ids of all that were deleted.
         /// </summary>
         public ICollection<ElementId> Delete(ElementId elementId)
         {
@@ -86,9 +87,15 @@ namespace Autodesk.Revit.DB
             {
                 Remove(dependent, deleted);
             }
+            if (GetElement(element.Id) != element)
+            {
+                // Gone already with a dependent: an assembly goes with its last member.
+                return;
+            }
             Changing(() => elements[element.Id] = element);
             elements.Remove(element.Id);
             deleted.Add(element.Id);
+            LeaveAssembly(element, deleted);
         }
 
         internal void Add(Element element)
@@ -104,6 +111,12 @@ namespace Autodesk.Revit.DB
             Changing(() => elements.Remove(element.Id));
             Add(element);
         }
+
+        /// <summary>
+        /// Brings the model up to date after changes; needs an open transaction, as in the host. The stand-in has
+        /// nothing to regenerate: it keeps no derived geometry, and every change is complete when it is made.
+        /// </summary>
+        public void Regenerate() => RequireTransaction();
 
         /// <summary>Refuses a change outside a transaction.</summary>
         internal void RequireTransaction()
@@ -309,6 +322,20 @@ namespace Autodesk.Revit.DB
         public FilteredElementCollector OfClass(Type type)
         {
             elements = elements.Where(type.IsInstanceOfType).ToList();
+            return this;
+        }
+
+        /// <summary>Keeps the elements that are not element types (in the stand-in, the family types).</summary>
+        public FilteredElementCollector WhereElementIsNotElementType()
+        {
+            elements = elements.Where(e => !e.IsElementType).ToList();
+            return this;
+        }
+
+        /// <summary>Keeps the elements of the category <paramref name="categoryId"/>.</summary>
+        public FilteredElementCollector OfCategoryId(ElementId categoryId)
+        {
+            elements = elements.Where(e => e.Category != null && e.Category.Id == categoryId).ToList();
             return this;
         }
 

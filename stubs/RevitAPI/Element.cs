@@ -1,6 +1,6 @@
 // Stand-in for the host's API (Autodesk.Revit.DB elements): elements of an in-memory model with their
-// category, level, location and parameters. Every change goes through Document.Changing, so that it needs
-// an open transaction and can be rolled back.
+// category, level, location, parameters, owner view and assembly, and the change of an element's type.
+// Every change goes through Document.Changing, so that it needs an open transaction and can be rolled back.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -57,6 +57,12 @@ namespace Autodesk.Revit.DB
         public ElementId LevelId { get; internal set; } = ElementId.InvalidElementId;
         public IList<Parameter> Parameters { get; } = new List<Parameter>();
 
+        /// <summary>The view that the element belongs to (a sheet's title block, say); InvalidElementId for a model element.</summary>
+        public ElementId OwnerViewId { get; internal set; } = ElementId.InvalidElementId;
+
+        /// <summary>The assembly that the element is a member of; InvalidElementId when it is in none.</summary>
+        public ElementId AssemblyInstanceId => Document?.AssemblyOf(Id)?.Id ?? ElementId.InvalidElementId;
+
         /// <summary>The class that the model file names, kept for classes that the stand-in does not model.</summary>
         public string ModelClassName { get; internal set; }
 
@@ -82,8 +88,28 @@ namespace Autodesk.Revit.DB
 
         public Parameter LookupParameter(string parameterName) => Parameters.FirstOrDefault(p => p.Definition.Name == parameterName);
 
+        /// <summary>
+        /// Gives the element the type <paramref name="typeId"/>; needs an open transaction. Gives InvalidElementId, as the
+        /// host does when no new element replaces this one (in the stand-in none ever does).
+        /// </summary>
+        public ElementId ChangeTypeId(ElementId typeId)
+        {
+            if (typeId == null)
+            {
+                throw new ArgumentNullException(nameof(typeId));
+            }
+            ChangeType(Document?.GetElement(typeId));
+            return ElementId.InvalidElementId;
+        }
+
+        /// <summary>Whether the element is a type of other elements, which WhereElementIsNotElementType leaves out.</summary>
+        internal virtual bool IsElementType => false;
+
         /// <summary>Whether <paramref name="other"/> depends on this element, so that deleting this one deletes it too.</summary>
         internal virtual bool Owns(Element other) => false;
+
+        /// <summary>Takes the type <paramref name="type"/> (null when the id names no element); only the classes with types can.</summary>
+        internal virtual void ChangeType(Element type) => throw new InvalidOperationException("This Element cannot have type assigned.");
 
         /// <summary>Reads what this class adds to the model file's element attributes.</summary>
         internal virtual void ReadAttributes(Func<string, string> attribute) { }

@@ -1,7 +1,8 @@
 // Stand-in for the host's file format: the stand-in's own plain XML model file, one <Element> a line
-// with its class, category, name, level, location and parameters (a family also with its instance
-// parameters and nested instances), and one <Setting> for each text that an add-in stored in the model.
-// A family file is a model file of the same format.
+// with its class, category, name, level, owner view, location and parameters (a family also with its
+// instance parameters and nested instances, an assembly with its members, a sheet with its number), and
+// one <Setting> for each text that an add-in stored in the model. A family file is a model file of the
+// same format.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -37,6 +38,7 @@ namespace Autodesk.Revit.DB
                 element.ModelClassName = className;
                 element.Category = document.GetCategory((string)node.Attribute("Category"));
                 element.LevelId = new ElementId((int?)node.Attribute("Level") ?? -1);
+                element.OwnerViewId = new ElementId((int?)node.Attribute("OwnerView") ?? -1);
                 element.ReadAttributes(name => (string)node.Attribute(name));
                 element.Location = ReadLocation(node);
                 if (element.Location != null)
@@ -57,6 +59,12 @@ namespace Autodesk.Revit.DB
                 {
                     SetName(element, (string)node.Attribute("Name"));
                 }
+            }
+            AssemblyInstance.CheckModel(document);
+            string sharedNumber = document.Elements.OfType<ViewSheet>().GroupBy(s => s.SheetNumber).FirstOrDefault(g => g.Key != null && g.Count() > 1)?.Key;
+            if (sharedNumber != null)
+            {
+                throw new System.IO.InvalidDataException($"More than one sheet has the number {sharedNumber}.");
             }
             foreach (XElement setting in model.Elements("Setting"))
             {
@@ -87,6 +95,10 @@ namespace Autodesk.Revit.DB
                 if (element.LevelId.IntegerValue >= 0)
                 {
                     node.Add(new XAttribute("Level", element.LevelId.IntegerValue));
+                }
+                if (element.OwnerViewId.IntegerValue >= 0)
+                {
+                    node.Add(new XAttribute("OwnerView", element.OwnerViewId.IntegerValue));
                 }
                 element.WriteAttributes((name, value) => node.Add(new XAttribute(name, Convert.ToString(value, CultureInfo.InvariantCulture))));
                 if (element.Location is LocationPoint point)

@@ -1,6 +1,7 @@
 // Stand-in for the host's API (Autodesk.Revit.UI): the command and application contracts, the objects
-// that the host hands to a command, the placement of family instances, and the ribbon that records what an
-// add-in registers. Ribbon images are System.Drawing images here (the host's are WPF image sources).
+// that the host hands to a command, the active view, the placement of family instances, the picks, and the
+// ribbon that records what an add-in registers. Ribbon images are System.Drawing images here (the host's
+// are WPF image sources).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -82,8 +83,37 @@ namespace Autodesk.Revit.UI
 
         public Document Document { get; }
         public UIApplication Application => UIApplication.Current;
-        public View ActiveView => Document.ActiveView;
         public Selection.Selection Selection { get; }
+
+        /// <summary>The view that the window shows; setting it opens another view of the document (not while a transaction is open).</summary>
+        public View ActiveView
+        {
+            get => Document.ActiveView;
+            set => Document.ActiveView = CheckViewChange(value);
+        }
+
+        /// <summary>
+        /// Opens another view of the document (not while a transaction is open), as setting ActiveView does: the host
+        /// does it once the add-in hands control back, the stand-in at once.
+        /// </summary>
+        public void RequestViewChange(View view) => Document.ActiveView = CheckViewChange(view);
+
+        private View CheckViewChange(View view)
+        {
+            if (view == null)
+            {
+                throw new ArgumentNullException(nameof(view));
+            }
+            if (view.Document != Document || !view.IsValidObject)
+            {
+                throw new ArgumentException("The view is not a valid view of the document.", nameof(view));
+            }
+            if (Document.IsModifiable)
+            {
+                throw new InvalidOperationException("The active view cannot change while a transaction is open.");
+            }
+            return view;
+        }
 
         /// <summary>
         /// Lets the user place instances of <paramref name="familySymbol"/>, one at each point that the user gives,
@@ -340,9 +370,20 @@ namespace Autodesk.Revit.UI.Selection
         LinkedElement
     }
 
+    /// <summary>Decides which elements a pick may take.</summary>
+    public interface ISelectionFilter
+    {
+        /// <summary>Whether the pick may take the element.</summary>
+        bool AllowElement(Element elem);
+
+        /// <summary>Whether the pick may take the reference at the position (asked for picks of other than whole elements).</summary>
+        bool AllowReference(Reference reference, XYZ position);
+    }
+
     /// <summary>
     /// The selected elements of a document's window, and the picks that the user makes there: a pick takes
-    /// the next queued answer (the host's --pick), else shows a small dialog of the elements to choose from.
+    /// the next queued answer (the host's --pick), less the ids that name no element or that the pick's filter
+    /// refuses; else shows a small dialog of the elements that the filter allows, to choose from.
     /// </summary>
     public class Selection
     {
@@ -362,7 +403,29 @@ namespace Autodesk.Revit.UI.Selection
         public void SetElementIds(ICollection<ElementId> ids) => selected = ids.ToList();
 
         /// <summary>Asks for one element; Cancel throws OperationCanceledException.</summary>
-        public Reference PickObject(ObjectType objectType, string statusPrompt) => new Reference(document.GetElement(Pick(statusPrompt)[0]));
+        public Reference PickObject(ObjectType objectType, string statusPrompt) => PickObject(objectType, null, statusPrompt);
+
+        /// <summary>
+        /// Asks for one element that <paramref name="selectionFilter"/> allows; Cancel, or a queued answer with no
+        /// such element, throws OperationCanceledException.
+        /// </summary>
+        public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt) =>
+            new Reference(document.GetElement(Pick(statusPrompt, e => Allows(selectionFilter, objectType, e), false, new ElementId[0])[0]));
+
+        /// <summary>Asks for elements that <paramref name="selectionFilter"/> allows, none or more; Cancel throws OperationCanceledException.</summary>
+        public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt) =>
+            PickObjects(objectType, selectionFilter, statusPrompt, null);
+
+        /// <summary>
+        /// Asks for elements that <paramref name="selectionFilter"/> allows, none or more, starting from the ones of
+        /// <paramref name="pPreSelected"/>; Cancel throws OperationCanceledException. A queued answer is the whole
+        /// answer, whatever was preselected.
+        /// </summary>
+        public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt, IList<Reference> pPreSelected)
+        {
+            ElementId[] preselected = pPreSelected?.Select(r => r.ElementId).ToArray() ?? new ElementId[0];
+            return Pick(statusPrompt, e => Allows(selectionFilter, objectType, e), true, preselected).Select(id => new Reference(document.GetElement(id))).ToList();
+        }
 
         /// <summary>
         /// The next point of a placement: in <paramref name="queued"/> mode the next queued point, null when none is
@@ -402,28 +465,81 @@ namespace Autodesk.Revit.UI.Selection
             }
         }
 
-        private ElementId[] Pick(string prompt)
+        /// <summary>
+        /// Whether a pick may take the element: whether the filter (none allows all) allows it, and, for a pick of
+        /// other than whole elements, its reference at its location (the stand-in has no faces or edges to pick).
+        /// </summary>
+        private static bool Allows(ISelectionFilter filter, ObjectType objectType, Element element)
         {
+            if (filter == null)
+            {
+                return true;
+            }
+            if (!filter.AllowElement(element))
+            {
+                return false;
+            }
+            return objectType == ObjectType.Element || filter.AllowReference(new Reference(element), Position(element));
+        }
+
+        /// <summary>Where a pick meets the element: its point, the middle of its curve, else the origin.</summary>
+        private static XYZ Position(Element element)
+        {
+            if (element.Location is LocationPoint point)
+            {
+                return point.Point;
+            }
+            if (element.Location is LocationCurve curve)
+            {
+                return (curve.Curve.GetEndPoint(0) + curve.Curve.GetEndPoint(1)) * 0.5;
+            }
+            return XYZ.Zero;
+        }
+
+        /// <summary>
+        /// The ids that a pick takes: the next queued answer, less the ids that name no element or that
+        /// <paramref name="allows"/> refuses; else the ones chosen in a dialog of the elements that it allows, one or,
+        /// with <paramref name="many"/>, none or more, starting with the <paramref name="preselected"/> ones chosen.
+        /// Cancel, or no element for a pick of one, throws OperationCanceledException.
+        /// </summary>
+        private ElementId[] Pick(string prompt, Func<Element, bool> allows, bool many, ICollection<ElementId> preselected)
+        {
+            ElementId[] picked;
             if (QueuedPicks.Count > 0)
             {
-                return QueuedPicks.Dequeue();
+                picked = QueuedPicks.Dequeue().Where(id => document.GetElement(id) is Element e && allows(e)).ToArray();
             }
-            Element[] choices = document.Elements.ToArray();
-            using (var form = new Form { Text = prompt, Width = 420, Height = 320, StartPosition = FormStartPosition.CenterParent })
+            else
             {
-                var list = new ListBox { Dock = DockStyle.Fill };
-                list.Items.AddRange(choices.Select(e => (object)(e.Id + "  " + e.Category?.Name + "  " + e.Name)).ToArray());
-                var ok = new Button { Text = "OK", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
-                var cancel = new Button { Text = "Cancel", Dock = DockStyle.Bottom, DialogResult = DialogResult.Cancel };
-                form.Controls.AddRange(new Control[] { list, ok, cancel });
-                form.AcceptButton = ok;
-                form.CancelButton = cancel;
-                if (form.ShowDialog() != DialogResult.OK || list.SelectedIndex < 0)
+                Element[] choices = document.Elements.Where(allows).ToArray();
+                using (var form = new Form { Text = prompt, Width = 420, Height = 320, StartPosition = FormStartPosition.CenterParent })
                 {
-                    throw new OperationCanceledException();
+                    var list = new ListBox { Dock = DockStyle.Fill, SelectionMode = many ? SelectionMode.MultiExtended : SelectionMode.One };
+                    list.Items.AddRange(choices.Select(e => (object)(e.Id + "  " + e.Category?.Name + "  " + e.Name)).ToArray());
+                    var ok = new Button { Text = "OK", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
+                    var cancel = new Button { Text = "Cancel", Dock = DockStyle.Bottom, DialogResult = DialogResult.Cancel };
+                    form.Controls.AddRange(new Control[] { list, ok, cancel });
+                    form.AcceptButton = ok;
+                    form.CancelButton = cancel;
+                    form.Load += (s, e) =>
+                    {
+                        for (int i = 0; i < choices.Length; i++)
+                        {
+                            list.SetSelected(i, many && preselected.Contains(choices[i].Id));
+                        }
+                    };
+                    if (form.ShowDialog() != DialogResult.OK)
+                    {
+                        throw new OperationCanceledException();
+                    }
+                    picked = list.SelectedIndices.Cast<int>().Select(i => choices[i].Id).ToArray();
                 }
-                return new[] { choices[list.SelectedIndex].Id };
             }
+            if (!many && picked.Length == 0)
+            {
+                throw new OperationCanceledException();
+            }
+            return many ? picked : picked.Take(1).ToArray();
         }
     }
 }
