@@ -198,7 +198,7 @@ namespace alleBex
 		{
 			// Return the full path with exactly one trailing separator. For example, "C:\A"
 			// becomes "C:\A\", and "C:\A\" stays the same.
-			return Path.Combine(Path.GetFullPath(path), path.EndsWith(Path.DirectorySeparatorChar.ToString()) ? "" : Path.DirectorySeparatorChar.ToString());
+			return Path.GetFullPath(path) + (path.EndsWith(Path.DirectorySeparatorChar.ToString()) ? "" : Path.DirectorySeparatorChar.ToString());
 		}
 
 		private class ModelFile

@@ -62,6 +62,24 @@ namespace alleBex
         /// <summary>The full name of the button's availability class.</summary>
         public virtual string ClassName => AvailabilityClassType?.FullName;
 
+        /// <summary>As <see cref="ClassName"/>.</summary>
+        public virtual string AvailabilityClassName => ClassName;
+
+        /// <summary>The button's long description; its description unless a command has another.</summary>
+        protected virtual string LongDescription => Description;
+
+        /// <summary>The class of the application that the command belongs to.</summary>
+        protected virtual Type HostType => typeof(alleBexApplication);
+
+        /// <summary>Whether the command changes the model, so that it needs a document that can be changed.</summary>
+        protected virtual bool RequiresTransaction => false;
+
+        /// <summary>The title of the command's windows: its button's text.</summary>
+        protected string CommandTitle => ButtonText;
+
+        /// <summary>What the command reports of its work, a row a step.</summary>
+        internal ReportTable Report { get; } = new ReportTable();
+
         /// <summary>The long description of the button.</summary>
         public virtual string Description => string.Empty;
 
@@ -118,8 +136,8 @@ namespace alleBex
             var data = new PushButtonData(type.FullName, ButtonText, type.Assembly.Location, type.FullName)
             {
                 ToolTip = ToolTip,
-                LongDescription = Description,
-                AvailabilityClassName = ClassName
+                LongDescription = LongDescription,
+                AvailabilityClassName = AvailabilityClassName
             };
             using (Stream icon = IconResource)
             {

@@ -178,4 +178,14 @@ namespace alleBex
     {
         internal static IEnumerable<BuiltInCategory> Call(ParameterBindingEntry entry) => entry.LimitToCategories;
     }
+
+    internal static class InstanceHolder1147
+    {
+        internal static string Value => typeof(FlagAvailability).FullName;
+    }
+
+    internal static class ServiceTypeHandle
+    {
+        internal static RuntimeTypeHandle GetTypeHandle() => typeof(alleBexApplication).TypeHandle;
+    }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the host program's window: the ribbon with a button for each push button that the add-ins
-// registered (greyed when its availability class says no), the model's elements (a sheet by its number and
-// name; an assembly's members, an element's assembly and owner view before its parameters), and Save.
+// registered (greyed when its availability class says no), the active model's elements (a sheet by its number
+// and name; an assembly's members, an element's assembly and owner view before its parameters; greyed when a
+// temporary hide/isolate of the active view hides them), and Save.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -24,7 +25,6 @@ namespace Host
         public HostWindow(AddinHost host)
         {
             this.host = host;
-            Text = "Host - " + (host.Document == null ? "no model open" : host.Document.Title + " - " + host.Document.ActiveView?.Name);
             Size = new Size(1000, 600);
             status.Items.Add(statusText);
             var save = new Button { Text = "Save", Dock = DockStyle.Bottom, Enabled = host.Document != null };
@@ -105,6 +105,9 @@ namespace Host
         private void ShowStatus(string text)
         {
             statusText.Text = text ?? "Ready";
+            Autodesk.Revit.DB.View view = host.Document?.ActiveView;
+            bool isolated = view != null && view.IsInTemporaryViewMode(TemporaryViewMode.TemporaryHideIsolate);
+            Text = "Host - " + (host.Document == null ? "no model open" : host.Document.Title + " - " + view?.Name + (isolated ? " (Temporary Hide/Isolate)" : ""));
             foreach (ToolStripButton item in ribbon.Items.OfType<ToolStripButton>())
             {
                 item.Enabled = host.IsAvailable((PushButton)item.Tag);
@@ -116,12 +119,17 @@ namespace Host
             refreshing = true;
             elements.Rows.Clear();
             ICollection<ElementId> selected = host.UIApplication.ActiveUIDocument.Selection.GetElementIds();
+            var shown = new HashSet<ElementId>(isolated ? new FilteredElementCollector(host.Document, view.Id).ToElementIds() : new ElementId[0]);
             foreach (Element element in new FilteredElementCollector(host.Document))
             {
-                elements.Rows.Add(element.Id.IntegerValue, element.ModelClassName ?? element.GetType().Name, element.Category?.Name,
+                int row = elements.Rows.Add(element.Id.IntegerValue, element.ModelClassName ?? element.GetType().Name, element.Category?.Name,
                     element is ViewSheet sheet ? sheet.SheetNumber + " - " + sheet.Name : element.Name,
                     host.Document.GetElement(element.LevelId)?.Name, Describe(element.Location),
                     string.Join("; ", Relations(element).Concat(element.Parameters.Select(p => p.Definition.Name + "=" + p.AsValueString()))));
+                if (isolated && !shown.Contains(element.Id))
+                {
+                    elements.Rows[row].DefaultCellStyle.ForeColor = Color.Gray;
+                }
             }
             elements.ClearSelection();
             foreach (DataGridViewRow row in elements.Rows)

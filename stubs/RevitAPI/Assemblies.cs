@@ -1,6 +1,7 @@
 // Stand-in for the host's API (Autodesk.Revit.DB assemblies): an assembly instance and its member elements.
 // The host gives each unique assembly a type of its own (and names the instance by it); the stand-in keeps
-// the instance's name and its members only, read from and saved to the model file (ModelXml).
+// the instance's name and its members only, read from and saved to the model file (ModelXml). Disassembling
+// deletes the instance and leaves its members.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -51,6 +52,22 @@ namespace Autodesk.Revit.DB
             assembly.Name = "Assembly " + number;
             document.AddNew(assembly);
             return assembly;
+        }
+
+        /// <summary>
+        /// Breaks up the assembly: deletes it and leaves its members in the model, in no assembly; needs an open
+        /// transaction, whose rollback brings the assembly back. Gives the ids of the members.
+        /// </summary>
+        public ICollection<ElementId> Disassemble()
+        {
+            if (!IsValidObject)
+            {
+                throw new InvalidOperationException("The assembly is no longer in its document.");
+            }
+            Document.RequireTransaction();
+            List<ElementId> freed = members.ToList();
+            Document.RemoveAlone(this);
+            return freed;
         }
 
         internal bool HasMember(ElementId id) => members.Contains(id);
@@ -129,6 +146,13 @@ namespace Autodesk.Revit.DB
     {
         /// <summary>The assembly that has the element <paramref name="id"/> as a member; null when none has.</summary>
         internal AssemblyInstance AssemblyOf(ElementId id) => elements.Values.OfType<AssemblyInstance>().FirstOrDefault(a => a.HasMember(id));
+
+        /// <summary>Deletes the element without the elements that depend on it (a disassembled assembly without its members).</summary>
+        internal void RemoveAlone(Element element)
+        {
+            Changing(() => elements[element.Id] = element);
+            elements.Remove(element.Id);
+        }
 
         /// <summary>Takes a deleted element out of its assembly, and deletes the assembly when no member is left.</summary>
         private void LeaveAssembly(Element element, List<ElementId> deleted)

@@ -1,11 +1,13 @@
 // Stand-in for the host's API (Autodesk.Revit.DB documents, transactions and transaction groups): a model
-// held in memory, read from and saved to the stand-in's own XML model file (ModelXml), not the host's file format.
+// held in memory, read from and saved to the stand-in's own XML model file (ModelXml), not the host's file format;
+// whether it changed since it was opened or saved; its closing; and the collectors of its elements.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.Exceptions;
+using InvalidOperationException = Autodesk.Revit.Exceptions.InvalidOperationException;
 
 namespace Autodesk.Revit.DB
 {
@@ -33,6 +35,15 @@ namespace Autodesk.Revit.DB
         public string Title => System.IO.Path.GetFileNameWithoutExtension(PathName);
         public bool IsModifiable => undo != null;
 
+        /// <summary>
+        /// Whether a committed transaction changed the document since it was opened or last saved (a transaction
+        /// group rolled back afterwards takes that back); Save and SaveAs clear it.
+        /// </summary>
+        public bool IsModified { get; internal set; }
+
+        /// <summary>Whether a transaction or a transaction group is open.</summary>
+        internal bool HasOpenChanges => undo != null || groups.Count > 0;
+
         /// <summary>The view that the window shows: the model file's ActiveView, else its first view.</summary>
         public View ActiveView { get; internal set; }
 
@@ -40,14 +51,63 @@ namespace Autodesk.Revit.DB
 
         public Element GetElement(ElementId id) => id != null && elements.TryGetValue(id, out Element element) ? element : null;
 
-        /// <summary>Writes the model to its file.</summary>
-        public void Save() => ModelXml.Save(this, PathName);
+        /// <summary>Writes the model to its file; not while a transaction or a transaction group is open.</summary>
+        public void Save() => Write(PathName);
 
-        /// <summary>Writes the model to another file, which becomes its file.</summary>
-        public void SaveAs(string path)
+        /// <summary>Writes the model to another file, overwriting one that is there, and that file becomes its file.</summary>
+        public void SaveAs(string path) => SaveAs(path, new SaveAsOptions { OverwriteExistingFile = true });
+
+        /// <summary>
+        /// Writes the model to another file, which becomes its file (PathName); not while a transaction or a
+        /// transaction group is open. A file that is there already is overwritten only when
+        /// <paramref name="options"/> say so; else InvalidOperationException, as the host refuses.
+        /// </summary>
+        public void SaveAs(string filepath, SaveAsOptions options)
         {
+            if (string.IsNullOrEmpty(filepath) || options == null)
+            {
+                throw new ArgumentNullException(options == null ? nameof(options) : nameof(filepath));
+            }
+            if (System.IO.File.Exists(filepath) && !options.OverwriteExistingFile)
+            {
+                throw new InvalidOperationException($"The file {filepath} exists already, and the options do not overwrite it.");
+            }
+            Write(filepath);
+            PathName = System.IO.Path.GetFullPath(filepath);
+        }
+
+        /// <summary>
+        /// Closes the document, saving it first when <paramref name="saveModified"/> and it was modified; not while a
+        /// transaction or transaction group is open, nor when it is the window's active document (the host refuses
+        /// both). Gives true.
+        /// </summary>
+        public bool Close(bool saveModified)
+        {
+            UI.UIApplication application = UI.UIApplication.Current;
+            if (application?.ActiveUIDocument?.Document == this)
+            {
+                throw new InvalidOperationException("The active document cannot be closed.");
+            }
+            if (HasOpenChanges)
+            {
+                throw new InvalidOperationException("The document cannot be closed while a transaction or transaction group is open.");
+            }
+            if (saveModified && IsModified)
+            {
+                Save();
+            }
+            application?.Forget(this);
+            return true;
+        }
+
+        private void Write(string path)
+        {
+            if (HasOpenChanges)
+            {
+                throw new InvalidOperationException("The document cannot be saved while a transaction or transaction group is open.");
+            }
             ModelXml.Save(this, path);
-            PathName = path;
+            IsModified = false;
         }
 
         internal Category GetCategory(string name)
@@ -141,6 +201,12 @@ namespace Autodesk.Revit.DB
         {
             Stack<Action> changes = undo;
             undo = null;
+            if (keep && changes.Count > 0)
+            {
+                bool wasModified = IsModified;
+                changes.Push(() => IsModified = wasModified);
+                IsModified = true;
+            }
             End(changes, keep);
         }
 
@@ -319,6 +385,20 @@ namespace Autodesk.Revit.DB
 
         public FilteredElementCollector(Document document) { elements = document.Elements; }
 
+        /// <summary>
+        /// Collects the elements that the view <paramref name="viewId"/> shows (View.Shows): the model elements on
+        /// the plan's level, or all of them in a view of no level; the view's own elements; none of the elements
+        /// that the view hides temporarily.
+        /// </summary>
+        public FilteredElementCollector(Document document, ElementId viewId)
+        {
+            if (!(document.GetElement(viewId) is View view))
+            {
+                throw new ArgumentException("The id is not the id of a view of the document.", nameof(viewId));
+            }
+            elements = document.Elements.Where(view.Shows).ToList();
+        }
+
         public FilteredElementCollector OfClass(Type type)
         {
             elements = elements.Where(type.IsInstanceOfType).ToList();
@@ -341,11 +421,21 @@ namespace Autodesk.Revit.DB
 
         public IList<Element> ToElements() => elements.ToList();
 
+        /// <summary>The first element that passes the filters; null when none does.</summary>
+        public Element FirstElement() => elements.FirstOrDefault();
+
         public ICollection<ElementId> ToElementIds() => elements.Select(e => e.Id).ToList();
 
         public IEnumerator<Element> GetEnumerator() => elements.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>The options of Document.SaveAs.</summary>
+    public class SaveAsOptions
+    {
+        /// <summary>Whether SaveAs overwrites a file that is there already; false by default, as in the host.</summary>
+        public bool OverwriteExistingFile { get; set; }
     }
 
     /// <summary>A set of the host's objects.</summary>
@@ -378,6 +468,12 @@ namespace Autodesk.Revit.DB
 
 namespace Autodesk.Revit.Exceptions
 {
+    /// <summary>The host refused an operation that the state of the object or the session does not allow.</summary>
+    public class InvalidOperationException : System.InvalidOperationException
+    {
+        public InvalidOperationException(string message) : base(message) { }
+    }
+
     /// <summary>A change was tried with no transaction open.</summary>
     public class ModificationOutsideTransactionException : InvalidOperationException
     {

@@ -1,5 +1,5 @@
 // Stand-in for the host's API (Autodesk.Revit.DB elements): elements of an in-memory model with their
-// category, level, location, parameters, owner view and assembly, and the change of an element's type.
+// category, level, location, parameters, owner view, assembly and pin, and the change of an element's type.
 // Every change goes through Document.Changing, so that it needs an open transaction and can be rolled back.
 using System;
 using System.Collections.Generic;
@@ -50,6 +50,7 @@ namespace Autodesk.Revit.DB
     {
         private string name;
         private Location location;
+        private bool pinned;
 
         public ElementId Id { get; internal set; }
         public Document Document { get; internal set; }
@@ -74,6 +75,25 @@ namespace Autodesk.Revit.DB
                 string old = name;
                 Document?.Changing(() => name = old);
                 name = value;
+            }
+        }
+
+        /// <summary>
+        /// Whether the element is pinned in place (the model file's Pinned="true"); setting it needs an open
+        /// transaction, and an element type cannot be pinned.
+        /// </summary>
+        public bool Pinned
+        {
+            get => pinned;
+            set
+            {
+                if (value && IsElementType)
+                {
+                    throw new Autodesk.Revit.Exceptions.InvalidOperationException("An element type cannot be pinned.");
+                }
+                bool old = pinned;
+                Document?.Changing(() => pinned = old);
+                pinned = value;
             }
         }
 

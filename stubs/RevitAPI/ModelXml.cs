@@ -1,5 +1,5 @@
 // Stand-in for the host's file format: the stand-in's own plain XML model file, one <Element> a line
-// with its class, category, name, level, owner view, location and parameters (a family also with its
+// with its class, category, name, level, owner view, pin, location and parameters (a family also with its
 // instance parameters and nested instances, an assembly with its members, a sheet with its number), and
 // one <Setting> for each text that an add-in stored in the model. A family file is a model file of the
 // same format.
@@ -39,6 +39,7 @@ namespace Autodesk.Revit.DB
                 element.Category = document.GetCategory((string)node.Attribute("Category"));
                 element.LevelId = new ElementId((int?)node.Attribute("Level") ?? -1);
                 element.OwnerViewId = new ElementId((int?)node.Attribute("OwnerView") ?? -1);
+                element.Pinned = (bool?)node.Attribute(nameof(Element.Pinned)) ?? false;
                 element.ReadAttributes(name => (string)node.Attribute(name));
                 element.Location = ReadLocation(node);
                 if (element.Location != null)
@@ -71,6 +72,7 @@ namespace Autodesk.Revit.DB
                 document.StoredSettings[(Guid.Parse((string)setting.Attribute("Schema")), (string)setting.Attribute("Field"))] = setting.Value;
             }
             document.ActiveView = (View)document.GetElement(new ElementId((int?)model.Attribute("ActiveView") ?? -1)) ?? new FilteredElementCollector(document).OfClass(typeof(View)).Cast<View>().FirstOrDefault();
+            document.IsModified = false;
             return document;
         }
 
@@ -99,6 +101,10 @@ namespace Autodesk.Revit.DB
                 if (element.OwnerViewId.IntegerValue >= 0)
                 {
                     node.Add(new XAttribute("OwnerView", element.OwnerViewId.IntegerValue));
+                }
+                if (element.Pinned)
+                {
+                    node.Add(new XAttribute(nameof(Element.Pinned), true));
                 }
                 element.WriteAttributes((name, value) => node.Add(new XAttribute(name, Convert.ToString(value, CultureInfo.InvariantCulture))));
                 if (element.Location is LocationPoint point)

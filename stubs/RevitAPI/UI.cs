@@ -1,5 +1,6 @@
 // Stand-in for the host's API (Autodesk.Revit.UI): the command and application contracts, the objects
-// that the host hands to a command, the active view, the placement of family instances, the picks, and the
+// that the host hands to a command, the open documents and the active one, the active view, the placement
+// of family instances, the picks, and the
 // ribbon that records what an add-in registers. Ribbon images are System.Drawing images here (the host's
 // are WPF image sources).
 using System;
@@ -49,9 +50,12 @@ namespace Autodesk.Revit.UI
         public UIApplication Application { get; }
     }
 
-    /// <summary>The host's running session.</summary>
+    /// <summary>The host's running session, with the documents open in its window.</summary>
     public class UIApplication
     {
+        private readonly List<UIDocument> openDocuments = new List<UIDocument>();
+        private UIDocument activeUIDocument;
+
         public UIApplication(Application application)
         {
             Application = application;
@@ -63,8 +67,44 @@ namespace Autodesk.Revit.UI
 
         public Application Application { get; }
 
-        /// <summary>The document open in the window; null when none is.</summary>
-        public UIDocument ActiveUIDocument { get; set; }
+        /// <summary>The document that the window shows, one of the open ones; null when none is open. Setting it opens it in the window.</summary>
+        public UIDocument ActiveUIDocument
+        {
+            get => activeUIDocument;
+            set
+            {
+                if (value != null && !openDocuments.Contains(value))
+                {
+                    openDocuments.Add(value);
+                }
+                activeUIDocument = value;
+            }
+        }
+
+        /// <summary>
+        /// Makes the document of the model file <paramref name="fileName"/> the active one: the open document of that
+        /// path when there is one, else the file opened; not while a transaction or transaction group is open in
+        /// an open document, as the host refuses.
+        /// </summary>
+        public UIDocument OpenAndActivateDocument(string fileName)
+        {
+            if (string.IsNullOrEmpty(fileName))
+            {
+                throw new ArgumentNullException(nameof(fileName));
+            }
+            if (openDocuments.Any(d => d.Document.HasOpenChanges))
+            {
+                throw new Exceptions.InvalidOperationException("No document can be opened or activated while a transaction or transaction group is open.");
+            }
+            string path = System.IO.Path.GetFullPath(fileName);
+            UIDocument document = openDocuments.FirstOrDefault(d => string.Equals(d.Document.PathName, path, StringComparison.OrdinalIgnoreCase))
+                ?? new UIDocument(Application.OpenDocumentFile(path));
+            ActiveUIDocument = document;
+            return document;
+        }
+
+        /// <summary>Takes a closed document out of the open ones.</summary>
+        internal void Forget(Document document) => openDocuments.RemoveAll(d => d.Document == document);
 
         /// <summary>The host command that the add-in asked to run next, which the host runs when the add-in returns.</summary>
         public RevitCommandId PostedCommand { get; set; }
@@ -84,6 +124,12 @@ namespace Autodesk.Revit.UI
         public Document Document { get; }
         public UIApplication Application => UIApplication.Current;
         public Selection.Selection Selection { get; }
+
+        /// <summary>
+        /// Saves the document when it was modified, and closes it (Document.Close); the host refuses to close the
+        /// active document, or one with a transaction or transaction group open. Gives true.
+        /// </summary>
+        public bool SaveAndClose() => Document.Close(true);
 
         /// <summary>The view that the window shows; setting it opens another view of the document (not while a transaction is open).</summary>
         public View ActiveView

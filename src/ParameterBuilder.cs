@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+
+namespace alleBex
+{
+    /// <summary>
+    /// Runs a long piece of work with a progress window: its title, its total of steps, and the report of the
+    /// steps that it shows when the work ends.
+    /// </summary>
+    internal class ParameterBuilder
+    {
+        private IWin32Window owner;
+        private string title;
+        private int total;
+        private ReportTable report;
+        private ProgressBar bar;
+        private Label step;
+
+        internal ParameterBuilder WithOwner(IWin32Window window)
+        {
+            owner = window;
+            return this;
+        }
+
+        internal ParameterBuilder WithTitle(string text)
+        {
+            title = text;
+            return this;
+        }
+
+        internal ParameterBuilder WithTotal(int steps)
+        {
+            total = steps;
+            return this;
+        }
+
+        /// <summary>The report that the work fills, shown when it ends.</summary>
+        internal ParameterBuilder WithReport(ReportTable table)
+        {
+            report = table;
+            return this;
+        }
+
+        /// <summary>Shows that step <paramref name="number"/> of the total, <paramref name="text"/>, is under way.</summary>
+        internal void SetProgress(int number, string text)
+        {
+            bar.Value = Math.Min(Math.Max(number, 0), bar.Maximum);
+            step.Text = text;
+            Application.DoEvents();
+        }
+
+        /// <summary>Runs <paramref name="work"/> with the progress window, then shows the report; OK when the work ended.</summary>
+        internal DialogResult Run(Action<ParameterBuilder> work)
+        {
+            using (var form = new XtraForm { Text = title, FormBorderStyle = FormBorderStyle.FixedDialog, ClientSize = new Size(420, 70), ControlBox = false, StartPosition = FormStartPosition.CenterParent })
+            {
+                bar = new ProgressBar { Location = new Point(10, 10), Size = new Size(400, 20), Maximum = Math.Max(total, 1) };
+                step = new Label { Location = new Point(10, 40), Size = new Size(400, 20), AutoEllipsis = true };
+                form.Controls.AddRange(new Control[] { bar, step });
+                form.Show(owner);
+                work(this);
+            }
+            report?.Show(owner, title);
+            return DialogResult.OK;
+        }
+    }
+
+    /// <summary>A report: rows of column values, shown in a table.</summary>
+    internal class ReportTable
+    {
+        private readonly List<string[]> rows = new List<string[]>();
+
+        internal IReadOnlyList<string[]> Rows => rows;
+
+        internal void AddColumnValues(params string[] values) => rows.Add(values);
+
+        /// <summary>Shows the rows; the report then starts empty.</summary>
+        internal void Show(IWin32Window owner, string title)
+        {
+            using (var form = new XtraForm { Text = title, ClientSize = new Size(700, 300), StartPosition = FormStartPosition.CenterParent })
+            {
+                var table = new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill, RowHeadersVisible = false };
+                int columns = 0;
+                rows.ForEach(r => columns = Math.Max(columns, r.Length));
+                for (int column = 0; column < columns; column++)
+                {
+                    table.Columns.Add("Column" + column, "");
+                }
+                rows.ForEach(r => table.Rows.Add(r));
+                form.Controls.Add(table);
+                form.ShowDialog(owner);
+            }
+            rows.Clear();
+        }
+    }
+}

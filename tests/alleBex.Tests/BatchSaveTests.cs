@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Autodesk.Revit.UI;
+using Host;
+using Xunit;
+
+namespace alleBex.Tests
+{
+    public class BatchSaveTests
+    {
+        [Fact]
+        public void AFolderTreeIsSavedUnderTheTargetAfterTheSourceIsRefusedAsTarget()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            string source = Path.Combine(root, "source");
+            string target = Path.Combine(root, "target");
+            string[] files = { "#107875", Path.Combine("a", "#107875"), Path.Combine("a", "b", "#107875"), Path.Combine("#265717", "#107979") };
+            foreach (string file in files)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(source, file)));
+                File.WriteAllText(Path.Combine(source, file), "<Model />");
+            }
+            AddinHost host = HostSession.Start();
+            var folders = new System.Collections.Generic.Queue<string>(new[] { source, source, target });
+            int messages = 0;
+            Result result = Result.Failed;
+            HostSession.CloseDialogs(() => result = host.Run("BatchSaveCommand"), form =>
+            {
+                FieldInfo owner = form.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance);
+                if (owner?.GetValue(form) is FolderBrowserDialog dialog)
+                {
+                    dialog.SelectedPath = folders.Dequeue();
+                    form.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                }
+                else if (form.ControlBox)
+                {
+                    messages++;
+                    form.Close();
+                }
+            });
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Empty(folders);
+            Assert.Equal(2, messages);
+            Assert.All(files, file => Assert.Equal("<Model />", File.ReadAllText(Path.Combine(target, file))));
+            host.Shutdown();
+        }
+    }
+}
