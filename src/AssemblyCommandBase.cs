@@ -19,7 +19,7 @@ namespace alleBex
             }
         }
 
-        protected override string TooltipText
+        protected override string ToolTip
         {
             get
             {
@@ -92,8 +92,8 @@ namespace alleBex
             var document = ServiceHolder051.GetDocument(uiDocument);
             var activeView = SignalRelay.GetActiveView(document);
             var predicates = PredicateArrayFactory.Create(ResourceReader.ReadInt32(6172));
-            // This filter slot matches elements whose id is InvalidElementId.
-            predicates[ResourceReader.ReadInt32(6176)] = element => ElementIdAccessor.GetId(element) == Autodesk.Revit.DB.ElementId.InvalidElementId;
+            // This filter slot matches assemblies.
+            predicates[ResourceReader.ReadInt32(6176)] = element => element is Autodesk.Revit.DB.AssemblyInstance;
             var selectionFilter = new ElementSelectionFilter(predicates);
             var pickFilter = ReferencedTypeC.Evaluate(uiDocument) ? selectionFilter : SettingsAccessor.Get(SettingsFactory.Create()).CreateSelectionFilter();
             // Visible ids are read before the transaction starts, so the isolation below keeps

@@ -26,6 +26,7 @@ namespace alleBex
             { 5684, 1 },    // SheetGroupCommand: the membership pick may end empty
             { 5688, 1 },    // SheetGroupCommand: a cancelled membership pick returns Result.Cancelled
             { 5704, 1 },    // SheetGroupCommand: the names are walked one by one
+            { 6172, 1 },    // AssemblyCommandBase: the assembly pick's one predicate (slot 0)
             { 12384, 1 },   // FormLauncherCommand.IsAvailable: the settings dialog is offered
             { 12388, 1 },   // FormLauncherCommand.IsEnabled: its button is enabled
             { 12400, 1 },   // FormLauncherCommand: the dialog result that goes on is DialogResult.OK
@@ -83,6 +84,8 @@ namespace alleBex
             { 87816, 1 },   // SheetGroupCommand: the package pick takes elements that have a package
             { 87824, 1 },   // SheetGroupCommand: the membership pick takes valid elements
             { 87832, 1 },   // SheetGroupCommand: a package left without elements keeps its sheet
+            { 88048, 1 },   // AssemblyCommandBase: an assembly that another is linked to asks first
+            { 88052, 1 },   // AssemblyCommandBase: picked elements bring the instances nested in them
         };
 
         internal static double GetDouble(int key) => Known.TryGetValue(key, out double value) ? value : 0;

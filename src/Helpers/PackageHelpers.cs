@@ -62,6 +62,7 @@ namespace alleBex
     internal static class PredicateArrayFactory
     {
         internal static Predicate<Element>[] CreateArray(int length) => new Predicate<Element>[length];
+        internal static Predicate<Element>[] Create(int length) => new Predicate<Element>[length];
     }
 
     internal static class Holder50
@@ -112,6 +113,7 @@ namespace alleBex
     internal static class CollectorFactory
     {
         internal static FilteredElementCollector Call(Document document) => new FilteredElementCollector(document);
+        internal static FilteredElementCollector Create(Document document, ElementId viewId) => new FilteredElementCollector(document, viewId);
     }
 
     internal static class InstanceHolder0592

@@ -102,6 +102,9 @@ namespace alleBex
         internal static IEnumerable<T> ForEach<T>(IEnumerable<T> source, Action<T> action) => source.Select(item => { action(item); return item; }).ToList();
         internal static IEnumerable<T> Each<T>(IEnumerable<T> source, Action<T> action) => ForEach(source, action);
         internal static string Join(IEnumerable<string> parts, string separator) => string.Join(separator, parts);
+        internal static bool None<T>(IEnumerable<T> source) => !source.Any();
+        internal static bool None<T>(IEnumerable<T> source, Func<T, bool> match) => !source.Any(match);
+        internal static HashSet<T> ToHashSet<T>(IEnumerable<T> source) => new HashSet<T>(source);
     }
 
     internal static class FilterPropertySetter

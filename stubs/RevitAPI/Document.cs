@@ -126,7 +126,8 @@ namespace Autodesk.Revit.DB
         /// <summary>
         /// Deletes the element and the elements that depend on it (a family's types, a type's instances, an
         /// instance's nested instances, a view's own elements, an assembly's members); a deleted member leaves its
-        /// assembly, and an assembly left with no member is deleted too. Gives the ids of all that were deleted.
+        /// assembly, and an assembly left with no member is deleted too; a deleted element's connectors are
+        /// disconnected. Gives the ids of all that were deleted.
         /// </summary>
         public ICollection<ElementId> Delete(ElementId elementId)
         {
@@ -155,6 +156,7 @@ namespace Autodesk.Revit.DB
             Changing(() => elements[element.Id] = element);
             elements.Remove(element.Id);
             deleted.Add(element.Id);
+            Disconnect(element);
             LeaveAssembly(element, deleted);
         }
 

@@ -64,6 +64,9 @@ namespace Autodesk.Revit.DB
         /// <summary>The assembly that the element is a member of; InvalidElementId when it is in none.</summary>
         public ElementId AssemblyInstanceId => Document?.AssemblyOf(Id)?.Id ?? ElementId.InvalidElementId;
 
+        /// <summary>The connectors that the model file declares (Connectors.cs); reached through MEPModel or MEPCurve, as in the host.</summary>
+        internal List<Connector> ConnectorList { get; } = new List<Connector>();
+
         /// <summary>The class that the model file names, kept for classes that the stand-in does not model.</summary>
         public string ModelClassName { get; internal set; }
 

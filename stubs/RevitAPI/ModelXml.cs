@@ -1,5 +1,5 @@
 // Stand-in for the host's file format: the stand-in's own plain XML model file, one <Element> a line
-// with its class, category, name, level, owner view, pin, location and parameters (a family also with its
+// with its class, category, name, level, owner view, pin, location, parameters and connectors (a family also with its
 // instance parameters and nested instances, an assembly with its members, a sheet with its number), and
 // one <Setting> for each text that an add-in stored in the model. A family file is a model file of the
 // same format.
@@ -12,8 +12,13 @@ using Autodesk.Revit.ApplicationServices;
 
 namespace Autodesk.Revit.DB
 {
-    internal static class ModelXml
+    internal static partial class ModelXml
     {
+        /// <summary>The element classes by the names that a model file gives them: Autodesk.Revit.DB's first, then its namespaces' (Plumbing.Pipe).</summary>
+        private static readonly Dictionary<string, Type> ElementClasses = typeof(Element).Assembly.GetTypes()
+            .Where(t => typeof(Element).IsAssignableFrom(t) && !t.IsAbstract && (t.Namespace == typeof(Element).Namespace || t.Namespace.StartsWith(typeof(Element).Namespace + ".")))
+            .OrderBy(t => t.Namespace.Length).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
+
         internal static double ToDouble(string text) => text == null ? 0 : double.Parse(text, CultureInfo.InvariantCulture);
 
         /// <summary>A vector written as "x,y,z"; null for no text.</summary>
@@ -32,8 +37,7 @@ namespace Autodesk.Revit.DB
             foreach (XElement node in model.Elements("Element"))
             {
                 string className = (string)node.Attribute("Class") ?? nameof(Element);
-                Type type = typeof(Element).Assembly.GetType(typeof(Element).Namespace + "." + className);
-                var element = (Element)Activator.CreateInstance(type != null && typeof(Element).IsAssignableFrom(type) ? type : typeof(Element), true);
+                var element = (Element)Activator.CreateInstance(ElementClasses.TryGetValue(className, out Type type) ? type : typeof(Element), true);
                 element.Id = new ElementId((int)node.Attribute("Id"));
                 element.ModelClassName = className;
                 element.Category = document.GetCategory((string)node.Attribute("Category"));
@@ -46,6 +50,7 @@ namespace Autodesk.Revit.DB
                 {
                     element.Location.Owner = element;
                 }
+                ReadConnectors(node, element);
                 foreach (XElement p in node.Elements("Parameter"))
                 {
                     element.Parameters.Add(ReadParameter(p, element));
@@ -61,6 +66,7 @@ namespace Autodesk.Revit.DB
                     SetName(element, (string)node.Attribute("Name"));
                 }
             }
+            ReadConnections(model, document);
             AssemblyInstance.CheckModel(document);
             string sharedNumber = document.Elements.OfType<ViewSheet>().GroupBy(s => s.SheetNumber).FirstOrDefault(g => g.Key != null && g.Count() > 1)?.Key;
             if (sharedNumber != null)
@@ -116,6 +122,7 @@ namespace Autodesk.Revit.DB
                     node.Add(new XElement("Line", Coordinates("0", curve.Curve.GetEndPoint(0)), Coordinates("1", curve.Curve.GetEndPoint(1))));
                 }
                 node.Add(element.Parameters.Select(p => WriteParameter("Parameter", p)));
+                node.Add(WriteConnectors(element));
                 if (element is Family family)
                 {
                     node.Add(family.InstanceParameters.Select(p => WriteParameter("InstanceParameter", p)));
