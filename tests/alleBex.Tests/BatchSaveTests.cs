@@ -45,6 +45,7 @@ namespace alleBex.Tests
             Assert.Empty(folders);
             Assert.Equal(2, messages);
             Assert.All(files, file => Assert.Equal("<Model />", File.ReadAllText(Path.Combine(target, file))));
+            Assert.NotNull(host.Application.OpenDocumentFile(Path.Combine(target, files[2])));
             host.Shutdown();
         }
     }
