@@ -37,8 +37,11 @@ namespace alleBex
         /// <summary>As <see cref="GetPackageNumber"/>: a package's name is its number.</summary>
         internal static string GetName(Element element) => GetPackageNumber(element);
 
+        /// <summary>Puts <paramref name="element"/> in the package <paramref name="number"/>; needs an open transaction.</summary>
+        internal static void SetPackageNumber(Element element, string number) => element.LookupParameter(PackageParameter)?.Set(number);
+
         /// <summary>Takes <paramref name="element"/> out of its package; needs an open transaction.</summary>
-        internal static void Process(Element element) => element.LookupParameter(PackageParameter)?.Set("");
+        internal static void Process(Element element) => SetPackageNumber(element, "");
 
         /// <summary>The first number from the generator's on that no element and no sheet of the document has.</summary>
         internal string GetNextNumber()
@@ -145,7 +148,7 @@ namespace alleBex
         {
             foreach (Element element in GetElements(false))
             {
-                element.LookupParameter(PreFabPackageProcessor.PackageParameter)?.Set(Name);
+                PreFabPackageProcessor.SetPackageNumber(element, Name);
             }
             if (withSheet)
             {
@@ -275,7 +278,7 @@ namespace alleBex
                 {
                     foreach (Element element in numbered)
                     {
-                        element.LookupParameter(PreFabPackageProcessor.PackageParameter)?.Set(number);
+                        PreFabPackageProcessor.SetPackageNumber(element, number);
                     }
                 });
             }

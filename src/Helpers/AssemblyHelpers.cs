@@ -77,7 +77,7 @@ namespace alleBex
 
     internal static class ElementIdCheck
     {
-        internal static bool Evaluate(ElementId id) => id != ElementId.InvalidElementId;
+        internal static bool Evaluate(ElementId id) => ElementQueries.IsValid(id);
     }
 
     internal static class AssemblyInstanceReader
@@ -154,9 +154,9 @@ namespace alleBex
 
     internal static class ElementRelations
     {
-        internal static IEnumerable<ElementId> GetIds(IEnumerable<Element> elements) => elements.Select(e => e.Id);
+        internal static IEnumerable<ElementId> GetIds(IEnumerable<Element> elements) => ElementQueries.GetIds(elements);
 
-        internal static bool IsValidId(ElementId id) => id != ElementId.InvalidElementId;
+        internal static bool IsValidId(ElementId id) => ElementQueries.IsValid(id);
 
         /// <summary><paramref name="element"/> and, with <paramref name="withNested"/>, the instances nested in it.</summary>
         internal static IEnumerable<Element> GetDependents(Element element, bool withNested) =>
@@ -177,7 +177,7 @@ namespace alleBex
     internal static class SequenceHelper
     {
         internal static IEnumerable<T> DistinctBy<T, TKey>(IEnumerable<T> source, Func<T, TKey> key) => source.GroupBy(key).Select(g => g.First());
-        internal static void ForEach<T>(IEnumerable<T> source, Action<T> action) => source.ToList().ForEach(action);
+        internal static void ForEach<T>(IEnumerable<T> source, Action<T> action) => source.ForEach(action);
     }
 
     internal static class ElementListOps

@@ -104,7 +104,7 @@ namespace alleBex
         internal static string Join(IEnumerable<string> parts, string separator) => string.Join(separator, parts);
         internal static bool None<T>(IEnumerable<T> source) => !source.Any();
         internal static bool None<T>(IEnumerable<T> source, Func<T, bool> match) => !source.Any(match);
-        internal static HashSet<T> ToHashSet<T>(IEnumerable<T> source) => new HashSet<T>(source);
+        internal static HashSet<T> ToHashSet<T>(IEnumerable<T> source) => ViewSheetCaster.ToHashSet(source);
     }
 
     internal static class FilterPropertySetter
