@@ -98,6 +98,58 @@ namespace alleBex
             }
         }
 
+        /// <summary>As a dialog's button row: the OK button's text.</summary>
+        public string OkCaption
+        {
+            get => Text;
+            set => Text = value;
+        }
+
+        public bool OkVisible
+        {
+            get => Visible;
+            set => Visible = value;
+        }
+
+        /// <summary>The text of the Cancel button that a dialog's button row adds beside OK.</summary>
+        public string CancelCaption { get; set; }
+
+        public bool CancelVisible { get; set; }
+
+        /// <summary>The text of a dialog's Help button, which shows where the dialog has help.</summary>
+        public string HelpCaption { get; set; }
+
+        public bool HelpVisible { get; set; }
+
+        /// <summary>
+        /// Whether the button is its dialog's button row: it takes its place at the dialog's foot as the OK button, with
+        /// a Cancel button beside it when that is visible.
+        /// </summary>
+        public bool IsDialog { get; set; }
+
+        /// <summary>Runs <paramref name="action"/> each time the button is pressed.</summary>
+        internal void SetAction(Action action) => Click += (sender, e) => action();
+
+        protected override void OnParentChanged(EventArgs e)
+        {
+            base.OnParentChanged(e);
+            if (!IsDialog || Parent == null)
+            {
+                return;
+            }
+            Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            Size = new Size(75, 23);
+            Location = new Point(Parent.ClientSize.Width - 162, Parent.ClientSize.Height - 31);
+            DialogResult = DialogResult.OK;
+            var cancel = new SimpleButton { Text = CancelCaption, Visible = CancelVisible, DialogResult = DialogResult.Cancel, Anchor = Anchor, Size = Size, Location = new Point(Location.X + 81, Location.Y) };
+            Parent.Controls.Add(cancel);
+            if (FindForm() is Form form)
+            {
+                form.AcceptButton = this;
+                form.CancelButton = cancel;
+            }
+        }
+
         /// <summary>The configuration editor <paramref name="form"/>, which a dialog's buttons act on.</summary>
         internal static SelectionFilterFormBase Invoke(SelectionFilterFormBase form) => form;
 

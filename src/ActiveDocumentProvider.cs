@@ -16,8 +16,11 @@ namespace alleBex
         /// <summary>As <see cref="Invoke"/>.</summary>
         internal static Document Get() => Invoke();
 
-        /// <summary>As <see cref="Invoke"/>.</summary>
-        internal static Document GetActive() => Invoke();
+        /// <summary>As <see cref="GetCurrent"/>.</summary>
+        internal static DocumentContext GetActive() => GetCurrent();
+
+        /// <summary>As <see cref="GetCurrent"/>.</summary>
+        internal static DocumentContext GetActiveDocument() => GetCurrent();
 
         /// <summary>What the active document offers the family browser.</summary>
         internal static DocumentContext GetCurrent() => new DocumentContext(Application?.ActiveUIDocument);

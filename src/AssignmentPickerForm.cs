@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using System.IO;
+using Point = System.Drawing.Point;
 
 using Autodesk.Revit.DB;
 

@@ -276,55 +276,5 @@ namespace alleBex
         {
             get { return ScheduleFilterLabels; }
         }
-
-        /// <summary>
-        /// Lazy; the field count is read again on every step.
-        /// </summary>
-        public static IEnumerable<ScheduleField> GetScheduleFields(this ScheduleDefinition scheduleDefinition)
-        {
-            for (var i = 0; i < scheduleDefinition.GetFieldCount(); i++)
-            {
-                yield return scheduleDefinition.GetField(i);
-            }
-        }
-
-        /// <summary>
-        /// Returns null when no field uses the parameter.
-        /// </summary>
-        public static ScheduleField FindScheduleField(this ScheduleDefinition scheduleDefinition, ElementId schedulableFieldElementId)
-        {
-            return scheduleDefinition.GetScheduleFields().FirstOrDefault(field => field.ParameterId.Equals(schedulableFieldElementId));
-        }
-
-        public static ScheduleField GetOrAddScheduleField
-        (
-            this ScheduleDefinition scheduleDefinition,
-            Document doc,
-            string paramName,
-            ScheduleFieldType scheduleFieldType = ScheduleFieldType.Instance
-        )
-        {
-            ParameterElement parameter = doc.Parameter(paramName);
-
-            // A missing or deleted parameter element yields null instead of a field.
-            if (parameter == null || !parameter.IsValidObject)
-            {
-                return null;
-            }
-
-            ScheduleField scheduleField = scheduleDefinition.FindScheduleField(parameter.Id);
-
-            // An existing field is reused, so repeated calls never add a duplicate.
-            return scheduleField ?? scheduleDefinition.AddField(scheduleFieldType, parameter.Id);
-        }
-
-        public static ViewSchedule FindViewSchedule
-        (
-            this Document doc,
-            string scheduleName
-        )
-        {
-            return TryFindFirstScheduleByDocumentAndNameInternal<ViewSchedule>(doc, scheduleName, null, false);
-        }
     }
 }

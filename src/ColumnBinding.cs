@@ -83,6 +83,9 @@ namespace alleBex
             return this;
         }
 
+        /// <summary>Ends the binding: the view, with its columns bound.</summary>
+        internal ColumnView Build() => view;
+
         private void OnCustomUnboundColumnData(object sender, CustomColumnDataEventArgs e)
         {
             if (!descriptors.TryGetValue(e.Column, out ColumnDescriptor descriptor) || !(e.Row is T))

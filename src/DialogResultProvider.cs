@@ -24,6 +24,15 @@ namespace alleBex
         /// <summary>As <see cref="ActiveDocument"/>.</summary>
         internal static Autodesk.Revit.DB.Document CurrentDocument => ActiveDocument;
 
+        /// <summary>As <see cref="ActiveDocument"/>.</summary>
+        internal static Autodesk.Revit.DB.Document Document => ActiveDocument;
+
+        /// <summary>As <see cref="ActiveDocument"/>.</summary>
+        internal static Autodesk.Revit.DB.Document Current => ActiveDocument;
+
+        /// <summary>The log of <paramref name="type"/>'s work, named <paramref name="name"/> in its messages.</summary>
+        internal static Talnelia.Util.Logging.Logger CreateLogger(Type type, string name) => new Talnelia.Util.Logging.Logger(log4net.LogManager.GetLogger(type));
+
         /// <summary>The folder of the add-in's shared configuration files: the folder of its assembly.</summary>
         internal static string ConfigurationDirectory => System.IO.Path.GetDirectoryName(typeof(DialogResultProvider).Assembly.Location);
 

@@ -14,6 +14,9 @@ namespace alleBex
         /// <summary>The settings of <paramref name="document"/>.</summary>
         internal static DocumentUserSettings Of(Document document) => Documents.GetValue(document, d => new DocumentUserSettings());
 
+        /// <summary>Whether the views that the add-in makes are cropped, as the title sheet template picker last set it.</summary>
+        internal bool ViewCropping { get; set; }
+
         /// <summary>The angle value that AngleSelectionCommand sets.</summary>
         internal double Angle { get; set; }
 

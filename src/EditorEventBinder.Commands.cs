@@ -1,10 +1,16 @@
+using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Grid;
 
 namespace alleBex
 {
@@ -41,6 +47,51 @@ namespace alleBex
                 form.HelpRequested += (sender, e) => Process.Start(helpPath);
             }
         }
+
+        /// <summary>Gives a form's bars the add-in's look: their buttons show their captions as tips.</summary>
+        internal static void Bind(BarManager manager) => manager.ShowScreenTipsInToolbars = true;
+
+        /// <summary>The records of <paramref name="view"/>'s selected rows.</summary>
+        internal static IEnumerable<T> GetSelectedItems<T>(GridView view) => GridViewExtensions.GetSelectedItems<T>(view);
+
+        /// <summary>As <see cref="GetSelectedItems"/>.</summary>
+        internal static IEnumerable<T> GetSelectedRows<T>(GridView view) => GridViewExtensions.GetSelectedItems<T>(view);
+
+        /// <summary>The handles of <paramref name="view"/>'s selected rows.</summary>
+        internal static int[] GetSelectedRowHandles(GridView view) => view.GetSelectedRows();
+
+        /// <summary>
+        /// Adds to <paramref name="view"/> a column for each of <paramref name="parameters"/> that no column's caption
+        /// already names (as <paramref name="matches"/> compares), after <paramref name="after"/> or last, showing the
+        /// parameter's value on each row's element.
+        /// </summary>
+        internal static void Bind(GridView view, IEnumerable<ParameterElement> parameters, GridColumn after, Func<string, string, bool> matches)
+        {
+            int index = after?.VisibleIndex + 1 ?? view.Columns.Count;
+            foreach (ParameterElement parameter in parameters.Where(p => p != null))
+            {
+                if (view.Columns.Cast<GridColumn>().Any(c => matches(c.Caption, parameter.Name)))
+                {
+                    continue;
+                }
+                var column = new GridColumn { Caption = parameter.Name, FieldName = parameter.Name, UnboundType = DevExpress.Data.UnboundColumnType.String, VisibleIndex = index++ };
+                column.OptionsColumn.AllowEdit = false;
+                view.Columns.Add(column);
+                view.CustomUnboundColumnData += (sender, e) =>
+                {
+                    if (e.Column == column && e.IsGetData && e.Row is IElementCache<Element> row)
+                    {
+                        e.Value = ElementQueries.GetParameterValue<string>(row.Element, parameter.Name, null, Talnelia.Autodesk.Revit.PublicDefinitions.ParameterScope.InstanceOrType);
+                    }
+                };
+            }
+        }
+
+        /// <summary>As <see cref="Bind(Form, Stream, string, bool)"/>.</summary>
+        internal static void ApplyStyle(Form form, Stream icon, string helpPath, bool centerOnOwner) => Bind(form, icon, helpPath, centerOnOwner);
+
+        /// <summary>As <see cref="Bind(Form, Stream, string, bool)"/>.</summary>
+        internal static void SetupForm(Form form, Stream icon, string helpPath, bool centerOnOwner) => Bind(form, icon, helpPath, centerOnOwner);
 
         /// <summary>As <see cref="Bind(XtraForm, ExternalCommandBase, bool)"/>.</summary>
         internal static void CenterToParent(XtraForm form, ExternalCommandBase command, bool centerOnOwner) => Bind(form, command, centerOnOwner);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
+using Talnelia.Autodesk.Revit.PublicDefinitions;
 
 namespace alleBex
 {
@@ -45,15 +46,5 @@ namespace alleBex
 
         /// <summary><paramref name="value"/>, or <paramref name="defaultValue"/> when it is null or empty.</summary>
         internal static string ValueOrDefault(string value, string defaultValue) => string.IsNullOrEmpty(value) ? defaultValue : value;
-    }
-
-    /// <summary>Where a parameter is looked for: on the element itself, on its type, built in or added.</summary>
-    [System.Flags]
-    internal enum ParameterScope
-    {
-        Instance = 1,
-        Type = 2,
-        BuiltIn = 4,
-        Custom = 8
     }
 }

@@ -77,6 +77,12 @@ namespace alleBex
         /// <summary>The title of the command's windows: its button's text.</summary>
         protected string CommandTitle => ButtonText;
 
+        /// <summary>As <see cref="CommandTitle"/>.</summary>
+        protected string Title => ButtonText;
+
+        /// <summary>What the command returns when its work is done.</summary>
+        protected virtual Result CommandResult => Result.Succeeded;
+
         /// <summary>What the command reports of its work, a row a step.</summary>
         internal ReportTable Report { get; } = new ReportTable();
 

@@ -14,6 +14,9 @@ namespace alleBex
     internal class FormBinding
     {
         private readonly Form form;
+
+        /// <summary>The form's grid of <typeparamref name="T"/> records in <paramref name="view"/>, which the form shows under <paramref name="label"/>.</summary>
+        internal IGridBinding<T> ToControl<T>(GridView view, string label) => new GridBinding<T>(view, label);
         private readonly List<KeyValuePair<Func<bool>, Func<string>>> rules = new List<KeyValuePair<Func<bool>, Func<string>>>();
 
         internal FormBinding(Form form) { this.form = form; }
@@ -82,6 +85,9 @@ namespace alleBex
 
         /// <summary>As <see cref="Get"/>.</summary>
         internal static FormBinding GetBinding(this Form form) => Get(form);
+
+        /// <summary>As <see cref="Get"/>.</summary>
+        internal static FormBinding Bind(Form form) => Get(form);
     }
 
     /// <summary>Binds a grid view's columns to the members of its records.</summary>
@@ -134,5 +140,30 @@ namespace alleBex
             view.RefreshData();
             return this;
         }
+    }
+
+    /// <summary>A form's grid of records.</summary>
+    internal interface IGridBinding<T>
+    {
+        GridView View { get; }
+
+        /// <summary>The records of the selected rows.</summary>
+        IEnumerable<T> SelectedItems { get; }
+    }
+
+    /// <summary>A form's grid of <typeparamref name="T"/> records, and the label that the form shows it under.</summary>
+    internal sealed class GridBinding<T> : IGridBinding<T>
+    {
+        internal GridBinding(GridView view, string label)
+        {
+            View = view;
+            Label = label;
+        }
+
+        public GridView View { get; }
+
+        internal string Label { get; }
+
+        public IEnumerable<T> SelectedItems => View.GetSelectedItems<T>();
     }
 }

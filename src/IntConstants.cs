@@ -27,6 +27,48 @@ namespace alleBex
             { 5688, 1 },    // SheetGroupCommand: a cancelled membership pick returns Result.Cancelled
             { 5704, 1 },    // SheetGroupCommand: the names are walked one by one
             { 6172, 1 },    // AssemblyCommandBase: the assembly pick's one predicate (slot 0)
+            { 6240, 1 },    // SpoolCommandBase: the spool form opens centred on its owner
+            { 6248, 3 },    // TagPlacementBase: the ignore list is read from the element or its type
+            { 6252, 1 },    // TagPlacementBase: the ignore list has one separator
+            { 6260, 44 },   // TagPlacementBase: the separator is a comma
+            { 6268, 3 },    // TagPlacementBase: the number-tag flag is read from the element or its type
+            { 6276, 3 },    // TagPlacementBase: the dimension flag is read from the element or its type
+            { 8040, 1 },    // SheetSpoolPanel: a close with OK is not asked about
+            { 8044, 1 },    // SheetSpoolPanel: a close is asked about only with pending templates
+            { 8048, 1 },    // SheetSpoolPanel: a declined close is cancelled
+            { 8052, 1 },    // SheetSpoolPanel: a close with OK makes the sheets
+            { 8056, 1 },    // SheetSpoolPanel: the sheets made are opened
+            { 8072, 1 },    // SheetSpoolPanel: a generation that ran to its end is reported
+            { 8076, 1 },    // SheetSpoolPanel: one error is ignored
+            { 8096, 1 },    // SheetSpoolPanel: the warning of rows with a warning shows its icon
+            { 8100, 1 },    // SheetSpoolPanel: that warning is a warning (WarningDialog.DialogKind.Warning)
+            { 8104, 1 },    // SheetSpoolPanel: the spools' template picker offers the currently assigned
+            { 8108, 1 },    // SheetSpoolPanel: the spools' template picker offers cropping
+            { 8140, 1 },    // SheetSpoolPanel: the second spool picker offers cropping
+            { 8156, 1 },    // SheetSpoolPanel: the packages' template picker offers the currently assigned
+            { 8160, 1 },    // SheetSpoolPanel: the packages' template picker offers cropping
+            { 8192, 1 },    // SheetSpoolPanel: the second package picker offers cropping
+            { 8200, 1 },    // SheetSpoolPanel.CreatePackage: a blocked action is told
+            { 8204, 5 },    // SheetSpoolPanel.CreatePackage: the rejection message has five parts
+            { 8212, 1 },    // SheetSpoolPanel.CreatePackage: its part 1
+            { 8216, 2 },    // SheetSpoolPanel.CreatePackage: its part 2
+            { 8220, 3 },    // SheetSpoolPanel.CreatePackage: its part 3
+            { 8224, 4 },    // SheetSpoolPanel.CreatePackage: its part 4
+            { 8228, 1 },    // SheetSpoolPanel.CreatePackage: one sheet is opened
+            { 8236, 1 },    // SheetSpoolPanel.AssignPackages: a blocked action is told
+            { 8240, 1 },    // SheetSpoolPanel.ExportSpools: one column comes first
+            { 8248, 1 },    // SheetSpoolPanel.ExportPackages: one column comes first
+            { 8256, 1 },    // SheetSpoolPanel.PreviewPackages: a blocked action is told
+            { 8260, 1 },    // SheetSpoolPanel.PreviewPackages: the rule dialog opens centred
+            { 8264, 1 },    // SheetSpoolPanel.PreviewPackages: the rule dialog's OK runs the rule
+            { 8268, 1 },    // SheetSpoolPanel.PreviewSpools: a blocked action is told
+            { 8272, 1 },    // SheetSpoolPanel.PreviewSpools: the rule dialog opens centred
+            { 8276, 1 },    // SheetSpoolPanel.PreviewSpools: the rule dialog's OK runs the rule
+            { 9308, 1 },    // SpoolSheetBase: a spool's parameters include its members'
+            { 9312, 3 },    // SpoolSheetBase: the status is read from the assembly or its type
+            { 9320, 3 },    // SpoolSheetBase: a filter parameter is read from the assembly or its type
+            { 9324, 1 },    // SpoolSheetBase: a matching parameter is included
+            { 9352, 1 },    // FindReplaceRule.IsEnabled: the rename rule is enabled
             { 12384, 1 },   // FormLauncherCommand.IsAvailable: the settings dialog is offered
             { 12388, 1 },   // FormLauncherCommand.IsEnabled: its button is enabled
             { 12400, 1 },   // FormLauncherCommand: the dialog result that goes on is DialogResult.OK
@@ -86,6 +128,7 @@ namespace alleBex
             { 87832, 1 },   // SheetGroupCommand: a package left without elements keeps its sheet
             { 88048, 1 },   // AssemblyCommandBase: an assembly that another is linked to asks first
             { 88052, 1 },   // AssemblyCommandBase: picked elements bring the instances nested in them
+            { 88064, 1 },   // TagPlacementBase: the ignore list keeps its non-blank entries
         };
 
         internal static double GetDouble(int key) => Known.TryGetValue(key, out double value) ? value : 0;

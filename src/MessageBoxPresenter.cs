@@ -22,5 +22,8 @@ namespace alleBex
 
         /// <summary>Shows a message.</summary>
         internal static void ShowMessage(string text, string caption) => MessageBox.Show(text, caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
+
+        /// <summary>As <see cref="ShowMessage"/>.</summary>
+        internal static void ShowInformation(string text, string caption) => ShowMessage(text, caption);
     }
 }

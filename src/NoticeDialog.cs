@@ -38,3 +38,38 @@ namespace alleBex
         }
     }
 }
+
+namespace alleBex
+{
+    /// <summary>A warning or other notice with a heading, shown as the notice dialog.</summary>
+    internal static class WarningDialog
+    {
+        /// <summary>What a warning dialog tells of.</summary>
+        internal enum DialogKind
+        {
+            Information,
+            Warning,
+            Error
+        }
+
+        /// <summary>Shows <paramref name="text"/> under <paramref name="heading"/>.</summary>
+        internal static DialogResult Show(IWin32Window owner, string caption, string heading, string text, string buttonResourceKey, string buttonDescription, bool showIcon, DialogKind kind) =>
+            NoticeDialog.Show(owner, caption, text, heading, buttonResourceKey, buttonDescription, showIcon, (NoticeDialog.NoticeKind)kind);
+    }
+
+    /// <summary>A question with a heading, answered Yes or No.</summary>
+    internal static class ConfirmationDialog
+    {
+        /// <summary>The answer that Enter gives.</summary>
+        internal enum DefaultButton
+        {
+            Yes,
+            No
+        }
+
+        /// <summary>Asks <paramref name="text"/> under <paramref name="heading"/>; true when the user answers Yes.</summary>
+        internal static bool Confirm(IWin32Window owner, string caption, string heading, string text, string yesText, string helpText, bool isWarning, DefaultButton defaultButton) =>
+            MessageBox.Show(owner, heading + "\n\n" + text, caption, MessageBoxButtons.YesNo, isWarning ? MessageBoxIcon.Warning : MessageBoxIcon.Question,
+                defaultButton == DefaultButton.Yes ? MessageBoxDefaultButton.Button1 : MessageBoxDefaultButton.Button2) == DialogResult.Yes;
+    }
+}

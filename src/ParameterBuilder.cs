@@ -18,6 +18,24 @@ namespace alleBex
         private ReportTable report;
         private ProgressBar bar;
         private Label step;
+        private string message;
+
+        internal ParameterBuilder SetOwner(IWin32Window window) => WithOwner(window);
+
+        internal ParameterBuilder SetTitle(string text) => WithTitle(text);
+
+        internal ParameterBuilder SetCaption(string text) => WithTitle(text);
+
+        internal ParameterBuilder SetMaximum(int steps) => WithTotal(steps);
+
+        internal ParameterBuilder SetTotal(int steps) => WithTotal(steps);
+
+        /// <summary>The text that the progress window shows before the first step.</summary>
+        internal ParameterBuilder SetMessage(string text)
+        {
+            message = text;
+            return this;
+        }
 
         internal ParameterBuilder WithOwner(IWin32Window window)
         {
@@ -58,7 +76,7 @@ namespace alleBex
             using (var form = new XtraForm { Text = title, FormBorderStyle = FormBorderStyle.FixedDialog, ClientSize = new Size(420, 70), ControlBox = false, StartPosition = FormStartPosition.CenterParent })
             {
                 bar = new ProgressBar { Location = new Point(10, 10), Size = new Size(400, 20), Maximum = Math.Max(total, 1) };
-                step = new Label { Location = new Point(10, 40), Size = new Size(400, 20), AutoEllipsis = true };
+                step = new Label { Location = new Point(10, 40), Size = new Size(400, 20), AutoEllipsis = true, Text = message };
                 form.Controls.AddRange(new Control[] { bar, step });
                 form.Show(owner);
                 work(this);

@@ -64,12 +64,37 @@ namespace alleBex
 
         /// <summary>Ends a round of packages: the next number starts after the round's.</summary>
         internal void Complete() => Generator.IncrementNumber();
+
+        /// <summary>As <see cref="Complete"/>.</summary>
+        internal void Close() => Complete();
+
+        /// <summary>Brings the document up to date after a package was made.</summary>
+        internal void Refresh() => ElementQueries.Refresh(document);
+
+        /// <summary>Asks the user for a new package's name, the next number first; blank when the user cancels.</summary>
+        internal string PromptPackageName() =>
+            StringCast.ToStringValue(DevExpress.XtraEditors.XtraInputBox.Show(new DevExpress.XtraEditors.XtraInputBoxArgs(null, "Package", "Create package", GetNextNumber())))?.Trim() ?? "";
+
+        /// <summary>Makes the package <paramref name="name"/> of <paramref name="assemblies"/> and their members.</summary>
+        internal IPreFabPackage CreatePackage(AssemblyInstance[] assemblies, string name)
+        {
+            var package = new IPreFabPackage(document, name);
+            package.AddElements(assemblies);
+            ElementQueries.RunInTransaction(document, "Package " + name, () => package.Update(null, false));
+            return package;
+        }
+
+        /// <summary>The package of <paramref name="assembly"/>: its own, or its first member's that has one.</summary>
+        internal static string GetPackageName(AssemblyInstance assembly) =>
+            ElementQueries.GetMemberElements(assembly).Prepend(assembly).Select(GetPackageNumber).FirstOrDefault(n => !string.IsNullOrEmpty(n));
     }
 
     /// <summary>A prefab package: its number (its name), its elements and assemblies, and its sheet.</summary>
-    internal class IPreFabPackage
+    internal class IPreFabPackage : Core.Revit.UI.IStatusHolder
     {
         private readonly List<Element> elements = new List<Element>();
+        private string originalTitleBlock;
+        private string status;
 
         internal IPreFabPackage() { }
 
@@ -93,6 +118,27 @@ namespace alleBex
         internal string TitleBlock { get; set; }
 
         internal ViewSheet Sheet { get; private set; }
+
+        /// <summary>Whether the package was given a title block that its sheet doesn't have yet.</summary>
+        internal bool IsDefined => TitleBlock != originalTitleBlock;
+
+        /// <summary>The level of the package's first element that has one.</summary>
+        internal string Level => elements.Select(e => Document?.GetElement(e.LevelId)?.Name).FirstOrDefault(n => n != null) ?? TextHolder.Text;
+
+        /// <summary>Whether the package has a title block, in the words of the spools' conditions.</summary>
+        internal string SheetCondition => GetSheetCondition();
+
+        internal string GetSheetCondition() => ComboSelectionReader.IsSelected(TitleBlock) ? ResourceStrings.GetString(21863) : ResourceStrings.GetString(34590);
+
+        /// <summary>The package's status; by default its condition, whose colour its row takes.</summary>
+        public string Status
+        {
+            get => status ?? SheetCondition;
+            set => status = value;
+        }
+
+        /// <summary>The name of the package's printed sheet.</summary>
+        internal string GetPdfName() => Name;
 
         private static IEnumerable<Element> Members(Document document, string name) =>
             new FilteredElementCollector(document).WhereElementIsNotElementType().Where(e => !(e is ViewSheet) && PreFabPackageProcessor.GetName(e) == name);
@@ -121,7 +167,8 @@ namespace alleBex
         internal void FindSheet(IEnumerable<ViewSheet> sheets)
         {
             Sheet = sheets.FirstOrDefault(s => s.SheetNumber == Name);
-            TitleBlock = Sheet == null ? TitleBlock : ElementQueries.GetSheetValue(Sheet)?.Name;
+            TitleBlock = Sheet == null ? TitleBlock : (ElementQueries.GetSheetValue(Sheet) as FamilySymbol)?.Family?.Name;
+            originalTitleBlock = TitleBlock;
         }
 
         /// <summary>Makes <paramref name="picked"/> the package's elements; an assembly counts as its members.</summary>
@@ -163,19 +210,18 @@ namespace alleBex
             {
                 return;
             }
-            FamilySymbol titleBlock = new FilteredElementCollector(Document).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().FirstOrDefault(s => s.Name == TitleBlock);
+            FamilySymbol titleBlock = SheetWriter.FindTitleBlock(Document, TitleBlock);
             Sheet = Sheet ?? GetSheets(Document, null).FirstOrDefault(s => s.SheetNumber == Name) ?? ViewSheet.Create(Document, titleBlock?.Id ?? ElementId.InvalidElementId);
-            Sheet.SheetNumber = Name;
-            Sheet.Name = Name;
-            Element placed = ElementQueries.GetSheetInstance(Sheet);
-            if (titleBlock != null && placed != null)
-            {
-                placed.ChangeTypeId(titleBlock.Id);
-            }
+            SheetWriter.Rename(Sheet, Name);
+            SheetWriter.SetTitleBlock(Sheet, TitleBlock);
+            originalTitleBlock = TitleBlock;
         }
 
         /// <summary>Makes or updates the package's sheet in a transaction of its own.</summary>
         internal void Refresh() => ElementQueries.RunInTransaction(Document, "Sheet " + Name, () => Apply(true));
+
+        /// <summary>As <see cref="Refresh"/>.</summary>
+        internal void Apply() => Refresh();
     }
 
     /// <summary>The steps that a package edit queues for after its transaction: sheets to make.</summary>
@@ -194,6 +240,16 @@ namespace alleBex
                 step.Package.Refresh();
             }
             Reset();
+        }
+
+        /// <summary>The document's assemblies, each with what the steps know of it.</summary>
+        internal static Dictionary<ElementId, StepInfo> GetAssemblies(Document document) =>
+            new FilteredElementCollector(document).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>().ToDictionary(a => a.Id, a => new StepInfo { Assembly = a });
+
+        /// <summary>An assembly that the steps work on.</summary>
+        internal class StepInfo
+        {
+            internal AssemblyInstance Assembly { get; set; }
         }
 
         /// <summary>A queued step: the package whose sheet is made.</summary>
@@ -263,6 +319,8 @@ namespace alleBex
     internal static class GeneratorFactory
     {
         internal static SheetGeneratorBase GetAssignments(PreFabPackageProcessor processor) => processor.Generator;
+
+        internal static SheetGeneratorBase Invoke(PreFabPackageProcessor processor) => processor.Generator;
     }
 
     /// <summary>Numbers the picked elements of a package.</summary>
@@ -284,19 +342,92 @@ namespace alleBex
             }
             return number;
         }
+
+        /// <summary><paramref name="name"/>, or the next number after it that no package but the one of <paramref name="assemblies"/> has.</summary>
+        internal static string GetUniqueName(this SheetGeneratorBase generator, AssemblyInstance[] assemblies, string name)
+        {
+            if (assemblies.Length == 0)
+            {
+                return name;
+            }
+            Document document = assemblies[0].Document;
+            var own = new HashSet<ElementId>(assemblies.SelectMany(a => ElementQueries.GetMemberElements(a).Prepend(a)).Select(e => e.Id));
+            var used = new HashSet<string>(new FilteredElementCollector(document).Where(e => !own.Contains(e.Id)).Select(PreFabPackageProcessor.GetPackageNumber).Where(n => !string.IsNullOrEmpty(n)));
+            while (used.Contains(name) && SheetGeneratorBase.TrySplitNumber(name, out string prefix, out string number))
+            {
+                name = prefix + ComboSelectionReader.IncrementNumber(number);
+            }
+            return name;
+        }
     }
 
     /// <summary>Opens sheets in the host's window.</summary>
     internal static class SheetWriter
     {
+        private const string TitleBlocks = "Title Blocks";
+
         /// <summary>Opens each of <paramref name="sheets"/>; true when there was one to open.</summary>
-        internal static bool Write(UIDocument document, ViewSheet[] sheets)
+        internal static bool Write(UIDocument document, IEnumerable<ViewSheet> sheets)
         {
-            foreach (ViewSheet sheet in sheets)
+            ViewSheet[] opened = sheets.Where(s => s != null).ToArray();
+            foreach (ViewSheet sheet in opened)
             {
                 document.RequestViewChange(sheet);
             }
-            return sheets.Length > 0;
+            return opened.Length > 0;
+        }
+
+        /// <summary>As <see cref="Write"/>.</summary>
+        internal static bool OpenSheets(UIDocument document, ViewSheet[] sheets) => Write(document, sheets);
+
+        /// <summary>The title sheet templates of <paramref name="document"/>: the names of its title block families.</summary>
+        internal static string[] GetTemplates(Document document) =>
+            new FilteredElementCollector(document).OfClass(typeof(Family)).Cast<Family>().Where(f => f.FamilyCategory?.Name == TitleBlocks).Select(f => f.Name).OrderBy(n => n).ToArray();
+
+        /// <summary>As <see cref="GetTemplates"/>.</summary>
+        internal static object[] GetSheetNames(Document document) => GetTemplates(document);
+
+        /// <summary>The number of the sheet of the spool <paramref name="name"/>: its name.</summary>
+        internal static string Resolve(string name) => name;
+
+        /// <summary>The level of <paramref name="assembly"/>'s first member that has one.</summary>
+        internal static Level GetLevel(AssemblyInstance assembly) =>
+            ElementQueries.GetMemberElements(assembly).Prepend(assembly).Select(e => assembly.Document.GetElement(e.LevelId) as Level).FirstOrDefault(l => l != null);
+
+        /// <summary>The title block type of the template <paramref name="name"/>: its family's first type, or the type of that name.</summary>
+        internal static FamilySymbol FindTitleBlock(Document document, string name) =>
+            new FilteredElementCollector(document).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().FirstOrDefault(s => s.Category?.Name == TitleBlocks && (s.Family?.Name == name || s.Name == name));
+
+        /// <summary>Gives <paramref name="sheet"/> the title block of the template <paramref name="template"/>; needs an open transaction.</summary>
+        internal static void SetTitleBlock(ViewSheet sheet, string template)
+        {
+            FamilySymbol titleBlock = FindTitleBlock(sheet.Document, template);
+            Element placed = ElementQueries.GetSheetInstance(sheet);
+            if (titleBlock == null)
+            {
+                return;
+            }
+            if (placed == null)
+            {
+                sheet.Document.Create.NewFamilyInstance(XYZ.Zero, titleBlock, sheet);
+            }
+            else if (placed.GetTypeId() != titleBlock.Id)
+            {
+                placed.ChangeTypeId(titleBlock.Id);
+            }
+        }
+
+        /// <summary>Numbers and names <paramref name="sheet"/> <paramref name="name"/>, when there is a sheet; needs an open transaction.</summary>
+        internal static void Rename(ViewSheet sheet, string name)
+        {
+            if (sheet != null && sheet.SheetNumber != name)
+            {
+                sheet.SheetNumber = name;
+            }
+            if (sheet != null)
+            {
+                sheet.Name = name;
+            }
         }
     }
 }

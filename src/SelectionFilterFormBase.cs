@@ -15,6 +15,17 @@ namespace alleBex
         /// <summary>Opens the editor on <paramref name="configuration"/>.</summary>
         internal void Initialize(ConfigurationDataBase configuration) => Configuration = configuration;
 
+        /// <summary>Prepares the form's data before it shows.</summary>
+        public virtual void Initialize()
+        {
+        }
+
+        /// <summary>Whether the form offers to go back a step.</summary>
+        public virtual bool CanGoBack => false;
+
+        /// <summary>Shows the form as a dialog.</summary>
+        public virtual System.Windows.Forms.DialogResult RunDialog() => ShowDialog();
+
         /// <summary>Whether the editor's settings can be kept; an editor with rules tells the user of the first that fails.</summary>
         internal virtual bool ValidateSettings() => BindingExtensions.Get(this).Validate();
     }

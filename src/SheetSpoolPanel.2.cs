@@ -4,7 +4,7 @@ using DevExpress.XtraEditors.Controls;
 
 namespace alleBex
 {
-    internal partial class SheetSpoolPanel<TSpoolData> : SelectionFilterFormBase where TSpoolData : SpoolSheetBase, new()
+    internal partial class SheetSpoolPanel<TSpool> : SelectionFilterFormBase where TSpool : SpoolSheetBase, new()
     {
         /// <summary>
         /// Event handler that binds both grids and wires all buttons. It keeps no state of its own,
@@ -12,9 +12,9 @@ namespace alleBex
         /// </summary>
         private void InitializeSpoolGrid(object sender, EventArgs e)
         {
-            // With no spools, a fresh TSpoolData stands in, so ConfigureGrid and BuildMenu below
+            // With no spools, a fresh TSpool stands in, so ConfigureGrid and BuildMenu below
             // still run on an empty grid.
-            var spoolTemplate = SpoolsData.FirstOrDefault() ?? new TSpoolData();
+            var spoolTemplate = SpoolsData.FirstOrDefault() ?? new TSpool();
             // Sheet names are read once here and fill the combo items below. Sheets added later do
             // not appear until this runs again.
             var sheetNames = SheetWriter.GetSheetNames(DialogResultProvider.ActiveDocument);

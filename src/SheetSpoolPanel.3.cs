@@ -84,7 +84,7 @@ namespace alleBex
             Dictionary<ElementId, GeneratorStepRunner.StepInfo> spoolableAssemblies =
                 GeneratorStepRunner.GetAssemblies(DialogResultProvider.Document);
             context.Assemblies = spoolableAssemblies.Select(DelegateCache.Instance.GetAssemblyInstance).ToArray();
-            context.Sheets = Array.Empty<ViewSheet>();
+            context.Sheets = GetViewSheets();
 
             int assemblyInstanceCount = (int)AssemblyArrayLengthReader.GetLength(context.Assemblies);
 

@@ -6,14 +6,14 @@ using System.Linq;
 
 namespace alleBex
 {
-    internal partial class SheetSpoolPanel<TItem> : SelectionFilterFormBase where TItem : SpoolSheetBase, new()
+    internal partial class SheetSpoolPanel<TSpool> : SelectionFilterFormBase where TSpool : SpoolSheetBase, new()
     {
         #region TryCreateSheet
         /// <summary>
         /// Succeeds only when failureMessage stays null or empty; on any failure sheetGenerated
         /// stays null.
         /// </summary>
-        private bool TryCreateSheet(TItem item, IEnumerable<ElementId> viewIds, out ViewSheet sheetGenerated, out string failureMessage)
+        private bool TryCreateSheet(TSpool item, IEnumerable<ElementId> viewIds, out ViewSheet sheetGenerated, out string failureMessage)
         {
             var request = new SheetRequest();
             request.Item = item;
@@ -58,7 +58,7 @@ namespace alleBex
         private void GenerateSheets()
         {
             var context = new SheetBuildContext();
-            var items = EditorEventBinder.GetSelectedItems<TItem>(ItemsView).ToArray();
+            var items = EditorEventBinder.GetSelectedItems<TSpool>(ItemsView).ToArray();
 
             // Nothing is changed when the selection is empty or the user cancels.
             if (items.Length == 0 || ShouldCancelGeneration(IntConstants.Get(8092) != 0))
@@ -85,7 +85,7 @@ namespace alleBex
             if (string.IsNullOrEmpty(context.Result2))
                 return;
 
-            Func<TItem, string> selector = context.GetAssignment;
+            Func<TSpool, string> selector = context.GetAssignment;
 
             // Picking the same resource string offered as the initial value switches to per-item
             // default assignments.
@@ -139,7 +139,7 @@ namespace alleBex
                 return;
 
             var caption = SpoolsTab.Text + ResourceStrings.GetString(3539) + GenerateButton.Caption;
-            var icon = new SpoolGenerationCommand().IconStream;
+            var icon = new SpoolGenerationCommand().IconResource;
 
             context.Result2 = AssignmentPickerForm.ShowAssignmentDialog(DialogResultProvider.CurrentDocument, this, caption,
                 ResourceStrings.GetString(32032), icon, IntConstants.Get(8156) != 0, IntConstants.Get(8160) != 0);

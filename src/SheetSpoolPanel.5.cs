@@ -8,7 +8,7 @@ using DevExpress.XtraTab;
 
 namespace alleBex
 {
-    internal partial class SheetSpoolPanel<T> : SelectionFilterFormBase where T : SpoolSheetBase, new()
+    internal partial class SheetSpoolPanel<TSpool> : SelectionFilterFormBase where TSpool : SpoolSheetBase, new()
     {
         protected override void Dispose(bool disposing)
         {
@@ -29,7 +29,7 @@ namespace alleBex
             var state     = new CreatePackageState();
             // Materialised once because the same rows feed the assembly lookup and, later, the
             // mark assignment.
-            var selection = EditorEventBinder.GetSelectedRows<T>(ItemsView).ToArray();
+            var selection = EditorEventBinder.GetSelectedRows<TSpool>(ItemsView).ToArray();
 
             if(ViewSheetCaster.IsNullOrEmpty(selection))
             {
@@ -219,7 +219,7 @@ namespace alleBex
 
             state.Owner = this;
 
-            var selection = EditorEventBinder.GetSelectedRows<T>(ItemsView);
+            var selection = EditorEventBinder.GetSelectedRows<TSpool>(ItemsView);
 
             if(ViewSheetCaster.IsNullOrEmpty(selection) || IsActionBlocked(IntConstants.GetValue(8268) != 0))
                 return;

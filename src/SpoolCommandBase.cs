@@ -8,7 +8,7 @@ namespace alleBex
     {
         protected abstract object CreateForm();
 
-        protected override string Description => FileNames.Format(ResourceStrings.GetString(24985), Title);
+        public override string Description => FileNames.Format(ResourceStrings.GetString(24985), Title);
 
         protected override Result CommandResult => (Result)IntConstants.Get(6236);
 

@@ -42,7 +42,7 @@ namespace alleBex
 
         internal static Func<string> GetDefaultStatus { get; set; } = () => "";
 
-        internal static Func<IItemSource2> GetSpoolingConfigData { get;  set; }
+        internal static Func<IItemSource2> GetSpoolingConfigData { get;  set; } = () => DialogResultProvider.ActiveDocument.LoadConfiguration<SpoolingConfigurationData>();
 
         internal static Func<bool> GetAssignTemplateSetting { get; set; } = () => IntConstants.GetValue(87844) != 0;
 

@@ -17,7 +17,7 @@ namespace alleBex
     /// <summary>
     /// Represents a spool assembly together with its sheet details.
     /// </summary>
-    internal abstract class SpoolSheetBase : IStatusInfoProvider, IElementCache<AssemblyInstance>, IStatusHolder, INamedItem
+    internal abstract partial class SpoolSheetBase : IStatusInfoProvider, IElementCache<AssemblyInstance>, IStatusHolder, INamedItem
     {
         #region Fields
         private string spoolSheetCondition;
@@ -176,6 +176,30 @@ namespace alleBex
             get { return titleBlockOriginalValue; }
             set { titleBlockOriginalValue = value; }
         }
+
+        /// <summary>
+        /// Gets the name of the spool's sheet.
+        /// </summary>
+        public string SheetName => Name;
+
+        /// <summary>
+        /// Gets the number of the spool's sheet, by which the sheet is found.
+        /// </summary>
+        public string SheetNumber => FamilyName;
+
+        /// <summary>
+        /// Gets or sets the title sheet template assigned to the spool: its titleblock.
+        /// </summary>
+        public string Assignment
+        {
+            get { return TitleBlock; }
+            set { TitleBlock = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the text that tells of the spool's assignment.
+        /// </summary>
+        public string DisplayText { get; set; }
 
         /// <summary>
         /// Gets a value indicating whether the spool is defined.

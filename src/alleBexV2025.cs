@@ -59,22 +59,6 @@ namespace alleBex
 
     }
 
-    internal interface IItemSource2
-    {
-        INamedColor[] Items
-        {
-            get;
-        }
-
-        string Name
-        {
-            get;
-        }
-
-        void Load(IEnumerable<string> values);
-
-    }
-
     /// <summary>
     /// Being covariant, a sequence of a derived type can stand where one of its base type is
     /// expected.

@@ -34,6 +34,8 @@ namespace alleBex
         internal static IEnumerable<T> Filter<T>(IEnumerable<object> items) => items.OfType<T>();
         internal static IEnumerable<T> WhereNotNull<T>(IEnumerable<T> items) where T : class => items.Where(item => item != null);
         internal static IEnumerable<T> Append<T>(IEnumerable<T> items, T item) => items.Concat(new[] { item });
+        internal static IEnumerable<string> ExcludeEmpty(IEnumerable<string> items) => items.Where(item => !string.IsNullOrEmpty(item));
+        internal static IEnumerable<T> Cast<T>(IEnumerable items) => items.Cast<T>();
     }
 
     internal static class MenuWriter
@@ -74,6 +76,7 @@ namespace alleBex
     internal static class Holder05
     {
         internal static ComboBoxItemCollection Apply(RepositoryItemComboBox properties) => properties.Items;
+        internal static ComboBoxItemCollection Invoke(RepositoryItemComboBox properties) => properties.Items;
     }
 
     internal static class InternalSelfHolder87
@@ -84,6 +87,7 @@ namespace alleBex
     internal static class Sentinel097
     {
         internal static void Apply(ComboBoxItemCollection items, object[] values) => items.AddRange(values);
+        internal static void Invoke(ComboBoxItemCollection items, object[] values) => items.AddRange(values);
     }
 
     internal static class MaskPropertiesAccessor
@@ -138,6 +142,9 @@ namespace alleBex
         internal static bool Check<T>(IEnumerable<T> items) => items.Any();
         internal static string IncrementNumber(string number) => (long.Parse(number) + 1).ToString(new string('0', number.Length));
         internal static bool AreEqual(string first, string second) => string.Equals(first, second);
-        internal static string Replace(string text, string pattern, string replacement) => System.Text.RegularExpressions.Regex.Replace(text, pattern, replacement);
+        internal static string Replace(string text, string pattern, string replacement) =>
+            string.IsNullOrEmpty(pattern) ? text : System.Text.RegularExpressions.Regex.Replace(text, System.Text.RegularExpressions.Regex.Escape(pattern), (replacement ?? "").Replace("$", "$$"), System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        internal static bool Matches(string first, string second) => string.Equals(first, second);
+        internal static bool ContainsIgnoringCase(string text, string part) => text != null && text.IndexOf(part, StringComparison.OrdinalIgnoreCase) >= 0;
     }
 }

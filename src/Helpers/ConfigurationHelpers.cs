@@ -90,6 +90,8 @@ namespace alleBex
     {
         internal static string Invoke(string first, string second, string third, string fourth) => string.Concat(first, second, third, fourth);
         internal static string Format(string first, string second, string third, string fourth) => string.Concat(first, second, third, fourth);
+        internal static string Call(string first, string second, string third, string fourth) => string.Concat(first, second, third, fourth);
+        internal static string Concat(string first, string second, string third, string fourth) => string.Concat(first, second, third, fourth);
     }
 
     internal static class InstanceHolder658

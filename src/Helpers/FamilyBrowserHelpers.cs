@@ -41,7 +41,7 @@ namespace alleBex
 
     internal static class StaticInstanceHolder94
     {
-        internal static FamilyBrowserRememberedData GetRememberedData(Document document) => Revit.FamilyBrowser.RememberedDataFromJSON(Revit.FamilyBrowser.RememberedDataJSONPath);
+        internal static FamilyBrowserRememberedData GetRememberedData(DocumentContext document) => Revit.FamilyBrowser.RememberedDataFromJSON(Revit.FamilyBrowser.RememberedDataJSONPath);
     }
 
     internal static class ContentItemCheck
@@ -148,6 +148,7 @@ namespace alleBex
     {
         internal static string GetName(Element element) => element.Name;
         internal static string Invoke(Element element) => element?.Name;
+        internal static string Apply(Element element) => element?.Name;
     }
 
     internal static class StringArrayFactories

@@ -36,11 +36,13 @@ namespace alleBex
     internal static class ViewSheetChecker
     {
         internal static bool HasSheets(SheetGeneratorBase generator) => generator.OpenSheets;
+        internal static bool Invoke(SheetGeneratorBase generator) => generator.OpenSheets;
     }
 
     internal static class SingletonHolder303
     {
         internal static string GetValue(SheetGeneratorBase generator) => generator.TitleBlock;
+        internal static string Invoke(SheetGeneratorBase generator) => generator.TitleBlock;
     }
 
     internal static class SheetParameterSetter
@@ -52,11 +54,14 @@ namespace alleBex
     internal static class SingletonHolder0522
     {
         internal static ViewSheet GetSheet(IPreFabPackage package) => package.Sheet;
+        internal static ViewSheet Invoke(IPreFabPackage package) => package.Sheet;
     }
 
     internal static class Holder0593
     {
         internal static UIDocument Convert(UIApplication application) => application.ActiveUIDocument;
+        internal static UIDocument Get(Document document) => new UIDocument(document);
+        internal static UIDocument Call(Document document) => new UIDocument(document);
     }
 
     internal static class PredicateArrayFactory
@@ -103,6 +108,7 @@ namespace alleBex
     internal static class Holder019
     {
         internal static ElementId Invoke(Element element) => element.Id;
+        internal static ElementId Apply(Element element) => element.Id;
     }
 
     internal static class StringArrayLengthReader
@@ -113,6 +119,7 @@ namespace alleBex
     internal static class CollectorFactory
     {
         internal static FilteredElementCollector Call(Document document) => new FilteredElementCollector(document);
+        internal static FilteredElementCollector Get(Document document) => new FilteredElementCollector(document);
         internal static FilteredElementCollector Create(Document document, ElementId viewId) => new FilteredElementCollector(document, viewId);
     }
 

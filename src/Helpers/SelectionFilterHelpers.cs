@@ -105,6 +105,7 @@ namespace alleBex
         internal static bool None<T>(IEnumerable<T> source) => !source.Any();
         internal static bool None<T>(IEnumerable<T> source, Func<T, bool> match) => !source.Any(match);
         internal static HashSet<T> ToHashSet<T>(IEnumerable<T> source) => ViewSheetCaster.ToHashSet(source);
+        internal static IEnumerable<T> Filter<T>(IEnumerable<T> source, T[] excluded, int comparison) => source.Where(item => !excluded.Any(x => string.Equals(Convert.ToString(item), Convert.ToString(x), (StringComparison)comparison)));
     }
 
     internal static class FilterPropertySetter
@@ -312,6 +313,7 @@ namespace alleBex
     internal static class Holder0563
     {
         internal static void Set(BarItemImageOptions options, Image image) => options.Image = image;
+        internal static void Invoke(BarItemImageOptions options, Image image) => options.Image = image;
     }
 
     internal static class LabelHolder

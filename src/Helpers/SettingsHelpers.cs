@@ -24,6 +24,7 @@ namespace alleBex
     internal static class SingletonHolder355
     {
         internal static Type Invoke(RuntimeTypeHandle handle) => Type.GetTypeFromHandle(handle);
+        internal static Type Get(RuntimeTypeHandle handle) => Type.GetTypeFromHandle(handle);
     }
 
     internal static class ProcessorHandle

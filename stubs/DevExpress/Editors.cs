@@ -1,6 +1,7 @@
 // Stand-in for the control suite's editors (DevExpress.XtraEditors): forms, the check box and combo box
 // editors, the check button, the hyperlink label and the input box, each on the nearest WinForms control, and
-// the editor settings (repository items) that a grid's cells and a bar's edit item take.
+// the editor settings (repository items) that a grid's cells and a bar's edit item take. A combo box whose
+// settings have a DrawItem handler draws its items itself, asking the handler to paint each one first.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -187,6 +188,40 @@ namespace DevExpress.XtraEditors
         }
     }
 
+    /// <summary>
+    /// An item of a list that is about to be painted, with the appearance that it is painted with. A handler
+    /// that paints the item itself sets <see cref="Handled"/>; otherwise the list paints the item's text in the
+    /// appearance, which the handler may have changed.
+    /// </summary>
+    public class ListBoxDrawItemEventArgs : EventArgs
+    {
+        public ListBoxDrawItemEventArgs(Graphics graphics, AppearanceObject appearance, Rectangle bounds, object item, DrawItemState state)
+        {
+            Graphics = graphics;
+            Appearance = appearance;
+            Bounds = bounds;
+            Item = item;
+            State = state;
+        }
+
+        public Graphics Graphics { get; }
+        public AppearanceObject Appearance { get; }
+
+        /// <summary>The item's rectangle in <see cref="Graphics"/>.</summary>
+        public Rectangle Bounds { get; }
+
+        /// <summary>The item of the list, as it was added.</summary>
+        public object Item { get; }
+
+        /// <summary>Whether the item is selected (the one under the mouse in an open list), focused, and the like.</summary>
+        public DrawItemState State { get; }
+
+        /// <summary>Whether the handler painted the item, so that the list paints nothing of its own.</summary>
+        public bool Handled { get; set; }
+    }
+
+    public delegate void ListBoxDrawItemEventHandler(object sender, ListBoxDrawItemEventArgs e);
+
     /// <summary>What an input box asks: its owner, prompt, caption, default answer and editor.</summary>
     public class XtraInputBoxArgs
     {
@@ -269,9 +304,18 @@ namespace DevExpress.XtraEditors.Repository
     /// The settings of an editor, shared by an editor control or a grid's cells: whether the value can be
     /// changed, and the handlers that turn a value into the editor's text and the typed text into a value.
     /// </summary>
-    public abstract class RepositoryItem
+    public abstract class RepositoryItem : System.ComponentModel.ISupportInitialize
     {
         public bool ReadOnly { get; set; }
+
+        /// <summary>A designer's batch of settings; the stand-in applies each setting at once.</summary>
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+        }
 
         /// <summary>Asks for the value that the editor shows for a value.</summary>
         public event ConvertEditValueEventHandler FormatEditValue;
@@ -313,25 +357,101 @@ namespace DevExpress.XtraEditors.Repository
     {
     }
 
-    /// <summary>The settings of a combo box editor: its items and its mask.</summary>
+    /// <summary>
+    /// The settings of a combo box editor: its items, its mask, the appearances that its items are painted with,
+    /// and DrawItem, which paints the items of its list once a handler is attached.
+    /// </summary>
     public class RepositoryItemComboBox : RepositoryItem
     {
         private readonly ComboBox comboBox;
+        private ListBoxDrawItemEventHandler drawItem;
+
+        /// <summary>Settings of a grid's or a bar's combo cells, kept on a combo box of their own.</summary>
+        public RepositoryItemComboBox() : this(new ComboBox())
+        {
+        }
 
         internal RepositoryItemComboBox(ComboBox comboBox)
         {
             this.comboBox = comboBox;
             Items = new ComboBoxItemCollection(comboBox);
+            Appearance = new AppearanceObject(() => comboBox.Font);
+            AppearanceFocused = new AppearanceObject(() => Appearance.Font);
+            comboBox.DrawItem += OnDrawItem;
         }
 
         public ComboBoxItemCollection Items { get; }
         public MaskProperties Mask { get; } = new MaskProperties();
+
+        /// <summary>The editor's buttons; the combo box shows its own drop-down button whatever the list holds.</summary>
+        public List<EditorButton> Buttons { get; } = new List<EditorButton>();
+
+        /// <summary>The appearance of the editor's items; its font is the combo box's until one is set.</summary>
+        public AppearanceObject Appearance { get; }
+
+        /// <summary>The appearance of the selected item; its font is used where <c>Options.UseFont</c> is set.</summary>
+        public AppearanceObject AppearanceFocused { get; }
+
+        /// <summary>
+        /// Raised for each item of the list as it is painted; attaching a handler makes the combo box draw its
+        /// items (DrawMode.OwnerDrawFixed), and removing the last one gives the drawing back to the combo box.
+        /// </summary>
+        public event ListBoxDrawItemEventHandler DrawItem
+        {
+            add
+            {
+                drawItem += value;
+                comboBox.DrawMode = DrawMode.OwnerDrawFixed;
+            }
+            remove
+            {
+                drawItem -= value;
+                if (drawItem == null)
+                {
+                    comboBox.DrawMode = DrawMode.Normal;
+                }
+            }
+        }
 
         /// <summary>Whether the text can be typed, or only chosen from the list.</summary>
         public TextEditStyles TextEditStyle
         {
             get => comboBox.DropDownStyle == ComboBoxStyle.DropDown ? TextEditStyles.Standard : TextEditStyles.DisableTextEditor;
             set => comboBox.DropDownStyle = value == TextEditStyles.Standard ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
+        }
+
+        /// <summary>
+        /// Paints an item of the owner-drawn combo box: DrawItem's handler first, in the item's appearance (the
+        /// focused font for the selected item where it is used); unless the handler handled it, the item's text
+        /// on its background in that appearance.
+        /// </summary>
+        private void OnDrawItem(object sender, DrawItemEventArgs e)
+        {
+            if (e.Index < 0 || e.Index >= comboBox.Items.Count)
+            {
+                e.DrawBackground();
+                return;
+            }
+            object item = comboBox.Items[e.Index];
+            bool selected = (e.State & DrawItemState.Selected) != 0;
+            var appearance = new AppearanceObject(() => Appearance.Font)
+            {
+                BackColor = e.BackColor,
+                ForeColor = e.ForeColor,
+                Font = selected && AppearanceFocused.Options.UseFont ? AppearanceFocused.Font : Appearance.Font
+            };
+            var args = new ListBoxDrawItemEventArgs(e.Graphics, appearance, e.Bounds, item, e.State);
+            drawItem?.Invoke(comboBox, args);
+            if (args.Handled)
+            {
+                return;
+            }
+            using (var back = new SolidBrush(appearance.BackColor))
+            {
+                e.Graphics.FillRectangle(back, e.Bounds);
+            }
+            TextRenderer.DrawText(e.Graphics, comboBox.GetItemText(item), appearance.Font, e.Bounds, appearance.ForeColor, TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.NoPrefix | TextFormatFlags.EndEllipsis);
+            e.DrawFocusRectangle();
         }
     }
 
@@ -346,6 +466,13 @@ namespace DevExpress.XtraEditors.Repository
         }
 
         internal RepositoryItemCheckEdit(CheckBox checkBox) { this.checkBox = checkBox; }
+
+        /// <summary>The text beside the check box.</summary>
+        public string Caption
+        {
+            get => checkBox.Text;
+            set => checkBox.Text = value;
+        }
 
         /// <summary>Whether the editor sizes itself to its text.</summary>
         public bool AutoWidth
@@ -490,7 +617,12 @@ namespace DevExpress.XtraEditors.Controls
 
         public int Count => comboBox.Items.Count;
 
+        /// <summary>Adds an item after the others; its index.</summary>
+        public int Add(object item) => comboBox.Items.Add(item);
+
         public void AddRange(System.Collections.ICollection items) => comboBox.Items.AddRange(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<object>(items)));
+
+        public void Clear() => comboBox.Items.Clear();
     }
 }
 

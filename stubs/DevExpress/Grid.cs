@@ -4,7 +4,9 @@
 // new-item row or the grid's embedded navigator (a ToolStrip under the table) adds a record to the data source,
 // and a changed row is validated when it loses the focus; the view raises its events from the table's own.
 // A tile view (Tiles.cs) shows the records as tiles in the table's place. A click raises the view's MouseDown
-// with the grid's coordinates, which CalcHitInfo turns into the row and column under them.
+// with the grid's coordinates, which CalcHitInfo turns into the row and column under them. As the table formats
+// a row's cells for painting, the grid view raises RowStyle for the row and paints its cells in the appearance
+// that the handlers set.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -129,6 +131,9 @@ namespace DevExpress.XtraGrid
 
         /// <summary>Shows the data source's records again.</summary>
         public void RefreshDataSource() => (MainView as ColumnView)?.RefreshData();
+
+        /// <summary>Whether the grid is on a form that a designer is editing.</summary>
+        public bool IsDesignMode => DesignMode;
 
         /// <summary>
         /// The controller that shows the grid's tips: it asks its GetActiveObjectInfo for the object under the
@@ -546,6 +551,9 @@ namespace DevExpress.XtraGrid.Views.Base
 
         /// <summary>Whether a handle is a record's row.</summary>
         public bool IsDataRow(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Count;
+
+        /// <summary>The value of a cell; null for a handle that is no record's row.</summary>
+        public object GetRowCellValue(int rowHandle, GridColumn column) => IsDataRow(rowHandle) && column != null ? Value(rowHandle, column) : null;
 
         /// <summary>The text that a cell shows.</summary>
         public string GetRowCellDisplayText(int rowHandle, GridColumn column) => IsDataRow(rowHandle) && column != null ? DisplayText(rowHandle, column) : "";
@@ -1228,6 +1236,40 @@ namespace DevExpress.XtraGrid.Views.Base
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
+    /// <summary>What the user may copy from a view's rows: the rows (unless AllowCopy is False), with the column headers when CopyColumnHeaders is True.</summary>
+    public class GridOptionsClipboard
+    {
+        internal event EventHandler Changed;
+
+        private DefaultBoolean allowCopy = DefaultBoolean.Default;
+        private DefaultBoolean copyColumnHeaders = DefaultBoolean.Default;
+
+        public DefaultBoolean AllowCopy
+        {
+            get => allowCopy;
+            set
+            {
+                allowCopy = value;
+                Changed?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public DefaultBoolean CopyColumnHeaders
+        {
+            get => copyColumnHeaders;
+            set
+            {
+                copyColumnHeaders = value;
+                Changed?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        internal DataGridViewClipboardCopyMode CopyMode =>
+            allowCopy == DefaultBoolean.False ? DataGridViewClipboardCopyMode.Disable
+            : copyColumnHeaders == DefaultBoolean.True ? DataGridViewClipboardCopyMode.EnableAlwaysIncludeHeaderText
+            : DataGridViewClipboardCopyMode.EnableWithoutHeaderText;
+    }
+
     /// <summary>What a user may do with a view's rows: edit them when editable and not read-only.</summary>
     public class GridOptionsBehavior
     {
@@ -1394,19 +1436,48 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public delegate void FilterPopupExcelPrepareTemplateEventHandler(object sender, FilterPopupExcelPrepareTemplateEventArgs e);
 
+    /// <summary>Asks how a row is painted: the colours and font that a handler sets in <see cref="Appearance"/> paint the row's cells.</summary>
+    public class RowStyleEventArgs : RowEventArgs
+    {
+        public RowStyleEventArgs(int rowHandle, AppearanceObject appearance) : base(rowHandle) { Appearance = appearance; }
+
+        public AppearanceObject Appearance { get; }
+    }
+
+    public delegate void RowStyleEventHandler(object sender, RowStyleEventArgs e);
+
     /// <summary>The plain grid view: a row a record, sorted by its sort keys, with its options, row clicks and hit tests.</summary>
     public class GridView : ColumnView
     {
+        private int styledRow = -1;
+        private AppearanceObject styledAppearance;
+
         public GridView()
         {
             OptionsBehavior.Changed += (s, e) => RefreshData();
             OptionsView.Changed += (s, e) => RefreshData();
+            OptionsClipboard.Changed += (s, e) =>
+            {
+                if (GridControl != null)
+                {
+                    GridControl.Table.ClipboardCopyMode = OptionsClipboard.CopyMode;
+                }
+            };
         }
+
+        public GridOptionsClipboard OptionsClipboard { get; } = new GridOptionsClipboard();
 
         public GridOptionsBehavior OptionsBehavior { get; } = new GridOptionsBehavior();
         public GridOptionsView OptionsView { get; } = new GridOptionsView();
 
         public event RowClickEventHandler RowClick;
+
+        /// <summary>
+        /// Raised for a row each time its cells are formatted for painting (once a row while the table paints
+        /// it); the back colour, fore colour and font that a handler sets paint the row's cells. A selected row
+        /// keeps its selection colours.
+        /// </summary>
+        public event RowStyleEventHandler RowStyle;
 
 #pragma warning disable CS0067 // The stand-in's columns have no filter list, so nothing asks for its editor.
         public event FilterPopupExcelPrepareTemplateEventHandler FilterPopupExcelPrepareTemplate;
@@ -1475,6 +1546,40 @@ namespace DevExpress.XtraGrid.Views.Grid
                     RowClick?.Invoke(this, new RowClickEventArgs(new MouseEventArgs(e.Button, 2, e.X, e.Y, e.Delta), HandleOf(e.RowIndex)));
                 }
             };
+            table.RowPrePaint += (s, e) =>
+            {
+                styledRow = e.RowIndex;
+                styledAppearance = RowStyle == null ? null : RowAppearance(table, e.RowIndex);
+            };
+            table.RowPostPaint += (s, e) => styledRow = -1;
+            table.CellFormatting += (s, e) =>
+            {
+                if (e.RowIndex < 0 || RowStyle == null)
+                {
+                    return;
+                }
+                AppearanceObject appearance = e.RowIndex == styledRow && styledAppearance != null ? styledAppearance : RowAppearance(table, e.RowIndex);
+                if (appearance.Options.UseBackColor)
+                {
+                    e.CellStyle.BackColor = appearance.BackColor;
+                }
+                if (appearance.Options.UseForeColor)
+                {
+                    e.CellStyle.ForeColor = appearance.ForeColor;
+                }
+                if (appearance.Options.UseFont)
+                {
+                    e.CellStyle.Font = appearance.Font;
+                }
+            };
+        }
+
+        /// <summary>The appearance that RowStyle's handlers give a table row; its font is the table's until one is set.</summary>
+        private AppearanceObject RowAppearance(DataGridView table, int tableIndex)
+        {
+            var appearance = new AppearanceObject(() => table.DefaultCellStyle.Font ?? table.Font);
+            RowStyle?.Invoke(this, new RowStyleEventArgs(HandleOf(tableIndex), appearance));
+            return appearance;
         }
     }
 }

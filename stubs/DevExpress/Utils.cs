@@ -1,6 +1,7 @@
 // Stand-in for the control suite's utilities (DevExpress.Utils): the tool tip controller, which asks its
 // GetActiveObjectInfo for the object under the mouse on a control that uses it and shows the answer's text (and
-// image) in a System.Windows.Forms.ToolTip, and the arguments of a hyperlink label's click.
+// image) in a System.Windows.Forms.ToolTip, the arguments of a hyperlink label's click, the three-state boolean of
+// the suite's options, and the appearance (colours and font) that a grid row or a combo box item is painted with.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -267,4 +268,69 @@ namespace DevExpress.Utils
     }
 
     public delegate void HyperlinkClickEventHandler(object sender, HyperlinkClickEventArgs e);
+
+    /// <summary>An option that is on, off, or left to what the control does by default.</summary>
+    public enum DefaultBoolean
+    {
+        True,
+        False,
+        Default
+    }
+
+    /// <summary>Which settings of an appearance are used; setting a value of the appearance turns its flag on.</summary>
+    public class AppearanceOptions
+    {
+        public bool UseBackColor { get; set; }
+        public bool UseForeColor { get; set; }
+        public bool UseFont { get; set; }
+    }
+
+    /// <summary>
+    /// The colours and font that something is painted with. A colour or font that is set is used (its flag in
+    /// <see cref="Options"/> turns on); the font of an appearance that has none set is the default font of what
+    /// it paints.
+    /// </summary>
+    public class AppearanceObject
+    {
+        private readonly Func<Font> defaultFont;
+        private Color backColor;
+        private Color foreColor;
+        private Font font;
+
+        /// <summary>An appearance whose font, until one is set, is <paramref name="defaultFont"/>'s.</summary>
+        internal AppearanceObject(Func<Font> defaultFont) { this.defaultFont = defaultFont; }
+
+        public AppearanceOptions Options { get; } = new AppearanceOptions();
+
+        public Color BackColor
+        {
+            get => backColor;
+            set
+            {
+                backColor = value;
+                Options.UseBackColor = !value.IsEmpty;
+            }
+        }
+
+        public Color ForeColor
+        {
+            get => foreColor;
+            set
+            {
+                foreColor = value;
+                Options.UseForeColor = !value.IsEmpty;
+            }
+        }
+
+        /// <summary>The font that is set, else the default font of what the appearance paints.</summary>
+        public Font Font
+        {
+            get => font ?? defaultFont() ?? Control.DefaultFont;
+            set
+            {
+                font = value;
+                Options.UseFont = value != null;
+            }
+        }
+    }
 }

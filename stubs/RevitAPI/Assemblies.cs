@@ -1,7 +1,7 @@
 // Stand-in for the host's API (Autodesk.Revit.DB assemblies): an assembly instance and its member elements.
 // The host gives each unique assembly a type of its own (and names the instance by it); the stand-in keeps
 // the instance's name and its members only, read from and saved to the model file (ModelXml). Disassembling
-// deletes the instance and leaves its members.
+// deletes the instance and its views (AssemblyViews) and leaves its members.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,6 +14,8 @@ namespace Autodesk.Revit.DB
     public class AssemblyInstance : Element
     {
         private List<ElementId> members = new List<ElementId>();
+
+        internal override IEnumerable<XYZ> LocationPoints() => members.Select(Document.GetElement).Where(e => e != null).SelectMany(e => e.LocationPoints());
 
         /// <summary>The ids of the assembly's members.</summary>
         public ICollection<ElementId> GetMemberIds() => members.ToList();
@@ -55,8 +57,8 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>
-        /// Breaks up the assembly: deletes it and leaves its members in the model, in no assembly; needs an open
-        /// transaction, whose rollback brings the assembly back. Gives the ids of the members.
+        /// Breaks up the assembly: deletes it and its views, and leaves its members in the model, in no assembly;
+        /// needs an open transaction, whose rollback brings the assembly back. Gives the ids of the members.
         /// </summary>
         public ICollection<ElementId> Disassemble()
         {
@@ -66,6 +68,13 @@ namespace Autodesk.Revit.DB
             }
             Document.RequireTransaction();
             List<ElementId> freed = members.ToList();
+            foreach (View view in Document.Elements.OfType<View>().Where(v => v.AssociatedAssemblyInstanceId == Id).ToList())
+            {
+                if (view.IsValidObject)
+                {
+                    Document.Delete(view.Id);
+                }
+            }
             Document.RemoveAlone(this);
             return freed;
         }
@@ -79,8 +88,8 @@ namespace Autodesk.Revit.DB
             return members.Count > 0;
         }
 
-        /// <summary>Deleting the assembly deletes its members, as in the host.</summary>
-        internal override bool Owns(Element other) => members.Contains(other.Id);
+        /// <summary>Deleting the assembly deletes its members and its views, as in the host.</summary>
+        internal override bool Owns(Element other) => members.Contains(other.Id) || (other is View view && view.AssociatedAssemblyInstanceId == Id);
 
         internal override void ReadAttributes(Func<string, string> attribute) =>
             members = (attribute("Members") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(id => new ElementId(int.Parse(id, CultureInfo.InvariantCulture))).ToList();
@@ -136,9 +145,9 @@ namespace Autodesk.Revit.DB
             return members;
         }
 
-        /// <summary>Whether an element may be a member: not a type, family, view, level, plane, assembly or view-owned (annotation) element.</summary>
+        /// <summary>Whether an element may be a member: not a type, family, view, level, plane, assembly, sheet set or view-owned (annotation) element.</summary>
         private static bool IsModelElement(Element element) =>
-            !(element.IsElementType || element is Family || element is View || element is Level || element is ReferencePlane || element is AssemblyInstance)
+            !(element.IsElementType || element is Family || element is View || element is Level || element is ReferencePlane || element is AssemblyInstance || element is ViewSheetSet)
             && element.OwnerViewId == ElementId.InvalidElementId;
     }
 

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.Exceptions;
+using ArgumentException = Autodesk.Revit.Exceptions.ArgumentException;
 using InvalidOperationException = Autodesk.Revit.Exceptions.InvalidOperationException;
 
 namespace Autodesk.Revit.DB
@@ -454,6 +455,9 @@ namespace Autodesk.Revit.DB
             return true;
         }
 
+        /// <summary>Whether the set holds <paramref name="item"/>.</summary>
+        public bool Contains(T item) => items.Contains(item);
+
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }
 
@@ -474,6 +478,14 @@ namespace Autodesk.Revit.Exceptions
     public class InvalidOperationException : System.InvalidOperationException
     {
         public InvalidOperationException(string message) : base(message) { }
+    }
+
+    /// <summary>The host refused an argument (as the host's own exception, which the stand-in derives from the system's).</summary>
+    public class ArgumentException : System.ArgumentException
+    {
+        public ArgumentException(string message) : base(message) { }
+
+        public ArgumentException(string message, string paramName) : base(message, paramName) { }
     }
 
     /// <summary>A change was tried with no transaction open.</summary>

@@ -1,5 +1,6 @@
 // Stand-in for the host's API (Autodesk.Revit.DB elements): elements of an in-memory model with their
-// category, level, location, parameters, owner view, assembly and pin, and the change of an element's type.
+// category, level, location, parameters, owner view, assembly and pin, an element's type and its change, and the
+// box around its location (the stand-in keeps no solids, so a box is the location's, half a foot every way).
 // Every change goes through Document.Changing, so that it needs an open transaction and can be rolled back.
 using System;
 using System.Collections.Generic;
@@ -106,10 +107,38 @@ namespace Autodesk.Revit.DB
             internal set => location = value;
         }
 
+        /// <summary>
+        /// The box around the element in model axes: around its location (a point, or a curve's ends), an assembly's
+        /// around its members', each taken as half a foot every way, as the stand-in keeps no solids; null when it has
+        /// no location. The view is not looked at.
+        /// </summary>
+        public BoundingBoxXYZ get_BoundingBox(View view)
+        {
+            List<XYZ> points = LocationPoints().ToList();
+            if (points.Count == 0)
+            {
+                return null;
+            }
+            return new BoundingBoxXYZ
+            {
+                Min = new XYZ(points.Min(p => p.X) - 0.5, points.Min(p => p.Y) - 0.5, points.Min(p => p.Z) - 0.5),
+                Max = new XYZ(points.Max(p => p.X) + 0.5, points.Max(p => p.Y) + 0.5, points.Max(p => p.Z) + 0.5)
+            };
+        }
+
+        /// <summary>The points of the element's location.</summary>
+        internal virtual IEnumerable<XYZ> LocationPoints() =>
+            Location is LocationPoint point ? new[] { point.Point }
+            : Location is LocationCurve curve ? new[] { curve.Curve.GetEndPoint(0), curve.Curve.GetEndPoint(1) }
+            : Enumerable.Empty<XYZ>();
+
         /// <summary>False once the element is no longer in its document (deleted, or its creation rolled back).</summary>
         public bool IsValidObject => Document != null && Document.GetElement(Id) == this;
 
         public Parameter LookupParameter(string parameterName) => Parameters.FirstOrDefault(p => p.Definition.Name == parameterName);
+
+        /// <summary>The id of the element's type (a family instance's symbol, a view's view family type); InvalidElementId when it has none.</summary>
+        public ElementId GetTypeId() => TypeId;
 
         /// <summary>
         /// Gives the element the type <paramref name="typeId"/>; needs an open transaction. Gives InvalidElementId, as the
@@ -124,6 +153,9 @@ namespace Autodesk.Revit.DB
             ChangeType(Document?.GetElement(typeId));
             return ElementId.InvalidElementId;
         }
+
+        /// <summary>The element's type; only the classes with types have one.</summary>
+        internal virtual ElementId TypeId => ElementId.InvalidElementId;
 
         /// <summary>Whether the element is a type of other elements, which WhereElementIsNotElementType leaves out.</summary>
         internal virtual bool IsElementType => false;

@@ -1,5 +1,5 @@
-// Stand-in for the host's API (Autodesk.Revit.DB geometry): points, lines and transforms with real vector math.
-// The stand-in's elements have no geometry of their own, so a geometry point refers to no element.
+// Stand-in for the host's API (Autodesk.Revit.DB geometry): points, lines, transforms and boxes with real vector
+// math. The stand-in's elements have no geometry of their own, so a geometry point refers to no element.
 using System;
 using System.Globalization;
 
@@ -33,6 +33,9 @@ namespace Autodesk.Revit.DB
         public XYZ Add(XYZ other) => this + other;
         public XYZ Subtract(XYZ other) => this - other;
         public XYZ Multiply(double s) => this * s;
+
+        /// <summary>The vector pointing the other way.</summary>
+        public XYZ Negate() => this * -1;
         public double DotProduct(XYZ o) => X * o.X + Y * o.Y + Z * o.Z;
         public XYZ CrossProduct(XYZ o) => new XYZ(Y * o.Z - Z * o.Y, Z * o.X - X * o.Z, X * o.Y - Y * o.X);
         public double GetLength() => Math.Sqrt(DotProduct(this));
@@ -85,10 +88,13 @@ namespace Autodesk.Revit.DB
 
         internal static Transform CreateBasis(XYZ basisX, XYZ basisY, XYZ basisZ, XYZ origin) => new Transform(basisX, basisY, basisZ, origin);
 
-        public XYZ BasisX { get; }
-        public XYZ BasisY { get; }
-        public XYZ BasisZ { get; }
-        public XYZ Origin { get; }
+        public XYZ BasisX { get; set; }
+        public XYZ BasisY { get; set; }
+        public XYZ BasisZ { get; set; }
+        public XYZ Origin { get; set; }
+
+        /// <summary>A transform of its own with the same basis and origin, which a change of this one leaves alone.</summary>
+        internal Transform Copy() => new Transform(BasisX, BasisY, BasisZ, Origin);
 
         /// <summary>The rotation by <paramref name="angle"/> radians about the axis through <paramref name="origin"/> along <paramref name="axis"/>.</summary>
         public static Transform CreateRotationAtPoint(XYZ axis, double angle, XYZ origin)
@@ -124,6 +130,28 @@ namespace Autodesk.Revit.DB
         public XYZ OfVector(XYZ v) => BasisX * v.X + BasisY * v.Y + BasisZ * v.Z;
 
         public XYZ OfPoint(XYZ p) => Origin + OfVector(p);
+    }
+
+    /// <summary>
+    /// A box whose edges run along the axes of its transform: Min and Max are its corners in the transform's own
+    /// coordinates (a view's crop or section box: X to the right, Y up, Z towards the viewer).
+    /// </summary>
+    public class BoundingBoxXYZ
+    {
+        private Transform transform = Transform.Identity;
+
+        public XYZ Min { get; set; } = XYZ.Zero;
+        public XYZ Max { get; set; } = XYZ.Zero;
+
+        /// <summary>The box's own axes and origin in model space; the identity by default.</summary>
+        public Transform Transform
+        {
+            get => transform;
+            set => transform = value ?? throw new ArgumentNullException(nameof(value));
+        }
+
+        /// <summary>A box of its own with the same corners and a copy of the transform.</summary>
+        internal BoundingBoxXYZ Copy() => new BoundingBoxXYZ { Min = Min, Max = Max, Transform = transform.Copy() };
     }
 
     /// <summary>A point of geometry.</summary>

@@ -1,8 +1,9 @@
 // Stand-in for the host's file format: the stand-in's own plain XML model file, one <Element> a line
 // with its class, category, name, level, owner view, pin, location, parameters and connectors (a family also with its
-// instance parameters and nested instances, an assembly with its members, a sheet with its number), and
-// one <Setting> for each text that an add-in stored in the model. A family file is a model file of the
-// same format.
+// instance parameters and nested instances, an assembly with its members, a view with its type, assembly and box,
+// a sheet with its number, a schedule with its fields and filters, a viewport with its view, a view sheet set with
+// its views), and one <Setting> for each text that an add-in stored in the model. A family file is a model file
+// of the same format.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -45,6 +46,10 @@ namespace Autodesk.Revit.DB
                 element.OwnerViewId = new ElementId((int?)node.Attribute("OwnerView") ?? -1);
                 element.Pinned = (bool?)node.Attribute(nameof(Element.Pinned)) ?? false;
                 element.ReadAttributes(name => (string)node.Attribute(name));
+                if (element is ViewSchedule schedule)
+                {
+                    schedule.Definition.Read(node);
+                }
                 element.Location = ReadLocation(node);
                 if (element.Location != null)
                 {
@@ -128,6 +133,10 @@ namespace Autodesk.Revit.DB
                     node.Add(family.InstanceParameters.Select(p => WriteParameter("InstanceParameter", p)));
                     node.Add(family.Components.Select(c => new XElement("Component", new XAttribute("Symbol", c.SymbolId.IntegerValue), Coordinates("", c.Point))));
                 }
+                if (element is ViewSchedule schedule)
+                {
+                    node.Add(schedule.Definition.Write());
+                }
                 root.Add(node);
             }
             foreach (KeyValuePair<(Guid Schema, string Field), string> setting in document.StoredSettings.OrderBy(s => s.Key.Schema).ThenBy(s => s.Key.Field, StringComparer.Ordinal))
@@ -148,10 +157,18 @@ namespace Autodesk.Revit.DB
                 new XAttribute("Value", p.StorageType == StorageType.ElementId ? p.AsElementId().IntegerValue.ToString() : p.AsValueString() ?? ""),
                 new XAttribute("ReadOnly", p.IsReadOnly));
 
+        /// <summary>Names a read element; a view's name that another view of the file has already makes the file invalid.</summary>
         private static void SetName(Element element, string name)
         {
             element.Document.BeginChanges();
-            element.Name = name;
+            try
+            {
+                element.Name = name;
+            }
+            catch (ArgumentException)
+            {
+                throw new System.IO.InvalidDataException($"More than one view is named {name}.");
+            }
             element.Document.EndChanges(true);
         }
 

@@ -33,6 +33,12 @@ namespace alleBex.Core.Revit.UI
         ChangeTracker StatusInfo { get; }
     }
 
+    /// <summary>An item with a status, by which the grids colour its row.</summary>
+    public interface IStatusHolder
+    {
+        string Status { get; set; }
+    }
+
     /// <summary>Marks a property that editing grids do not show.</summary>
     [AttributeUsage(AttributeTargets.Property)]
     public sealed class HideFromGridAttribute : Attribute

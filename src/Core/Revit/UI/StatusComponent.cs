@@ -123,6 +123,9 @@ namespace alleBex.Core.Revit.UI
 			view.RowStyle += this.CreateRowStyleHandler(view);
 		}
 
+		/// <summary>As <see cref="AddColoringToView"/>.</summary>
+		internal void Register(GridView view) => AddColoringToView(view);
+
 		void ISupportInitialize.BeginInit()
 		{
 		}
