@@ -10,6 +10,12 @@ namespace alleBex.Tests
     /// <summary>The host stand-in started on a model that a test writes, with the add-ins beside the tests.</summary>
     internal static class HostSession
     {
+        /// <summary>
+        /// The add-in's windows leave no WinForms synchronization context on the test's thread: xunit would post its
+        /// continuations to it, and no message loop runs them after the test.
+        /// </summary>
+        static HostSession() => WindowsFormsSynchronizationContext.AutoInstall = false;
+
         internal const string Model =
             "<Model>" +
             "<Element Id='1' Class='Level' Name='Level 1' Elevation='0' />" +
