@@ -53,11 +53,11 @@ namespace alleBex
         public BuiltInParameter OffsetParam { get; private set; }
 
         /// <summary>
-        /// Counts as linked when the element has no offset parameter or its definition is not
-        /// internal.
+        /// Counts as linked when the element has no offset parameter, its definition is not
+        /// internal, or the parameter is shown.
         /// </summary>
         public bool IsLevelLinked
-            => this.Element.GetParameter(this.OffsetParam)?.Definition is InternalDefinition def ? def.HideWhenNoValue : true;
+            => this.Element.GetParameter(this.OffsetParam)?.Definition is InternalDefinition def ? def.Visible : true;
 
         public bool TransformToZero { get; set; }
 
@@ -149,7 +149,7 @@ namespace alleBex
             this.OffsetFromGround = level.Elevation + this.OffsetFromLevel;
         }
 
-        private void UpdateData(AssignLevelSelectionOptions elementSelectionOption)
+        internal void UpdateData(AssignLevelSelectionOptions elementSelectionOption)
         {
             if (this.IsLevelAndOffsetReadOnly || this.Element == null || !this.IsLevelLinked)
             {

@@ -123,6 +123,8 @@ namespace alleBex
             { 35140, 3 },
             { 35144, 4 },
             { 35152, 1 },   // TryLoadFamilySymbol: a found type returns true
+            { 37740, -1001352 },  // ElementLevelOffset: a level parameter is FAMILY_LEVEL_PARAM (the API stand-in's number)
+            { 37744, -1001360 },  // ElementLevelOffset: its offset is INSTANCE_ELEVATION_PARAM (the API stand-in's number)
             { 87816, 1 },   // SheetGroupCommand: the package pick takes elements that have a package
             { 87824, 1 },   // SheetGroupCommand: the membership pick takes valid elements
             { 87832, 1 },   // SheetGroupCommand: a package left without elements keeps its sheet

@@ -137,6 +137,9 @@ namespace Autodesk.Revit.DB
 
         public Parameter LookupParameter(string parameterName) => Parameters.FirstOrDefault(p => p.Definition.Name == parameterName);
 
+        /// <summary>The built-in parameter <paramref name="parameterId"/>: the parameter of its name; null when the element has none.</summary>
+        public Parameter get_Parameter(BuiltInParameter parameterId) => BuiltInParameters.NameOf(parameterId) is string name ? LookupParameter(name) : null;
+
         /// <summary>The id of the element's type (a family instance's symbol, a view's view family type); InvalidElementId when it has none.</summary>
         public ElementId GetTypeId() => TypeId;
 
@@ -281,6 +284,37 @@ namespace Autodesk.Revit.DB
         public string Name { get; }
     }
 
+    /// <summary>The definition of a parameter of the document's own (every parameter in the stand-in): shown in the host's properties.</summary>
+    public class InternalDefinition : Definition
+    {
+        internal InternalDefinition(string name) : base(name) { }
+
+        public bool Visible => true;
+    }
+
+    /// <summary>
+    /// The host's built-in parameters that callers name, each standing for the parameter of its name in the host's
+    /// properties. The numbers are the stand-in's own.
+    /// </summary>
+    public enum BuiltInParameter
+    {
+        INVALID = -1,
+        FAMILY_LEVEL_PARAM = -1001352,
+        INSTANCE_ELEVATION_PARAM = -1001360
+    }
+
+    /// <summary>The names under which the model file keeps the built-in parameters.</summary>
+    internal static class BuiltInParameters
+    {
+        private static readonly Dictionary<BuiltInParameter, string> Names = new Dictionary<BuiltInParameter, string>
+        {
+            { BuiltInParameter.FAMILY_LEVEL_PARAM, "Level" },
+            { BuiltInParameter.INSTANCE_ELEVATION_PARAM, "Elevation from Level" }
+        };
+
+        internal static string NameOf(BuiltInParameter parameter) => Names.TryGetValue(parameter, out string name) ? name : null;
+    }
+
     /// <summary>A parameter of an element, with its value.</summary>
     public class Parameter
     {
@@ -289,7 +323,7 @@ namespace Autodesk.Revit.DB
         internal Parameter(Element element, string name, StorageType storageType, object value, bool isReadOnly)
         {
             Element = element;
-            Definition = new Definition(name);
+            Definition = new InternalDefinition(name);
             StorageType = storageType;
             this.value = value;
             IsReadOnly = isReadOnly;
