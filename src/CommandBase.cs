@@ -1,3 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
 namespace alleBex
 {
     /// <summary>The base of the commands that change the model in one transaction, named after the command.</summary>
@@ -5,5 +11,79 @@ namespace alleBex
     {
         /// <summary>The name of the command's transaction, as the host's undo list shows it.</summary>
         protected string TransactionName => DisplayName;
+    }
+
+    /// <summary>
+    /// The base of the commands that connect two elements by their connectors, as the rule <typeparamref name="T"/>
+    /// allows: the user picks the first element, then a second one with a matching connector, which is moved onto the
+    /// first and connected to it.
+    /// </summary>
+    internal abstract class CommandBase<T> : CommandBase where T : ConnectorCompatibilityRule, new()
+    {
+        /// <summary>The rule of the connections.</summary>
+        protected T Product { get; } = new T();
+
+        /// <summary>A rule that names no categories of its own (the default rule's throw) gives no button.</summary>
+        protected override bool IsHidden
+        {
+            get
+            {
+                try
+                {
+                    return Product.AllowedCategories.Count == 0;
+                }
+                catch (NotImplementedException)
+                {
+                    return true;
+                }
+            }
+        }
+
+        /// <summary>Whether <paramref name="second"/> may be connected to <paramref name="first"/>.</summary>
+        protected virtual bool ConnectorsMatch(Connector first, Connector second) => AreCompatible(first, second);
+
+        /// <summary>Whether the rule is asked about the pair, rather than taking it by default.</summary>
+        protected bool ShouldCompare(Connector first, Connector second) => !Product.IsCompatibleByDefault(first, second);
+
+        /// <summary>Whether the rule allows the pair, as connectors and in their document.</summary>
+        protected bool AreCompatible(Connector first, Connector second) =>
+            Product.AreCompatible(first, second) && Product.AreCompatibleInDocument(first, second, first.Owner.Document);
+
+        /// <summary>The first free connector of the picked <paramref name="candidates"/>; false, with the reason, when they have none.</summary>
+        protected bool TryChooseConnector(UIDocument document, ElementConnectors[] candidates, out Connector connector, out string message)
+        {
+            connector = candidates.SelectMany(c => c.OpenConnectors).FirstOrDefault();
+            message = connector == null ? "The picked elements have no free connector." : null;
+            return connector != null;
+        }
+
+        /// <summary>
+        /// Asks for a second element, not one of <paramref name="excluded"/>, with a free connector that matches
+        /// <paramref name="first"/>, and gives its matching connector nearest to <paramref name="first"/>; false when the
+        /// pick is cancelled.
+        /// </summary>
+        protected bool TryPickMatchingConnector(UIDocument document, Connector first, string prompt, out Connector second, ICollection<ElementId> excluded)
+        {
+            second = null;
+            Func<Element, IEnumerable<Connector>> matching = e => ElementQueries.GetConnectors(e).Where(c => !c.IsConnected && ConnectorsMatch(first, c));
+            var filter = new ElementPredicateFilter(new Predicate<Element>[] { e => !excluded.Contains(e.Id) && matching(e).Any() });
+            if (!ElementIteratorHelper.SelectElements(filter, document, false, prompt, out IEnumerable<Element> picked, null, false))
+            {
+                return false;
+            }
+            second = picked.SelectMany(matching).OrderBy(c => c.Origin.DistanceTo(first.Origin)).First();
+            return true;
+        }
+
+        /// <summary>Moves <paramref name="second"/>'s element so that its connector stands on <paramref name="first"/>; needs an open transaction.</summary>
+        protected bool AlignConnectors(Connector first, Connector second, Document document) =>
+            second.Owner.Location != null && second.Owner.Location.Move(first.Origin - second.Origin);
+
+        /// <summary>Connects the two connectors; needs an open transaction.</summary>
+        protected bool ConnectConnectors(Connector first, Connector second, Document document)
+        {
+            first.ConnectTo(second);
+            return first.IsConnectedTo(second);
+        }
     }
 }

@@ -18,7 +18,7 @@ namespace alleBex
         /// The text that appears under button in Revit ribbon
         /// </summary>
         protected override string ButtonText => ResourceStrings.GetString(62841);
-        protected override string ClassName => ResourceStrings.GetString(62874);
+        public override string ClassName => ResourceStrings.GetString(62874);
         /// <summary>
         /// Static fields of a generic type are separate for each TRule, so every rule type has its
         /// own help link.

@@ -115,6 +115,7 @@ namespace alleBex
             { 15208, 420 }, // SelectionFilterForm: the dialog's size
             { 15212, 355 },
             { 15220, 2 },   // SelectionFilterForm: a double click on a row picks its filter
+            { 18316, 1 },   // ConnectorPairCommand: the first pick's one predicate (slot 0)
             { 35096, 1 },   // ModelLevelFamilySelection: a browser item's family is loaded from its library file
             { 35112, 1 },   // TryLoadFamilySymbol: an item of a SketchUp library is flagged
             { 35124, 5 },   // TryLoadFamilySymbol: the missing-type message, five parts (slots 0 to 4)

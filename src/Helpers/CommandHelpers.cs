@@ -34,6 +34,7 @@ namespace alleBex
         internal static IEnumerable<T> Filter<T>(IEnumerable<object> items) => items.OfType<T>();
         internal static IEnumerable<T> WhereNotNull<T>(IEnumerable<T> items) where T : class => items.Where(item => item != null);
         internal static IEnumerable<T> Append<T>(IEnumerable<T> items, T item) => items.Concat(new[] { item });
+        internal static ICollection<T> ToCollection<T>(IEnumerable<T> items) => items.ToList();
         internal static IEnumerable<string> ExcludeEmpty(IEnumerable<string> items) => items.Where(item => !string.IsNullOrEmpty(item));
         internal static IEnumerable<T> Cast<T>(IEnumerable items) => items.Cast<T>();
     }

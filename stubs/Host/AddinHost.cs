@@ -85,7 +85,7 @@ namespace Host
         public Result Run(string className, out string message)
         {
             message = string.Empty;
-            PushButton button = Buttons.FirstOrDefault(b => b.ClassName == className || b.ClassName.EndsWith("." + className));
+            PushButton button = Buttons.Where(b => b.ClassName == className || b.ClassName.Split('`')[0].EndsWith("." + className)).OrderBy(b => b.Visible ? 0 : 1).FirstOrDefault();
             if (button == null)
             {
                 message = "No button runs " + className + ".";

@@ -1,7 +1,7 @@
 // Stand-in for the host's API (Autodesk.Revit.DB MEP connectors): the connectors that an element declares in
 // the model file, reached through a family instance's MEPModel or a pipe's or duct's own ConnectorManager, and
 // their connections. The host's connector also has a shape, size, flow and system; the stand-in keeps its
-// owner, id, type and place, and what it is connected to. A connector moves with its element: a point-placed
+// owner, id, type, domain, flow direction and place, and what it is connected to. A connector moves with its element: a point-placed
 // element's connectors move and turn with it, and a pipe's or duct's end connectors stay at its curve's ends.
 using System;
 using System.Collections.Generic;
@@ -30,6 +30,24 @@ namespace Autodesk.Revit.DB
         BlankEnd = 128,
         AnyEnd = 129,
         AllModes = 0xFFFFFF
+    }
+
+    /// <summary>What a connector carries.</summary>
+    public enum Domain
+    {
+        Undefined = 0,
+        DomainHvac = 1,
+        DomainElectrical = 2,
+        DomainPiping = 3,
+        DomainCableTrayConduit = 4
+    }
+
+    /// <summary>Which way a connector's flow goes.</summary>
+    public enum FlowDirectionType
+    {
+        Bidirectional = 0,
+        In = 1,
+        Out = 2
     }
 
     /// <summary>A connector of an element, by which it connects to the connectors of other elements.</summary>
@@ -67,6 +85,12 @@ namespace Autodesk.Revit.DB
         public int Id { get; }
 
         public ConnectorType ConnectorType { get; }
+
+        /// <summary>What the connector carries; a pipe's connectors carry piping unless the model file says otherwise.</summary>
+        public Domain Domain { get; internal set; }
+
+        /// <summary>Which way the connector's flow goes (Bidirectional unless the model file says otherwise).</summary>
+        public FlowDirectionType Direction { get; internal set; }
 
         /// <summary>Where the connector is in the model, as its element now stands.</summary>
         public XYZ Origin
@@ -213,7 +237,11 @@ namespace Autodesk.Revit.DB
             foreach (XElement c in node.Elements(nameof(Connector)))
             {
                 var type = (ConnectorType)Enum.Parse(typeof(ConnectorType), (string)c.Attribute("Type") ?? nameof(ConnectorType.End));
-                var connector = new Connector(element, (int)c.Attribute("Id"), type, ReadPoint(c, ""));
+                var connector = new Connector(element, (int)c.Attribute("Id"), type, ReadPoint(c, ""))
+                {
+                    Domain = (Domain)Enum.Parse(typeof(Domain), (string)c.Attribute(nameof(Domain)) ?? (element is Plumbing.Pipe ? nameof(Domain.DomainPiping) : nameof(Domain.Undefined))),
+                    Direction = (FlowDirectionType)Enum.Parse(typeof(FlowDirectionType), (string)c.Attribute(nameof(Connector.Direction)) ?? nameof(FlowDirectionType.Bidirectional))
+                };
                 if (element.ConnectorList.Any(o => o.Id == connector.Id))
                 {
                     throw new InvalidDataException($"Element {element.Id} has two connectors {connector.Id}.");
@@ -222,7 +250,7 @@ namespace Autodesk.Revit.DB
             }
             if (element is MEPCurve && element.Location is LocationCurve curve && element.ConnectorList.Count == 0)
             {
-                element.ConnectorList.AddRange(Enumerable.Range(0, 2).Select(i => new Connector(element, i, ConnectorType.End, curve.Curve.GetEndPoint(i))));
+                element.ConnectorList.AddRange(Enumerable.Range(0, 2).Select(i => new Connector(element, i, ConnectorType.End, curve.Curve.GetEndPoint(i)) { Domain = element is Plumbing.Pipe ? Domain.DomainPiping : Domain.DomainHvac }));
             }
         }
 
@@ -254,6 +282,7 @@ namespace Autodesk.Revit.DB
         /// <summary>Writes an element's connectors, each with its connections (so each connection is written on both sides).</summary>
         private static IEnumerable<XElement> WriteConnectors(Element element) =>
             element.ConnectorList.Select(c => new XElement(nameof(Connector), new XAttribute("Id", c.Id), Coordinates("", c.Origin), new XAttribute("Type", c.ConnectorType),
+                new XAttribute(nameof(Domain), c.Domain), new XAttribute(nameof(Connector.Direction), c.Direction),
                 c.IsConnected ? new XAttribute("ConnectedTo", string.Join(" ", c.AllRefs.Cast<Connector>().Select(o => $"{o.Owner.Id}:{o.Id}").OrderBy(r => r, StringComparer.Ordinal))) : null));
     }
 }

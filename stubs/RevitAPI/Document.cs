@@ -119,7 +119,7 @@ namespace Autodesk.Revit.DB
             }
             if (!categories.TryGetValue(name, out Category category))
             {
-                categories[name] = category = new Category(new ElementId(-2000000 - categories.Count), name);
+                categories[name] = category = new Category(new ElementId(BuiltInCategories.IdOf(name) ?? -2000000 - categories.Count), name);
             }
             return category;
         }

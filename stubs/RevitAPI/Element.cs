@@ -204,6 +204,13 @@ namespace Autodesk.Revit.DB
             return true;
         }
 
+        /// <summary>Moves the element by <paramref name="translation"/>.</summary>
+        public bool Move(XYZ translation)
+        {
+            Move(Transform.CreateBasis(XYZ.BasisX, XYZ.BasisY, XYZ.BasisZ, translation));
+            return true;
+        }
+
         internal abstract void Move(Transform transform);
     }
 

@@ -3,6 +3,7 @@
 // A pane's content is a WinForms control here (the host's is a WPF element), and an external event runs
 // its handler at once in the host's session (the host runs it when it is next idle).
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace Autodesk.Revit.UI
@@ -124,9 +125,28 @@ namespace Autodesk.Revit.UI
 
 namespace Autodesk.Revit.DB
 {
-    /// <summary>The host's built-in categories; none is named here, since no caller names one.</summary>
+    /// <summary>The host's built-in categories that callers name; a model file's category of one of their names takes its id.</summary>
     public enum BuiltInCategory
     {
-        INVALID = -1
+        INVALID = -1,
+        OST_PipeCurves = -2008044,
+        OST_PipeFitting = -2008049,
+        OST_PipeAccessory = -2008055,
+        OST_PlumbingFixtures = -2001160
+    }
+
+    /// <summary>The names under which the model file gives the built-in categories.</summary>
+    internal static class BuiltInCategories
+    {
+        private static readonly Dictionary<string, BuiltInCategory> Ids = new Dictionary<string, BuiltInCategory>
+        {
+            { "Pipes", BuiltInCategory.OST_PipeCurves },
+            { "Pipe Fittings", BuiltInCategory.OST_PipeFitting },
+            { "Pipe Accessories", BuiltInCategory.OST_PipeAccessory },
+            { "Plumbing Fixtures", BuiltInCategory.OST_PlumbingFixtures }
+        };
+
+        /// <summary>The id of the built-in category <paramref name="name"/>; null for another category.</summary>
+        internal static int? IdOf(string name) => Ids.TryGetValue(name, out BuiltInCategory id) ? (int)id : (int?)null;
     }
 }

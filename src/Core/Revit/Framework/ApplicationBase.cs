@@ -80,12 +80,36 @@ namespace alleBex.Core.Revit.Framework
             return Result.Succeeded;
         }
 
-        /// <summary>An instance of every concrete class of this assembly that is a <typeparamref name="T"/>.</summary>
-        private IEnumerable<T> CreateAll<T>() =>
-            GetType().Assembly.GetTypes()
-                .Where(t => typeof(T).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && t.GetConstructor(Type.EmptyTypes) != null)
+        /// <summary>
+        /// An instance of every concrete class of this assembly that is a <typeparamref name="T"/>; a generic class of one
+        /// type parameter, once for each concrete class of the assembly that its constraints take.
+        /// </summary>
+        private IEnumerable<T> CreateAll<T>()
+        {
+            Type[] types = GetType().Assembly.GetTypes();
+            Func<Type, bool> concrete = t => !t.IsAbstract && !t.IsInterface && !t.ContainsGenericParameters && t.GetConstructor(Type.EmptyTypes) != null;
+            Func<Type, Type, bool> fits = (parameter, argument) => concrete(argument) && parameter.GetGenericParameterConstraints().All(c => c.IsAssignableFrom(argument));
+            Func<Type, IEnumerable<Type>> closed = t => t.GetGenericArguments().Length == 1 && (typeof(T).IsAssignableFrom(t) || t.IsSubclassOf(typeof(T)))
+                ? types.Where(a => fits(t.GetGenericArguments()[0], a)).Select(a => Close(t, a)).Where(c => c != null)
+                : Enumerable.Empty<Type>();
+            return types.SelectMany(t => t.IsGenericTypeDefinition ? closed(t) : new[] { t })
+                .Where(t => typeof(T).IsAssignableFrom(t) && concrete(t))
                 .OrderBy(t => t.FullName, StringComparer.Ordinal)
                 .Select(t => (T)Activator.CreateInstance(t))
                 .ToList();
+        }
+
+        /// <summary><paramref name="definition"/> of <paramref name="argument"/>; null when its constraints refuse the argument.</summary>
+        private static Type Close(Type definition, Type argument)
+        {
+            try
+            {
+                return definition.MakeGenericType(argument);
+            }
+            catch (ArgumentException)
+            {
+                return null;
+            }
+        }
     }
 }
