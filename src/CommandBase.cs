@@ -79,6 +79,22 @@ namespace alleBex
         protected bool AlignConnectors(Connector first, Connector second, Document document) =>
             second.Owner.Location != null && second.Owner.Location.Move(first.Origin - second.Origin);
 
+        /// <summary>What the command's questions are about: the command.</summary>
+        protected string DialogSubject => DisplayName;
+
+        /// <summary>The free connector of <paramref name="element"/> that a pick of it at <paramref name="reference"/> takes, in the connectors' domain; null when it has none.</summary>
+        protected Connector ListOfConnections(UIDocument document, Element element, Reference reference) =>
+            element == null ? null : ElementQueries.GetConnectors(element).FirstOrDefault(c => !c.IsConnected && c.Domain == DialogResultProvider.ConnectorDomain);
+
+        /// <summary>Whether the rule can compare the two: both given, in one domain.</summary>
+        protected bool AreComparable(Connector first, Connector second) => first != null && second != null && first.Domain == second.Domain;
+
+        /// <summary>Whether both connectors are of <paramref name="domain"/>.</summary>
+        protected bool HaveSameDomain(Connector first, Connector second, Domain domain) => first.Domain == domain && second.Domain == domain;
+
+        /// <summary>Whether the two connectors of <paramref name="domain"/> are connected to each other.</summary>
+        protected bool AreConnected(Connector first, Connector second, Domain domain) => HaveSameDomain(first, second, domain) && first.IsConnectedTo(second);
+
         /// <summary>Connects the two connectors; needs an open transaction.</summary>
         protected bool ConnectConnectors(Connector first, Connector second, Document document)
         {

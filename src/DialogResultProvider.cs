@@ -27,6 +27,12 @@ namespace alleBex
         /// <summary>As <see cref="ActiveDocument"/>.</summary>
         internal static Autodesk.Revit.DB.Document Document => ActiveDocument;
 
+        /// <summary>The window of the active document.</summary>
+        internal static Autodesk.Revit.UI.UIDocument ActiveUiDocument => ActiveDocumentProvider.Application?.ActiveUIDocument;
+
+        /// <summary>The domain of the connectors that the sensors and panels connect by.</summary>
+        internal static Autodesk.Revit.DB.Domain ConnectorDomain => Autodesk.Revit.DB.Domain.DomainElectrical;
+
         /// <summary>As <see cref="ActiveDocument"/>.</summary>
         internal static Autodesk.Revit.DB.Document Current => ActiveDocument;
 

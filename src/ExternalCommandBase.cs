@@ -27,7 +27,10 @@ namespace alleBex
         protected virtual string ButtonText => CommandName;
 
         /// <summary>The tooltip of the button.</summary>
-        protected virtual string ToolTip => Description;
+        protected virtual string ToolTip => ToolTipText;
+
+        /// <summary>As <see cref="ToolTip"/>: the button's tip, by default the command's description.</summary>
+        protected virtual string ToolTipText => Description;
 
         /// <summary>The class of the button's availability; by default, available while a document is open.</summary>
         protected virtual Type AvailabilityClassType => typeof(DefaultAvailability);
@@ -93,7 +96,10 @@ namespace alleBex
         public virtual Stream IconResource => null;
 
         /// <summary>The help link that the button opens, or null for none.</summary>
-        public virtual string HelpUrl => null;
+        public virtual string HelpUrl => HelpLink;
+
+        /// <summary>As <see cref="HelpUrl"/>.</summary>
+        public virtual string HelpLink => null;
 
         /// <summary>Runs the command.</summary>
         protected abstract Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements);

@@ -116,6 +116,9 @@ namespace alleBex
             { 15212, 355 },
             { 15220, 2 },   // SelectionFilterForm: a double click on a row picks its filter
             { 18316, 1 },   // ConnectorPairCommand: the first pick's one predicate (slot 0)
+            { 18844, 1 },   // AutoConnectCommand.IsEnabled: the command is enabled
+            { 18848, 1 },   // AutoConnectCommand: the fixture pick's one predicate (slot 0)
+            { 18856, 1 },   // AutoConnectCommand: Yes is the missing-connector question's default
             { 35096, 1 },   // ModelLevelFamilySelection: a browser item's family is loaded from its library file
             { 35112, 1 },   // TryLoadFamilySymbol: an item of a SketchUp library is flagged
             { 35124, 5 },   // TryLoadFamilySymbol: the missing-type message, five parts (slots 0 to 4)
@@ -132,6 +135,10 @@ namespace alleBex
             { 88048, 1 },   // AssemblyCommandBase: an assembly that another is linked to asks first
             { 88052, 1 },   // AssemblyCommandBase: picked elements bring the instances nested in them
             { 88064, 1 },   // TagPlacementBase: the ignore list keeps its non-blank entries
+            { 89328, 1 },   // AutoConnectCommand: a reference at a free connector is taken
+            { 89336, 2 },   // AutoConnectCommand: a connector is picked as a point on its element (ObjectType.PointOnElement)
+            { 89340, 1 },   // AutoConnectCommand: sensors and panels are picked as elements (ObjectType.Element)
+            { 89348, 100 }, // AutoConnectCommand: a fixture's connectors below this id count
         };
 
         internal static double GetDouble(int key) => Known.TryGetValue(key, out double value) ? value : 0;

@@ -57,6 +57,21 @@ namespace alleBex
             NoticeDialog.Show(owner, caption, text, heading, buttonResourceKey, buttonDescription, showIcon, (NoticeDialog.NoticeKind)kind);
     }
 
+    /// <summary>The add-in's question dialog.</summary>
+    internal static class alleBexDialog
+    {
+        /// <summary>The picture of a question.</summary>
+        internal enum DialogIcon
+        {
+            Question,
+            Warning
+        }
+
+        /// <summary>Asks <paramref name="text"/> under <paramref name="heading"/> about <paramref name="subject"/>; true when the user answers <paramref name="yesText"/>.</summary>
+        internal static bool OpenMessageDialog(IWin32Window owner, string subject, string heading, string text, string yesText, string noText, bool yesIsDefault, DialogIcon icon) =>
+            ConfirmationDialog.Confirm(owner, subject, heading, text, yesText, noText, icon == DialogIcon.Warning, yesIsDefault ? ConfirmationDialog.DefaultButton.Yes : ConfirmationDialog.DefaultButton.No);
+    }
+
     /// <summary>A question with a heading, answered Yes or No.</summary>
     internal static class ConfirmationDialog
     {

@@ -271,9 +271,15 @@ namespace alleBex
 
         internal ElementPredicateFilter(Predicate<Element>[] predicates) { this.predicates = predicates; }
 
+        /// <summary>A filter that lets every element pass, and the references that <see cref="ReferenceFilter"/> takes.</summary>
+        internal ElementPredicateFilter() : this(new Predicate<Element>[0]) { }
+
+        /// <summary>Which references a pick of points on elements takes; none without it.</summary>
+        internal Func<Reference, XYZ, bool> ReferenceFilter { get; set; }
+
         public bool AllowElement(Element elem) => predicates.All(p => p == null || p(elem));
 
-        public bool AllowReference(Reference reference, XYZ position) => false;
+        public bool AllowReference(Reference reference, XYZ position) => ReferenceFilter != null && ReferenceFilter(reference, position);
     }
 
     /// <summary>Asks the user to pick elements.</summary>
@@ -300,6 +306,21 @@ namespace alleBex
                 document.Selection.SetElementIds(elements.Select(e => e.Id).ToList());
             }
             return allowEmpty || elements.Any();
+        }
+
+        /// <summary>Asks for one reference of <paramref name="objectType"/> that <paramref name="filter"/> allows; false when the user cancels.</summary>
+        internal static bool TryPickObject(ISelectionFilter filter, UIDocument document, ObjectType objectType, string prompt, out Reference picked)
+        {
+            try
+            {
+                picked = document.Selection.PickObject(objectType, filter, prompt);
+                return true;
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                picked = null;
+                return false;
+            }
         }
 
         /// <summary>As <see cref="SelectElements"/>.</summary>

@@ -135,6 +135,7 @@ namespace alleBex
     {
         internal static IList<Reference> PickObjects(Selection selection, ObjectType objectType, ISelectionFilter filter, string prompt, IList<Reference> preselected) =>
             selection.PickObjects(objectType, filter, prompt, preselected);
+        internal static object Invoke(Selection selection, ObjectType objectType, ISelectionFilter filter, string prompt) => PickObjects(selection, objectType, filter, prompt, null);
     }
 
     internal static class SelectionAccessor

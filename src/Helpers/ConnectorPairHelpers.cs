@@ -62,3 +62,81 @@ namespace alleBex
         internal static NotImplementedException CreateException() => new NotImplementedException();
     }
 }
+
+namespace alleBex
+{
+    internal static class ElementArrayHolder
+    {
+        internal static Element[] DefaultElements => null;
+    }
+
+    internal static class SensorConnectorCheck
+    {
+        internal static bool Invoke(ElectricalUtilties utilities) => utilities.SensorConnector != null;
+    }
+
+    internal static class PanelConnectorCheck
+    {
+        internal static bool Invoke(ElectricalUtilties utilities) => utilities.PanelConnector != null;
+    }
+
+    internal static class SingletonHolder003
+    {
+        internal static void Invoke(ElectricalUtilties utilities, Connector connector) => utilities.SensorConnector = connector;
+    }
+
+    internal static class StaticHolder78
+    {
+        internal static void Invoke(ElectricalUtilties utilities, Connector connector) => utilities.PanelConnector = connector;
+    }
+
+    internal static class SingletonHolder1075
+    {
+        internal static Element Invoke(Connector connector) => connector.Owner;
+    }
+
+    internal static class ExceptionFormatter
+    {
+        internal static string Invoke(Exception exception) => ExceptionMessageReader.Invoke(exception);
+    }
+
+    internal static class Element2Connector
+    {
+        internal static Connector Invoke(Element2 element) => element.Connector;
+    }
+
+    internal static class NutmegHolder
+    {
+        internal static int Invoke(Connector connector) => connector.Id;
+    }
+
+    internal static class ConnectorHolder
+    {
+        internal static Connector CurrentConnector => null;
+    }
+
+    internal static class DocumentElementLookup
+    {
+        internal static Element Invoke(Document document, Reference reference) => document.GetElement(reference);
+    }
+
+    internal static class FilterCallbackBinder
+    {
+        internal static void Invoke(ElementPredicateFilter filter, Func<Reference, XYZ, bool> callback) => filter.ReferenceFilter = callback;
+    }
+
+    internal static class StaticHolder1072
+    {
+        internal static void Invoke(Selection selection, ElementId[] ids) => selection.SetElementIds(ids);
+    }
+
+    internal static class SelfInstanceHolder117
+    {
+        internal static Selection Invoke(UIDocument document) => Holder50.Invoke(document);
+    }
+
+    internal static class ViewHolder
+    {
+        internal static View DefaultView => null;
+    }
+}

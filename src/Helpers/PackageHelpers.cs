@@ -93,6 +93,7 @@ namespace alleBex
     internal static class InstanceHolder1074
     {
         internal static Transaction Call(Document document, string name) => new Transaction(document, name);
+        internal static Transaction Create(Document document, string name) => new Transaction(document, name);
     }
 
     internal static class StaticHolder71

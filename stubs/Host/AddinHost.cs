@@ -82,10 +82,23 @@ namespace Host
         /// Runs the command of the button whose class is <paramref name="className"/> (full or short name), as the
         /// button or a keyboard shortcut does; a hidden button's command runs too.
         /// </summary>
+        /// <summary>A command's class name as a command line names it: a generic command as Name&lt;Argument&gt;, without namespaces in the brackets.</summary>
+        private static string ShortName(string className)
+        {
+            int tick = className.IndexOf('`');
+            if (tick < 0)
+            {
+                return className;
+            }
+            string argument = className.Substring(className.IndexOf("[[", StringComparison.Ordinal) + 2).Split(',')[0];
+            return className.Substring(0, tick) + "<" + argument.Substring(argument.LastIndexOf('.') + 1) + ">";
+        }
+
         public Result Run(string className, out string message)
         {
             message = string.Empty;
-            PushButton button = Buttons.Where(b => b.ClassName == className || b.ClassName.Split('`')[0].EndsWith("." + className)).OrderBy(b => b.Visible ? 0 : 1).FirstOrDefault();
+            PushButton button = Buttons.Where(b => b.ClassName == className || ShortName(b.ClassName).EndsWith("." + className) || ShortName(b.ClassName).Split('<')[0].EndsWith("." + className))
+                .OrderBy(b => b.Visible ? 0 : 1).FirstOrDefault();
             if (button == null)
             {
                 message = "No button runs " + className + ".";

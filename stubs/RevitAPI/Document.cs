@@ -52,6 +52,9 @@ namespace Autodesk.Revit.DB
 
         public Element GetElement(ElementId id) => id != null && elements.TryGetValue(id, out Element element) ? element : null;
 
+        /// <summary>The element that <paramref name="reference"/> refers to.</summary>
+        public Element GetElement(Reference reference) => GetElement(reference?.ElementId);
+
         /// <summary>Writes the model to its file; not while a transaction or a transaction group is open.</summary>
         public void Save() => Write(PathName);
 

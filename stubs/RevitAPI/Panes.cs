@@ -132,7 +132,9 @@ namespace Autodesk.Revit.DB
         OST_PipeCurves = -2008044,
         OST_PipeFitting = -2008049,
         OST_PipeAccessory = -2008055,
-        OST_PlumbingFixtures = -2001160
+        OST_PlumbingFixtures = -2001160,
+        OST_ElectricalFixtures = -2001060,
+        OST_ElectricalEquipment = -2001040
     }
 
     /// <summary>The names under which the model file gives the built-in categories.</summary>
@@ -143,7 +145,9 @@ namespace Autodesk.Revit.DB
             { "Pipes", BuiltInCategory.OST_PipeCurves },
             { "Pipe Fittings", BuiltInCategory.OST_PipeFitting },
             { "Pipe Accessories", BuiltInCategory.OST_PipeAccessory },
-            { "Plumbing Fixtures", BuiltInCategory.OST_PlumbingFixtures }
+            { "Plumbing Fixtures", BuiltInCategory.OST_PlumbingFixtures },
+            { "Electrical Fixtures", BuiltInCategory.OST_ElectricalFixtures },
+            { "Electrical Equipment", BuiltInCategory.OST_ElectricalEquipment }
         };
 
         /// <summary>The id of the built-in category <paramref name="name"/>; null for another category.</summary>

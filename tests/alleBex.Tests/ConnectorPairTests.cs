@@ -31,7 +31,7 @@ namespace alleBex.Tests
             {
                 Selection.QueuedPicks.Enqueue(new[] { new ElementId(1) });
             }
-            return host.Run("ConnectorPairCommand");
+            return host.Run("ConnectorPairCommand<PipeConnectionRule>");
         }
 
         [Fact]

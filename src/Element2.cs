@@ -1,0 +1,18 @@
+using Autodesk.Revit.DB;
+
+namespace alleBex
+{
+    /// <summary>An element with the connector by which it is connected.</summary>
+    internal sealed class Element2
+    {
+        internal Element2(Element element, Connector connector)
+        {
+            Element = element;
+            Connector = connector;
+        }
+
+        internal Element Element { get; }
+
+        internal Connector Connector { get; }
+    }
+}
