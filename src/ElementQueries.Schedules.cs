@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using Autodesk.Revit.DB;
 
@@ -7,6 +8,21 @@ namespace alleBex
 {
     internal static partial class ElementQueries
     {
+        /// <summary>
+        /// Read-only like the orientation labels; only these six filter types map to text, so a
+        /// lookup for any other type throws.
+        /// </summary>
+        private static readonly IReadOnlyDictionary<ScheduleFilterType, string> ScheduleFilterLabels =
+            new ReadOnlyDictionary<ScheduleFilterType, string>(new Dictionary<ScheduleFilterType, string>
+            {
+                { ScheduleFilterType.Equal, "Equals" },
+                { ScheduleFilterType.GreaterThan, "Greator Than" },
+                { ScheduleFilterType.GreaterThanOrEqual, "Greator Than or Equal to" },
+                { ScheduleFilterType.LessThan, "Less Than" },
+                { ScheduleFilterType.LessThanOrEqual, "Less Than or Equal to" },
+                { ScheduleFilterType.NotEqual, "Not Equal to" }
+            });
+
         /// <summary>
         /// Lazy; the field count is read again on every step.
         /// </summary>

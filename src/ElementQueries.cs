@@ -208,21 +208,6 @@ namespace alleBex
         /// </summary>
         private static readonly Dictionary<string, Dictionary<string, Guid>> ParameterGuids =
             new Dictionary<string, Dictionary<string, Guid>>();
-
-        /// <summary>
-        /// Read-only like the orientation labels; only these six filter types map to text, so a
-        /// lookup for any other type throws.
-        /// </summary>
-        private static readonly IReadOnlyDictionary<ScheduleFilterType, string> ScheduleFilterLabels =
-            new ReadOnlyDictionary<ScheduleFilterType, string>(new Dictionary<ScheduleFilterType, string>
-            {
-                { ScheduleFilterType.Equal, "Equals" },
-                { ScheduleFilterType.GreaterThan, "Greator Than" },
-                { ScheduleFilterType.GreaterThanOrEqual, "Greator Than or Equal to" },
-                { ScheduleFilterType.LessThan, "Less Than" },
-                { ScheduleFilterType.LessThanOrEqual, "Less Than or Equal to" },
-                { ScheduleFilterType.NotEqual, "Not Equal to" }
-            });
     }
 }
 #endregion

@@ -47,7 +47,7 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>An element of the model.</summary>
-    public class Element
+    public partial class Element
     {
         private string name;
         private Location location;

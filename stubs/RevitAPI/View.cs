@@ -58,7 +58,7 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>A view of the model.</summary>
-    public class View : Element
+    public partial class View : Element
     {
         private readonly HashSet<ElementId> temporarilyHidden = new HashSet<ElementId>();
         private bool hideIsolate;
@@ -397,7 +397,21 @@ namespace Autodesk.Revit.DB
     /// <summary>A 3D view.</summary>
     public class View3D : View
     {
+        private bool sectionBoxActive;
+
         internal View3D() { }
+
+        /// <summary>Whether the view is cut by its section box; setting it needs an open transaction.</summary>
+        public bool IsSectionBoxActive
+        {
+            get => sectionBoxActive;
+            set
+            {
+                bool old = sectionBoxActive;
+                Document?.Changing(() => sectionBoxActive = old);
+                sectionBoxActive = value;
+            }
+        }
 
         internal override ViewType DefaultViewType => ViewType.ThreeD;
     }
