@@ -65,7 +65,7 @@ namespace alleBex
         protected bool TryPickMatchingConnector(UIDocument document, Connector first, string prompt, out Connector second, ICollection<ElementId> excluded)
         {
             second = null;
-            Func<Element, IEnumerable<Connector>> matching = e => ElementQueries.GetConnectors(e).Where(c => !c.IsConnected && ConnectorsMatch(first, c));
+            Func<Element, IEnumerable<Connector>> matching = e => e.GetOpenConnectors().Where(c => ConnectorsMatch(first, c));
             var filter = new ElementPredicateFilter(new Predicate<Element>[] { e => !excluded.Contains(e.Id) && matching(e).Any() });
             if (!ElementIteratorHelper.SelectElements(filter, document, false, prompt, out IEnumerable<Element> picked, null, false))
             {
@@ -84,7 +84,7 @@ namespace alleBex
 
         /// <summary>The free connector of <paramref name="element"/> that a pick of it at <paramref name="reference"/> takes, in the connectors' domain; null when it has none.</summary>
         protected Connector ListOfConnections(UIDocument document, Element element, Reference reference) =>
-            element == null ? null : ElementQueries.GetConnectors(element).FirstOrDefault(c => !c.IsConnected && c.Domain == DialogResultProvider.ConnectorDomain);
+            element?.GetOpenConnectors().FirstOrDefault(c => c.Domain == DialogResultProvider.ConnectorDomain);
 
         /// <summary>Whether the rule can compare the two: both given, in one domain.</summary>
         protected bool AreComparable(Connector first, Connector second) => first != null && second != null && first.Domain == second.Domain;

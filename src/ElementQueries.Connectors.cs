@@ -30,6 +30,10 @@ namespace alleBex
         /// <summary>The connectors of <paramref name="element"/> that are connected to none.</summary>
         internal static IEnumerable<Connector> GetOpenConnectors(this Element element) => GetConnectors(element).Where(c => !c.IsConnected);
 
+        /// <summary>Whether the two are free connectors of different elements of <paramref name="document"/>.</summary>
+        internal static bool AreFreeOnDifferentElements(Connector first, Connector second, Document document) =>
+            first.Owner.Document == document && second.Owner.Document == document && first.Owner.Id != second.Owner.Id && !first.IsConnected && !second.IsConnected;
+
         /// <summary>Whether <paramref name="connector"/> carries piping.</summary>
         internal static bool IsPipeConnector(this Connector connector) => connector.Domain == Domain.DomainPiping;
 

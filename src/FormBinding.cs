@@ -146,9 +146,6 @@ namespace alleBex
     internal interface IGridBinding<T>
     {
         GridView View { get; }
-
-        /// <summary>The records of the selected rows.</summary>
-        IEnumerable<T> SelectedItems { get; }
     }
 
     /// <summary>A form's grid of <typeparamref name="T"/> records, and the label that the form shows it under.</summary>
@@ -163,7 +160,5 @@ namespace alleBex
         public GridView View { get; }
 
         internal string Label { get; }
-
-        public IEnumerable<T> SelectedItems => View.GetSelectedItems<T>();
     }
 }

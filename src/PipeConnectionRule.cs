@@ -20,6 +20,6 @@ namespace alleBex
 
         /// <summary>Two free connectors of different elements of <paramref name="document"/>.</summary>
         protected internal override bool AreCompatibleInDocument(Connector first, Connector second, Document document) =>
-            first.Owner.Document == document && second.Owner.Document == document && first.Owner.Id != second.Owner.Id && !first.IsConnected && !second.IsConnected;
+            ElementQueries.AreFreeOnDifferentElements(first, second, document);
     }
 }

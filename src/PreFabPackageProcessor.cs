@@ -46,13 +46,17 @@ namespace alleBex
         /// <summary>The first number from the generator's on that no element and no sheet of the document has.</summary>
         internal string GetNextNumber()
         {
-            var used = new HashSet<string>(new FilteredElementCollector(document).Select(GetPackageNumber).Where(n => !string.IsNullOrEmpty(n)));
+            HashSet<string> used = UsedNumbers(document, e => true);
             while (used.Contains(Generator.PrefixedNumber))
             {
                 Generator.IncrementNumber();
             }
             return Generator.PrefixedNumber;
         }
+
+        /// <summary>The package numbers that the elements of <paramref name="document"/> that <paramref name="counted"/> takes have.</summary>
+        internal static HashSet<string> UsedNumbers(Document document, Func<Element, bool> counted) =>
+            new HashSet<string>(new FilteredElementCollector(document).Where(counted).Select(GetPackageNumber).Where(n => !string.IsNullOrEmpty(n)));
 
         /// <summary>The package <paramref name="number"/> of <paramref name="elements"/>, as the assignment wrote it.</summary>
         internal IEnumerable<IPreFabPackage> CreatePackages(IEnumerable<Element> elements, string number)
@@ -377,7 +381,7 @@ namespace alleBex
             }
             Document document = assemblies[0].Document;
             var own = new HashSet<ElementId>(assemblies.SelectMany(a => ElementQueries.GetMemberElements(a).Prepend(a)).Select(e => e.Id));
-            var used = new HashSet<string>(new FilteredElementCollector(document).Where(e => !own.Contains(e.Id)).Select(PreFabPackageProcessor.GetPackageNumber).Where(n => !string.IsNullOrEmpty(n)));
+            HashSet<string> used = PreFabPackageProcessor.UsedNumbers(document, e => !own.Contains(e.Id));
             while (used.Contains(name) && SheetGeneratorBase.TrySplitNumber(name, out string prefix, out string number))
             {
                 name = prefix + ComboSelectionReader.IncrementNumber(number);

@@ -165,9 +165,7 @@ namespace alleBex
 
         /// <summary>The elements that the connectors of <paramref name="element"/> that <paramref name="predicate"/> takes are connected to.</summary>
         internal static IEnumerable<Element> GetConnected(Element element, Func<Connector, bool> predicate) =>
-            ((element as FamilyInstance)?.MEPModel?.ConnectorManager ?? (element as MEPCurve)?.ConnectorManager)?.Connectors.Cast<Connector>()
-                .Where(predicate).SelectMany(c => c.AllRefs.Cast<Connector>()).Select(c => c.Owner).Where(o => o.Id != element.Id).Distinct().ToList()
-            ?? new List<Element>();
+            ElementQueries.GetConnectors(element).Where(predicate).SelectMany(c => c.AllRefs.Cast<Connector>()).Select(c => c.Owner).Where(o => o.Id != element.Id).Distinct().ToList();
     }
 
     internal static class ConnectorFilterCache
