@@ -14,6 +14,12 @@ namespace alleBex
         internal StorageKey(string typeId) { TypeId = typeId; }
 
         internal string TypeId { get; }
+
+        /// <summary>No unit: values as they are stored.</summary>
+        internal static StorageKey Default => default(StorageKey);
+
+        /// <summary>The unit of a fabrication dimension of the global kind.</summary>
+        internal static StorageKey Global => new StorageKey(nameof(Global));
     }
 
     /// <summary>

@@ -76,9 +76,7 @@ namespace alleBex
 			{
 				ElementQueries.PointConversionContext context = new ElementQueries.PointConversionContext();
 				context.record = record;
-				// GetPoints runs now, but Enumerable.Select is deferred. Each Point is converted
-				// to XYZ only when the result is enumerated, and again on every enumeration.
-				return Enumerable.Select<Autodesk.Revit.DB.Point, XYZ>(context.record.GetPoints(), context.ToXYZ);
+				return context.record.GetPoints();
 			}
 
 			internal double GetXCoordinate(XYZ point)
@@ -238,14 +236,9 @@ namespace alleBex
 				return item.Item2;
 			}
 
-			internal ElementId GetElementId(Element element)
-			{
-				return Holder019.Invoke(element);
-			}
-
 			internal bool IsFillPatternValid(FillPatternElement item)
 			{
-				return FillPatternCheck.Invoke(FillPatternReader.Invoke(item));
+				return SolidFillReader.Invoke(FillPatternReader.Invoke(item));
 			}
 
 			internal bool IsViewFamilyOfType(ViewFamilyType item)

@@ -129,7 +129,7 @@ namespace alleBex
             {
                 // Ordinal, case-sensitive, so a name that differs only in letter case does not
                 // match.
-                return string.Equals(definition.Name, Candidate.Name);
+                return string.Equals(definition.Name, Candidate.ParameterName);
             }
 
             internal bool MatchesCategory(Category category)
@@ -163,7 +163,7 @@ namespace alleBex
                     // a failed binding is never silently skipped.
                     if (!parameterBindings.Insert(Definition, instanceBinding))
                     {
-                        throw new InvalidOperationException(string.Format(Resources.RsCannotBindExtensibleParameter, Matcher.Candidate.Name));
+                        throw new InvalidOperationException(string.Format(Resources3.RsCannotBindExtensibleParameter, Matcher.Candidate.ParameterName));
                     }
                 }
             }

@@ -39,5 +39,39 @@ namespace alleBex
 
         /// <summary>Which way <paramref name="connector"/>'s flow goes.</summary>
         internal static FlowDirectionType GetDirection(this Connector connector) => connector.Direction;
+
+        /// <summary>The element that <paramref name="connector"/> belongs to.</summary>
+        internal static Element GetConnectorOwner(Connector connector) => connector.Owner;
+
+        /// <summary>Whether <paramref name="connector"/>'s flow goes out of its element.</summary>
+        internal static bool CheckConnectorDirection(Connector connector) => connector.Direction == FlowDirectionType.Out;
+
+        /// <summary>Whether <paramref name="element"/> is a family instance (a fitting, an accessory, equipment) rather than a run.</summary>
+        internal static bool CheckConnectorValue(Element element) => element is FamilyInstance;
+
+        /// <summary>
+        /// The elements connected to <paramref name="element"/>'s connectors; with <paramref name="recursive"/>, on through
+        /// theirs; with <paramref name="includeSelf"/>, the element too.
+        /// </summary>
+        internal static IEnumerable<Element> GetConnectedElements(Element element, bool includeSelf, bool recursive) =>
+            Walk(element, includeSelf, recursive, e => GetConnectors(e).SelectMany(c => c.AllRefs.Cast<Connector>()).Select(c => c.Owner));
+
+        /// <summary>
+        /// The elements with a connector where <paramref name="element"/> has one, connected or not; with
+        /// <paramref name="recursive"/>, on through theirs; with <paramref name="includeSelf"/>, the element too.
+        /// </summary>
+        internal static IEnumerable<Element> GetAdjacentElements(Element element, bool includeSelf, bool recursive) =>
+            Walk(element, includeSelf, recursive, e => GetConnectors(e).SelectMany(c =>
+                new FilteredElementCollector(e.Document).Where(o => o.Id != e.Id && GetConnectors(o).Any(oc => oc.Origin.IsAlmostEqualTo(c.Origin)))));
+
+        private static IEnumerable<Element> Walk(Element element, bool includeSelf, bool recursive, System.Func<Element, IEnumerable<Element>> next)
+        {
+            var found = new List<Element> { element };
+            for (int i = 0; i < found.Count && (recursive || i == 0); i++)
+            {
+                found.AddRange(next(found[i]).Where(e => found.All(f => f.Id != e.Id)).GroupBy(e => e.Id).Select(g => g.First()));
+            }
+            return includeSelf ? found : found.Skip(1);
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 
@@ -12,7 +13,7 @@ namespace alleBex
         /// </summary>
         internal static Family FindFamily(Document document, string familyName, string familyPath, IFamilyLoadOptions loadOptions)
         {
-            Family family = new FilteredElementCollector(document).OfClass(typeof(Family)).Cast<Family>().FirstOrDefault(f => f.Name == familyName);
+            Family family = GetFamilies(document).FirstOrDefault(f => f.Name == familyName);
             if (family != null || string.IsNullOrEmpty(familyPath))
             {
                 return family;
@@ -30,5 +31,8 @@ namespace alleBex
             });
             return family;
         }
+
+        /// <summary>The families of <paramref name="document"/>.</summary>
+        internal static IEnumerable<Family> GetFamilies(Document document) => new FilteredElementCollector(document).OfClass(typeof(Family)).Cast<Family>();
     }
 }

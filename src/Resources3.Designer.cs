@@ -48,6 +48,11 @@ namespace alleBex {
         }
         
         /// <summary>
+        ///   The message when a shared parameter cannot be bound; {0} is the parameter's name.
+        /// </summary>
+        internal static string RsCannotBindExtensibleParameter => "Cannot bind the extensible parameter {0}.";
+        
+        /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         public static System.Drawing.Bitmap NorsaLia {

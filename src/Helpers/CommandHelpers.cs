@@ -27,6 +27,8 @@ namespace alleBex
     {
         internal static bool IsEmpty(IEnumerable source) => !source.Cast<object>().Any();
         internal static bool IsEmpty<T>(IEnumerable<T> source) => !source.Any();
+        internal static bool IsAnyOf<T>(T value, T[] values) => values.Contains(value);
+        internal static T PickBy<T, TKey>(IEnumerable<T> items, Func<T, TKey> keySelector) => items.OrderBy(keySelector).First();
         internal static bool IsNullOrEmpty(IEnumerable source) => source == null || !source.Cast<object>().Any();
         internal static HashSet<T> ToHashSet<T>(IEnumerable<T> source) => new HashSet<T>(source);
         internal static bool Any<T>(IEnumerable<T> source) => source.Any();
@@ -139,6 +141,7 @@ namespace alleBex
         internal static string Combine(string first, string second) => string.Concat(first, second);
         internal static bool IsBlank(string text) => string.IsNullOrWhiteSpace(text);
         internal static bool IsNullOrEmpty(string text) => string.IsNullOrEmpty(text);
+        internal static bool IsEmpty(string text) => string.IsNullOrEmpty(text);
         internal static bool IsSelected(string text) => !string.IsNullOrEmpty(text);
         internal static bool Check<T>(IEnumerable<T> items) => items.Any();
         internal static string IncrementNumber(string number) => (long.Parse(number) + 1).ToString(new string('0', number.Length));

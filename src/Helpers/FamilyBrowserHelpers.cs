@@ -132,11 +132,13 @@ namespace alleBex
     internal static class SelfInstanceHolder65
     {
         internal static ISet<ElementId> GetSymbolIds(Family family) => family.GetFamilySymbolIds();
+        internal static ISet<ElementId> Invoke(Family family) => family.GetFamilySymbolIds();
     }
 
     internal static class AnchorCase
     {
         internal static Element GetElement(Document document, ElementId id) => document.GetElement(id);
+        internal static Element Invoke(Document document, ElementId id) => document.GetElement(id);
     }
 
     internal static class FamilySymbolCaster

@@ -127,6 +127,7 @@ namespace alleBex
     internal static class InstanceHolder0592
     {
         internal static FilteredElementCollector Call(FilteredElementCollector collector) => collector.WhereElementIsNotElementType();
+        internal static FilteredElementCollector Invoke(FilteredElementCollector collector) => collector.WhereElementIsNotElementType();
     }
 
     internal static class ElementFilterProvider
@@ -147,6 +148,7 @@ namespace alleBex
     internal static class TextComparer
     {
         internal static bool Call(string first, string second) => string.Equals(first, second);
+        internal static bool AreEqual(string first, string second) => string.Equals(first, second);
     }
 
     internal static class ElementIdProvider

@@ -114,3 +114,11 @@ namespace DevExpress.XtraTab
         }
     }
 }
+
+namespace DevExpress.XtraPdfViewer
+{
+    /// <summary>The control suite's PDF viewer; present so that the namespace resolves for the add-in's using lines.</summary>
+    public class PdfViewer : Control
+    {
+    }
+}

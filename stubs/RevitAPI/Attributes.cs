@@ -43,6 +43,24 @@ namespace Autodesk.Revit.DB.Electrical
     public class ConduitSize
     {
     }
+
+    /// <summary>The sizes of one conduit standard.</summary>
+    public class ConduitSizes : System.Collections.Generic.IEnumerable<ConduitSize>
+    {
+        private readonly System.Collections.Generic.List<ConduitSize> sizes = new System.Collections.Generic.List<ConduitSize>();
+
+        public System.Collections.Generic.IEnumerator<ConduitSize> GetEnumerator() => sizes.GetEnumerator();
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+}
+
+namespace Autodesk.Revit.DB.Events
+{
+    /// <summary>Arguments of the host's document-changed event; present so that the namespace resolves for the add-in's using lines.</summary>
+    public class DocumentChangedEventArgs : EventArgs
+    {
+    }
 }
 
 namespace Autodesk.Revit.UI.Events

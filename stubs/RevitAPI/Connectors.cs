@@ -42,6 +42,15 @@ namespace Autodesk.Revit.DB
         DomainCableTrayConduit = 4
     }
 
+    /// <summary>The shape of a connector's profile.</summary>
+    public enum ConnectorProfileType
+    {
+        Invalid = -1,
+        Round = 0,
+        Rectangular = 1,
+        Oval = 2
+    }
+
     /// <summary>Which way a connector's flow goes.</summary>
     public enum FlowDirectionType
     {
@@ -91,6 +100,24 @@ namespace Autodesk.Revit.DB
 
         /// <summary>Which way the connector's flow goes (Bidirectional unless the model file says otherwise).</summary>
         public FlowDirectionType Direction { get; internal set; }
+
+        /// <summary>The shape of the connector's profile (Round unless the model file says otherwise).</summary>
+        public ConnectorProfileType Shape { get; internal set; }
+
+        /// <summary>
+        /// The connector's axes at its origin: Z points out of the element (along the curve at an end connector, along
+        /// the orientation's Z for an element at a point, else up).
+        /// </summary>
+        public Transform CoordinateSystem
+        {
+            get
+            {
+                XYZ z = Owner.Location is LocationCurve curve && end >= 0 ? (curve.Curve.GetEndPoint(end) - curve.Curve.GetEndPoint(1 - end)).Normalize()
+                    : Owner.Location is LocationPoint point ? point.Orientation.OfVector(XYZ.BasisZ) : XYZ.BasisZ;
+                XYZ x = z.CrossProduct(Math.Abs(z.Z) < 0.9 ? XYZ.BasisZ : XYZ.BasisX).Normalize();
+                return Transform.CreateBasis(x, z.CrossProduct(x), z, Origin);
+            }
+        }
 
         /// <summary>Where the connector is in the model, as its element now stands.</summary>
         public XYZ Origin
@@ -240,7 +267,8 @@ namespace Autodesk.Revit.DB
                 var connector = new Connector(element, (int)c.Attribute("Id"), type, ReadPoint(c, ""))
                 {
                     Domain = (Domain)Enum.Parse(typeof(Domain), (string)c.Attribute(nameof(Domain)) ?? (element is Plumbing.Pipe ? nameof(Domain.DomainPiping) : nameof(Domain.Undefined))),
-                    Direction = (FlowDirectionType)Enum.Parse(typeof(FlowDirectionType), (string)c.Attribute(nameof(Connector.Direction)) ?? nameof(FlowDirectionType.Bidirectional))
+                    Direction = (FlowDirectionType)Enum.Parse(typeof(FlowDirectionType), (string)c.Attribute(nameof(Connector.Direction)) ?? nameof(FlowDirectionType.Bidirectional)),
+                    Shape = (ConnectorProfileType)Enum.Parse(typeof(ConnectorProfileType), (string)c.Attribute(nameof(Connector.Shape)) ?? nameof(ConnectorProfileType.Round))
                 };
                 if (element.ConnectorList.Any(o => o.Id == connector.Id))
                 {
@@ -282,7 +310,7 @@ namespace Autodesk.Revit.DB
         /// <summary>Writes an element's connectors, each with its connections (so each connection is written on both sides).</summary>
         private static IEnumerable<XElement> WriteConnectors(Element element) =>
             element.ConnectorList.Select(c => new XElement(nameof(Connector), new XAttribute("Id", c.Id), Coordinates("", c.Origin), new XAttribute("Type", c.ConnectorType),
-                new XAttribute(nameof(Domain), c.Domain), new XAttribute(nameof(Connector.Direction), c.Direction),
+                new XAttribute(nameof(Domain), c.Domain), new XAttribute(nameof(Connector.Direction), c.Direction), new XAttribute(nameof(Connector.Shape), c.Shape),
                 c.IsConnected ? new XAttribute("ConnectedTo", string.Join(" ", c.AllRefs.Cast<Connector>().Select(o => $"{o.Owner.Id}:{o.Id}").OrderBy(r => r, StringComparer.Ordinal))) : null));
     }
 }

@@ -418,6 +418,13 @@ namespace Autodesk.Revit.DB
             return this;
         }
 
+        /// <summary>Keeps the elements that are element types.</summary>
+        public FilteredElementCollector WhereElementIsElementType()
+        {
+            elements = elements.Where(e => e.IsElementType).ToList();
+            return this;
+        }
+
         /// <summary>Keeps the elements of the category <paramref name="categoryId"/>.</summary>
         public FilteredElementCollector OfCategoryId(ElementId categoryId)
         {
@@ -435,6 +442,27 @@ namespace Autodesk.Revit.DB
         public IEnumerator<Element> GetEnumerator() => elements.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>A filter of the elements of a category.</summary>
+    public class ElementCategoryFilter
+    {
+        public ElementCategoryFilter(BuiltInCategory category) { CategoryId = new ElementId((int)category); }
+
+        public ElementId CategoryId { get; }
+    }
+
+    /// <summary>A filter of the elements of a class.</summary>
+    public class ElementClassFilter
+    {
+        public ElementClassFilter(Type type) { ElementClass = type; }
+
+        public Type ElementClass { get; }
+    }
+
+    /// <summary>The options of copying elements between documents.</summary>
+    public class CopyPasteOptions
+    {
     }
 
     /// <summary>The options of Document.SaveAs.</summary>
@@ -513,6 +541,9 @@ namespace Autodesk.Revit.ApplicationServices
     {
         /// <summary>The smallest angle that the host tells apart, in radians (0.1 degree).</summary>
         public double AngleTolerance => System.Math.PI / 1800;
+
+        /// <summary>Creates the application's objects (bindings).</summary>
+        public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
 
         /// <summary>Opens a model file of the stand-in's XML format.</summary>
         public Document OpenDocumentFile(string fileName) => ModelXml.Load(this, fileName);

@@ -34,7 +34,7 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>A category of elements, found in its document by name.</summary>
-    public class Category
+    public partial class Category
     {
         internal Category(ElementId id, string name)
         {
@@ -44,6 +44,9 @@ namespace Autodesk.Revit.DB
 
         public ElementId Id { get; }
         public string Name { get; }
+
+        /// <summary>Whether parameters may be bound to the category's elements; every category of the stand-in is one of model elements, which may.</summary>
+        public bool AllowsBoundParameters => true;
     }
 
     /// <summary>An element of the model.</summary>
@@ -139,6 +142,9 @@ namespace Autodesk.Revit.DB
 
         /// <summary>The built-in parameter <paramref name="parameterId"/>: the parameter of its name; null when the element has none.</summary>
         public Parameter get_Parameter(BuiltInParameter parameterId) => BuiltInParameters.NameOf(parameterId) is string name ? LookupParameter(name) : null;
+
+        /// <summary>The parameter of <paramref name="definition"/>'s name; null when the element has none.</summary>
+        public Parameter get_Parameter(Definition definition) => LookupParameter(definition.Name);
 
         /// <summary>The id of the element's type (a family instance's symbol, a view's view family type); InvalidElementId when it has none.</summary>
         public ElementId GetTypeId() => TypeId;
@@ -294,9 +300,14 @@ namespace Autodesk.Revit.DB
     /// <summary>The definition of a parameter of the document's own (every parameter in the stand-in): shown in the host's properties.</summary>
     public class InternalDefinition : Definition
     {
-        internal InternalDefinition(string name) : base(name) { }
+        private readonly Parameter parameter;
+
+        internal InternalDefinition(string name, Parameter parameter) : base(name) { this.parameter = parameter; }
 
         public bool Visible => true;
+
+        /// <summary>The id of the parameter (Parameter.Id).</summary>
+        public ElementId Id => parameter.Id;
     }
 
     /// <summary>
@@ -306,6 +317,7 @@ namespace Autodesk.Revit.DB
     public enum BuiltInParameter
     {
         INVALID = -1,
+        FABRICATION_PART_LENGTH = -1001600,
         FAMILY_LEVEL_PARAM = -1001352,
         INSTANCE_ELEVATION_PARAM = -1001360
     }
@@ -316,7 +328,8 @@ namespace Autodesk.Revit.DB
         private static readonly Dictionary<BuiltInParameter, string> Names = new Dictionary<BuiltInParameter, string>
         {
             { BuiltInParameter.FAMILY_LEVEL_PARAM, "Level" },
-            { BuiltInParameter.INSTANCE_ELEVATION_PARAM, "Elevation from Level" }
+            { BuiltInParameter.INSTANCE_ELEVATION_PARAM, "Elevation from Level" },
+            { BuiltInParameter.FABRICATION_PART_LENGTH, "Length" }
         };
 
         internal static string NameOf(BuiltInParameter parameter) => Names.TryGetValue(parameter, out string name) ? name : null;
@@ -330,7 +343,7 @@ namespace Autodesk.Revit.DB
         internal Parameter(Element element, string name, StorageType storageType, object value, bool isReadOnly)
         {
             Element = element;
-            Definition = new InternalDefinition(name);
+            Definition = new InternalDefinition(name, this);
             StorageType = storageType;
             this.value = value;
             IsReadOnly = isReadOnly;
@@ -338,6 +351,9 @@ namespace Autodesk.Revit.DB
 
         public Element Element { get; }
         public Definition Definition { get; }
+
+        /// <summary>The parameter's id: the id that the element's document gives the parameter's name.</summary>
+        public ElementId Id => Element.Document?.ParameterIdOf(Definition.Name) ?? ElementId.InvalidElementId;
         public StorageType StorageType { get; }
         public bool IsReadOnly { get; }
         public bool HasValue => value != null;

@@ -43,11 +43,14 @@ namespace Autodesk.Revit.DB
         public double DistanceTo(XYZ o) => (this - o).GetLength();
         public bool IsAlmostEqualTo(XYZ o) => DistanceTo(o) < 1e-9;
 
+        /// <summary>The angle to <paramref name="o"/>, from 0 to pi.</summary>
+        public double AngleTo(XYZ o) => Math.Acos(Math.Max(-1, Math.Min(1, Normalize().DotProduct(o.Normalize()))));
+
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:0.###}, {1:0.###}, {2:0.###})", X, Y, Z);
     }
 
     /// <summary>A curve of the model; only lines are modelled.</summary>
-    public abstract class Curve
+    public abstract partial class Curve
     {
         public abstract XYZ GetEndPoint(int index);
     }

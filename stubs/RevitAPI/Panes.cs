@@ -4,6 +4,7 @@
 // its handler at once in the host's session (the host runs it when it is next idle).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Autodesk.Revit.UI
@@ -125,7 +126,10 @@ namespace Autodesk.Revit.UI
 
 namespace Autodesk.Revit.DB
 {
-    /// <summary>The host's built-in categories that callers name; a model file's category of one of their names takes its id.</summary>
+    /// <summary>
+    /// The host's built-in categories that callers name; a model file's category of one of their names takes its id.
+    /// The numbers from -2100001 on are the stand-in's own.
+    /// </summary>
     public enum BuiltInCategory
     {
         INVALID = -1,
@@ -134,7 +138,64 @@ namespace Autodesk.Revit.DB
         OST_PipeAccessory = -2008055,
         OST_PlumbingFixtures = -2001160,
         OST_ElectricalFixtures = -2001060,
-        OST_ElectricalEquipment = -2001040
+        OST_ElectricalEquipment = -2001040,
+        OST_CableTray = -2100001,
+        OST_CableTrayFitting = -2100002,
+        OST_CableTrayTags = -2100003,
+        OST_Ceilings = -2100004,
+        OST_Conduit = -2100005,
+        OST_ConduitFitting = -2100006,
+        OST_ConduitTags = -2100007,
+        OST_DuctAccessory = -2100008,
+        OST_DuctAccessoryTags = -2100009,
+        OST_DuctCurves = -2100010,
+        OST_DuctFitting = -2100011,
+        OST_DuctTags = -2100012,
+        OST_DuctTerminal = -2100013,
+        OST_ElectricalCircuit = -2100014,
+        OST_ElectricalCircuitTags = -2100015,
+        OST_ElectricalEquipmentTags = -2100016,
+        OST_ElectricalFixtureTags = -2100017,
+        OST_FabricationCuvingTags = -2100018,
+        OST_FabricationDuctInLineAccessoriesTags = -2100019,
+        OST_FabricationDuctwork = -2100020,
+        OST_FabricationDuctworkTags = -2100021,
+        OST_FabricationHangerTags = -2100022,
+        OST_FabricationHangers = -2100023,
+        OST_FabricationInsulationTags = -2100024,
+        OST_FabricationLengthTags = -2100025,
+        OST_FabricationPipework = -2100026,
+        OST_FabricationPipeworkTags = -2100027,
+        OST_FabricationServiceTags = -2100028,
+        OST_FabricationSlopeDownTags = -2100029,
+        OST_FabricationSlopeUpTags = -2100030,
+        OST_FabricationUnitLengthTags = -2100031,
+        OST_FlexDuctCurves = -2100032,
+        OST_FlexPipeCurves = -2100033,
+        OST_Floors = -2100034,
+        OST_MEPSpaceTags = -2100035,
+        OST_MechanicalEquipment = -2100036,
+        OST_MechanicalEquipmentSet = -2100037,
+        OST_MechanicalEquipmentSetTags = -2100038,
+        OST_MechanicalEquipmentTags = -2100039,
+        OST_MultiCategoryTags = -2100040,
+        OST_PipeAccessoryTags = -2100041,
+        OST_PipeCurveInsulation = -2100042,
+        OST_PipeFittingTags = -2100043,
+        OST_PipeInsulations = -2100044,
+        OST_PipeSegments = -2100045,
+        OST_PipeTags = -2100046,
+        OST_PipingSystem = -2100047,
+        OST_Rebar = -2100048,
+        OST_Rooms = -2100049,
+        OST_StructConnectionTags = -2100050,
+        OST_StructuralColumnTags = -2100051,
+        OST_StructuralFoundationTags = -2100052,
+        OST_StructuralFramingTags = -2100053,
+        OST_Tags = -2100054,
+        OST_Walls = -2100055,
+        OST_Wire = -2100056,
+        OST_WireTags = -2100057
     }
 
     /// <summary>The names under which the model file gives the built-in categories.</summary>
@@ -152,5 +213,8 @@ namespace Autodesk.Revit.DB
 
         /// <summary>The id of the built-in category <paramref name="name"/>; null for another category.</summary>
         internal static int? IdOf(string name) => Ids.TryGetValue(name, out BuiltInCategory id) ? (int)id : (int?)null;
+
+        /// <summary>The name of the built-in category <paramref name="category"/>; null for one that no model file names.</summary>
+        internal static string NameOf(BuiltInCategory category) => Ids.FirstOrDefault(p => p.Value == category).Key;
     }
 }
