@@ -16,6 +16,9 @@ namespace alleBex
         /// <summary>As <see cref="Invoke"/>.</summary>
         internal static Document Get() => Invoke();
 
+        /// <summary>As <see cref="Invoke"/>.</summary>
+        internal static Document Call() => Invoke();
+
         /// <summary>As <see cref="GetCurrent"/>.</summary>
         internal static DocumentContext GetActive() => GetCurrent();
 

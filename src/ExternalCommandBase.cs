@@ -83,6 +83,15 @@ namespace alleBex
         /// <summary>As <see cref="CommandTitle"/>.</summary>
         protected string Title => ButtonText;
 
+        /// <summary>The name of the command's transaction, as the host's undo list shows it.</summary>
+        protected string TransactionName => DisplayName;
+
+        /// <summary>Whether the command aligns elements.</summary>
+        protected virtual bool IsAlignmentEnabled => false;
+
+        /// <summary>What the command returns when it fails.</summary>
+        protected virtual Result FailureResult => Result.Failed;
+
         /// <summary>What the command returns when its work is done.</summary>
         protected virtual Result CommandResult => Result.Succeeded;
 

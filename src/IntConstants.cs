@@ -12,6 +12,17 @@ namespace alleBex
         private static readonly Dictionary<int, double> Known = new Dictionary<int, double>
         {
             { 864, 1 },     // ConfigurationHelper.LoadConfiguration: the configuration file is read from its path
+            { 2164, 1 },    // RunAlignmentCommandBase: the reference pick takes elements (ObjectType.Element)
+            { 2168, 1 },    // RunAlignmentCommandBase: the runs' pick takes elements
+            { 2180, 3 },    // RunAlignmentCommandBase: the edge pick takes edges (ObjectType.Edge)
+            { 2200, 1 },    // RunAlignmentCommandBase: AlignmentBasis.Edge picks an edge
+            { 2204, 3 },    // RunAlignmentCommandBase: AlignmentBasis.Plane picks a reference plane
+            { 2208, 1 },    // RunAlignmentCommandBase: the plane pick takes elements
+            { 2220, 1 },    // RunAlignmentCommandBase: AlignmentType.Bottom aligns bottoms to an edge
+            { 2224, 2 },    // RunAlignmentCommandBase: AlignmentBasis.Offset applies the offset
+            { 2228, 1 },    // RunAlignmentCommandBase: AlignmentType.Bottom aligns bottoms at the offset
+            { 2232, 3 },    // RunAlignmentCommandBase: AlignmentBasis.Plane aligns to the plane
+            { 2252, 1 },    // RunAlignmentCommandBase: AlignmentType.Bottom aligns bottoms to the plane
             { 3028, 90 },   // AxisCommandBase: the rotation step in degrees (with 3048, one degree)
             { 3032, 45 },   // AxisCommandBase: the step in alternate mode (Shift held)
             { 3048, 10 },   // AxisCommandBase: AngleTolerance (0.1 degree) times this is one degree

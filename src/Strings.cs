@@ -7,5 +7,8 @@ namespace alleBex
         internal const string RunAlignment_Definition = "Edits your shortcuts: each opens a file or program of yours.";
         internal const string RunAlignment_Button_HelpIcon = "RibbonIcon32.png";
         internal const string Shortcuts_Form_NotFound = "The file was not found.";
+
+        /// <summary>The key under which the document stores the run alignment configuration.</summary>
+        internal const string RevitDataField_RunAlignment = "RunAlignmentConfigurationData";
     }
 }

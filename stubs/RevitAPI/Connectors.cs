@@ -238,6 +238,13 @@ namespace Autodesk.Revit.DB
     public abstract class MEPCurve : Element
     {
         public ConnectorManager ConnectorManager => new ConnectorManager(this);
+
+        /// <summary>The run's outer diameter (feet), as the model file's Diameter gives it.</summary>
+        public double Diameter { get; internal set; }
+
+        internal override void ReadAttributes(Func<string, string> attribute) => Diameter = ModelXml.ToDouble(attribute("Diameter"));
+
+        internal override void WriteAttributes(Action<string, object> attribute) => attribute("Diameter", Diameter);
     }
 
     public partial class Document

@@ -192,9 +192,25 @@ namespace Autodesk.Revit.DB
         internal override void WriteAttributes(Action<string, object> attribute) => attribute("Elevation", Elevation);
     }
 
-    /// <summary>A named reference plane of the model.</summary>
+    /// <summary>A named reference plane of the model, through the model file's Origin with its Normal ("x,y,z"; level when none is given).</summary>
     public class ReferencePlane : Element
     {
+        private XYZ origin = XYZ.Zero;
+        private XYZ normal = XYZ.BasisZ;
+
+        public Plane GetPlane() => Plane.CreateByNormalAndOrigin(normal, origin);
+
+        internal override void ReadAttributes(Func<string, string> attribute)
+        {
+            origin = ModelXml.ToXYZ(attribute("Origin")) ?? XYZ.Zero;
+            normal = ModelXml.ToXYZ(attribute("Normal")) ?? XYZ.BasisZ;
+        }
+
+        internal override void WriteAttributes(Action<string, object> attribute)
+        {
+            attribute("Origin", ModelXml.ToText(origin));
+            attribute("Normal", ModelXml.ToText(normal));
+        }
     }
 
     /// <summary>Where an element stands.</summary>
@@ -319,7 +335,8 @@ namespace Autodesk.Revit.DB
         INVALID = -1,
         FABRICATION_PART_LENGTH = -1001600,
         FAMILY_LEVEL_PARAM = -1001352,
-        INSTANCE_ELEVATION_PARAM = -1001360
+        INSTANCE_ELEVATION_PARAM = -1001360,
+        RBS_REFERENCE_INSULATION_THICKNESS = -1001601
     }
 
     /// <summary>The names under which the model file keeps the built-in parameters.</summary>
@@ -329,7 +346,8 @@ namespace Autodesk.Revit.DB
         {
             { BuiltInParameter.FAMILY_LEVEL_PARAM, "Level" },
             { BuiltInParameter.INSTANCE_ELEVATION_PARAM, "Elevation from Level" },
-            { BuiltInParameter.FABRICATION_PART_LENGTH, "Length" }
+            { BuiltInParameter.FABRICATION_PART_LENGTH, "Length" },
+            { BuiltInParameter.RBS_REFERENCE_INSULATION_THICKNESS, "Insulation Thickness" }
         };
 
         internal static string NameOf(BuiltInParameter parameter) => Names.TryGetValue(parameter, out string name) ? name : null;

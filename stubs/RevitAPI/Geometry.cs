@@ -1,5 +1,5 @@
 // Stand-in for the host's API (Autodesk.Revit.DB geometry): points, lines, transforms and boxes with real vector
-// math. The stand-in's elements have no geometry of their own, so a geometry point refers to no element.
+// math. A geometry point refers to no element (the stand-in's geometry takes no references).
 using System;
 using System.Globalization;
 
@@ -50,12 +50,12 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>A curve of the model; only lines are modelled.</summary>
-    public abstract partial class Curve
+    public abstract partial class Curve : GeometryObject
     {
         public abstract XYZ GetEndPoint(int index);
     }
 
-    /// <summary>A bound straight line between two points.</summary>
+    /// <summary>A straight line between two points, or an unbound one through a point along a direction.</summary>
     public class Line : Curve
     {
         private readonly XYZ start;
@@ -69,9 +69,16 @@ namespace Autodesk.Revit.DB
 
         public static Line CreateBound(XYZ start, XYZ end) => new Line(start, end);
 
+        public static Line CreateUnbound(XYZ origin, XYZ direction) => new Line(origin, origin + direction.Normalize()) { IsBound = false };
+
+        public bool IsBound { get; private set; } = true;
+
+        /// <summary>The line's start point (its origin).</summary>
+        public XYZ Origin => start;
+
         public XYZ Direction => (end - start).Normalize();
 
-        public override XYZ GetEndPoint(int index) => index == 0 ? start : end;
+        public override XYZ GetEndPoint(int index) => IsBound ? index == 0 ? start : end : throw new Autodesk.Revit.Exceptions.InvalidOperationException("The line is unbound.");
 
         public override string ToString() => start + " - " + end;
     }
@@ -158,7 +165,7 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>A point of geometry.</summary>
-    public class Point
+    public class Point : GeometryObject
     {
         private Point(XYZ coord) { Coord = coord; }
 
@@ -167,7 +174,7 @@ namespace Autodesk.Revit.DB
 
         public XYZ Coord { get; }
 
-        /// <summary>The element geometry that the point belongs to: none, since no stand-in element has geometry.</summary>
+        /// <summary>The element geometry that the point belongs to: none, since the stand-in's geometry takes no references.</summary>
         public Reference Reference { get; }
     }
 }

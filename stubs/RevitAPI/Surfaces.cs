@@ -1,9 +1,11 @@
-// Stand-in for the host's API (Autodesk.Revit.DB surfaces): planes, planar faces and the intersections of lines
-// with lines and with faces, with real vector math. The stand-in's elements have no geometry, so no element gives a
-// face; a planar face is unbounded (its whole plane).
+// Stand-in for the host's API (Autodesk.Revit.DB surfaces and geometry): planes, planar faces and the intersections
+// of lines with lines and with faces, with real vector math; and an element's geometry as the stand-in knows it: its
+// location line and its connectors' points, an instance's in its family's own coordinates under its placement. No
+// element gives a face or a solid; a planar face is unbounded (its whole plane).
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
@@ -81,6 +83,86 @@ namespace Autodesk.Revit.DB
         }
     }
 
+    /// <summary>A piece of an element's geometry.</summary>
+    public abstract class GeometryObject
+    {
+    }
+
+    /// <summary>An edge of an element's geometry.</summary>
+    public class Edge : GeometryObject
+    {
+        private readonly Curve curve;
+
+        internal Edge(Curve curve) { this.curve = curve; }
+
+        public Curve AsCurve() => curve;
+    }
+
+    /// <summary>The pieces of an element's geometry.</summary>
+    public class GeometryElement : GeometryObject, IEnumerable<GeometryObject>
+    {
+        private readonly List<GeometryObject> objects;
+
+        internal GeometryElement(IEnumerable<GeometryObject> objects) { this.objects = new List<GeometryObject>(objects); }
+
+        public IEnumerator<GeometryObject> GetEnumerator() => objects.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>The geometry of a placed family: its family's geometry, in the family's own coordinates, under the placement's transform.</summary>
+    public class GeometryInstance : GeometryObject
+    {
+        private readonly GeometryElement symbolGeometry;
+
+        internal GeometryInstance(GeometryElement symbolGeometry, Transform transform)
+        {
+            this.symbolGeometry = symbolGeometry;
+            Transform = transform;
+        }
+
+        public Transform Transform { get; }
+
+        public GeometryElement GetSymbolGeometry() => symbolGeometry;
+
+        /// <summary>The family's geometry where the instance stands.</summary>
+        public GeometryElement GetInstanceGeometry() => new GeometryElement(symbolGeometry.Select(o =>
+            o is Point p ? Point.Create(Transform.OfPoint(p.Coord)) : o is Line l ? Line.CreateBound(Transform.OfPoint(l.GetEndPoint(0)), Transform.OfPoint(l.GetEndPoint(1))) : o));
+    }
+
+    /// <summary>What an element's geometry is asked for.</summary>
+    public class Options
+    {
+        public View View { get; set; }
+    }
+
+    public partial class Element
+    {
+        /// <summary>
+        /// The element's geometry: a placed instance's as one geometry instance, of its connectors' points in its own
+        /// coordinates; another element's location line and its connectors' points.
+        /// </summary>
+        public GeometryElement get_Geometry(Options options)
+        {
+            if (Location is LocationPoint point)
+            {
+                Transform placement = Transform.CreateBasis(point.Orientation.BasisX, point.Orientation.BasisY, point.Orientation.BasisZ, point.Point);
+                var symbol = new GeometryElement(ConnectorList.Select(c => (GeometryObject)Point.Create(placement.Inverse.OfPoint(c.Origin))));
+                return new GeometryElement(new GeometryObject[] { new GeometryInstance(symbol, placement) });
+            }
+            var pieces = new List<GeometryObject>();
+            if (Location is LocationCurve curve)
+            {
+                pieces.Add(curve.Curve);
+            }
+            pieces.AddRange(ConnectorList.Select(c => Point.Create(c.Origin)));
+            return new GeometryElement(pieces);
+        }
+
+        /// <summary>The piece of geometry that <paramref name="reference"/> points at: an element's one edge is its location curve; null for an element with none.</summary>
+        public GeometryObject GetGeometryObjectFromReference(Reference reference) => Location is LocationCurve location ? new Edge(location.Curve) : null;
+    }
+
     /// <summary>A surface of faces.</summary>
     public abstract class Surface
     {
@@ -103,6 +185,13 @@ namespace Autodesk.Revit.DB
         public XYZ Normal { get; }
         public XYZ XVec { get; }
         public XYZ YVec { get; }
+
+        /// <summary>The plane through <paramref name="origin"/> square to <paramref name="normal"/>.</summary>
+        public static Plane CreateByNormalAndOrigin(XYZ normal, XYZ origin)
+        {
+            XYZ n = normal.Normalize();
+            return new Plane(origin, n.CrossProduct(Math.Abs(n.Z) < 0.9 ? XYZ.BasisZ : XYZ.BasisX).Normalize(), n);
+        }
 
         /// <summary>The plane through three points that are not on one line, with its origin at the first.</summary>
         public static Plane CreateByThreePoints(XYZ first, XYZ second, XYZ third)

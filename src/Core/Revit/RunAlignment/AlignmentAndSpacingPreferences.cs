@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Xml.Serialization;
 
 namespace alleBex.Core.Revit.RunAlignment
 {
@@ -33,5 +35,22 @@ namespace alleBex.Core.Revit.RunAlignment
         public double EdgeToEdgeRounding { get; set; } = 0.0;
         public double EdgeToEdgeSpacing { get; set; } = 0.0;
         public double CommonSpacing { get; set; } = 0.0;
+
+        /// <summary>
+        /// The user's preferences, from the file of this class's name in the user's folder of the product; the
+        /// defaults when there is none.
+        /// </summary>
+        internal static AlignmentAndSpacingPreferences Load()
+        {
+            string path = Path.Combine(new CommandContext().UserFolder, nameof(AlignmentAndSpacingPreferences) + ".xml");
+            if (!File.Exists(path))
+            {
+                return new AlignmentAndSpacingPreferences();
+            }
+            using (var stream = File.OpenRead(path))
+            {
+                return (AlignmentAndSpacingPreferences)new XmlSerializer(typeof(AlignmentAndSpacingPreferences)).Deserialize(stream);
+            }
+        }
     }
 }
