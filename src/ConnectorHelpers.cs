@@ -165,7 +165,7 @@ namespace alleBex
         /// <summary>
         /// Setting it replaces the whole list that sorting and trimming work on.
         /// </summary>
-        protected List<List<ConnectedElement>> OneBranch
+        protected internal List<List<ConnectedElement>> OneBranch
         {
             get => oneBranch;
             set => oneBranch = value;
@@ -277,20 +277,19 @@ namespace alleBex
 
             XYZ point = XYZ.Zero;
 
-            // Runs BeforePick in its own transaction, then regenerates so the model reflects those
-            // changes before the user picks.
-            ElementQueries.RunInTransaction(Document, ResourceStrings.GetString(80177), context.BeforePick);
-            Document.Regenerate();
+            // Highlights the elements in its own transaction, and regenerates there so the model
+            // reflects those changes before the user picks.
+            ElementQueries.RunInTransaction(Document, ResourceStrings.GetString(80177), () => { context.HighlightElements(); Document.Regenerate(); });
 
             View activeView = UIDocument.ActiveView;
             if (activeView != null)
             {
                 // Selection.PickPoint needs a work plane on the active view. When none is set, one
-                // is created through the view origin, normal to the view direction.
+                // is created through the view origin, normal to the view direction, in a transaction.
                 if (activeView.SketchPlane == null)
                 {
                     Plane plane = Plane.CreateByNormalAndOrigin(activeView.ViewDirection, activeView.Origin);
-                    activeView.SketchPlane = SketchPlane.Create(Document, plane);
+                    ElementQueries.RunInTransaction(Document, CommandName, () => activeView.SketchPlane = SketchPlane.Create(Document, plane));
                 }
 
                 try
@@ -308,7 +307,7 @@ namespace alleBex
             // Runs whether the point was picked or the pick was cancelled. If there is no active
             // view, no pick happens and XYZ.Zero is returned.
             ElementQueries.ClearSelection(UIDocument.Selection);
-            ElementQueries.RunInTransaction(Document, ResourceStrings.GetString(80321), context.AfterPick);
+            ElementQueries.RunInTransaction(Document, ResourceStrings.GetString(80321), context.ResetHighlight);
 
             return point;
         }
@@ -425,7 +424,7 @@ namespace alleBex
             set => shouldCancel = value;
         }
 
-        protected RunSettings MultiRunConfigurationData
+        protected internal RunSettings MultiRunConfigurationData
         {
             get => multiRunConfigurationData;
             set => multiRunConfigurationData = value;
@@ -461,7 +460,7 @@ namespace alleBex
             set => useMiniHanger = value;
         }
 
-        protected ConnectorFilters LocationValidatorObj
+        protected internal ConnectorFilters LocationValidatorObj
         {
             get => locationValidatorObj;
             set => locationValidatorObj = value;

@@ -40,6 +40,23 @@ namespace alleBex
         /// <summary>Which way <paramref name="connector"/>'s flow goes.</summary>
         internal static FlowDirectionType GetDirection(this Connector connector) => connector.Direction;
 
+        /// <summary>Whether <paramref name="element"/> has connectors.</summary>
+        internal static bool HasConnectors(Element element) => GetConnectors(element).Any();
+
+        /// <summary>Whether <paramref name="connector"/> is connected to another.</summary>
+        internal static bool IsConnected(Connector connector) => connector.IsConnected;
+
+        /// <summary>The length of <paramref name="element"/>'s location curve; 0 for an element with none.</summary>
+        internal static double GetLength(Element element, View view) =>
+            element.Location is LocationCurve location ? location.Curve.GetEndPoint(0).DistanceTo(location.Curve.GetEndPoint(1)) : 0;
+
+        /// <summary>Whether <paramref name="element"/> is gone: null, or no longer in its document.</summary>
+        internal static bool IsInvalid(Element element) => element == null || !element.IsValidObject;
+
+        /// <summary>The fabrication service <paramref name="serviceId"/> that the document's configuration has loaded; null when it has none.</summary>
+        internal static FabricationService CreateService(Document document, int serviceId, (FabricationServiceButton, int) serviceButton, ToggleState3 state) =>
+            FabricationConfiguration.GetFabricationConfiguration(document).GetAllLoadedServices().FirstOrDefault(service => service.ServiceId == serviceId);
+
         /// <summary>The element that <paramref name="connector"/> belongs to.</summary>
         internal static Element GetConnectorOwner(Connector connector) => connector.Owner;
 

@@ -130,6 +130,8 @@ namespace alleBex
             { 18844, 1 },   // AutoConnectCommand.IsEnabled: the command is enabled
             { 18848, 1 },   // AutoConnectCommand: the fixture pick's one predicate (slot 0)
             { 18856, 1 },   // AutoConnectCommand: Yes is the missing-connector question's default
+            { 25100, 1 },   // ElementExtensions.GetEndConnectors: a run with more than one connector has a second end
+            { 25104, 1 },   // ElementExtensions.GetEndConnectors: the second end is the next connector by id
             { 35096, 1 },   // ModelLevelFamilySelection: a browser item's family is loaded from its library file
             { 35112, 1 },   // TryLoadFamilySymbol: an item of a SketchUp library is flagged
             { 35124, 5 },   // TryLoadFamilySymbol: the missing-type message, five parts (slots 0 to 4)

@@ -328,6 +328,10 @@ namespace alleBex
         }
 
         /// <summary>As <see cref="SelectElements"/>.</summary>
+        internal static bool TrySelectElements(ISelectionFilter filter, UIDocument document, bool keepSelection, string prompt, out IEnumerable<Element> elements, IList<Reference> preselected, bool allowEmpty) =>
+            SelectElements(filter, document, keepSelection, prompt, out elements, preselected, allowEmpty);
+
+        /// <summary>As <see cref="SelectElements"/>.</summary>
         internal static bool TryPickElements(ISelectionFilter filter, UIDocument document, bool keepSelection, string prompt, out IEnumerable<Element> elements, IList<Reference> preselected, bool allowEmpty) =>
             SelectElements(filter, document, keepSelection, prompt, out elements, preselected, allowEmpty);
 

@@ -183,6 +183,7 @@ namespace alleBex
     internal static class InstanceHolder060
     {
         internal static double Invoke(XYZ point) => point.Z;
+        internal static double Invoke(double value) => Math.Abs(value);
     }
 
     internal static class UCoordinateReader

@@ -285,7 +285,7 @@ namespace Autodesk.Revit.DB
             }
             if (element is MEPCurve && element.Location is LocationCurve curve && element.ConnectorList.Count == 0)
             {
-                element.ConnectorList.AddRange(Enumerable.Range(0, 2).Select(i => new Connector(element, i, ConnectorType.End, curve.Curve.GetEndPoint(i)) { Domain = element is Plumbing.Pipe ? Domain.DomainPiping : Domain.DomainHvac }));
+                element.ConnectorList.AddRange(Enumerable.Range(0, 2).Select(i => new Connector(element, i, ConnectorType.End, curve.Curve.GetEndPoint(i)) { Domain = element is Plumbing.Pipe ? Domain.DomainPiping : element is Electrical.CableTray ? Domain.DomainCableTrayConduit : Domain.DomainHvac }));
             }
         }
 

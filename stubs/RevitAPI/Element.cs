@@ -213,6 +213,31 @@ namespace Autodesk.Revit.DB
         }
     }
 
+    /// <summary>A work plane (the model file's Origin and Normal, as a reference plane's).</summary>
+    public class SketchPlane : Element
+    {
+        private Plane plane = Plane.CreateByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero);
+
+        /// <summary>Makes a work plane; needs an open transaction.</summary>
+        public static SketchPlane Create(Document document, Plane plane)
+        {
+            var sketchPlane = new SketchPlane { plane = plane };
+            document.AddNew(sketchPlane);
+            return sketchPlane;
+        }
+
+        public Plane GetPlane() => plane;
+
+        internal override void ReadAttributes(Func<string, string> attribute) =>
+            plane = Plane.CreateByNormalAndOrigin(ModelXml.ToXYZ(attribute("Normal")) ?? XYZ.BasisZ, ModelXml.ToXYZ(attribute("Origin")) ?? XYZ.Zero);
+
+        internal override void WriteAttributes(Action<string, object> attribute)
+        {
+            attribute("Origin", ModelXml.ToText(plane.Origin));
+            attribute("Normal", ModelXml.ToText(plane.Normal));
+        }
+    }
+
     /// <summary>Where an element stands.</summary>
     public abstract class Location
     {

@@ -144,6 +144,10 @@ namespace Autodesk.Revit.DB
             return configuration;
         }
 
+        internal List<FabricationService> Services { get; } = new List<FabricationService>();
+
+        public IList<FabricationService> GetAllLoadedServices() => Services.ToList();
+
         /// <summary>The type of the custom data entry <paramref name="customId"/>.</summary>
         public FabricationCustomDataType GetPartCustomDataType(int customId) => CustomDataTypes[customId];
     }

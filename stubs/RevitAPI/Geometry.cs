@@ -56,7 +56,7 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>A straight line between two points, or an unbound one through a point along a direction.</summary>
-    public class Line : Curve
+    public partial class Line : Curve
     {
         private readonly XYZ start;
         private readonly XYZ end;

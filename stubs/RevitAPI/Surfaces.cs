@@ -20,6 +20,8 @@ namespace Autodesk.Revit.DB
 
         public double U { get; }
         public double V { get; }
+
+        public double DistanceTo(UV other) => Math.Sqrt((U - other.U) * (U - other.U) + (V - other.V) * (V - other.V));
     }
 
     /// <summary>How two geometric objects compare.</summary>
@@ -35,6 +37,12 @@ namespace Autodesk.Revit.DB
         internal IntersectionResult(XYZ point) { XYZPoint = point; }
 
         public XYZ XYZPoint { get; }
+
+        /// <summary>Where on the curve the point lies, as a curve's projection gives it: its distance from the curve's origin.</summary>
+        public double Parameter { get; internal set; }
+
+        /// <summary>How far the projected point is from the curve, as a curve's projection gives it.</summary>
+        public double Distance { get; internal set; }
     }
 
     /// <summary>The points where two geometric objects meet.</summary>
@@ -47,6 +55,21 @@ namespace Autodesk.Revit.DB
         public int Size => results.Count;
 
         public IEnumerator GetEnumerator() => results.GetEnumerator();
+    }
+
+    public partial class Line
+    {
+        /// <summary>The point of the line (of its whole length for an unbound one, else of its span) nearest to <paramref name="point"/>.</summary>
+        public IntersectionResult Project(XYZ point)
+        {
+            double along = (point - Origin).DotProduct(Direction);
+            if (IsBound)
+            {
+                along = Math.Max(0, Math.Min(GetEndPoint(1).DistanceTo(Origin), along));
+            }
+            XYZ nearest = Origin + Direction * along;
+            return new IntersectionResult(nearest) { Parameter = along, Distance = nearest.DistanceTo(point) };
+        }
     }
 
     public abstract partial class Curve

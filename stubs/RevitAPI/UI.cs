@@ -405,6 +405,13 @@ namespace Autodesk.Revit.UI.Selection
     using Autodesk.Revit.DB;
     using OperationCanceledException = Autodesk.Revit.Exceptions.OperationCanceledException;
 
+    /// <summary>What a picked point snaps to (the stand-in's points snap to nothing).</summary>
+    [System.Flags]
+    public enum ObjectSnapTypes
+    {
+        None = 0
+    }
+
     /// <summary>What a pick takes.</summary>
     public enum ObjectType
     {
@@ -472,6 +479,10 @@ namespace Autodesk.Revit.UI.Selection
             ElementId[] preselected = pPreSelected?.Select(r => r.ElementId).ToArray() ?? new ElementId[0];
             return Pick(statusPrompt, e => Allows(selectionFilter, objectType, e), true, preselected).Select(id => new Reference(document.GetElement(id))).ToList();
         }
+
+        /// <summary>Asks for a point on the active view's work plane: the next queued point (the host's --point), else a dialog; Cancel throws OperationCanceledException.</summary>
+        public XYZ PickPoint(ObjectSnapTypes snapSettings, string statusPrompt) =>
+            NextPoint(QueuedPoints.Count > 0, statusPrompt) ?? throw new OperationCanceledException();
 
         /// <summary>
         /// The next point of a placement: in <paramref name="queued"/> mode the next queued point, null when none is

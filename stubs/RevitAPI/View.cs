@@ -85,6 +85,23 @@ namespace Autodesk.Revit.DB
             }
         }
 
+        /// <summary>The origin of the view: its crop box's, else the model's.</summary>
+        public XYZ Origin => Box?.Transform.Origin ?? XYZ.Zero;
+
+        private SketchPlane sketchPlane;
+
+        /// <summary>The view's work plane, on which picked points lie; null until one is set (a change of the model).</summary>
+        public SketchPlane SketchPlane
+        {
+            get => sketchPlane;
+            set
+            {
+                SketchPlane old = sketchPlane;
+                Document?.Changing(() => sketchPlane = old);
+                sketchPlane = value;
+            }
+        }
+
         /// <summary>A copy of the view's crop box (a section's box, in the view's own axes); null when the view has none.</summary>
         public BoundingBoxXYZ CropBox => Box?.Copy();
 

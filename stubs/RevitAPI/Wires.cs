@@ -1,8 +1,10 @@
-// Stand-in for the host's API (Autodesk.Revit.DB.Electrical wires): a wire is a run drawn in a view between two
-// points, whose end connectors connect to the connectors that it is drawn to. The stand-in keeps its two ends (no
-// vertices between them), its view and its connections, and draws nothing.
+// Stand-in for the host's API (Autodesk.Revit.DB.Electrical wires and cable trays): a wire is a run drawn in a view
+// between two points, whose end connectors connect to the connectors that it is drawn to; a cable tray is a straight
+// run between two points with an end connector at each. The stand-in keeps their two ends (no vertices between them),
+// a wire's view and their connections, and draws nothing.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB.Electrical
 {
@@ -11,6 +13,21 @@ namespace Autodesk.Revit.DB.Electrical
     {
         Chamfer = 0,
         Arc = 1
+    }
+
+    /// <summary>A cable tray run (the model file's Class="CableTray").</summary>
+    public class CableTray : MEPCurve
+    {
+        /// <summary>Draws a cable tray of the type <paramref name="typeId"/> from <paramref name="start"/> to <paramref name="end"/> on the level; needs an open transaction.</summary>
+        public static CableTray Create(Document document, ElementId typeId, XYZ start, XYZ end, ElementId levelId)
+        {
+            document.RequireTransaction();
+            var tray = new CableTray { Category = document.GetCategory("Cable Trays"), LevelId = levelId ?? ElementId.InvalidElementId };
+            tray.Location = new LocationCurve(Line.CreateBound(start, end)) { Owner = tray };
+            document.AddNew(tray);
+            tray.ConnectorList.AddRange(new[] { start, end }.Select((p, i) => new Connector(tray, i, ConnectorType.End, p) { Domain = Domain.DomainCableTrayConduit }));
+            return tray;
+        }
     }
 
     /// <summary>A wire (the model file's Class="Wire").</summary>
