@@ -20,6 +20,9 @@ namespace alleBex
 
         /// <summary>The unit of a fabrication dimension of the global kind.</summary>
         internal static StorageKey Global => new StorageKey(nameof(Global));
+
+        /// <summary>Lengths, shown in the document's length unit.</summary>
+        internal static StorageKey Length => new StorageKey(nameof(Length));
     }
 
     /// <summary>
@@ -45,12 +48,19 @@ namespace alleBex
         internal Autodesk.Revit.DB.Document Document { get; }
 
         /// <summary>
+        /// Shows in <paramref name="column"/> the selection filter that <paramref name="member"/> reads, by its summary; the
+        /// column can't be edited. <paramref name="categoryFilter"/> tells which categories the filter may name.
+        /// </summary>
+        internal ColumnBinding<T> AddSelectionFilterColumn(GridColumn column, Expression<Func<T, alleBex.Core.Revit.SelectionFilter.SelectionFilter>> member, RepositoryItem columnEdit, Func<string, bool> categoryFilter) =>
+            AddColumn(column, member, columnEdit, readOnly: true);
+
+        /// <summary>
         /// Binds <paramref name="column"/> to the property that <paramref name="member"/> reads, with the editor
         /// <paramref name="columnEdit"/>; a property without a setter, <paramref name="readOnly"/>, or a row that
         /// <paramref name="readOnlyPredicate"/> accepts can't be edited. A member that is no property is skipped, or
         /// throws when the binding was asked to.
         /// </summary>
-        internal ColumnBinding<T> AddColumn<V>(GridColumn column, Expression<Func<T, V>> member, RepositoryItem columnEdit = null, bool allowGroup = true, bool allowSort = true, bool isOrdered = false, bool readOnly = false, Func<object, bool> readOnlyPredicate = null, Func<object, RepositoryItem> columnEditorFunction = null, StorageKey? unitType = null)
+        internal ColumnBinding<T> AddColumn<V>(GridColumn column, Expression<Func<T, V>> member, RepositoryItem columnEdit = null, bool allowGroup = true, bool allowSort = true, bool isOrdered = false, bool readOnly = false, Func<object, bool> readOnlyPredicate = null, Func<object, RepositoryItem> columnEditorFunction = null, StorageKey? storageKey = null)
         {
             (System.Reflection.PropertyInfo Property, Func<T, V> Getter, Action<T, V> Setter) accessors;
             try
@@ -74,7 +84,7 @@ namespace alleBex
                 ReadOnlyPredicate = readOnlyPredicate,
                 ColumnEditorFunction = columnEditorFunction,
                 IsOrdered = isOrdered,
-                UnitType = unitType
+                UnitType = storageKey
             };
             if (column.View == null)
             {

@@ -36,6 +36,12 @@ namespace alleBex
         /// <summary>As <see cref="ActiveDocument"/>.</summary>
         internal static Autodesk.Revit.DB.Document Current => ActiveDocument;
 
+        /// <summary>As <see cref="ActiveDocument"/>.</summary>
+        internal static Autodesk.Revit.DB.Document ecd373a0b605007c1b9f8707eb7c0ad8e00 => ActiveDocument;
+
+        /// <summary>What parts a message's paragraphs.</summary>
+        internal static string Separator => Environment.NewLine;
+
         /// <summary>The log of <paramref name="type"/>'s work, named <paramref name="name"/> in its messages.</summary>
         internal static Talnelia.Util.Logging.Logger CreateLogger(Type type, string name) => new Talnelia.Util.Logging.Logger(log4net.LogManager.GetLogger(type));
 

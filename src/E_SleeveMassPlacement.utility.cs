@@ -61,8 +61,8 @@ namespace alleBex
 
             // In standalone mode the modal count message appears first, and placement starts only
             // after it is closed. Placement then runs in its own transaction with the default
-            // failure handling. Otherwise the caller must already have a transaction open, because
-            // Revit model changes require one.
+            // failure handling. Otherwise it runs in a transaction named as the caller asks, with
+            // no message.
             if (isStandAlone)
             {
                 MessageBoxHelper.ShowInformation(Summary, Messages.SleeveCountTitle);
@@ -76,7 +76,7 @@ namespace alleBex
             }
             else
             {
-                PlaceSleevesCommands.PlaceMassSleevesWithWalls(doc, sleeveConfigurationData, linkedWallElements, manualParameters, stringNaming);
+                CommandUtils.RunWithDefaultFailureHandling(doc, FilterCategory, () => PlaceSleevesCommands.PlaceMassSleevesWithWalls(doc, sleeveConfigurationData, linkedWallElements, manualParameters, stringNaming));
             }
 
         }

@@ -22,6 +22,35 @@ namespace alleBex
         /// <summary>Whether the command runs in its alternate mode: Shift is held as it starts.</summary>
         internal static bool IsAlternateMode(UIDocument document) => (Control.ModifierKeys & Keys.Shift) == Keys.Shift;
 
+        /// <summary>Whether the hosts are picked in the active view: unless Shift is held, which takes them from the rules.</summary>
+        internal static bool IsActiveViewOnly(UIDocument document) => !IsAlternateMode(document);
+
+        /// <summary>As <see cref="IsActiveViewOnly"/>: whether the hosts are picked, pass after pass.</summary>
+        internal static bool IsContinuousSelection(UIDocument document) => IsActiveViewOnly(document);
+
+        /// <summary>Styles <paramref name="form"/> as <paramref name="command"/>'s window, and shows it as a dialog.</summary>
+        internal static void LaunchForm(XtraForm form, ExternalCommandBase command, bool centerOnOwner)
+        {
+            Bind(form, command, centerOnOwner);
+            form.ShowDialog(DialogResultProvider.OwnerWindow);
+        }
+
+        /// <summary>
+        /// Asks the user to choose one of <paramref name="options"/> by its key, starting at <paramref name="defaultKey"/>;
+        /// gives the chosen value, or the default value of <typeparamref name="T"/> when the box is cancelled.
+        /// </summary>
+        internal static T ShowOptions<T>(Dictionary<string, T> options, object context, IWin32Window owner, string title, string prompt, string text, string defaultKey, string unused)
+        {
+            var choice = new ComboBoxEdit();
+            choice.Properties.Items.AddRange(options.Keys.ToArray());
+            choice.Properties.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor;
+            object chosen = XtraInputBox.Show(new XtraInputBoxArgs(owner, prompt, title, defaultKey) { Editor = choice });
+            return chosen is string key && options.TryGetValue(key, out T value) ? value : default(T);
+        }
+
+        /// <summary>As <see cref="Register"/>.</summary>
+        internal static void Attach(BarManager barManager) => Register(barManager);
+
         /// <summary>
         /// Gives a command's dialog the command's help on F1 and, with <paramref name="centerOnOwner"/>, opens
         /// it centred on its owner.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Talnelia.Autodesk.Revit.PublicDefinitions;
 
 namespace alleBex
 {
@@ -19,6 +20,39 @@ namespace alleBex
 
         /// <summary>The built-in category of <paramref name="category"/>.</summary>
         internal static BuiltInCategory GetBuiltInCategory(Category category) => (BuiltInCategory)category.Id.IntegerValue;
+
+        /// <summary>
+        /// The value of the parameter <paramref name="name"/> where <paramref name="scope"/> looks, else of the built-in
+        /// parameter <paramref name="builtInParameter"/>; the default of <typeparamref name="T"/> when neither has one.
+        /// </summary>
+        internal static T ec77b5fcf45cecef43f6869d16f0131d420<T>(Element element, string name, BuiltInParameter builtInParameter, ParameterScope scope) =>
+            GetParameterValue(element, TryGetParameter(element, name, out _, scope) ? name : element.get_Parameter(builtInParameter)?.Definition.Name, default(T), scope);
+
+        /// <summary>The name of <paramref name="element"/>'s type; null when it has none.</summary>
+        internal static string ec08d19acd5031a04d47908067c9603e280(Element element) => element.Document.GetElement(element.GetTypeId())?.Name;
+
+        /// <summary>The name of <paramref name="element"/>'s family: its type's family's, else its category's.</summary>
+        internal static string ec212c00d1bb38c1b574beb6da23bfeaaf0(Element element) =>
+            (element.Document.GetElement(element.GetTypeId()) as FamilySymbol)?.Family?.Name ?? element.Category?.Name;
+
+        /// <summary>The type of <paramref name="faceWall"/>.</summary>
+        internal static Element ec7c0099cef8a5bd403b76aaeda83684ef0(FaceWall faceWall) => faceWall.Document.GetElement(faceWall.GetTypeId());
+
+        /// <summary>The title of <paramref name="document"/>.</summary>
+        internal static string ec472268c634692f139917f3e5d141d10e0(Document document) => DocumentTitleReader.Invoke(document);
+
+        /// <summary>The linked models of <paramref name="document"/>, by their names, with their documents (null for one that is not loaded).</summary>
+        internal static IEnumerable<KeyValuePair<string, Document>> GetLinkedDocuments(Document document) =>
+            new FilteredElementCollector(document).OfClass(typeof(RevitLinkInstance)).Cast<RevitLinkInstance>()
+                .Select(link => new KeyValuePair<string, Document>(link.Name, link.GetLinkDocument())).ToList();
+
+        /// <summary>A length in feet as inches, with the inch mark when <paramref name="withoutUnit"/> is false.</summary>
+        internal static string GetUnitDisplayValue(double feet, ForgeTypeId unit, bool withoutUnit) =>
+            (feet * 12).ToString("0.###", System.Globalization.CultureInfo.InvariantCulture) + (withoutUnit ? "" : "\"");
+
+        /// <summary>The length in feet that <paramref name="text"/> writes in inches (with or without the inch mark); 0 when it writes none.</summary>
+        internal static double ConvertDouble(string text, ForgeTypeId unit) =>
+            double.TryParse((text ?? "").Trim().TrimEnd('"'), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double inches) ? inches / 12 : 0;
 
         /// <summary>The file of <paramref name="document"/>.</summary>
         internal static string GetDocumentPath(Document document) => document.PathName;

@@ -86,6 +86,12 @@ namespace alleBex
         /// <summary>The name of the command's transaction, as the host's undo list shows it.</summary>
         protected string TransactionName => DisplayName;
 
+        /// <summary>The add-in's log, under the command's name.</summary>
+        protected Talnelia.Util.Logging.Logger CommandLogger => DialogResultProvider.CreateLogger(GetType(), CommandName);
+
+        /// <summary>The window that the command's dialogs belong to.</summary>
+        protected System.Windows.Forms.IWin32Window OwnerWindow => DialogResultProvider.OwnerWindow;
+
         /// <summary>Whether the command aligns elements.</summary>
         protected virtual bool IsAlignmentEnabled => false;
 

@@ -38,6 +38,13 @@ namespace alleBex
             return this;
         }
 
+        /// <summary>As <see cref="AddRule"/>: the rule of a page, which <paramref name="message"/> names.</summary>
+        internal VisibilityBinding Bind(Func<bool> rule, string message)
+        {
+            AddRule(rule, message);
+            return new VisibilityBinding();
+        }
+
         /// <summary>Adds the rule that <paramref name="control"/> is filled in; <paramref name="label"/> names it.</summary>
         internal RequiredRule Require<T>(T control, string label) where T : Control
         {
@@ -59,6 +66,11 @@ namespace alleBex
     }
 
     /// <summary>The rule that a field is filled in.</summary>
+    /// <summary>A rule that a form's page is bound to.</summary>
+    internal class VisibilityBinding
+    {
+    }
+
     internal class RequiredRule
     {
         private readonly string label;

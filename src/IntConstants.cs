@@ -142,6 +142,9 @@ namespace alleBex
             { 35152, 1 },   // TryLoadFamilySymbol: a found type returns true
             { 37740, -1001352 },  // ElementLevelOffset: a level parameter is FAMILY_LEVEL_PARAM (the API stand-in's number)
             { 37744, -1001360 },  // ElementLevelOffset: its offset is INSTANCE_ELEVATION_PARAM (the API stand-in's number)
+            { 86872, 1 },   // ConfigurationHelper.ShowConfigurationDialog: one close reason is checked
+            { 86880, 3 },   // ConfigurationHelper.ShowConfigurationDialog: the close checked is the user's (CloseReason.UserClosing)
+            { 86884, 1 },   // ConfigurationHelper.ShowConfigurationDialog: a close with OK is validated (DialogResult.OK)
             { 87816, 1 },   // SheetGroupCommand: the package pick takes elements that have a package
             { 87824, 1 },   // SheetGroupCommand: the membership pick takes valid elements
             { 87832, 1 },   // SheetGroupCommand: a package left without elements keeps its sheet
@@ -161,5 +164,6 @@ namespace alleBex
         internal static int GetInt32(int key) => Get(key);
         internal static int GetValue(int key) => Get(key);
         internal static int Value(int key) => Get(key);
+        internal static Autodesk.Revit.DB.BuiltInParameter ec216a47017ed0592c79f2c6b6cb44c8b90(int key) => (Autodesk.Revit.DB.BuiltInParameter)Get(key);
     }
 }

@@ -9,6 +9,7 @@ using Autodesk.Revit.UI;
 using DevExpress.XtraBars;
 using DevExpress.XtraGrid.Views.BandedGrid;
 
+using alleBex.Core.Revit.Framework;
 using alleBex.Core.Revit.Sleeves;
 
 namespace alleBex
@@ -24,7 +25,7 @@ namespace alleBex
         /// </summary>
         private void BuildBoxOutColumns()
         {
-            boxOutGrid.DataSource = BoxOutPlacementDefinitions;
+            boxOutGrid.DataSource = BoxOutDefinitions;
 
             // Each column is bound by the property expression, not by its field name. The four
             // size values carry StorageKey.Length; the association method column gets its own

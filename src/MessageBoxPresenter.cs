@@ -25,5 +25,11 @@ namespace alleBex
 
         /// <summary>As <see cref="ShowMessage"/>.</summary>
         internal static void ShowInformation(string text, string caption) => ShowMessage(text, caption);
+
+        /// <summary>As <see cref="ShowInformation"/>.</summary>
+        internal static void ShowInfo(string text, string caption) => ShowInformation(text, caption);
+
+        /// <summary>As <see cref="Confirm"/>.</summary>
+        internal static bool ShowQuestion(string text, string caption) => Confirm(text, caption);
     }
 }

@@ -30,6 +30,8 @@ namespace alleBex
 
         internal ParameterBuilder SetTotal(int steps) => WithTotal(steps);
 
+        internal ParameterBuilder WithCount(int steps) => WithTotal(steps);
+
         /// <summary>The text that the progress window shows before the first step.</summary>
         internal ParameterBuilder SetMessage(string text)
         {

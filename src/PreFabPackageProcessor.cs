@@ -271,7 +271,7 @@ namespace alleBex
     /// <summary>Lets a pick take the elements that pass all of its predicates.</summary>
     internal class ElementPredicateFilter : ISelectionFilter
     {
-        private readonly Predicate<Element>[] predicates;
+        private Predicate<Element>[] predicates;
 
         internal ElementPredicateFilter(Predicate<Element>[] predicates) { this.predicates = predicates; }
 
@@ -282,6 +282,13 @@ namespace alleBex
         internal Func<Reference, XYZ, bool> ReferenceFilter { get; set; }
 
         public bool AllowElement(Element elem) => predicates.All(p => p == null || p(elem));
+
+        /// <summary>Adds a predicate that the elements must also pass.</summary>
+        internal ElementPredicateFilter AddPredicate(Func<Element, bool> predicate)
+        {
+            predicates = predicates.Concat(new Predicate<Element>[] { e => predicate(e) }).ToArray();
+            return this;
+        }
 
         public bool AllowReference(Reference reference, XYZ position) => ReferenceFilter != null && ReferenceFilter(reference, position);
     }
@@ -295,7 +302,14 @@ namespace alleBex
         /// </summary>
         internal static bool SelectElements(ISelectionFilter filter, UIDocument document, bool keepSelection, string prompt, out IEnumerable<Element> elements, IList<Reference> preselected, bool allowEmpty)
         {
-            elements = Array.Empty<Element>();
+            bool selected = TryToSelect(filter, document, keepSelection, prompt, out elements, preselected, allowEmpty);
+            elements = elements ?? Array.Empty<Element>();
+            return selected;
+        }
+
+        /// <summary>As <see cref="SelectElements"/>, but the elements are null when the user cancels.</summary>
+        internal static bool TryToSelect(ISelectionFilter filter, UIDocument document, bool keepSelection, string prompt, out IEnumerable<Element> elements, IList<Reference> preselected, bool allowEmpty)
+        {
             try
             {
                 IList<Reference> picked = preselected == null ? document.Selection.PickObjects(ObjectType.Element, filter, prompt) : document.Selection.PickObjects(ObjectType.Element, filter, prompt, preselected);
@@ -303,6 +317,7 @@ namespace alleBex
             }
             catch (Autodesk.Revit.Exceptions.OperationCanceledException)
             {
+                elements = null;
                 return false;
             }
             if (keepSelection)

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
@@ -47,15 +48,15 @@ namespace alleBex
 
         protected override Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
-            // If a stored configuration already exists, the user must confirm first. Declining
+            var doc = commandData.Application.ActiveUIDocument.Document;
+            // If the document already holds rules, the user must confirm first. Declining
             // returns Cancelled before the dialog opens.
-            if (ConfigurationHelper.LoadConfiguration<SleevesConfigurationData>(null) != null)
+            if (ConfigurationHelper.LoadConfiguration<SleevesConfigurationData>(doc).SleevesPlacementDefinition.Any())
             {
                 if (!MessageBoxPresenter.Confirm(ResourceStrings.GetString(73423), ResourceStrings.GetString(2386)))
                     return Result.Cancelled;
             }
 
-            var doc = commandData.Application.ActiveUIDocument.Document;
             // Succeeded is returned whatever the user does in the dialog.
             ConfigurationHelper.ShowConfigurationDialog<SleevesConfigurationData>(doc);
             return Result.Succeeded;

@@ -1,5 +1,6 @@
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraGrid.Columns;
+using alleBex.Core.Revit.Framework;
 using alleBex.Core.Revit.Sleeves;
 
 namespace alleBex

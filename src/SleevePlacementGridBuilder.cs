@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Autodesk.Revit.DB;
+using alleBex.Core.Revit.Framework;
 using alleBex.Core.Revit.Sleeves;
 
 namespace alleBex
@@ -205,13 +206,13 @@ namespace alleBex
           );
     }
 
-    private BindingList<SleevePlacementDefinition> SleeveDefinitions => this.sleeveDefinitions;
+    internal BindingList<SleevePlacementDefinition> SleeveDefinitions => this.sleeveDefinitions;
 
     private BindingList<BoxOutPlacementDefinition> BoxOutDefinitions => this.boxOutDefinitions;
 
-    private Dictionary<string, string[]> SleeveFamilyLookup => this.sleeveFamilyMap;
+    internal Dictionary<string, string[]> SleeveFamilyLookup => this.sleeveFamilyMap;
 
-    private Dictionary<string, string[]> BoxOutFamilyLookup => this.boxOutFamilyMap;
+    internal Dictionary<string, string[]> BoxOutFamilyLookup => this.boxOutFamilyMap;
 
     /// <summary>
     /// Order matters here: the columns are built first, the toolbar button and tab-change handlers

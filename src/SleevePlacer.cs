@@ -120,13 +120,13 @@ namespace alleBex
                             .Where(e => IsSelectable(configData, e))
                             .ToArray();
 
-                        // The loop only repeats when nothing from this pick survived resolution
-                        // and filtering.
+                        // The picks are gathered pass after pass until Esc; a pass with nothing
+                        // left after resolution and filtering ends the picking once some are gathered.
                         if (elements.Any())
                         {
                             StoreElements(selectedElements, elements);
                             ElementQueries.ClearSelection(uiDoc.Selection);
-                            return selectedElements.ToArray();
+                            continue;
                         }
                         if (CanContinue(selectedElements))
                             return selectedElements.ToArray();
@@ -135,13 +135,13 @@ namespace alleBex
                     }
                     catch (Autodesk.Revit.Exceptions.OperationCanceledException)
                     {
-                        // On cancel, anything already gathered is kept. Otherwise an empty array,
-                        // not null, is returned.
+                        // On cancel, anything already gathered is kept. Otherwise null is
+                        // returned, which the callers take as backing out.
                         if (selectedElements.Any())
                             return selectedElements.ToArray();
 
                         ElementQueries.ClearSelection(uiDoc.Selection);
-                        return [];
+                        return null;
                     }
                 }
             }
@@ -163,10 +163,11 @@ namespace alleBex
             // Retrieve the current sleeve configuration settings from the document.
             SleevesConfigurationData sleevesConfigData = ConfigurationHelper.LoadConfiguration<SleevesConfigurationData>(doc);
 
-            // If any placement or box-out definition passes its check, placement stops and the
-            // message points the user to the configuration command.
-            if (sleevesConfigData.SleevesPlacementDefinition.Any(d => IsPlacementValid(d))
-                || sleevesConfigData.BoxOutSleevesPlacementDefinition.Any(d => IsBoxOutValid(d)))
+            // Without placement definitions, or if any placement or box-out definition fails its
+            // check, placement stops and the message points the user to the configuration command.
+            if (!sleevesConfigData.SleevesPlacementDefinition.Any()
+                || sleevesConfigData.SleevesPlacementDefinition.Any(d => !IsPlacementValid(d))
+                || sleevesConfigData.BoxOutSleevesPlacementDefinition.Any(d => !IsBoxOutValid(d)))
             {
                 string[] content =
                 [

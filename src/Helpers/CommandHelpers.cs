@@ -75,6 +75,7 @@ namespace alleBex
     internal static class ComboEditAccessor
     {
         internal static RepositoryItemComboBox Apply(ComboBoxEdit edit) => edit.Properties;
+        internal static RepositoryItemComboBox Invoke(ComboBoxEdit edit) => edit.Properties;
     }
 
     internal static class Holder05

@@ -73,6 +73,7 @@ namespace alleBex
     internal static class Holder50
     {
         internal static Selection Invoke(UIDocument document) => document.Selection;
+        internal static Document Resolve(UIDocument document) => document.Document;
     }
 
     internal static class PackageElementReader
@@ -149,6 +150,7 @@ namespace alleBex
     {
         internal static bool Call(string first, string second) => string.Equals(first, second);
         internal static bool AreEqual(string first, string second) => string.Equals(first, second);
+        internal static bool ecbcfeac134f8c2a5d307ebd71686654fc0(string first, string second) => string.Equals(first, second);
     }
 
     internal static class ElementIdProvider

@@ -1,7 +1,8 @@
 // Stand-in for the control suite's editors (DevExpress.XtraEditors): forms, the check box and combo box
-// editors, the check button, the hyperlink label and the input box, each on the nearest WinForms control, and
-// the editor settings (repository items) that a grid's cells and a bar's edit item take. A combo box whose
-// settings have a DrawItem handler draws its items itself, asking the handler to paint each one first.
+// editors, the check button, the checked list, the hyperlink label and the input box, each on the nearest
+// WinForms control, and the editor settings (repository items) that a grid's cells and a bar's edit item take.
+// A combo box whose settings have a DrawItem handler draws its items itself, asking the handler to paint each
+// one first.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -172,6 +173,14 @@ namespace DevExpress.XtraEditors
             get => Text;
             set => Text = Convert.ToString(value);
         }
+    }
+
+    /// <summary>
+    /// A list of items with check boxes, on a WinForms CheckedListBox: its Items (AddRange takes the texts),
+    /// CheckOnClick (whether one click checks an item) and CheckedItems are the list box's own.
+    /// </summary>
+    public class CheckedListBoxControl : CheckedListBox, BaseControl
+    {
     }
 
     /// <summary>A check box editor.</summary>
@@ -350,6 +359,16 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemSpinEdit : RepositoryItemTextEdit
     {
         public bool IsFloatValue { get; set; } = true;
+    }
+
+    /// <summary>The settings of a text editor with buttons beside its text (in the stand-in's cells, a text editor's).</summary>
+    public class RepositoryItemButtonEdit : RepositoryItemTextEdit
+    {
+    }
+
+    /// <summary>The settings of a look-up editor that drops a grid down (in the stand-in's cells, a text editor's).</summary>
+    public class RepositoryItemGridLookUpEdit : RepositoryItemButtonEdit
+    {
     }
 
     /// <summary>The settings of a text editor whose text runs over several lines (the suite drops a memo down).</summary>
@@ -598,6 +617,9 @@ namespace DevExpress.XtraEditors.Controls
         public EditorButton(ButtonPredefines kind) { Kind = kind; }
 
         public ButtonPredefines Kind { get; set; } = ButtonPredefines.Ellipsis;
+
+        /// <summary>Whether the button is shown beside its editor.</summary>
+        public bool Visible { get; set; } = true;
     }
 
     /// <summary>Whether an editor's text can be typed.</summary>

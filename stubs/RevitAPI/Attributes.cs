@@ -1,4 +1,5 @@
-// Stand-in for the host's API (Autodesk.Revit.Attributes): the attributes that external commands carry.
+// Stand-in for the host's API (Autodesk.Revit.Attributes): the attributes that external commands carry; and a type
+// of each of the other namespaces that the add-in's using lines name (Electrical, Architecture, Events, UI.Events).
 using System;
 
 namespace Autodesk.Revit.Attributes
@@ -52,6 +53,14 @@ namespace Autodesk.Revit.DB.Electrical
         public System.Collections.Generic.IEnumerator<ConduitSize> GetEnumerator() => sizes.GetEnumerator();
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+}
+
+namespace Autodesk.Revit.DB.Architecture
+{
+    /// <summary>A room; present so that the namespace resolves for the add-in's using lines.</summary>
+    public class Room : Autodesk.Revit.DB.Element
+    {
     }
 }
 

@@ -129,9 +129,9 @@ namespace Autodesk.Revit.DB
 
         /// <summary>
         /// Deletes the element and the elements that depend on it (a family's types, a type's instances, an
-        /// instance's nested instances, a view's own elements, an assembly's members); a deleted member leaves its
-        /// assembly, and an assembly left with no member is deleted too; a deleted element's connectors are
-        /// disconnected. Gives the ids of all that were deleted.
+        /// instance's nested instances, a host's hosted instances, a view's own elements, an assembly's members); a
+        /// deleted member leaves its assembly, and an assembly left with no member is deleted too; a deleted element's
+        /// connectors are disconnected. Gives the ids of all that were deleted.
         /// </summary>
         public ICollection<ElementId> Delete(ElementId elementId)
         {
@@ -148,7 +148,7 @@ namespace Autodesk.Revit.DB
 
         private void Remove(Element element, List<ElementId> deleted)
         {
-            foreach (Element dependent in elements.Values.Where(element.Owns).ToList())
+            foreach (Element dependent in elements.Values.Where(e => element.Owns(e) || element.Hosts(e)).ToList())
             {
                 Remove(dependent, deleted);
             }

@@ -1,6 +1,7 @@
 // Stand-in for the host's API (Autodesk.Revit.DB elements): elements of an in-memory model with their
-// category, level, location, parameters, owner view, assembly and pin, an element's type and its change, and the
-// box around its location (the stand-in keeps no solids, so a box is the location's, half a foot every way).
+// category, level, location, parameters, owner view, assembly and pin, an element's type and its change, the
+// turning of an element about an axis (ElementTransformUtils), and the box around an element: a wall's or a floor's
+// is its body's (Hosts.cs), another element's is its location's, half a foot every way (it has no solid).
 // Every change goes through Document.Changing, so that it needs an open transaction and can be rolled back.
 using System;
 using System.Collections.Generic;
@@ -111,23 +112,31 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>
-        /// The box around the element in model axes: around its location (a point, or a curve's ends), an assembly's
-        /// around its members', each taken as half a foot every way, as the stand-in keeps no solids; null when it has
-        /// no location. The view is not looked at.
+        /// The box around the element in model axes: a wall's or a floor's around its body; another element's around
+        /// its location (a point, or a curve's ends), an assembly's around its members', each taken as half a foot every
+        /// way, as such an element has no solid; null when it has neither. The view is not looked at.
         /// </summary>
         public BoundingBoxXYZ get_BoundingBox(View view)
         {
-            List<XYZ> points = LocationPoints().ToList();
+            BoundingBoxXYZ body = Body;
+            List<XYZ> points = body == null ? LocationPoints().ToList() : body.Corners().ToList();
             if (points.Count == 0)
             {
                 return null;
             }
+            double pad = body == null ? 0.5 : 0;
             return new BoundingBoxXYZ
             {
-                Min = new XYZ(points.Min(p => p.X) - 0.5, points.Min(p => p.Y) - 0.5, points.Min(p => p.Z) - 0.5),
-                Max = new XYZ(points.Max(p => p.X) + 0.5, points.Max(p => p.Y) + 0.5, points.Max(p => p.Z) + 0.5)
+                Min = new XYZ(points.Min(p => p.X) - pad, points.Min(p => p.Y) - pad, points.Min(p => p.Z) - pad),
+                Max = new XYZ(points.Max(p => p.X) + pad, points.Max(p => p.Y) + pad, points.Max(p => p.Z) + pad)
             };
         }
+
+        /// <summary>
+        /// The element's solid body as a box (its Min and Max in the box's own axes, which its Transform places in the
+        /// model); null for an element without one (only walls and floors have one).
+        /// </summary>
+        internal virtual BoundingBoxXYZ Body => null;
 
         /// <summary>The points of the element's location.</summary>
         internal virtual IEnumerable<XYZ> LocationPoints() =>
@@ -171,6 +180,9 @@ namespace Autodesk.Revit.DB
 
         /// <summary>Whether <paramref name="other"/> depends on this element, so that deleting this one deletes it too.</summary>
         internal virtual bool Owns(Element other) => false;
+
+        /// <summary>Whether <paramref name="other"/> is a family instance hosted by this element, which goes when its host is deleted.</summary>
+        internal bool Hosts(Element other) => other is FamilyInstance instance && instance.HostId == Id;
 
         /// <summary>Takes the type <paramref name="type"/> (null when the id names no element); only the classes with types can.</summary>
         internal virtual void ChangeType(Element type) => throw new InvalidOperationException("This Element cannot have type assigned.");
@@ -320,6 +332,25 @@ namespace Autodesk.Revit.DB
         internal override void Move(Transform transform) => Curve = Line.CreateBound(transform.OfPoint(curve.GetEndPoint(0)), transform.OfPoint(curve.GetEndPoint(1)));
     }
 
+    /// <summary>Moves and turns elements.</summary>
+    public static class ElementTransformUtils
+    {
+        /// <summary>
+        /// Turns the element <paramref name="elementId"/> by <paramref name="angle"/> radians about <paramref name="axis"/>
+        /// through its location; needs an open transaction. An element without a location cannot be turned.
+        /// </summary>
+        public static void RotateElement(Document document, ElementId elementId, Line axis, double angle)
+        {
+            Element element = document.GetElement(elementId) ?? throw new Autodesk.Revit.Exceptions.ArgumentException("The element does not exist in the document.", nameof(elementId));
+            if (element.Location == null)
+            {
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The element cannot be rotated.", nameof(elementId));
+            }
+            document.RequireTransaction();
+            element.Location.Rotate(axis, angle);
+        }
+    }
+
     /// <summary>How a parameter stores its value.</summary>
     public enum StorageType
     {
@@ -361,7 +392,8 @@ namespace Autodesk.Revit.DB
         FABRICATION_PART_LENGTH = -1001600,
         FAMILY_LEVEL_PARAM = -1001352,
         INSTANCE_ELEVATION_PARAM = -1001360,
-        RBS_REFERENCE_INSULATION_THICKNESS = -1001601
+        RBS_REFERENCE_INSULATION_THICKNESS = -1001601,
+        FLOOR_ATTR_THICKNESS_PARAM = -1001602
     }
 
     /// <summary>The names under which the model file keeps the built-in parameters.</summary>
@@ -372,7 +404,8 @@ namespace Autodesk.Revit.DB
             { BuiltInParameter.FAMILY_LEVEL_PARAM, "Level" },
             { BuiltInParameter.INSTANCE_ELEVATION_PARAM, "Elevation from Level" },
             { BuiltInParameter.FABRICATION_PART_LENGTH, "Length" },
-            { BuiltInParameter.RBS_REFERENCE_INSULATION_THICKNESS, "Insulation Thickness" }
+            { BuiltInParameter.RBS_REFERENCE_INSULATION_THICKNESS, "Insulation Thickness" },
+            { BuiltInParameter.FLOOR_ATTR_THICKNESS_PARAM, "Thickness" }
         };
 
         internal static string NameOf(BuiltInParameter parameter) => Names.TryGetValue(parameter, out string name) ? name : null;

@@ -1,6 +1,7 @@
 // Stand-in for the host's API (Autodesk.Revit.DB geometry): points, lines, transforms and boxes with real vector
 // math. A geometry point refers to no element (the stand-in's geometry takes no references).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 
 namespace Autodesk.Revit.DB
@@ -53,6 +54,12 @@ namespace Autodesk.Revit.DB
     public abstract partial class Curve : GeometryObject
     {
         public abstract XYZ GetEndPoint(int index);
+
+        /// <summary>
+        /// The point of the curve at <paramref name="parameter"/>: normalized, 0 at the start and 1 at the end;
+        /// otherwise the distance along the curve from its start.
+        /// </summary>
+        public abstract XYZ Evaluate(double parameter, bool normalized);
     }
 
     /// <summary>A straight line between two points, or an unbound one through a point along a direction.</summary>
@@ -79,6 +86,23 @@ namespace Autodesk.Revit.DB
         public XYZ Direction => (end - start).Normalize();
 
         public override XYZ GetEndPoint(int index) => IsBound ? index == 0 ? start : end : throw new Autodesk.Revit.Exceptions.InvalidOperationException("The line is unbound.");
+
+        /// <summary>
+        /// The point of the line at <paramref name="parameter"/>: normalized, that share of the way from the start to
+        /// the end (a bound line only); otherwise that distance from the start along the line's direction.
+        /// </summary>
+        public override XYZ Evaluate(double parameter, bool normalized)
+        {
+            if (!normalized)
+            {
+                return start + Direction * parameter;
+            }
+            if (!IsBound)
+            {
+                throw new Autodesk.Revit.Exceptions.ArgumentException("An unbound line has no normalized parameter.", nameof(normalized));
+            }
+            return start + (end - start) * parameter;
+        }
 
         public override string ToString() => start + " - " + end;
     }
@@ -162,6 +186,21 @@ namespace Autodesk.Revit.DB
 
         /// <summary>A box of its own with the same corners and a copy of the transform.</summary>
         internal BoundingBoxXYZ Copy() => new BoundingBoxXYZ { Min = Min, Max = Max, Transform = transform.Copy() };
+
+        /// <summary>The box's eight corners in model space.</summary>
+        internal IEnumerable<XYZ> Corners()
+        {
+            foreach (double x in new[] { Min.X, Max.X })
+            {
+                foreach (double y in new[] { Min.Y, Max.Y })
+                {
+                    foreach (double z in new[] { Min.Z, Max.Z })
+                    {
+                        yield return transform.OfPoint(new XYZ(x, y, z));
+                    }
+                }
+            }
+        }
     }
 
     /// <summary>A point of geometry.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for the host's API (links): an instance of another model file linked into the document (the model
 // file's Class="RevitLinkInstance", whose Path names the linked model file, relative to the document's own file).
-// The linked document is opened when it is first asked for, and is read only.
+// The linked document is opened when it is first asked for, and is read only. The stand-in places every link at
+// the origin, unturned: its transform is the identity.
 using System;
 using System.IO;
 
@@ -22,6 +23,12 @@ namespace Autodesk.Revit.DB
             }
             return linkDocument;
         }
+
+        /// <summary>
+        /// The link's placement: where the linked model's coordinates stand in this document. The stand-in places
+        /// links at the origin, unturned, so this is Transform.Identity.
+        /// </summary>
+        public Transform GetTransform() => Transform.Identity;
 
         internal override void ReadAttributes(Func<string, string> attribute) => path = attribute("Path");
 

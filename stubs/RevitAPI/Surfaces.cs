@@ -1,7 +1,9 @@
-// Stand-in for the host's API (Autodesk.Revit.DB surfaces and geometry): planes, planar faces and the intersections
-// of lines with lines and with faces, with real vector math; and an element's geometry as the stand-in knows it: its
-// location line and its connectors' points, an instance's in its family's own coordinates under its placement. No
-// element gives a face or a solid; a planar face is unbounded (its whole plane).
+// Stand-in for the host's API (Autodesk.Revit.DB surfaces and geometry): planes, planar faces, solids and the
+// intersections of lines with lines and with faces, with real vector math; and an element's geometry as the stand-in
+// knows it: a wall's or a floor's one solid, the six rectangular planar faces of its body box (Hosts.cs), each with
+// its outward normal; another element's location line and its connectors' points, an instance's in its family's own
+// coordinates under its placement. No other element gives a face or a solid, and no solid has curved faces; a planar
+// face made on its own (not a solid's side) is unbounded (its whole plane). Solid booleans are not rebuilt.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -153,20 +155,100 @@ namespace Autodesk.Revit.DB
             o is Point p ? Point.Create(Transform.OfPoint(p.Coord)) : o is Line l ? Line.CreateBound(Transform.OfPoint(l.GetEndPoint(0)), Transform.OfPoint(l.GetEndPoint(1))) : o));
     }
 
-    /// <summary>What an element's geometry is asked for.</summary>
+    /// <summary>How much detail a view shows.</summary>
+    public enum ViewDetailLevel
+    {
+        Undefined = 0,
+        Coarse = 1,
+        Medium = 2,
+        Fine = 3
+    }
+
+    /// <summary>What an element's geometry is asked for (the stand-in's geometry is the same whatever is asked).</summary>
     public class Options
     {
         public View View { get; set; }
+
+        /// <summary>Whether the geometry's pieces should carry references to the element (the stand-in's take none).</summary>
+        public bool ComputeReferences { get; set; }
+
+        /// <summary>The detail level that the geometry is asked at.</summary>
+        public ViewDetailLevel DetailLevel { get; set; }
+
+        /// <summary>Whether pieces that the views do not show are asked for too.</summary>
+        public bool IncludeNonVisibleObjects { get; set; }
+    }
+
+    /// <summary>A closed solid, given by its faces.</summary>
+    public class Solid : GeometryObject
+    {
+        internal Solid(IEnumerable<Face> faces) { Faces = new FaceArray(faces); }
+
+        /// <summary>The solid's faces.</summary>
+        public FaceArray Faces { get; }
+
+        /// <summary>The six planar faces of a box: each side's rectangle, on the plane of that side, with its outward normal.</summary>
+        internal static Solid OfBox(BoundingBoxXYZ box)
+        {
+            Transform t = box.Transform;
+            XYZ min = box.Min, max = box.Max, size = max - min;
+            XYZ[] axes = { t.BasisX, t.BasisY, t.BasisZ };
+            double[] lengths = { size.X, size.Y, size.Z };
+            var faces = new List<Face>();
+            for (int a = 0; a < 3; a++)
+            {
+                // The two other axes in turn (b then c, so that b x c is along a).
+                int b = (a + 1) % 3, c = (a + 2) % 3;
+                foreach (bool atMax in new[] { false, true })
+                {
+                    XYZ corner = t.OfPoint(min + Local(a, atMax ? lengths[a] : 0));
+                    // Outward at the max side is +a, whose plane runs along b then c; at the min side c then b.
+                    int u = atMax ? b : c, v = atMax ? c : b;
+                    XYZ normal = atMax ? axes[a] : axes[a].Negate();
+                    faces.Add(new PlanarFace(Plane.Create(corner, axes[u], normal), lengths[u], lengths[v]));
+                }
+            }
+            return new Solid(faces);
+        }
+
+        /// <summary>The vector of <paramref name="length"/> along the box's own axis <paramref name="axis"/> (0 X, 1 Y, 2 Z).</summary>
+        private static XYZ Local(int axis, double length) => new XYZ(axis == 0 ? length : 0, axis == 1 ? length : 0, axis == 2 ? length : 0);
+    }
+
+    /// <summary>The faces of a solid.</summary>
+    public class FaceArray : IEnumerable
+    {
+        private readonly List<Face> faces;
+
+        internal FaceArray(IEnumerable<Face> faces) { this.faces = new List<Face>(faces); }
+
+        /// <summary>How many faces there are.</summary>
+        public int Size => faces.Count;
+
+        public IEnumerator GetEnumerator() => faces.GetEnumerator();
+    }
+
+    /// <summary>Operations on solids.</summary>
+    public static class SolidUtils
+    {
+        /// <summary>A new solid: <paramref name="solid"/> moved by <paramref name="transform"/>, each face's plane with it.</summary>
+        public static Solid CreateTransformed(Solid solid, Transform transform) => new Solid(solid.Faces.Cast<Face>().Select(f => f.CreateTransformed(transform)));
     }
 
     public partial class Element
     {
         /// <summary>
-        /// The element's geometry: a placed instance's as one geometry instance, of its connectors' points in its own
-        /// coordinates; another element's location line and its connectors' points.
+        /// The element's geometry: a wall's or a floor's one solid, the six faces of its body; a placed instance's as one
+        /// geometry instance, of its connectors' points in its own coordinates; another element's location line and its
+        /// connectors' points.
         /// </summary>
         public GeometryElement get_Geometry(Options options)
         {
+            BoundingBoxXYZ body = Body;
+            if (body != null)
+            {
+                return new GeometryElement(new GeometryObject[] { Solid.OfBox(body) });
+            }
             if (Location is LocationPoint point)
             {
                 Transform placement = Transform.CreateBasis(point.Orientation.BasisX, point.Orientation.BasisY, point.Orientation.BasisZ, point.Point);
@@ -209,6 +291,12 @@ namespace Autodesk.Revit.DB
         public XYZ XVec { get; }
         public XYZ YVec { get; }
 
+        /// <summary>The plane through <paramref name="origin"/> with the unit axis <paramref name="xVec"/> and the unit <paramref name="normal"/> square to it.</summary>
+        internal static Plane Create(XYZ origin, XYZ xVec, XYZ normal) => new Plane(origin, xVec, normal);
+
+        /// <summary>This plane moved by <paramref name="transform"/>: its origin as a point, its axes and normal as vectors.</summary>
+        internal Plane CreateTransformed(Transform transform) => new Plane(transform.OfPoint(Origin), transform.OfVector(XVec), transform.OfVector(Normal));
+
         /// <summary>The plane through <paramref name="origin"/> square to <paramref name="normal"/>.</summary>
         public static Plane CreateByNormalAndOrigin(XYZ normal, XYZ origin)
         {
@@ -242,14 +330,31 @@ namespace Autodesk.Revit.DB
 
         /// <summary>Where <paramref name="curve"/> meets the face: Overlap with the meeting point, or Disjoint with no results.</summary>
         public abstract SetComparisonResult Intersect(Curve curve, out IntersectionResultArray resultArray);
+
+        /// <summary>The face moved by <paramref name="transform"/>.</summary>
+        internal abstract Face CreateTransformed(Transform transform);
     }
 
-    /// <summary>A flat face.</summary>
+    /// <summary>
+    /// A flat face: the rectangle of its plane from the plane's origin along its XVec and YVec by the face's two
+    /// lengths (a side of a solid), or the whole plane.
+    /// </summary>
     public class PlanarFace : Face
     {
         private readonly Plane plane;
+        private readonly double lengthX;
+        private readonly double lengthY;
 
-        internal PlanarFace(Plane plane) { this.plane = plane; }
+        /// <summary>A face of the whole plane.</summary>
+        internal PlanarFace(Plane plane) : this(plane, double.PositiveInfinity, double.PositiveInfinity) { }
+
+        /// <summary>The rectangle of the plane from its origin, <paramref name="lengthX"/> along its XVec and <paramref name="lengthY"/> along its YVec.</summary>
+        internal PlanarFace(Plane plane, double lengthX, double lengthY)
+        {
+            this.plane = plane;
+            this.lengthX = lengthX;
+            this.lengthY = lengthY;
+        }
 
         public XYZ FaceNormal => plane.Normal;
 
@@ -271,8 +376,16 @@ namespace Autodesk.Revit.DB
             {
                 return SetComparisonResult.Disjoint;
             }
-            resultArray = new IntersectionResultArray(new IntersectionResult(start + direction * t));
+            XYZ point = start + direction * t;
+            double x = (point - plane.Origin).DotProduct(plane.XVec), y = (point - plane.Origin).DotProduct(plane.YVec);
+            if (x < -1e-9 || x > lengthX + 1e-9 || y < -1e-9 || y > lengthY + 1e-9)
+            {
+                return SetComparisonResult.Disjoint;
+            }
+            resultArray = new IntersectionResultArray(new IntersectionResult(point));
             return SetComparisonResult.Overlap;
         }
+
+        internal override Face CreateTransformed(Transform transform) => new PlanarFace(plane.CreateTransformed(transform), lengthX, lengthY);
     }
 }

@@ -147,5 +147,37 @@ namespace alleBex.Core.Revit.SelectionFilter
                 document.Application.PostCommand(RevitCommandId.LookupPostableCommandId(PostableCommand.Properties));
             }
         }
+
+        /// <summary>The filter as XML.</summary>
+        internal string GetXml()
+        {
+            using (var writer = new System.IO.StringWriter(CultureInfo.InvariantCulture))
+            {
+                new System.Xml.Serialization.XmlSerializer(typeof(SelectionFilter)).Serialize(writer, this);
+                return writer.ToString();
+            }
+        }
+
+        /// <summary>The filter in a few words: its name, else its categories.</summary>
+        internal string GetShortSummary() => string.IsNullOrEmpty(Name) ? string.Join(", ", Categories) : Name;
+
+        public override string ToString() => GetShortSummary();
+    }
+
+    /// <summary>Reads filters back from their XML.</summary>
+    internal static class SelectionFilterUI
+    {
+        /// <summary>The filter that <paramref name="xml"/> holds; null for none.</summary>
+        internal static SelectionFilter FromXml(string xml)
+        {
+            if (string.IsNullOrEmpty(xml))
+            {
+                return null;
+            }
+            using (var reader = new System.IO.StringReader(xml))
+            {
+                return (SelectionFilter)new System.Xml.Serialization.XmlSerializer(typeof(SelectionFilter)).Deserialize(reader);
+            }
+        }
     }
 }

@@ -35,6 +35,20 @@ namespace alleBex.Core.Revit.Sleeves
     public double LengthExtensionValue { get; set; }
     public bool EvaluateInsulation { get; set; }
 
+    /// <summary>As <see cref="RuleName"/>.</summary>
+    [Newtonsoft.Json.JsonIgnore]
+    public string Name => RuleName;
+
+    /// <summary>How the runs of one box-out are gathered.</summary>
+    public SleevePlacementType PlacementType { get; set; }
+
+    /// <summary>Whether the runs' insulation is taken off the gap between them.</summary>
+    public bool UseCollinearTolerance { get; set; }
+
+    /// <summary>The gap (feet) within which runs share one box-out.</summary>
+    public double CollinearTolerance { get; set; }
+
+    [Newtonsoft.Json.JsonIgnore]
     public ChangeTracker StatusInfo => _assesment;
 
     private FamilySymbol BoxOutFamilySymbol

@@ -41,6 +41,7 @@ namespace alleBex.Core.Revit.Sleeves
       get => _sleeveFamilySymbol;
       set => _sleeveFamilySymbol = value;
     }
+    [Newtonsoft.Json.JsonIgnore]
     public SelectionFilter.SelectionFilter HostSelectionFilter
     {
       get => _hostSelectionFilter;
@@ -55,6 +56,7 @@ namespace alleBex.Core.Revit.Sleeves
       get => HostSelectionFilter?.GetXml();
       set => HostSelectionFilter = SelectionFilterUI.FromXml(value);
     }
+    [Newtonsoft.Json.JsonIgnore]
     public SelectionFilter.SelectionFilter RunSelectionFilter
     {
       get => _runSelectionFilter;
@@ -70,12 +72,12 @@ namespace alleBex.Core.Revit.Sleeves
     public string SleeveFamilyFilePath { get; set; }
     /// <summary>
     /// This is not stored. The setter expands environment variables before storing, so the stored
-    /// path holds the expanded form. SleeveFamilyFilePath must be non-null before reading.
+    /// path holds the expanded form. It is null while SleeveFamilyFilePath is.
     /// </summary>
-    [System.Xml.Serialization.XmlIgnore]
+    [System.Xml.Serialization.XmlIgnore, Newtonsoft.Json.JsonIgnore]
     public string SleeveFamilyFilePathExpanded
     {
-      get => Environment.ExpandEnvironmentVariables(SleeveFamilyFilePath);
+      get => SleeveFamilyFilePath == null ? null : Environment.ExpandEnvironmentVariables(SleeveFamilyFilePath);
       set => SleeveFamilyFilePath = Environment.ExpandEnvironmentVariables(value);
     }
 
@@ -89,7 +91,7 @@ namespace alleBex.Core.Revit.Sleeves
 
     public double IncrementWidthValue { get; set; }
 
-    [System.Xml.Serialization.XmlIgnore]
+    [System.Xml.Serialization.XmlIgnore, Newtonsoft.Json.JsonIgnore]
     public string IncrementWidthValueDisplayValue
     {
       get
@@ -121,6 +123,7 @@ namespace alleBex.Core.Revit.Sleeves
     public string BoxOutRuleName { get; set; }
     #endregion
 
+    [Newtonsoft.Json.JsonIgnore]
     public ChangeTracker StatusInfo => _assessment;
 
     /// <summary>

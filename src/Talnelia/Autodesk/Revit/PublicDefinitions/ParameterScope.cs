@@ -8,6 +8,7 @@ namespace Talnelia.Autodesk.Revit.PublicDefinitions
         Type = 2,
         BuiltIn = 4,
         Custom = 8,
-        InstanceOrType = Instance | Type
+        InstanceOrType = Instance | Type,
+        OnlyInstanceParameters = Instance
     }
 }

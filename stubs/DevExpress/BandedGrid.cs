@@ -1,0 +1,25 @@
+// Stand-in for the control suite's banded grid view (DevExpress.XtraGrid.Views.BandedGrid): the suite groups the
+// columns under bands (captioned headers above them); the stand-in's banded view is a plain grid view, its columns
+// grid columns, and its bands carry only their captions (the table shows no band headers).
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Grid;
+
+namespace DevExpress.XtraGrid.Views.BandedGrid
+{
+    /// <summary>A grid view whose columns stand under bands; it works as a grid view does.</summary>
+    public class BandedGridView : GridView
+    {
+    }
+
+    /// <summary>A column of a banded grid view; it works as a grid column does.</summary>
+    public class BandedGridColumn : GridColumn
+    {
+    }
+
+    /// <summary>A band of a banded grid view: a captioned header over some of its columns.</summary>
+    public class GridBand
+    {
+        /// <summary>The band's header text.</summary>
+        public string Caption { get; set; }
+    }
+}
