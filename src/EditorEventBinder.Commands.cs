@@ -51,6 +51,13 @@ namespace alleBex
         /// <summary>As <see cref="Register"/>.</summary>
         internal static void Attach(BarManager barManager) => Register(barManager);
 
+        /// <summary>Gives <paramref name="control"/> the hint titled <paramref name="title"/> that says <paramref name="text"/>.</summary>
+        internal static void Bind(BaseControl control, Image image, string title, string text) =>
+            new ToolTip { ToolTipTitle = title }.SetToolTip((Control)control, text);
+
+        /// <summary>As <see cref="Bind(Form, Stream, string, bool)"/>: styles a box that is about to show.</summary>
+        internal static void ShowDialog(XtraForm form, Stream icon, string helpPath, bool centerOnOwner) => Bind(form, icon, helpPath, centerOnOwner);
+
         /// <summary>
         /// Gives a command's dialog the command's help on F1 and, with <paramref name="centerOnOwner"/>, opens
         /// it centred on its owner.

@@ -54,6 +54,10 @@ namespace alleBex
         internal static double ConvertDouble(string text, ForgeTypeId unit) =>
             double.TryParse((text ?? "").Trim().TrimEnd('"'), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double inches) ? inches / 12 : 0;
 
+        /// <summary>A value as a field shows it: a length in inches (with the inch mark unless <paramref name="withoutUnit"/>), another as it is.</summary>
+        internal static string FormatValue(double value, object context, StorageKey? storageKey, bool withoutUnit) =>
+            storageKey?.TypeId == StorageKey.Length.TypeId ? GetUnitDisplayValue(value, UnitTypeId.Inches, withoutUnit) : value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+
         /// <summary>The file of <paramref name="document"/>.</summary>
         internal static string GetDocumentPath(Document document) => document.PathName;
 

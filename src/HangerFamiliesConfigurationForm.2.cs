@@ -16,7 +16,7 @@ namespace alleBex
         /// Gets or sets a value indicating whether [skip validation].
         /// </summary>
         /// <value><c>true</c> if [skip validation]; otherwise, <c>false</c>.</value>
-        private bool SkipValidation { get => skipValidation; set => skipValidation = value; }
+        internal bool SkipValidation { get => skipValidation; set => skipValidation = value; }
 
         private bool IsEditable
         {
@@ -58,7 +58,7 @@ namespace alleBex
                         e.Item.Caption))
                 {
                     // The flag is set after the removal and before the combo is rebuilt.
-                    _hangerFamilies.RemoveAt(context.Index);
+                    profiles.RemoveAt(context.Index);
                     SkipValidation = true;
 
                     PopulateProfileCombo(TextHolder.Text);
@@ -126,7 +126,7 @@ namespace alleBex
                 // Surrounding spaces are dropped, so the trimmed name is both the one checked and
                 // the one applied.
                 match.ExpectedName = match.ExpectedName.Trim();
-                if (!_hangerFamilies.Any(match.MatchesExpectedName))
+                if (!profiles.Any(match.MatchesExpectedName))
                     break;
                 MessageBoxPresenter.ShowWarning(
                     ResourceStrings.GetString(88313) + profileGroup.Text + ResourceStrings.GetString(88338),
@@ -151,7 +151,7 @@ namespace alleBex
         private bool TryFindProfileIndex(out int index)
         {
             index =
-                _hangerFamilies.
+                profiles.
                 FindIndex(IsSelectedProfile);
             // FindIndex gives -1 when no profile is selected.
             return index >= 0;
@@ -170,19 +170,20 @@ namespace alleBex
         }
 
         /// <summary>
-        /// The base form has no profile to find and returns null.
+        /// A new profile, with the default settings: the one shown for a name that no profile has, and the one that
+        /// an added or copied profile starts from.
         /// </summary>
         private protected virtual HangerFamiliesConfigurationProfileBase FindProfile()
         {
-            return null;
+            return new HangerFamiliesConfigurationProfileBase();
         }
 
         /// <summary>
-        /// The base form has no default profile and returns null.
+        /// A new profile, with the default settings, that the controls' values are written into.
         /// </summary>
         private protected virtual HangerFamiliesConfigurationProfileBase GetDefaultProfile()
         {
-            return null;
+            return new HangerFamiliesConfigurationProfileBase();
         }
 
         #endregion Methods

@@ -115,7 +115,7 @@ namespace alleBex
 			InitializeComponent();
 		}
 
-		private protected List<HangerFamiliesConfigurationProfileBase> ConfigProfiles { get => profiles; set => profiles = value; }
+		internal List<HangerFamiliesConfigurationProfileBase> ConfigProfiles { get => profiles; set => profiles = value; }
 		private protected Dictionary<HardwareSize, string> HangerSizeLookup => hardwareSizeLabels;
 		private protected virtual Dictionary<ContentToBearer, string> ContentToBearerLookup => contentBearerLabels;
 

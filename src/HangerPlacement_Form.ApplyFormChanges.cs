@@ -21,9 +21,9 @@ namespace alleBex
             // An empty numeric control falls back to a stored default rather than to zero. The
             // result is then cast to double, so each control must yield a double when it has a
             // value. The other numeric fields follow this same pattern.
-            ProfileDiameterApplier.Invoke(p, (double)(ControlValueReader.Invoke(this.DiameterTextBox) ?? IntConstants.GetValue(28336)));
-            ProfileClearanceApplier.Invoke(p, (double)(ControlValueReader.Invoke(this.ClearanceTextBox) ?? IntConstants.GetValue(28344)));
-            InstanceHolder0295.Invoke(p, (double)(ControlValueReader.Invoke(this.SpacingComboBox) ?? IntConstants.GetValue(28352)));
+            ProfileDiameterApplier.Invoke(p, (double)(ControlValueReader.Invoke(this.DiameterTextBox) ?? IntConstants.GetDouble(28336)));
+            ProfileClearanceApplier.Invoke(p, (double)(ControlValueReader.Invoke(this.ClearanceTextBox) ?? IntConstants.GetDouble(28344)));
+            InstanceHolder0295.Invoke(p, (double)(ControlValueReader.Invoke(this.SpacingComboBox) ?? IntConstants.GetDouble(28352)));
             SingletonHolder433.Invoke(p, InstanceHolder0532.Invoke(this.EnableCheckEdit));
             object materialValue = ControlValueReader.Invoke(this.MaterialLookUp);
             // With no material selected, the profile receives TextHolder.Text instead of null.
@@ -54,25 +54,25 @@ namespace alleBex
             StrutSizeApplier.Invoke(strutTierData4, (TrapezeHangerStrutSize)ControlValueReader.Invoke(this.FourthStrutSizeLookUp));
             StaticInstanceHolder18.Invoke(strutTierData4, (StrutType)ControlValueReader.Invoke(this.FourthStrutTypeRadioGroup));
             FileMapper.Invoke(p, strutTierData4);
-            MaxSpacingApplier.Invoke(p, (double)(ControlValueReader.Invoke(this.MaxSpacingTextBox) ?? IntConstants.GetValue(28360)));
-            SelfInstanceHolder25.Invoke(p, (double)(ControlValueReader.Invoke(this.BracingSpacingTextBox) ?? IntConstants.GetValue(28368)));
+            MaxSpacingApplier.Invoke(p, (double)(ControlValueReader.Invoke(this.MaxSpacingTextBox) ?? IntConstants.GetDouble(28360)));
+            SelfInstanceHolder25.Invoke(p, (double)(ControlValueReader.Invoke(this.BracingSpacingTextBox) ?? IntConstants.GetDouble(28368)));
             // The centred flag is applied before the rod-centre option is read from its group.
             InstanceHolder062.Invoke(p, InstanceHolder0532.Invoke(this.CenteredCheckBox));
             // The rod-centre option comes from the Tag of the first checked CheckEdit in the
             // group. At least one box must be checked, because First() throws on an empty
             // sequence. Each Tag must hold a RodCenterOption value for the cast to succeed.
             SingletonHolder302.Invoke(p, (RodCenterOption)((IEnumerable)CheckEditCollectionFinder.Find(this.RodCenterOptionsGroup, IntConstants.GetInt(28376) != 0)).OfType<CheckEdit>().Where((CheckEdit x) => x.Checked).Select((CheckEdit x) => x.Tag).First());
-            InstanceHolder574.Invoke(p, (double)(ControlValueReader.Invoke(this.OffsetTextBox) ?? IntConstants.GetValue(28380)));
+            InstanceHolder574.Invoke(p, (double)(ControlValueReader.Invoke(this.OffsetTextBox) ?? IntConstants.GetDouble(28380)));
             HardwareSizeApplier.Invoke(p, (HardwareSize)ControlValueReader.Invoke(this.HardwareSizeLookUp));
             AutoSpacingFlagApplier.Invoke(p, InstanceHolder0532.Invoke(this.AutoSpacingCheckBox));
             Anchor091.Invoke(p, InstanceHolder0532.Invoke(this.WarningsCheckBox));
             InstanceHolder178.Invoke(p, (CollisionAdjustments)ControlValueReader.Invoke(this.CollisionAdjustmentLookUp));
-            ThicknessApplier.Invoke(p, (double)(ControlValueReader.Invoke(this.ThicknessComboBox) ?? IntConstants.GetValue(28388)));
-            SingletonHolder684.Invoke(p, (double)(ControlValueReader.Invoke(this.ExtensionTextBox) ?? IntConstants.GetValue(28396)));
-            WidthApplier.Invoke(p, (double)(ControlValueReader.Invoke(this.WidthTextBox) ?? IntConstants.GetValue(28404)));
-            SableNode.Invoke(p, (double)(ControlValueReader.Invoke(this.LengthTextBox) ?? IntConstants.GetValue(28412)));
-            InstanceHolder505.Invoke(p, (double)(ControlValueReader.Invoke(this.MaximumLengthTextBox) ?? IntConstants.GetValue(28420)));
-            InstanceHolder0623.Invoke(p, (double)(ControlValueReader.Invoke(this.MinimumLengthTextBox) ?? IntConstants.GetValue(28428)));
+            ThicknessApplier.Invoke(p, (double)(ControlValueReader.Invoke(this.ThicknessComboBox) ?? IntConstants.GetDouble(28388)));
+            SingletonHolder684.Invoke(p, (double)(ControlValueReader.Invoke(this.ExtensionTextBox) ?? IntConstants.GetDouble(28396)));
+            WidthApplier.Invoke(p, (double)(ControlValueReader.Invoke(this.WidthTextBox) ?? IntConstants.GetDouble(28404)));
+            SableNode.Invoke(p, (double)(ControlValueReader.Invoke(this.LengthTextBox) ?? IntConstants.GetDouble(28412)));
+            InstanceHolder505.Invoke(p, (double)(ControlValueReader.Invoke(this.MaximumLengthTextBox) ?? IntConstants.GetDouble(28420)));
+            InstanceHolder0623.Invoke(p, (double)(ControlValueReader.Invoke(this.MinimumLengthTextBox) ?? IntConstants.GetDouble(28428)));
             Anchor002.Invoke(p, InstanceHolder0532.Invoke(this.SwayCheckBox));
             HardwareFlagApplier.Invoke(p, InstanceHolder0532.Invoke(this.HardwareCheckBox));
         }

@@ -132,6 +132,7 @@ namespace alleBex
             { 18856, 1 },   // AutoConnectCommand: Yes is the missing-connector question's default
             { 25100, 1 },   // ElementExtensions.GetEndConnectors: a run with more than one connector has a second end
             { 25104, 1 },   // ElementExtensions.GetEndConnectors: the second end is the next connector by id
+            { 28440, 1 },   // HangerFamiliesConfigurationForm: the profile's rod-centre box is checked
             { 35096, 1 },   // ModelLevelFamilySelection: a browser item's family is loaded from its library file
             { 35112, 1 },   // TryLoadFamilySymbol: an item of a SketchUp library is flagged
             { 35124, 5 },   // TryLoadFamilySymbol: the missing-type message, five parts (slots 0 to 4)
@@ -155,6 +156,7 @@ namespace alleBex
             { 89336, 2 },   // AutoConnectCommand: a connector is picked as a point on its element (ObjectType.PointOnElement)
             { 89340, 1 },   // AutoConnectCommand: sensors and panels are picked as elements (ObjectType.Element)
             { 89348, 100 }, // AutoConnectCommand: a fixture's connectors below this id count
+            { 91584, 1 },   // HangerFamiliesConfigurationForm: a renamed profile is selected without validating the old name
         };
 
         internal static double GetDouble(int key) => Known.TryGetValue(key, out double value) ? value : 0;

@@ -35,6 +35,22 @@ namespace alleBex
         /// <summary>The resource <paramref name="name"/> embedded in the add-in's assembly, or null.</summary>
         internal static Stream GetEmbededResource(string name) => GetEmbeddedResourceStream(typeof(ResourceLoader).Assembly, name);
 
+        /// <summary>As <see cref="GetEmbeddedResourceStream"/>.</summary>
+        internal static Stream Combine(Assembly assembly, string name) => GetEmbeddedResourceStream(assembly, name);
+
+        /// <summary>Copies the values of <paramref name="source"/>'s public properties onto <paramref name="target"/>'s properties of the same names that can be written.</summary>
+        internal static void CopyProperties<TSource, TTarget>(TSource source, TTarget target)
+        {
+            foreach (PropertyInfo property in typeof(TSource).GetProperties().Where(p => p.CanRead && p.GetIndexParameters().Length == 0))
+            {
+                PropertyInfo targetProperty = typeof(TTarget).GetProperty(property.Name);
+                if (targetProperty != null && targetProperty.CanWrite && targetProperty.PropertyType.IsAssignableFrom(property.PropertyType))
+                {
+                    targetProperty.SetValue(target, property.GetValue(source));
+                }
+            }
+        }
+
         /// <summary>As <see cref="DeepClone"/>.</summary>
         internal static T Clone<T>(T value) => DeepClone(value);
 

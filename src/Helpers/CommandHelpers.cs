@@ -144,6 +144,7 @@ namespace alleBex
         internal static bool IsBlank(string text) => string.IsNullOrWhiteSpace(text);
         internal static bool IsNullOrEmpty(string text) => string.IsNullOrEmpty(text);
         internal static bool IsEmpty(string text) => string.IsNullOrEmpty(text);
+        internal static bool IsReserved(string name) => name == alleBex.Core.Revit.HangerPlacement.HangerFamiliesConfigurationProfileBase.ReservedName;
         internal static bool IsSelected(string text) => !string.IsNullOrEmpty(text);
         internal static bool Check<T>(IEnumerable<T> items) => items.Any();
         internal static string IncrementNumber(string number) => (long.Parse(number) + 1).ToString(new string('0', number.Length));

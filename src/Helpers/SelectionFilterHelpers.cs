@@ -324,5 +324,6 @@ namespace alleBex
     internal static class ImageFactory
     {
         internal static Image CreateImage(Stream stream) => stream == null ? null : Image.FromStream(stream);
+        internal static Image Get(Stream stream) => CreateImage(stream);
     }
 }

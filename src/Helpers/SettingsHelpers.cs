@@ -67,6 +67,7 @@ namespace alleBex
     internal static class InstanceHolder0532
     {
         internal static bool Call(CheckEdit edit) => edit.Checked;
+        internal static bool Invoke(CheckEdit edit) => edit.Checked;
     }
 
     internal static class BinderFactory

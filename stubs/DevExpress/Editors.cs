@@ -2,7 +2,8 @@
 // editors, the check button, the checked list, the hyperlink label and the input box, each on the nearest
 // WinForms control, and the editor settings (repository items) that a grid's cells and a bar's edit item take.
 // A combo box whose settings have a DrawItem handler draws its items itself, asking the handler to paint each
-// one first.
+// one first. A combo box editor asks its EditValueChanging handlers before its value changes and keeps the old
+// value when one of them cancels.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -161,17 +162,189 @@ namespace DevExpress.XtraEditors
         string Text { get; set; }
     }
 
-    /// <summary>A combo box editor: a ComboBox whose value is its text.</summary>
+    /// <summary>
+    /// A combo box editor: a ComboBox whose value is its text. EditValueChanging is raised before the value
+    /// changes, whether the user picks an item or code sets SelectedIndex, Text or EditValue; when a handler
+    /// cancels, the previous selection and text stay and SelectedIndexChanged is not raised for the change.
+    /// Text typed into the box is taken as it is typed, without asking.
+    /// </summary>
     public class ComboBoxEdit : ComboBox, BaseEdit
     {
+        /// <summary>The selection and the text as of the last change that was let through.</summary>
+        private int committedIndex = -1;
+        private string committedText = "";
+
+        /// <summary>Whether the selection change under way was already let through by EditValueChanging.</summary>
+        private bool approved;
+
+        /// <summary>Whether a cancelled change is being undone.</summary>
+        private bool restoring;
+
         public ComboBoxEdit() { Properties = new RepositoryItemComboBox(this); }
 
         public RepositoryItemComboBox Properties { get; }
 
+        /// <summary>The editor's value: its text.</summary>
         public object EditValue
         {
             get => Text;
             set => Text = Convert.ToString(value);
+        }
+
+        /// <summary>Raised before the value changes, with the old and the new text; a handler that sets Cancel keeps the old value.</summary>
+        public event ChangingEventHandler EditValueChanging;
+
+        /// <summary>
+        /// The selected item's index; setting another one asks EditValueChanging first, from the value of the last
+        /// change (which clearing the items does not change, as the suite's value outlives its items).
+        /// </summary>
+        public override int SelectedIndex
+        {
+            get => base.SelectedIndex;
+            set
+            {
+                if (!restoring && value != base.SelectedIndex && value >= -1 && value < Items.Count)
+                {
+                    if (!ConfirmChange(committedText, value < 0 ? "" : GetItemText(Items[value])))
+                    {
+                        return;
+                    }
+                    approved = true;
+                }
+                try
+                {
+                    base.SelectedIndex = value;
+                }
+                finally
+                {
+                    approved = false;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The text; setting a text that selects an item changes the selection (asking EditValueChanging through
+        /// <see cref="SelectedIndex"/>), and setting any other text where the box takes typing asks it first.
+        /// </summary>
+        public override string Text
+        {
+            get => base.Text;
+            set
+            {
+                if (EditValueChanging != null && !restoring && DropDownStyle != ComboBoxStyle.DropDownList && !SelectsItem(value) && !ConfirmChange(Text, value ?? ""))
+                {
+                    return;
+                }
+                base.Text = value;
+            }
+        }
+
+        /// <summary>Closes the drop-down list if it is open.</summary>
+        public void ClosePopup()
+        {
+            if (DroppedDown)
+            {
+                DroppedDown = false;
+            }
+        }
+
+        /// <summary>
+        /// A selection that the user made (or that code made and EditValueChanging let through): asks
+        /// EditValueChanging, with the old value shown, unless it was asked already, and undoes the change, raising
+        /// nothing, when it cancels.
+        /// </summary>
+        protected override void OnSelectedIndexChanged(EventArgs e)
+        {
+            if (restoring)
+            {
+                return;
+            }
+            bool asked = approved;
+            approved = false;
+            if (!asked && EditValueChanging != null)
+            {
+                // The user's pick has changed the box already: the old value is put back while the handlers are
+                // asked, as the suite asks them before the value changes, and the pick is made again when they let it.
+                int picked = base.SelectedIndex;
+                string pickedText = Text;
+                Restore();
+                if (!ConfirmChange(committedText, pickedText))
+                {
+                    return;
+                }
+                restoring = true;
+                try
+                {
+                    base.SelectedIndex = picked;
+                }
+                finally
+                {
+                    restoring = false;
+                }
+            }
+            Commit();
+            base.OnSelectedIndexChanged(e);
+        }
+
+        /// <summary>Keeps the typed text as the value to go back to, unless the text changed because an item is being selected.</summary>
+        protected override void OnTextChanged(EventArgs e)
+        {
+            if (!restoring && !IsSelecting())
+            {
+                Commit();
+            }
+            base.OnTextChanged(e);
+        }
+
+        /// <summary>Whether setting the text to <paramref name="value"/> changes the selected item rather than the text alone.</summary>
+        private bool SelectsItem(string value) =>
+            value == null ? SelectedIndex != -1 : (SelectedIndex < 0 || GetItemText(SelectedItem) != value) && FindStringExact(value) != -1;
+
+        /// <summary>Whether the text shows a selection that has not reached OnSelectedIndexChanged yet: an item's text, or none where an item was selected.</summary>
+        private bool IsSelecting()
+        {
+            int index = SelectedIndex;
+            return index >= 0 ? index < Items.Count && Text == GetItemText(Items[index]) : Text.Length == 0 && committedIndex >= 0;
+        }
+
+        /// <summary>Whether the change from <paramref name="oldValue"/> to <paramref name="newValue"/> may go ahead: no handler, no change, or not cancelled.</summary>
+        private bool ConfirmChange(string oldValue, string newValue)
+        {
+            ChangingEventHandler handler = EditValueChanging;
+            if (handler == null || string.Equals(oldValue ?? "", newValue ?? "", StringComparison.Ordinal))
+            {
+                return true;
+            }
+            var e = new ChangingEventArgs(oldValue, newValue);
+            handler(this, e);
+            return !e.Cancel;
+        }
+
+        private void Commit()
+        {
+            committedIndex = SelectedIndex;
+            committedText = Text;
+        }
+
+        /// <summary>Selects the item and shows the text of the last change that was let through.</summary>
+        private void Restore()
+        {
+            int index = committedIndex >= 0 && committedIndex < Items.Count && GetItemText(Items[committedIndex]) == committedText
+                ? committedIndex
+                : FindStringExact(committedText);
+            restoring = true;
+            try
+            {
+                base.SelectedIndex = index;
+                if (DropDownStyle != ComboBoxStyle.DropDownList && base.Text != committedText)
+                {
+                    base.Text = committedText;
+                }
+            }
+            finally
+            {
+                restoring = false;
+            }
         }
     }
 
@@ -231,6 +404,16 @@ namespace DevExpress.XtraEditors
 
     public delegate void ListBoxDrawItemEventHandler(object sender, ListBoxDrawItemEventArgs e);
 
+    /// <summary>The sound that a message or input box makes as it shows.</summary>
+    public enum MessageBeepSound
+    {
+        None,
+        Beep,
+        Information,
+        Warning,
+        Error
+    }
+
     /// <summary>What an input box asks: its owner, prompt, caption, default answer and editor.</summary>
     public class XtraInputBoxArgs
     {
@@ -242,10 +425,26 @@ namespace DevExpress.XtraEditors
             DefaultResponse = defaultResponse;
         }
 
-        public IWin32Window Owner { get; }
-        public string Prompt { get; }
-        public string Caption { get; }
-        public object DefaultResponse { get; }
+        /// <summary>
+        /// An input box with its buttons, their captions, the default button, HTML text and sound: the stand-in's
+        /// box always has OK and Cancel (OK the default), shows plain text and makes no sound, so these are not used.
+        /// </summary>
+        public XtraInputBoxArgs(IWin32Window owner, string prompt, string caption, object defaultResponse, DialogResult[] buttons, string[] buttonCaptions, int defaultButtonIndex, DefaultBoolean allowHtmlText, MessageBeepSound beepSound)
+            : this(owner, prompt, caption, defaultResponse)
+        {
+        }
+
+        /// <summary>The window that the box is shown over.</summary>
+        public IWin32Window Owner { get; set; }
+
+        /// <summary>The text above the editor.</summary>
+        public string Prompt { get; set; }
+
+        /// <summary>The box's title.</summary>
+        public string Caption { get; set; }
+
+        /// <summary>The value that the editor starts with.</summary>
+        public object DefaultResponse { get; set; }
 
         /// <summary>The editor that takes the answer; a text box when none is given.</summary>
         public BaseEdit Editor { get; set; }
@@ -509,19 +708,56 @@ namespace DevExpress.XtraEditors.Repository
     }
 
     /// <summary>
-    /// The settings of a look-up editor, used for a grid's cells and a bar's edit item: the rows of its data
+    /// The settings of a look-up editor, used for a look-up editor, a grid's cells and a bar's edit item: the rows of its data
     /// source, the member that each row shows and the member that it gives as the value. The suite's list
     /// shows the <see cref="Columns"/>; the stand-in's list shows the display member.
     /// </summary>
     public class RepositoryItemLookUpEdit : RepositoryItem
     {
-        public object DataSource { get; set; }
-        public string DisplayMember { get; set; }
-        public string ValueMember { get; set; }
+        private object dataSource;
+        private string displayMember;
+        private string valueMember;
+
+        /// <summary>The rows: a list source or any enumerable, such as an enum's values or a list.</summary>
+        public object DataSource
+        {
+            get => dataSource;
+            set
+            {
+                dataSource = value;
+                RowsChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>The member of a row that the list shows; the row itself when none is named or the row lacks it.</summary>
+        public string DisplayMember
+        {
+            get => displayMember;
+            set
+            {
+                displayMember = value;
+                RowsChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>The member of a row that is the editor's value; the row itself when none is named or the row lacks it.</summary>
+        public string ValueMember
+        {
+            get => valueMember;
+            set
+            {
+                valueMember = value;
+                RowsChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
         public int DropDownRows { get; set; } = 7;
         public bool ShowHeader { get; set; } = true;
         public TextEditStyles TextEditStyle { get; set; }
         public LookUpColumnInfoCollection Columns { get; } = new LookUpColumnInfoCollection();
+
+        /// <summary>Raised when the rows or the members change, so that a look-up editor fills its list again.</summary>
+        internal event EventHandler RowsChanged;
 
         /// <summary>
         /// Each row of the data source as its value member and its display member; a member that a row lacks
@@ -566,6 +802,24 @@ namespace DevExpress.XtraEditors.Controls
     }
 
     public delegate void ConvertEditValueEventHandler(object sender, ConvertEditValueEventArgs e);
+
+    /// <summary>An editor's value that is about to change; setting Cancel keeps the old value.</summary>
+    public class ChangingEventArgs : System.ComponentModel.CancelEventArgs
+    {
+        public ChangingEventArgs(object oldValue, object newValue)
+        {
+            OldValue = oldValue;
+            NewValue = newValue;
+        }
+
+        /// <summary>The value that the editor has.</summary>
+        public object OldValue { get; }
+
+        /// <summary>The value that the editor is about to take.</summary>
+        public object NewValue { get; }
+    }
+
+    public delegate void ChangingEventHandler(object sender, ChangingEventArgs e);
 
     /// <summary>A column of a look-up editor's list: the member of a row that it shows.</summary>
     public class LookUpColumnInfo
