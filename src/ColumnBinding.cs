@@ -73,7 +73,7 @@ namespace alleBex
             }
             column.FieldName = accessors.Property.Name;
             column.UnboundType = ColumnViewExtensions.GetUnboundColumnType<V>();
-            column.ColumnEdit = columnEdit;
+            column.ColumnEdit = columnEdit ?? column.ColumnEdit;
             column.OptionsColumn.AllowGroup = allowGroup;
             column.OptionsColumn.AllowSort = allowSort;
             column.OptionsColumn.AllowEdit = !readOnly && accessors.Setter != null;

@@ -131,7 +131,7 @@ namespace alleBex
 
         public static DialogResult ShowConfigurationDialog<TConfiguration>(this Document document) where TConfiguration : ConfigurationDataBase, new()
         {
-            TConfiguration config = DialogResultProvider.ActiveDocument.LoadConfiguration<TConfiguration>();
+            TConfiguration config = document.LoadConfiguration<TConfiguration>();
             IDocumentSource source = config.CreateEditor();
             SelectionFilterFormBase form = source as SelectionFilterFormBase;
 
@@ -167,7 +167,7 @@ namespace alleBex
                 CamasHolder.Invoke(source, () =>
                 {
                     TConfiguration edited = view.Configuration;
-                    DialogResultProvider.ActiveDocument.StoreInDocument(edited);
+                    document.StoreInDocument(edited);
                     InstanceHolder03.Invoke(form, edited.Json);
                     view.Save();
                 });

@@ -51,6 +51,14 @@ namespace alleBex
         /// <summary>As <see cref="Register"/>.</summary>
         internal static void Attach(BarManager barManager) => Register(barManager);
 
+        /// <summary>Offers the keys of <paramref name="options"/> in <paramref name="editor"/>'s list, shown by their labels.</summary>
+        internal static void Bind<T>(DevExpress.XtraEditors.Repository.RepositoryItemLookUpEdit editor, Dictionary<T, string> options, string caption, string nullText)
+        {
+            editor.DisplayMember = "Value";
+            editor.ValueMember = "Key";
+            editor.DataSource = options.ToList();
+        }
+
         /// <summary>Gives <paramref name="control"/> the hint titled <paramref name="title"/> that says <paramref name="text"/>.</summary>
         internal static void Bind(BaseControl control, Image image, string title, string text) =>
             new ToolTip { ToolTipTitle = title }.SetToolTip((Control)control, text);

@@ -58,6 +58,9 @@ namespace alleBex
         internal static string FormatValue(double value, object context, StorageKey? storageKey, bool withoutUnit) =>
             storageKey?.TypeId == StorageKey.Length.TypeId ? GetUnitDisplayValue(value, UnitTypeId.Inches, withoutUnit) : value.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
+        /// <summary>The categories of the elements that the add-in's element tools take.</summary>
+        internal static HashSet<BuiltInCategory> GetIncludedCategories() => new HashSet<BuiltInCategory>(IncludedCategories);
+
         /// <summary>The file of <paramref name="document"/>.</summary>
         internal static string GetDocumentPath(Document document) => document.PathName;
 

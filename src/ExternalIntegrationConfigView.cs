@@ -3,6 +3,7 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.BandedGrid;
 using DevExpress.XtraGrid.Views.Grid;
+using alleBex.Core.Revit.Framework;
 using alleBex.Core.Revit.Integration;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,7 +39,7 @@ namespace alleBex
 		{
 			if (ReferenceEquals(e.Column, validatedColumn))
 			{
-				Dictionary<string, string[]> FieldUIDictionary = alleBexConversion.ExternalIntegrationHelper.GetFieldChoicesUIDictionary();
+				Dictionary<string, string[]> FieldUIDictionary = ExternalIntegrationHelper.GetFieldChoicesUIDictionary();
 				// A null cell value is looked up as an empty string, because
 				// Dictionary.ContainsKey throws on a null key.
 				if (!FieldUIDictionary.ContainsKey(e.CellValue?.ToString() ?? ""))

@@ -132,6 +132,10 @@ namespace alleBex
             { 18856, 1 },   // AutoConnectCommand: Yes is the missing-connector question's default
             { 25100, 1 },   // ElementExtensions.GetEndConnectors: a run with more than one connector has a second end
             { 25104, 1 },   // ElementExtensions.GetEndConnectors: the second end is the next connector by id
+            { 25760, 1 },   // ExternalIntegrationConfigView: the second expansion option
+            { 25764, 2 },   // ExternalIntegrationConfigView: the third expansion option
+            { 26836, 1 },   // ExternalIntegrationConfigView: a new column comes after the last
+            { 26840, 1 },   // ExternalIntegrationConfigView: a changed column marks the integrations changed
             { 28440, 1 },   // HangerFamiliesConfigurationForm: the profile's rod-centre box is checked
             { 35096, 1 },   // ModelLevelFamilySelection: a browser item's family is loaded from its library file
             { 35112, 1 },   // TryLoadFamilySymbol: an item of a SketchUp library is flagged

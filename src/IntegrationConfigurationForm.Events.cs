@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using alleBex.Core.Revit.Framework;
 using alleBex.Core.Revit.Integration;
 using alleBex.Core.Revit.SelectionFilter;
 using DevExpress.Utils;
@@ -39,7 +40,7 @@ namespace alleBex {
                  IntConstants.Value(25580) != 0,
                  IntConstants.Value(25584) != 0,
                  IntConstants.Value(25588) != 0,
-                default(StorageType?), default(ParameterSpec?), default(StorageKey?))
+                null, null, default(StorageKey?))
             .AddColumn<string> //Description
                 (descriptionColumn,
                  definition => definition.Description,
@@ -48,7 +49,7 @@ namespace alleBex {
                  IntConstants.Value(25604) != 0,
                  IntConstants.Value(25608) != 0,
                  IntConstants.Value(25612) != 0,
-                default(StorageType?), default(ParameterSpec?), default(StorageKey?))
+                null, null, default(StorageKey?))
             .AddColumn<SelectionFilter>// Selection Filter
                 (selectionFilterColumn,
                  definition => definition.SelectionFilter,
@@ -57,7 +58,7 @@ namespace alleBex {
                  IntConstants.Value(25628) != 0,
                  IntConstants.Value(25632) != 0,
                  IntConstants.Value(25636) != 0,
-                default(StorageType?), default(ParameterSpec?), default(StorageKey?))
+                null, null, default(StorageKey?))
             .AddColumn<IntegrationDirection> // Integration Direction
                 (directionColumn,
                  definition => definition.Direction,
@@ -66,7 +67,7 @@ namespace alleBex {
                  IntConstants.Value(25652) != 0,
                  IntConstants.Value(25656) != 0,
                  IntConstants.Value(25660) != 0,
-                default(StorageType?), default(ParameterSpec?), default(StorageKey?))
+                null, null, default(StorageKey?))
                 .AddColumn<SelectionScope>// Selection Scope
                 (selectionScopeColumn,
                  definition => definition.SelectionScope,
@@ -75,7 +76,7 @@ namespace alleBex {
                  IntConstants.Value(25676) != 0,
                  IntConstants.Value(25680) != 0,
                  IntConstants.Value(25684) != 0,
-                default(StorageType?), default(ParameterSpec?), default(StorageKey?))
+                null, null, default(StorageKey?))
                 .AddColumn<ExpansionOption>// Expansion Option
                 (expansionOptionColumn,
                  definition => definition.ExpansionOption,
@@ -84,7 +85,7 @@ namespace alleBex {
                  IntConstants.Value(25700) != 0,
                  IntConstants.Value(25704) != 0,
                  IntConstants.Value(25708) != 0,
-                default(StorageType?), default(ParameterSpec?), default(StorageKey?))
+                null, null, default(StorageKey?))
             .AddColumn<string> // Column Name Selection List
                 (validatedColumn,
                  definition => definition.ColumnNameSelectionList,
@@ -93,7 +94,7 @@ namespace alleBex {
                  IntConstants.Value(25724) != 0,
                  IntConstants.Value(25728) != 0,
                  IntConstants.Value(25732) != 0,
-                default(StorageType?), default(ParameterSpec?), default(StorageKey?));
+                null, null, default(StorageKey?));
 
             // The direction and scope columns get their alignment separately. Changing the value
             // on one line does not affect the other.
@@ -201,13 +202,13 @@ namespace alleBex {
                      IntConstants.Value(25772) != 0);
             fieldColumns.AddColumn<int>
                 (insertBandColumn, // Order
-                 field => field.Order,
+                 field => field.FieldOrderId,
                  default,
                  IntConstants.Value(25784) != 0,
                  IntConstants.Value(25788) != 0,
                  IntConstants.Value(25792) != 0,
                  IntConstants.Value(25796) != 0,
-                default(StorageType?), default(ParameterSpec?), default(StorageKey?))
+                null, null, default(StorageKey?))
             .AddColumn<string> // Column Name
                 (columnNameColumn,
                  field => field.ColumnName,
@@ -216,7 +217,7 @@ namespace alleBex {
                  IntConstants.Value(25812) != 0,
                  IntConstants.Value(25816) != 0,
                  IntConstants.Value(25820) != 0,
-                default(StorageType?), default(ParameterSpec?), default(StorageKey?))
+                null, null, default(StorageKey?))
             .AddColumn<string>// Description
                 (fieldDescriptionColumn,
                  field => field.Description,
@@ -225,7 +226,7 @@ namespace alleBex {
                  IntConstants.Value(25836) != 0,
                  IntConstants.Value(25840) != 0,
                  IntConstants.Value(25844) != 0,
-                default(StorageType?), default(ParameterSpec?), default(StorageKey?))
+                null, null, default(StorageKey?))
             .AddColumn<string> // Parameter Name
                 (parameterNameColumn,
                  field => field.ParameterName,
@@ -234,7 +235,7 @@ namespace alleBex {
                  IntConstants.Value(25860) != 0,
                  IntConstants.Value(25864) != 0,
                  IntConstants.Value(25868) != 0,
-                default(StorageType?), default(ParameterSpec?), default(StorageKey?))
+                null, null, default(StorageKey?))
             .AddColumn<bool> //Use Display Value
                 (useDisplayValueColumn,
                  field => field.UseDisplayValue,
@@ -243,7 +244,7 @@ namespace alleBex {
                  IntConstants.Value(25884) != 0,
                  IntConstants.Value(25888) != 0,
                  IntConstants.Value(25892) != 0,
-                default(StorageType?), default(ParameterSpec?), default(StorageKey?))
+                null, null, default(StorageKey?))
             .AddColumn<bool>// Type Scope
                 (bandColumn,
                  field => field.IsTypeScope,
@@ -252,7 +253,7 @@ namespace alleBex {
                  IntConstants.Value(25908) != 0,
                  IntConstants.Value(25912) != 0,
                  IntConstants.Value(25916) != 0,
-                default(StorageType?), default(ParameterSpec?), default(StorageKey?))
+                null, null, default(StorageKey?))
             .AddColumn<bool> // Instance Scope
                 (isInstanceScopeColumn,
                  field => field.IsInstanceScope,
@@ -261,7 +262,7 @@ namespace alleBex {
                  IntConstants.Value(25932) != 0,
                  IntConstants.Value(25936) != 0,
                  IntConstants.Value(25940) != 0,
-                default(StorageType?), default(ParameterSpec?), default(StorageKey?))
+                null, null, default(StorageKey?))
             .AddColumn<bool> // Built-in Scope
                 (isBuiltInScopeColumn,
                  field => field.IsBuiltInScope,
@@ -270,7 +271,7 @@ namespace alleBex {
                  IntConstants.Value(25956) != 0,
                  IntConstants.Value(25960) != 0,
                  IntConstants.Value(25964) != 0,
-                default(StorageType?), default(ParameterSpec?), default(StorageKey?))
+                null, null, default(StorageKey?))
             .AddColumn<bool> // Shared Scope
                 (isSharedScopeColumn,
                  field => field.IsSharedScope,
@@ -279,7 +280,7 @@ namespace alleBex {
                  IntConstants.Value(25980) != 0,
                  IntConstants.Value(25984) != 0,
                  IntConstants.Value(25988) != 0,
-                default(StorageType?), default(ParameterSpec?), default(StorageKey?));
+                null, null, default(StorageKey?));
             // This alignment applies to the whole fields band rather than to a single column.
             AlignmentSetter.Invoke(AppearanceOptionsAccessor.Invoke(InputRouter2.Invoke(fieldsBand)),
                 (HorzAlignment)IntConstants.Value(25992));

@@ -51,11 +51,11 @@ namespace alleBex
             #region Validate Configuration Data
             // The configuration must validate before it is loaded. Otherwise the project ID and
             // categories below would be unset.
-            if (ConfigurationHelper.ShowConfigurationDialog<ProjectConfigurationData>(Document) != ProjectConfigurationData.ValidationResult.SUCCESS) { return Result.Failed; }
+            if (ConfigurationHelper.ShowConfigurationDialog<ProjectConfigurationData>(Document) != System.Windows.Forms.DialogResult.OK) { return Result.Failed; }
             ProjectConfigurationData ProjectConfig = ConfigurationHelper.LoadConfiguration<ProjectConfigurationData>(Document);
             #endregion Validate Configuration Data
             #region Get Design Elements
-            Dictionary<string, Dictionary<string, string>> ElementsByName = SettingsStore.Sections;
+            Dictionary<string, Dictionary<string, string>> ElementsByName = null;
             new ParameterBuilder()
             .SetTitle("Collecting Design Elements")
             .SetIterTotal(ProjectConfig.BuildingSystemExtensions.Length)
@@ -106,7 +106,7 @@ namespace alleBex
             // prompt.
             if (ProjectConfig.UniqueValueCategories.Any())
             {
-                Dictionary<string, HashSet<string>> existingValues = WebCommand.MaterialDesignSyncGetValues(ProjectConfig.ProjectID, ProjectConfig.UniqueValueCategories);
+                Dictionary<string, HashSet<string>> existingValues = WebCommand.MaterialDesignSyncGetValues(ProjectConfig.ProjectId, ProjectConfig.UniqueValueCategories);
                 // Null means the lookup failed. Going on would clear values that could not be
                 // checked.
                 if (existingValues is null)
@@ -153,7 +153,7 @@ namespace alleBex
             // The same key goes with Start, every Post and Complete, tying the batches to one
             // sync.
             string SyncKey = Environment.UserName;
-            int ConfigId = WebCommand.MaterialDesignSyncStart(ProjectConfig.ProjectID, SyncKey);
+            int ConfigId = WebCommand.MaterialDesignSyncStart(ProjectConfig.ProjectId, SyncKey);
             // Zero means the service did not open a sync. Nothing has been uploaded yet.
             if (ConfigId == 0)
             {
@@ -161,7 +161,7 @@ namespace alleBex
             }
             // Materialized so its Length can set the progress total and the loop can index the
             // batches.
-            IEnumerable<KeyValuePair<string, Dictionary<string, string>>>[] BatchedEntries = ElementsByName.Batch(Properties.Settings.Default.DesignSyncBatchSize).ToArray();
+            IEnumerable<KeyValuePair<string, Dictionary<string, string>>>[] BatchedEntries = ElementsByName.Batch(UserSettingsData.Load().DesignSyncBatchSize).ToArray();
             #endregion Start Sync
             #region Sync
             // Values the user agreed to clear become "", and null becomes "". Any other value
@@ -186,33 +186,31 @@ namespace alleBex
                 {
                     IEnumerable<KeyValuePair<string, Dictionary<string, string>>> batch = BatchedEntries[i];
                     DesignSyncUploadData designSyncUploadData = new DesignSyncUploadData();
-                    designSyncUploadData.Sync_ID = ConfigId;
-                    designSyncUploadData.Project = ProjectConfig.ProjectID;
-                    designSyncUploadData.Sync_Key = SyncKey;
-                    designSyncUploadData.Design_Elements
+                    designSyncUploadData.designSyncId = ConfigId;
+                    designSyncUploadData.projectId = ProjectConfig.ProjectId;
+                    designSyncUploadData.workstationName = SyncKey;
+                    designSyncUploadData.elements
                     = batch.Select
                     (
                     kvp =>
                     {
                         DesignElement designElement = new DesignElement();
-                        designElement.Sync_ID = ConfigId;
-                        designElement.ElementID = kvp.Key;
-                        // Level is never sent. It is always empty.
-                        designElement.LevelUID = "";
-                        designElement.Description = kvp.Value[ParameterNames.DescriptionParameter];
-                        designElement.Length = kvp.Value[ParameterNames.LengthParameter];
-                        designElement.Category = kvp.Value[ParameterNames.CategoryParameter];
-                        designElement.SubCategory = kvp.Value[ParameterNames.SubCategoryParameter];
-                        designElement.UOM_Short_Name = kvp.Value[ParameterNames.UomParameter];
+                        designElement.designSyncId = ConfigId;
+                        designElement.revitUniqueId = kvp.Key;
+                        designElement.description = kvp.Value[ParameterNames.DescriptionParameter];
+                        designElement.length = kvp.Value[ParameterNames.LengthParameter];
+                        designElement.revitCategory = kvp.Value[ParameterNames.CategoryParameter];
+                        designElement.revitSubcategory = kvp.Value[ParameterNames.SubCategoryParameter];
+                        designElement.uom = kvp.Value[ParameterNames.UomParameter];
                         // All six categories go through the resolver, but only those in
                         // UniqueValueCategories can have been flagged. The rest only have null
                         // turned into "".
-                        designElement.Area_UID = ResolveUniqueValue(CategoryNames.AreaCategory, kvp.Value[CategoryNames.AreaCategory]);
-                        designElement.DrawingUID = ResolveUniqueValue(CategoryNames.DrawingCategory, kvp.Value[CategoryNames.DrawingCategory]);
-                        designElement.FloorUID = ResolveUniqueValue(CategoryNames.FloorCategory, kvp.Value[CategoryNames.FloorCategory]);
-                        designElement.KitOfPartsUID = ResolveUniqueValue(CategoryNames.KitCategory, kvp.Value[CategoryNames.KitCategory]);
-                        designElement.PhaseUID = ResolveUniqueValue(CategoryNames.PhaseCategory, kvp.Value[CategoryNames.PhaseCategory]);
-                        designElement.SystemUID = ResolveUniqueValue(CategoryNames.SystemCategory, kvp.Value[CategoryNames.SystemCategory]);
+                        designElement.area = ResolveUniqueValue(CategoryNames.AreaCategory, kvp.Value[CategoryNames.AreaCategory]);
+                        designElement.drawing = ResolveUniqueValue(CategoryNames.DrawingCategory, kvp.Value[CategoryNames.DrawingCategory]);
+                        designElement.floor = ResolveUniqueValue(CategoryNames.FloorCategory, kvp.Value[CategoryNames.FloorCategory]);
+                        designElement.kit = ResolveUniqueValue(CategoryNames.KitCategory, kvp.Value[CategoryNames.KitCategory]);
+                        designElement.phase = ResolveUniqueValue(CategoryNames.PhaseCategory, kvp.Value[CategoryNames.PhaseCategory]);
+                        designElement.system = ResolveUniqueValue(CategoryNames.SystemCategory, kvp.Value[CategoryNames.SystemCategory]);
                         return designElement;
                     }
                     ).ToList();
@@ -232,7 +230,7 @@ namespace alleBex
                 case UserDialogResult.Succeeded:
                     {
                         // Complete is sent only after every batch posted without error.
-                        if (WebCommand.MaterialDesignSyncComplete(ConfigId, ProjectConfig.ProjectID, SyncKey))
+                        if (WebCommand.MaterialDesignSyncComplete(ConfigId, ProjectConfig.ProjectId, SyncKey))
                         {
                             MessageBoxPresenter.ShowInformation(string.Format("Sync Worked. {0} Design Elements Synced.", ElementsByName.Count), "Information");
                         }

@@ -30,6 +30,9 @@ namespace alleBex
         internal static void ShowInfo(string text, string caption) => ShowInformation(text, caption);
 
         /// <summary>As <see cref="Confirm"/>.</summary>
+        internal static bool AskYesNo(string text, string caption) => Confirm(text, caption);
+
+        /// <summary>As <see cref="Confirm"/>.</summary>
         internal static bool ShowQuestion(string text, string caption) => Confirm(text, caption);
     }
 }

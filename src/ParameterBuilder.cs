@@ -19,6 +19,9 @@ namespace alleBex
         private ProgressBar bar;
         private Label step;
         private string message;
+        private bool showsCancel;
+        private bool showsBar = true;
+        private bool cancelled;
 
         internal ParameterBuilder SetOwner(IWin32Window window) => WithOwner(window);
 
@@ -32,11 +35,61 @@ namespace alleBex
 
         internal ParameterBuilder WithCount(int steps) => WithTotal(steps);
 
-        /// <summary>The text that the progress window shows before the first step.</summary>
+        /// <summary>The text that the progress window shows: before the first step, or, while the work runs, from now on.</summary>
         internal ParameterBuilder SetMessage(string text)
         {
             message = text;
+            if (step != null)
+            {
+                step.Text = text;
+                Application.DoEvents();
+            }
             return this;
+        }
+
+        internal ParameterBuilder SetIterTotal(int steps) => WithTotal(steps);
+
+        /// <summary>Whether the progress window has a Cancel button, which stops the work at its next step.</summary>
+        internal ParameterBuilder SetShowsCancelButton(bool shows)
+        {
+            showsCancel = shows;
+            return this;
+        }
+
+        /// <summary>Whether the progress window shows its bar.</summary>
+        internal ParameterBuilder SetShowsProgressBar(bool shows)
+        {
+            showsBar = shows;
+            return this;
+        }
+
+        /// <summary>Counts one more step done; throws OperationCanceledException once the user has cancelled.</summary>
+        internal void IncrementProgress()
+        {
+            bar.Value = Math.Min(bar.Value + 1, bar.Maximum);
+            Application.DoEvents();
+            if (cancelled)
+            {
+                throw new OperationCanceledException();
+            }
+        }
+
+        /// <summary>Runs <paramref name="work"/> as <see cref="Run"/> does: Succeeded when it ends, Cancelled when the user stops it, Failed when it throws.</summary>
+        internal UserDialogResult Display(Action<ParameterBuilder> work)
+        {
+            try
+            {
+                Run(work);
+                return UserDialogResult.Succeeded;
+            }
+            catch (OperationCanceledException)
+            {
+                return UserDialogResult.Cancelled;
+            }
+            catch (Exception)
+            {
+                return UserDialogResult.Failed;
+            }
         }
 
         internal ParameterBuilder WithOwner(IWin32Window window)
@@ -77,15 +130,30 @@ namespace alleBex
         {
             using (var form = new XtraForm { Text = title, FormBorderStyle = FormBorderStyle.FixedDialog, ClientSize = new Size(420, 70), ControlBox = false, StartPosition = FormStartPosition.CenterParent })
             {
-                bar = new ProgressBar { Location = new Point(10, 10), Size = new Size(400, 20), Maximum = Math.Max(total, 1) };
+                bar = new ProgressBar { Location = new Point(10, 10), Size = new Size(400, 20), Maximum = Math.Max(total, 1), Visible = showsBar };
                 step = new Label { Location = new Point(10, 40), Size = new Size(400, 20), AutoEllipsis = true, Text = message };
                 form.Controls.AddRange(new Control[] { bar, step });
+                if (showsCancel)
+                {
+                    form.ClientSize = new Size(420, 100);
+                    var cancel = new Button { Text = "Cancel", Location = new Point(335, 68) };
+                    cancel.Click += (sender, e) => cancelled = true;
+                    form.Controls.Add(cancel);
+                }
                 form.Show(owner);
                 work(this);
             }
             report?.Show(owner, title);
             return DialogResult.OK;
         }
+    }
+
+    /// <summary>How a piece of work with a progress window ended.</summary>
+    internal enum UserDialogResult
+    {
+        Succeeded,
+        Cancelled,
+        Failed
     }
 
     /// <summary>A report: rows of column values, shown in a table.</summary>

@@ -29,6 +29,7 @@ namespace alleBex
         internal static bool IsEmpty<T>(IEnumerable<T> source) => !source.Any();
         internal static bool IsAnyOf<T>(T value, T[] values) => values.Contains(value);
         internal static void AddRange<T>(List<T> list, IEnumerable<T> items) => list.AddRange(items);
+        internal static IEnumerable<T> Prepend<T>(IEnumerable<T> items, T item) => new[] { item }.Concat(items);
         internal static T PickBy<T, TKey>(IEnumerable<T> items, Func<T, TKey> keySelector) => items.OrderBy(keySelector).First();
         internal static bool IsNullOrEmpty(IEnumerable source) => source == null || !source.Cast<object>().Any();
         internal static HashSet<T> ToHashSet<T>(IEnumerable<T> source) => new HashSet<T>(source);

@@ -89,6 +89,7 @@ namespace alleBex
     internal static class InstanceHolder105
     {
         internal static string Invoke(string first, string second, string third, string fourth) => string.Concat(first, second, third, fourth);
+        internal static string Create(string first, string second, string third, string fourth) => string.Concat(first, second, third, fourth);
         internal static string Format(string first, string second, string third, string fourth) => string.Concat(first, second, third, fourth);
         internal static string Call(string first, string second, string third, string fourth) => string.Concat(first, second, third, fourth);
         internal static string Concat(string first, string second, string third, string fourth) => string.Concat(first, second, third, fourth);

@@ -20,6 +20,7 @@ namespace alleBex
     internal static class ElementSetNameFormatter
     {
         internal static string Get(string first, string second, string third) => string.Concat(first, second, third);
+        internal static string Create(string first, string second, string third) => string.Concat(first, second, third);
         internal static string Invoke(string first, string second, string third) => string.Concat(first, second, third);
         internal static string Format(string first, string second, string third) => string.Concat(first, second, third);
         internal static string Combine(string first, string second, string third) => string.Concat(first, second, third);

@@ -99,7 +99,7 @@ namespace alleBex
 
     internal static class SingletonHolder605
     {
-        internal static IEnumerable Invoke(Dictionary<string, string[]> lookup) => lookup.Keys;
+        internal static IEnumerable<string> Invoke(Dictionary<string, string[]> lookup) => lookup.Keys;
     }
 
     internal static class EnumValues

@@ -246,6 +246,9 @@ namespace alleBex
     internal static class GridBinder
     {
         internal static void SetState(IStatusInfoProvider item, ChangeTrackerState state) => item.StatusInfo.Status = state;
+
+        /// <summary>Shows <paramref name="items"/> in <paramref name="view"/>, in a list of their own that the grid's edits change.</summary>
+        internal static void Bind<T>(GridView view, T[] items) => view.GridControl.DataSource = new List<T>(items);
     }
 
     internal static class SingletonHolder18

@@ -1,6 +1,7 @@
 // Stand-in for the control suite's banded grid view (DevExpress.XtraGrid.Views.BandedGrid): the suite groups the
 // columns under bands (captioned headers above them); the stand-in's banded view is a plain grid view, its columns
-// grid columns, and its bands carry only their captions (the table shows no band headers).
+// grid columns, and its bands carry only their captions and header appearances (the table shows no band headers).
+using DevExpress.Utils;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 
@@ -21,5 +22,8 @@ namespace DevExpress.XtraGrid.Views.BandedGrid
     {
         /// <summary>The band's header text.</summary>
         public string Caption { get; set; }
+
+        /// <summary>The appearance of the band's header; the stand-in keeps it, as its table shows no band headers.</summary>
+        public AppearanceObject AppearanceHeader { get; } = new AppearanceObject(() => null);
     }
 }

@@ -899,6 +899,9 @@ namespace DevExpress.XtraEditors.Controls
         public void AddRange(System.Collections.ICollection items) => comboBox.Items.AddRange(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<object>(items)));
 
         public void Clear() => comboBox.Items.Clear();
+
+        /// <summary>The items' texts, as the combo box shows them.</summary>
+        internal string[] Texts() => comboBox.Items.Cast<object>().Select(comboBox.GetItemText).ToArray();
     }
 }
 

@@ -5,8 +5,9 @@
 // and a changed row is validated when it loses the focus; the view raises its events from the table's own.
 // A tile view (Tiles.cs) shows the records as tiles in the table's place. A click raises the view's MouseDown
 // with the grid's coordinates, which CalcHitInfo turns into the row and column under them. As the table formats
-// a row's cells for painting, the grid view raises RowStyle for the row and paints its cells in the appearance
-// that the handlers set.
+// a row's cells for painting, the grid view raises RowStyle for the row and RowCellStyle for each cell, and paints
+// the cells in the appearance that the handlers set; CustomRowCellEdit picks the editor of each cell, which shows
+// and parses its value. A column's cells and header take the horizontal alignment of its appearances.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -47,6 +48,26 @@ namespace DevExpress.Data
         Boolean,
         Object
     }
+
+    /// <summary>A record that the view has just removed from its data source: its row's handle and the record.</summary>
+    public class RowDeletedEventArgs : EventArgs
+    {
+        /// <summary>An event about the removed record <paramref name="row"/>, whose row had <paramref name="rowHandle"/>.</summary>
+        public RowDeletedEventArgs(int rowHandle, object row)
+        {
+            RowHandle = rowHandle;
+            Row = row;
+        }
+
+        /// <summary>The handle that the record's row had before it was removed.</summary>
+        public int RowHandle { get; }
+
+        /// <summary>The removed record.</summary>
+        public object Row { get; }
+    }
+
+    /// <summary>Handles a view's RowDeleted.</summary>
+    public delegate void RowDeletedEventHandler(object sender, RowDeletedEventArgs e);
 }
 
 namespace DevExpress.XtraGrid
@@ -214,6 +235,19 @@ namespace DevExpress.XtraGrid.Columns
     {
         private string caption;
 
+        /// <summary>A column whose cells and header show the horizontal alignment of its appearances as it changes.</summary>
+        public GridColumn()
+        {
+            AppearanceCell.TextOptions.Changed += (s, e) => View?.ShowAlignment(this);
+            AppearanceHeader.TextOptions.Changed += (s, e) => View?.ShowAlignment(this);
+        }
+
+        /// <summary>The appearance of the column's cells; its TextOptions.HAlignment aligns their text.</summary>
+        public AppearanceObject AppearanceCell { get; } = new AppearanceObject(() => null);
+
+        /// <summary>The appearance of the column's header; its TextOptions.HAlignment aligns the header's text.</summary>
+        public AppearanceObject AppearanceHeader { get; } = new AppearanceObject(() => null);
+
         public string FieldName { get; set; }
         public string Name { get; set; }
 
@@ -281,6 +315,9 @@ namespace DevExpress.XtraGrid.Views.Base
         private MouseButtons lastDownButton;
 
         public string Name { get; set; }
+
+        /// <summary>The view's caption; the stand-in's table has no caption panel, so the view only keeps the text.</summary>
+        public string ViewCaption { get; set; }
 
         /// <summary>A mouse button went down on the view, at a point in its grid control's coordinates; Clicks is 2 for a double click.</summary>
         public event MouseEventHandler MouseDown;
@@ -471,6 +508,9 @@ namespace DevExpress.XtraGrid.Views.Base
         /// <summary>Raised when a changed row has passed ValidateRow.</summary>
         public event RowObjectEventHandler RowUpdated;
 
+        /// <summary>Raised once for each record that DeleteSelectedRows (or the navigator's Remove) took out of the data source.</summary>
+        public event RowDeletedEventHandler RowDeleted;
+
         public event CustomColumnDisplayTextEventHandler CustomColumnDisplayText;
         public event CustomColumnDataEventHandler CustomUnboundColumnData;
         public event FocusedRowChangedEventHandler FocusedRowChanged;
@@ -558,6 +598,29 @@ namespace DevExpress.XtraGrid.Views.Base
         /// <summary>The text that a cell shows.</summary>
         public string GetRowCellDisplayText(int rowHandle, GridColumn column) => IsDataRow(rowHandle) && column != null ? DisplayText(rowHandle, column) : "";
 
+        /// <summary>
+        /// Writes <paramref name="value"/> (converted to the column's type where it can be) into a record's member that
+        /// <paramref name="column"/> shows, or gives it to CustomUnboundColumnData for an unbound column, as an edited
+        /// cell is written; raises CellValueChanged and shows the row's values again. The focused row counts as
+        /// changed, and is validated when it loses the focus.
+        /// </summary>
+        public void SetRowCellValue(int rowHandle, GridColumn column, object value)
+        {
+            if (gridControl == null || column == null || !IsDataRow(rowHandle))
+            {
+                return;
+            }
+            object record = rows[rowHandle];
+            object converted = ConvertValue(column, value);
+            Write(rowHandle, column, converted);
+            if (rowHandle == FocusedRowHandle)
+            {
+                modifiedRow = record;
+            }
+            CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(rowHandle, column, converted));
+            UpdateRow(record);
+        }
+
         /// <summary>Fills the table from the grid's data source, with the shown columns, in the sort's order; the focused record keeps the focus.</summary>
         public virtual void RefreshData()
         {
@@ -621,8 +684,8 @@ namespace DevExpress.XtraGrid.Views.Base
             return true;
         }
 
-        /// <summary>The number of records that the view shows.</summary>
-        internal int RowCount => rows.Count;
+        /// <summary>The number of records that the view shows (the new-item row not counted).</summary>
+        public int RowCount => rows.Count;
 
         /// <summary>The handle of a record's row; negative when the view doesn't show it.</summary>
         internal int HandleOfRecord(object record) => record == null ? -1 : rows.IndexOf(record);
@@ -759,17 +822,23 @@ namespace DevExpress.XtraGrid.Views.Base
                 return;
             }
             int[] handles = GetSelectedRows();
-            object[] records = (handles.Length > 0 ? handles : new[] { FocusedRowHandle }).Select(GetRow).Where(r => r != null).ToArray();
+            int[] deleting = (handles.Length > 0 ? handles : new[] { FocusedRowHandle }).Where(IsDataRow).ToArray();
             if (gridControl.Table.IsCurrentCellInEditMode)
             {
                 gridControl.Table.CancelEdit();
             }
+            var deleted = new List<RowDeletedEventArgs>();
             writing = true;
             try
             {
-                foreach (object record in records)
+                foreach (int handle in deleting)
                 {
-                    list.Remove(record);
+                    object record = rows[handle];
+                    if (list.IndexOf(record) >= 0)
+                    {
+                        list.Remove(record);
+                        deleted.Add(new RowDeletedEventArgs(handle, record));
+                    }
                 }
             }
             finally
@@ -777,6 +846,33 @@ namespace DevExpress.XtraGrid.Views.Base
                 writing = false;
             }
             RefreshData();
+            foreach (RowDeletedEventArgs e in deleted)
+            {
+                RowDeleted?.Invoke(this, e);
+            }
+        }
+
+        /// <summary>
+        /// The editor of a cell, which shows and parses its value: the column's ColumnEdit, or the one that the
+        /// grid view's CustomRowCellEdit gives.
+        /// </summary>
+        internal virtual RepositoryItem CellEdit(int rowHandle, GridColumn column) => column.ColumnEdit;
+
+        /// <summary>Shows a column's horizontal alignments on its table column's cells and header.</summary>
+        internal void ShowAlignment(GridColumn column)
+        {
+            DataGridView table = gridControl?.Table;
+            if (table == null)
+            {
+                return;
+            }
+            foreach (DataGridViewColumn tableColumn in table.Columns)
+            {
+                if (tableColumn.Tag == column)
+                {
+                    ShowAlignment(tableColumn, column);
+                }
+            }
         }
 
         private void InTableEvent(Action action)
@@ -848,15 +944,38 @@ namespace DevExpress.XtraGrid.Views.Base
                 tableColumn.ToolTipText = column.ToolTip;
                 tableColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
                 tableColumn.Resizable = column.OptionsColumn.FixedWidth ? DataGridViewTriState.False : DataGridViewTriState.True;
-                tableColumn.ReadOnly = !column.OptionsColumn.AllowEdit || (column.ColumnEdit?.ReadOnly ?? false) || (member?.IsReadOnly ?? false);
+                tableColumn.ReadOnly = !column.OptionsColumn.AllowEdit || (member?.IsReadOnly ?? false);
                 tableColumn.Tag = column;
                 if (column.ColumnEdit is RepositoryItemMemoExEdit)
                 {
                     tableColumn.DefaultCellStyle.WrapMode = DataGridViewTriState.True;
                 }
+                ShowAlignment(tableColumn, column);
                 table.Columns.Add(tableColumn);
             }
             table.ReadOnly = !Editable;
+        }
+
+        /// <summary>The cells and the header of a table column aligned as its column's appearances say.</summary>
+        private static void ShowAlignment(DataGridViewColumn tableColumn, GridColumn column)
+        {
+            tableColumn.DefaultCellStyle.Alignment = Alignment(column.AppearanceCell.TextOptions.HAlignment);
+            tableColumn.HeaderCell.Style.Alignment = Alignment(column.AppearanceHeader.TextOptions.HAlignment);
+        }
+
+        private static DataGridViewContentAlignment Alignment(HorzAlignment alignment)
+        {
+            switch (alignment)
+            {
+                case HorzAlignment.Near:
+                    return DataGridViewContentAlignment.MiddleLeft;
+                case HorzAlignment.Center:
+                    return DataGridViewContentAlignment.MiddleCenter;
+                case HorzAlignment.Far:
+                    return DataGridViewContentAlignment.MiddleRight;
+                default:
+                    return DataGridViewContentAlignment.NotSet;
+            }
         }
 
         /// <summary>A row a record, between the new-item row where the view shows one.</summary>
@@ -930,19 +1049,19 @@ namespace DevExpress.XtraGrid.Views.Base
         private string DisplayText(int rowHandle, GridColumn column)
         {
             object value = Value(rowHandle, column);
-            var e = new CustomColumnDisplayTextEventArgs(column, value, FormatValue(Shown(column, value), column.DisplayFormat), sourceIndexes[rowHandle]);
+            var e = new CustomColumnDisplayTextEventArgs(column, value, FormatValue(Shown(CellEdit(rowHandle, column), value), column.DisplayFormat), sourceIndexes[rowHandle]);
             CustomColumnDisplayText?.Invoke(this, e);
             return e.DisplayText;
         }
 
         /// <summary>The text that a cell's editor starts with: what the editor shows, unformatted.</summary>
-        private string EditText(int rowHandle, GridColumn column) => Convert.ToString(Shown(column, Value(rowHandle, column)), CultureInfo.CurrentCulture);
+        private string EditText(int rowHandle, GridColumn column) => Convert.ToString(Shown(CellEdit(rowHandle, column), Value(rowHandle, column)), CultureInfo.CurrentCulture);
 
-        /// <summary>What a column's editor shows for a value: FormatEditValue's value, then a look-up row's display member.</summary>
-        private static object Shown(GridColumn column, object value)
+        /// <summary>What a cell's editor shows for a value: FormatEditValue's value, then a look-up row's display member.</summary>
+        private static object Shown(RepositoryItem edit, object value)
         {
-            object shown = column.ColumnEdit == null ? value : column.ColumnEdit.Format(value);
-            return column.ColumnEdit is RepositoryItemLookUpEdit lookUp ? lookUp.GetDisplayValue(shown) : shown;
+            object shown = edit == null ? value : edit.Format(value);
+            return edit is RepositoryItemLookUpEdit lookUp ? lookUp.GetDisplayValue(shown) : shown;
         }
 
         private static string FormatValue(object value, string format)
@@ -1022,14 +1141,17 @@ namespace DevExpress.XtraGrid.Views.Base
             }
         }
 
-        /// <summary>The value that a typed text stands for: ParseEditValue's, a look-up row's value, or the text converted to the column's type.</summary>
-        private bool TryParse(GridColumn column, object text, out object value)
+        /// <summary>
+        /// The value that a text typed into a cell stands for: its editor's ParseEditValue's, a look-up row's value,
+        /// or the text converted to the column's type.
+        /// </summary>
+        private bool TryParse(GridColumn column, RepositoryItem edit, object text, out object value)
         {
-            if (column.ColumnEdit != null && column.ColumnEdit.TryParse(text, out value))
+            if (edit != null && edit.TryParse(text, out value))
             {
                 return true;
             }
-            if (column.ColumnEdit is RepositoryItemLookUpEdit lookUp)
+            if (edit is RepositoryItemLookUpEdit lookUp)
             {
                 foreach (KeyValuePair<object, object> row in lookUp.GetRows())
                 {
@@ -1064,6 +1186,25 @@ namespace DevExpress.XtraGrid.Views.Base
             }
         }
 
+        /// <summary>A value given to SetRowCellValue in the column's type: converted where it is of another convertible type.</summary>
+        private object ConvertValue(GridColumn column, object value)
+        {
+            Type type = ValueType(column);
+            Type underlying = Nullable.GetUnderlyingType(type) ?? type;
+            if (value == null || type == typeof(object) || type.IsInstanceOfType(value) || !(value is IConvertible))
+            {
+                return value;
+            }
+            try
+            {
+                return underlying.IsEnum ? Enum.ToObject(underlying, value) : Convert.ChangeType(value, underlying, CultureInfo.CurrentCulture);
+            }
+            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException || e is ArgumentException)
+            {
+                return value;
+            }
+        }
+
         private void OnCellBeginEdit(DataGridViewCellCancelEventArgs e)
         {
             if (filling)
@@ -1076,19 +1217,37 @@ namespace DevExpress.XtraGrid.Views.Base
                 QueueAddNewRow(e.ColumnIndex);
                 return;
             }
-            var showing = new CancelEventArgs(gridControl.Table.Columns[e.ColumnIndex].Tag is GridColumn column && !column.OptionsColumn.AllowEdit);
+            var showing = new CancelEventArgs(gridControl.Table.Columns[e.ColumnIndex].Tag is GridColumn column
+                && (!column.OptionsColumn.AllowEdit || (CellEdit(HandleOf(e.RowIndex), column)?.ReadOnly ?? false)));
             ShowingEditor?.Invoke(this, showing);
             e.Cancel = showing.Cancel;
         }
 
-        /// <summary>A text cell's editor starts with the value as the editor shows it, not with the cell's display text.</summary>
+        /// <summary>
+        /// A text cell's editor starts with the value as the editor shows it, not with the cell's display text; where
+        /// the cell's editor is a combo box, the text box offers its items as the text is typed.
+        /// </summary>
         private void OnEditingControlShowing(DataGridView table, DataGridViewEditingControlShowingEventArgs e)
         {
             DataGridViewCell cell = table.CurrentCell;
-            if (e.Control is TextBox && cell != null && cell.OwningColumn.Tag is GridColumn column && IsDataRow(HandleOf(cell.RowIndex)))
+            if (!(e.Control is TextBox textBox) || cell == null || !(cell.OwningColumn.Tag is GridColumn column) || !IsDataRow(HandleOf(cell.RowIndex)))
             {
-                e.Control.Text = EditText(HandleOf(cell.RowIndex), column);
+                return;
             }
+            int handle = HandleOf(cell.RowIndex);
+            if (CellEdit(handle, column) is RepositoryItemComboBox combo && !textBox.Multiline)
+            {
+                var items = new AutoCompleteStringCollection();
+                items.AddRange(combo.Items.Texts());
+                textBox.AutoCompleteCustomSource = items;
+                textBox.AutoCompleteSource = AutoCompleteSource.CustomSource;
+                textBox.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
+            }
+            else
+            {
+                textBox.AutoCompleteMode = AutoCompleteMode.None;
+            }
+            textBox.Text = EditText(handle, column);
         }
 
         /// <summary>A typed text that its column's type cannot take keeps the editor open, with its error.</summary>
@@ -1098,7 +1257,7 @@ namespace DevExpress.XtraGrid.Views.Base
             {
                 return;
             }
-            bool valid = TryParse(column, e.FormattedValue, out object _);
+            bool valid = TryParse(column, CellEdit(HandleOf(e.RowIndex), column), e.FormattedValue, out object _);
             cell.ErrorText = valid ? "" : "Invalid value";
             e.Cancel = !valid;
         }
@@ -1118,7 +1277,7 @@ namespace DevExpress.XtraGrid.Views.Base
             {
                 value = cell.Value is bool isChecked && isChecked;
             }
-            else if (!TryParse(column, cell.Value, out value) || Equals(value, Value(handle, column)))
+            else if (!TryParse(column, CellEdit(handle, column), cell.Value, out value) || Equals(value, Value(handle, column)))
             {
                 Later(() => UpdateRow(record));
                 return;
@@ -1446,6 +1605,61 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public delegate void RowStyleEventHandler(object sender, RowStyleEventArgs e);
 
+    /// <summary>
+    /// Asks how a cell is painted: its appearance starts with its row's (what RowStyle's handlers set), and the
+    /// colours and font that a handler sets in <see cref="Appearance"/> paint the cell.
+    /// </summary>
+    public class RowCellStyleEventArgs : EventArgs
+    {
+        /// <summary>An event about the cell of <paramref name="column"/> in the row <paramref name="rowHandle"/>, which holds <paramref name="cellValue"/>.</summary>
+        public RowCellStyleEventArgs(int rowHandle, GridColumn column, object cellValue, AppearanceObject appearance)
+        {
+            RowHandle = rowHandle;
+            Column = column;
+            CellValue = cellValue;
+            Appearance = appearance;
+        }
+
+        /// <summary>The handle of the cell's row.</summary>
+        public int RowHandle { get; }
+
+        /// <summary>The cell's column.</summary>
+        public GridColumn Column { get; }
+
+        /// <summary>The cell's value (not its display text).</summary>
+        public object CellValue { get; }
+
+        /// <summary>The cell's appearance, which a handler may change.</summary>
+        public AppearanceObject Appearance { get; }
+    }
+
+    /// <summary>Handles a grid view's RowCellStyle.</summary>
+    public delegate void RowCellStyleEventHandler(object sender, RowCellStyleEventArgs e);
+
+    /// <summary>Asks for the editor of a cell; it starts as the column's ColumnEdit, and the one that the handlers leave is used.</summary>
+    public class CustomRowCellEditEventArgs : EventArgs
+    {
+        /// <summary>An event about the cell of <paramref name="column"/> in the row <paramref name="rowHandle"/>, whose editor is <paramref name="repositoryItem"/> so far.</summary>
+        public CustomRowCellEditEventArgs(int rowHandle, GridColumn column, RepositoryItem repositoryItem)
+        {
+            RowHandle = rowHandle;
+            Column = column;
+            RepositoryItem = repositoryItem;
+        }
+
+        /// <summary>The handle of the cell's row.</summary>
+        public int RowHandle { get; }
+
+        /// <summary>The cell's column.</summary>
+        public GridColumn Column { get; }
+
+        /// <summary>The cell's editor; null for the view's plain text editing.</summary>
+        public RepositoryItem RepositoryItem { get; set; }
+    }
+
+    /// <summary>Handles a grid view's CustomRowCellEdit.</summary>
+    public delegate void CustomRowCellEditEventHandler(object sender, CustomRowCellEditEventArgs e);
+
     /// <summary>The plain grid view: a row a record, sorted by its sort keys, with its options, row clicks and hit tests.</summary>
     public class GridView : ColumnView
     {
@@ -1479,6 +1693,21 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// </summary>
         public event RowStyleEventHandler RowStyle;
 
+        /// <summary>
+        /// Raised for each data cell each time it is formatted for painting, after RowStyle for its row; the back
+        /// colour, fore colour and font that a handler sets paint the cell. A selected row keeps its selection colours.
+        /// </summary>
+        public event RowCellStyleEventHandler RowCellStyle;
+
+        /// <summary>
+        /// Raised with a cell's row and column, and the column's ColumnEdit, wherever the view uses the cell's
+        /// editor: to show the cell's value (FormatEditValue, a look-up's display member), to start its editing
+        /// (a combo box's items are offered as the text is typed, a read-only editor keeps the cell as it is) and
+        /// to parse the typed text (ParseEditValue, a look-up's rows). The editor that the handlers leave is used.
+        /// Whether a cell is a check box or a text cell follows its column's ColumnEdit.
+        /// </summary>
+        public event CustomRowCellEditEventHandler CustomRowCellEdit;
+
 #pragma warning disable CS0067 // The stand-in's columns have no filter list, so nothing asks for its editor.
         public event FilterPopupExcelPrepareTemplateEventHandler FilterPopupExcelPrepareTemplate;
 #pragma warning restore CS0067
@@ -1488,6 +1717,18 @@ namespace DevExpress.XtraGrid.Views.Grid
         internal override NewItemRowPosition NewItemRowPosition => OptionsView.NewItemRowPosition;
 
         internal override bool ColumnAutoWidth => OptionsView.ColumnAutoWidth;
+
+        /// <summary>The editor of a cell: the column's ColumnEdit, as CustomRowCellEdit's handlers leave it.</summary>
+        internal override RepositoryItem CellEdit(int rowHandle, GridColumn column)
+        {
+            if (CustomRowCellEdit == null)
+            {
+                return column.ColumnEdit;
+            }
+            var e = new CustomRowCellEditEventArgs(rowHandle, column, column.ColumnEdit);
+            CustomRowCellEdit(this, e);
+            return e.RepositoryItem;
+        }
 
         /// <summary>What is at a point of the grid control: a row's cell (its handle and column), a header, or nothing.</summary>
         public GridHitInfo CalcHitInfo(Point pt)
@@ -1554,11 +1795,20 @@ namespace DevExpress.XtraGrid.Views.Grid
             table.RowPostPaint += (s, e) => styledRow = -1;
             table.CellFormatting += (s, e) =>
             {
-                if (e.RowIndex < 0 || RowStyle == null)
+                if (e.RowIndex < 0 || (RowStyle == null && RowCellStyle == null))
                 {
                     return;
                 }
-                AppearanceObject appearance = e.RowIndex == styledRow && styledAppearance != null ? styledAppearance : RowAppearance(table, e.RowIndex);
+                AppearanceObject appearance = RowStyle == null ? null : e.RowIndex == styledRow && styledAppearance != null ? styledAppearance : RowAppearance(table, e.RowIndex);
+                int handle = HandleOf(e.RowIndex);
+                if (RowCellStyle != null && IsDataRow(handle) && e.ColumnIndex >= 0 && table.Columns[e.ColumnIndex].Tag is GridColumn column)
+                {
+                    appearance = CellAppearance(table, appearance, handle, column);
+                }
+                if (appearance == null)
+                {
+                    return;
+                }
                 if (appearance.Options.UseBackColor)
                 {
                     e.CellStyle.BackColor = appearance.BackColor;
@@ -1579,6 +1829,29 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             var appearance = new AppearanceObject(() => table.DefaultCellStyle.Font ?? table.Font);
             RowStyle?.Invoke(this, new RowStyleEventArgs(HandleOf(tableIndex), appearance));
+            return appearance;
+        }
+
+        /// <summary>The appearance that RowCellStyle's handlers give a data cell, starting with its row's appearance where there is one.</summary>
+        private AppearanceObject CellAppearance(DataGridView table, AppearanceObject rowAppearance, int rowHandle, GridColumn column)
+        {
+            var appearance = new AppearanceObject(() => table.DefaultCellStyle.Font ?? table.Font);
+            if (rowAppearance != null)
+            {
+                if (rowAppearance.Options.UseBackColor)
+                {
+                    appearance.BackColor = rowAppearance.BackColor;
+                }
+                if (rowAppearance.Options.UseForeColor)
+                {
+                    appearance.ForeColor = rowAppearance.ForeColor;
+                }
+                if (rowAppearance.Options.UseFont)
+                {
+                    appearance.Font = rowAppearance.Font;
+                }
+            }
+            RowCellStyle?.Invoke(this, new RowCellStyleEventArgs(rowHandle, column, RowCellValue(rowHandle, column), appearance));
             return appearance;
         }
     }

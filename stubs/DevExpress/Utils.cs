@@ -1,7 +1,8 @@
 // Stand-in for the control suite's utilities (DevExpress.Utils): the tool tip controller, which asks its
 // GetActiveObjectInfo for the object under the mouse on a control that uses it and shows the answer's text (and
 // image) in a System.Windows.Forms.ToolTip, the arguments of a hyperlink label's click, the three-state boolean of
-// the suite's options, and the appearance (colours and font) that a grid row or a combo box item is painted with.
+// the suite's options, and the appearance (colours, font and text alignment) that a grid row, cell or header or a
+// combo box item is painted with.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -277,6 +278,39 @@ namespace DevExpress.Utils
         Default
     }
 
+    /// <summary>Where a text stands across its space: as the control does by default, at the start, in the middle or at the end.</summary>
+    public enum HorzAlignment
+    {
+        Default,
+        Near,
+        Center,
+        Far
+    }
+
+    /// <summary>How an appearance lays its text out; a grid column's cells and header show their horizontal alignment.</summary>
+    public class TextOptions
+    {
+        private HorzAlignment hAlignment;
+
+        internal TextOptions()
+        {
+        }
+
+        /// <summary>Raised when an option changes, so that what the appearance paints shows it.</summary>
+        internal event EventHandler Changed;
+
+        /// <summary>The horizontal alignment of the text; Default leaves it to what is painted.</summary>
+        public HorzAlignment HAlignment
+        {
+            get => hAlignment;
+            set
+            {
+                hAlignment = value;
+                Changed?.Invoke(this, EventArgs.Empty);
+            }
+        }
+    }
+
     /// <summary>Which settings of an appearance are used; setting a value of the appearance turns its flag on.</summary>
     public class AppearanceOptions
     {
@@ -286,9 +320,9 @@ namespace DevExpress.Utils
     }
 
     /// <summary>
-    /// The colours and font that something is painted with. A colour or font that is set is used (its flag in
-    /// <see cref="Options"/> turns on); the font of an appearance that has none set is the default font of what
-    /// it paints.
+    /// The colours, font and text layout that something is painted with. A colour or font that is set is used (its
+    /// flag in <see cref="Options"/> turns on); the font of an appearance that has none set is the default font of
+    /// what it paints.
     /// </summary>
     public class AppearanceObject
     {
@@ -301,6 +335,9 @@ namespace DevExpress.Utils
         internal AppearanceObject(Func<Font> defaultFont) { this.defaultFont = defaultFont; }
 
         public AppearanceOptions Options { get; } = new AppearanceOptions();
+
+        /// <summary>How the text is laid out: its horizontal alignment.</summary>
+        public TextOptions TextOptions { get; } = new TextOptions();
 
         public Color BackColor
         {

@@ -58,6 +58,10 @@ namespace Autodesk.Revit.DB
         private bool pinned;
 
         public ElementId Id { get; internal set; }
+
+        /// <summary>The element's id that stays the same across sessions: in the stand-in, its id as text.</summary>
+        public string UniqueId => Id.IntegerValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
+
         public Document Document { get; internal set; }
         public Category Category { get; internal set; }
         public ElementId LevelId { get; internal set; } = ElementId.InvalidElementId;

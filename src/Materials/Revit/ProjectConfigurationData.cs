@@ -32,7 +32,7 @@ namespace alleBex.Materials.Revit
 
 		internal override string RevitFieldName => "ProjectConfigurationData";
 
-		internal override IDocumentSource CreateConfiguration()
+		internal override IDocumentSource CreateEditor()
 		{
 			return new DefaultConfiguration();
 		}
@@ -53,6 +53,16 @@ namespace alleBex.Materials.Revit
 		/// </summary>
 		public string[] ExportProfileNames { get; set; } = { };
 		public string[] LockedBreakdownFieldNames { get; set; } = { };
+
+		/// <summary>
+		/// The building systems whose elements are uploaded, each by its category's name.
+		/// </summary>
+		public string[] BuildingSystemExtensions { get; set; } = { };
+
+		/// <summary>
+		/// The categories (Area, Drawing, Floor, Kit, Phase, System) whose values must be known to the service.
+		/// </summary>
+		public string[] UniqueValueCategories { get; set; } = { };
 
 		#endregion
 	}

@@ -55,5 +55,21 @@ namespace alleBex.Materials.Revit
 		public string Password { get; set; }
 
 		public bool ShowWebServiceErrorMessages { get; set; }
+
+		/// <summary>
+		/// The user's settings from the settings file; the defaults when there is none.
+		/// </summary>
+		internal static UserSettingsData Load()
+		{
+			string path = SettingsFileName;
+			if (!File.Exists(path))
+			{
+				return new UserSettingsData();
+			}
+			using (FileStream stream = File.OpenRead(path))
+			{
+				return (UserSettingsData)new System.Xml.Serialization.XmlSerializer(typeof(UserSettingsData)).Deserialize(stream);
+			}
+		}
 	}
 }

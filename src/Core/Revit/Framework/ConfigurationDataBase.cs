@@ -23,6 +23,9 @@ namespace alleBex.Core.Revit.Framework
         /// <summary>The name of the configuration's file.</summary>
         internal virtual string DefaultConfigurationFileName => RevitFieldName;
 
+        /// <summary>The namespace of the configuration's class, under which its embedded files are found.</summary>
+        internal string BaseNamespace => GetType().Namespace;
+
         /// <summary>Whether each user keeps an own configuration in the document.</summary>
         internal virtual bool IsUserSpecific => false;
 
