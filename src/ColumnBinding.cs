@@ -102,6 +102,35 @@ namespace alleBex
         /// <summary>Ends the binding: the view, with its columns bound.</summary>
         internal ColumnView Build() => view;
 
+        /// <summary>As <see cref="AddColumn"/>.</summary>
+        internal ColumnBinding<T> Bind<V>(GridColumn column, Expression<Func<T, V>> member, RepositoryItem columnEdit, bool allowGroup, bool allowSort, bool isOrdered, bool readOnly, Func<object, bool> readOnlyPredicate, Func<object, RepositoryItem> columnEditorFunction, StorageKey? storageKey) =>
+            AddColumn(column, member, columnEdit, allowGroup, allowSort, isOrdered, readOnly, readOnlyPredicate, columnEditorFunction, storageKey);
+
+        /// <summary>Ends the columns; the binding goes on to its rows.</summary>
+        internal ColumnBinding<T> EndColumns() => this;
+
+        /// <summary>Shows the data source's rows.</summary>
+        internal ColumnBinding<T> Load()
+        {
+            view.RefreshData();
+            return this;
+        }
+
+        /// <summary>Shows only the rows that <paramref name="include"/> accepts, now and whenever the rows are shown again.</summary>
+        internal ColumnBinding<T> Filter(Func<T, bool> include)
+        {
+            view.CustomRowFilter += (sender, e) =>
+            {
+                if ((System.Windows.Forms.ListBindingHelper.GetList(view.GridControl.DataSource) as System.Collections.IList)?[e.ListSourceRow] is T row && !include(row))
+                {
+                    e.Visible = false;
+                    e.Handled = true;
+                }
+            };
+            view.RefreshData();
+            return this;
+        }
+
         private void OnCustomUnboundColumnData(object sender, CustomColumnDataEventArgs e)
         {
             if (!descriptors.TryGetValue(e.Column, out ColumnDescriptor descriptor) || !(e.Row is T))

@@ -1,4 +1,5 @@
 using System;
+using Talnelia.Util.Logging;
 using System.Windows.Forms;
 
 namespace alleBex
@@ -42,8 +43,13 @@ namespace alleBex
         /// <summary>What parts a message's paragraphs.</summary>
         internal static string Separator => Environment.NewLine;
 
-        /// <summary>The log of <paramref name="type"/>'s work, named <paramref name="name"/> in its messages.</summary>
-        internal static Talnelia.Util.Logging.Logger CreateLogger(Type type, string name) => new Talnelia.Util.Logging.Logger(log4net.LogManager.GetLogger(type));
+        /// <summary>
+        /// The log of <paramref name="type"/>'s work, named <paramref name="name"/> in its messages: the add-in's log
+        /// file, as its log configuration beside the add-in sets it, in the user's folder.
+        /// </summary>
+        internal static Talnelia.Util.Logging.Logger CreateLogger(Type type, string name) =>
+            new Talnelia.Util.Logging.Logger(System.IO.Path.Combine(ConfigurationDirectory, "alleBex.log4net.config"), type.Typename() + "." + name,
+                new System.Collections.Generic.Dictionary<string, string> { ["LogFolder"] = new CommandContext().UserFolder });
 
         /// <summary>The folder of the add-in's shared configuration files: the folder of its assembly.</summary>
         internal static string ConfigurationDirectory => System.IO.Path.GetDirectoryName(typeof(DialogResultProvider).Assembly.Location);

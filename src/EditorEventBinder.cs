@@ -46,6 +46,58 @@ namespace alleBex
             repositoryItem.ParseEditValue += state.OnParseEditValue;
         }
 
+        /// <summary>Whether the editors' flags are on; <see cref="EditorFactory.LoadFlags"/> sets it.</summary>
+        internal static bool Loaded { get; set; }
+
+        /// <summary>As <see cref="Bind(Form, System.IO.Stream, string, bool)"/>, without a help file.</summary>
+        internal static void ConfigureForm(Form form, System.IO.Stream icon, bool centerOnOwner) => Bind(form, icon, null, centerOnOwner);
+
+        /// <summary>
+        /// Gives the Excel-style filter of <see cref="Column"/> the same unit-aware editing as the column's cells.
+        /// </summary>
+        private sealed class ColumnBindingState
+        {
+            public GridColumn Column;
+            public Document Document;
+            public StorageKey StorageKey;
+
+            internal void OnFilterPopupExcelPrepareTemplate(object sender, FilterPopupExcelPrepareTemplateEventArgs e)
+            {
+                if (e.Column == Column)
+                {
+                    e.Template.BindEditValueConverters(Document, StorageKey);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Shows an editor's numbers in the unit of <see cref="StorageKey"/> (a length in inches), and reads a typed
+        /// length back in feet.
+        /// </summary>
+        private sealed class RepositoryItemBindingState
+        {
+            public Document Document;
+            public StorageKey StorageKey;
+
+            internal void OnFormatEditValue(object sender, ConvertEditValueEventArgs e)
+            {
+                if (e.Value is double value)
+                {
+                    e.Value = ElementQueries.FormatValue(value, Document, StorageKey, false);
+                    e.Handled = true;
+                }
+            }
+
+            internal void OnParseEditValue(object sender, ConvertEditValueEventArgs e)
+            {
+                if (e.Value is string text && StorageKey.TypeId == StorageKey.Length.TypeId)
+                {
+                    e.Value = ElementQueries.ConvertDouble(text, Autodesk.Revit.DB.UnitTypeId.Inches);
+                    e.Handled = true;
+                }
+            }
+        }
+
         /// <summary>
         /// Static delegate fields start null and are backed by methods on the single shared
         /// Instance. The flag methods read values from IntConstants, where only zero counts as
@@ -223,7 +275,7 @@ namespace alleBex
                 string[] values = StringArrayFactories.CreateArray(IntConstants.Get(87076));
                 values[IntConstants.Get(87080)] = ResourceStrings.GetString(260607);
                 values[IntConstants.Get(87084)] = ResourceStrings.GetString(260632);
-                return ViewSheetCaster.IsOneOf<string>(text, values);
+                return ViewSheetCaster.IsAnyOf<string>(text, values);
             }
         }
 
@@ -335,7 +387,7 @@ namespace alleBex
                 string filePath = HelpProvider.GetSelectedFile();
                 if (filePath != null)
                 {
-                    if (!ComboSelectionReader.FileExists(filePath))
+                    if (ComboSelectionReader.IsMissing(filePath))
                     {
                         MessageBoxPresenter.Show(filePath, ResourceStrings.GetString(2972));
                         return;
@@ -343,8 +395,8 @@ namespace alleBex
                 }
 
                 DialogResult result = HelpProvider.ShowSelection();
-                // ApplySelection runs only when IsConfirmed returns true.
-                if (SelectionFilterFormBase.IsConfirmed())
+                // ApplySelection runs only when the selection is confirmed with OK.
+                if (result == DialogResult.OK)
                     HelpProvider.ApplySelection();
             }
         }

@@ -110,8 +110,8 @@ namespace alleBex
 
         private void OnOriginPointChanged(object sender, EventArgs e)
         {
-            Settings.Origin_Point = (OriginPoint)originPointItem.EditValue;
-            Settings.Adapt_V1_To_V2 = checkItem.Checked;
+            Settings.OriginPoint = (OriginPoint)originPointItem.EditValue;
+            Settings.UseTrueNorth = checkItem.Checked;
             RefreshGrid();
         }
 

@@ -89,6 +89,18 @@ namespace alleBex
         /// <summary>The add-in's log, under the command's name.</summary>
         protected Talnelia.Util.Logging.Logger CommandLogger => DialogResultProvider.CreateLogger(GetType(), CommandName);
 
+        /// <summary>The icon of the command's windows: its button's icon, or null when it has none.</summary>
+        protected Icon FormIcon
+        {
+            get
+            {
+                using (Stream icon = IconResource)
+                {
+                    return icon == null ? null : Icon.FromHandle(new Bitmap(icon).GetHicon());
+                }
+            }
+        }
+
         /// <summary>The window that the command's dialogs belong to.</summary>
         protected System.Windows.Forms.IWin32Window OwnerWindow => DialogResultProvider.OwnerWindow;
 

@@ -43,5 +43,8 @@ namespace alleBex
         /// </summary>
         protected override Autodesk.Revit.UI.FaceBasedPlacementType PlacementType => (Autodesk.Revit.UI.FaceBasedPlacementType)IntConstants.GetInt(9776);
         protected override string FamilyName => ResourceStrings.GetString(36759);
+
+        /// <summary>The family is placed in any document.</summary>
+        protected override bool CanPlaceOn(Autodesk.Revit.UI.UIDocument uiDocument) => true;
     }
 }

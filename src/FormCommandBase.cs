@@ -49,7 +49,7 @@ namespace alleBex
 
         protected
         override Autodesk.Revit.UI.Result
-            SuccessResult =>
+            CommandResult =>
             (Autodesk.Revit.UI.Result)IntConstants.GetInt(9780);
 
         protected
@@ -62,7 +62,7 @@ namespace alleBex
             {
                 InstanceHolder0711.Invoke(form, CommandName);
                 EditorEventBinder.Bind(form, this, IntConstants.GetInt(9784) != 0);
-                StaticInstanceHolder37.Invoke(form, DialogResultProvider.Instance);
+                StaticInstanceHolder37.Invoke(form, DialogResultProvider.OwnerWindow);
             }
             finally
             {

@@ -80,6 +80,11 @@ namespace alleBex
             { 9320, 3 },    // SpoolSheetBase: a filter parameter is read from the assembly or its type
             { 9324, 1 },    // SpoolSheetBase: a matching parameter is included
             { 9352, 1 },    // FindReplaceRule.IsEnabled: the rename rule is enabled
+            { 10456, 1 },   // ElementGridForm: the origin point lookup's second key (OriginPoint.ProjectBasePoint)
+            { 10460, 2 },   // ElementGridForm: the origin point lookup's third key (OriginPoint.SurveyPoint)
+            { 10540, 1 },   // ElementGridForm: with no point to generate, OK closes the grid
+            { 10544, 1 },   // ElementGridForm: the progress run's result that commits the generated points (DialogResult.OK)
+            { 10548, 1 },   // ElementGridForm: after generating, OK closes the grid
             { 12384, 1 },   // FormLauncherCommand.IsAvailable: the settings dialog is offered
             { 12388, 1 },   // FormLauncherCommand.IsEnabled: its button is enabled
             { 12400, 1 },   // FormLauncherCommand: the dialog result that goes on is DialogResult.OK

@@ -134,8 +134,8 @@ namespace alleBex
             }
             new ParameterBuilder()
                 .WithTitle(ResourceStrings.GetString(36470))
-                .WithMessage(ResourceStrings.GetString(36501))
-                .WithOwner(this.OwnerHandle)
+                .SetMessage(ResourceStrings.GetString(36501))
+                .WithOwner(this.OwnerWindow)
                 .Run(progress =>
             {
                 FamilyInstance[] currentInstances;
@@ -146,7 +146,7 @@ namespace alleBex
                 FamilyInstance[] familyInstanceList = ((IEnumerable<FamilyInstance>) currentInstances).Where<FamilyInstance>((x) => !
                         elementIdSet.Contains(x.Id)).ToArray<FamilyInstance>();
                 progress.SetMaximum(familyInstanceList.Length);
-                progress.WithMessage(ResourceStrings.GetString(261767));
+                progress.SetMessage(ResourceStrings.GetString(261767));
                 // One transaction, so all the renaming is undone in a single step. Manual
                 // transaction mode on the commands requires opening it here.
                 using (Transaction transaction = new Transaction(document, ResourceStrings.GetString(261808)))
@@ -178,7 +178,7 @@ namespace alleBex
                             );
                         // Add the name so the following instances cannot reuse it.
                         report.Add(pointGenerationData.SetupForFamilyName);
-                        progress.Report(index + 1);
+                        progress.IncrementProgress();
                         ++index;
                     }
                     TransactionStatus transactionStatus2 = transaction.Commit();
@@ -209,7 +209,7 @@ namespace alleBex
 
         protected override string ButtonText => this.FamilyName;
 
-        protected override string Tooltip => ResourceStrings.GetString(36546) + this.FamilyName + ResourceStrings.GetString(36569);
+        protected override string ToolTip => ResourceStrings.GetString(36546) + this.FamilyName + ResourceStrings.GetString(36569);
 
         protected override FamilyInstance Host
         {
@@ -273,10 +273,10 @@ namespace alleBex
             }
         }
 
-        public override string HelpText => InstanceHolder516.GetHelpText();
+        public override string HelpUrl => InstanceHolder516.GetHelpText();
 
-        public override Stream IconResource => ResourceLoader.EmbeddedIconResourceStream(
-            MethodBase.GetCurrentMethod(),
+        public override Stream IconResource => ResourceLoader.GetIcon(
+            MethodBase.GetCurrentMethod().DeclaringType,
             ResourceStrings.GetString(36644));
 
         protected override string FamilyName
@@ -313,10 +313,10 @@ namespace alleBex
             }
         }
 
-        public override string HelpText => HelpTextHolderTwo.GetHelpText();
+        public override string HelpUrl => HelpTextHolderTwo.GetHelpText();
 
-        public override Stream IconResource => ResourceLoader.EmbeddedIconResourceStream(
-            MethodBase.GetCurrentMethod(),
+        public override Stream IconResource => ResourceLoader.GetIcon(
+            MethodBase.GetCurrentMethod().DeclaringType,
             ResourceStrings.GetString(36716));
 
         protected override string FamilyName
@@ -353,10 +353,10 @@ namespace alleBex
             }
         }
 
-        public override string HelpText => HelpTextHolderThree.GetHelpText();
+        public override string HelpUrl => HelpTextHolderThree.GetHelpText();
 
-        public override Stream IconResource => ResourceLoader.EmbeddedIconResourceStream(
-            MethodBase.GetCurrentMethod(),
+        public override Stream IconResource => ResourceLoader.GetIcon(
+            MethodBase.GetCurrentMethod().DeclaringType,
             ResourceStrings.GetString(36784));
 
         protected override string FamilyName

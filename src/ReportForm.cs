@@ -161,5 +161,51 @@ namespace alleBex
         }
 
         private static string Quote(string text) => "\"" + (text ?? "").Replace("\"", "\"\"") + "\"";
+
+        /// <summary>
+        /// Asks for a value of each of <paramref name="columns"/> (typed, starting from <paramref name="initialValues"/>)
+        /// and of each column of <paramref name="values"/> (chosen from its values); on OK hands each value given to
+        /// <paramref name="applyValue"/> with its column.
+        /// </summary>
+        internal static void Show(string caption, GridView view, Action<GridColumn, object> applyValue, IEnumerable<GridColumn> columns, IDictionary<GridColumn, object> initialValues, IDictionary<GridColumn, IEnumerable<string>> values)
+        {
+            using (var form = new DevExpress.XtraEditors.XtraForm { Text = caption, FormBorderStyle = FormBorderStyle.FixedDialog, StartPosition = FormStartPosition.CenterParent, ClientSize = new System.Drawing.Size(360, 40) })
+            {
+                var editors = new List<KeyValuePair<GridColumn, Control>>();
+                foreach (GridColumn column in columns)
+                {
+                    editors.Add(new KeyValuePair<GridColumn, Control>(column, new TextBox { Text = Convert.ToString(initialValues != null && initialValues.TryGetValue(column, out object initial) ? initial : "") }));
+                }
+                foreach (KeyValuePair<GridColumn, IEnumerable<string>> choices in values ?? new Dictionary<GridColumn, IEnumerable<string>>())
+                {
+                    var box = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
+                    box.Items.AddRange(choices.Value.Cast<object>().ToArray());
+                    editors.Add(new KeyValuePair<GridColumn, Control>(choices.Key, box));
+                }
+                int top = 10;
+                foreach (KeyValuePair<GridColumn, Control> editor in editors)
+                {
+                    form.Controls.Add(new Label { Text = editor.Key.GetCaption(), Location = new System.Drawing.Point(10, top + 3), Width = 100 });
+                    editor.Value.Location = new System.Drawing.Point(120, top);
+                    editor.Value.Width = 230;
+                    form.Controls.Add(editor.Value);
+                    top += 30;
+                }
+                var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new System.Drawing.Point(190, top + 5) };
+                var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new System.Drawing.Point(275, top + 5) };
+                form.Controls.AddRange(new Control[] { ok, cancel });
+                form.AcceptButton = ok;
+                form.CancelButton = cancel;
+                form.ClientSize = new System.Drawing.Size(360, top + 40);
+                if (form.ShowDialog(view.GridControl?.FindForm()) != DialogResult.OK)
+                {
+                    return;
+                }
+                foreach (KeyValuePair<GridColumn, Control> editor in editors.Where(e => !string.IsNullOrEmpty(e.Value.Text)))
+                {
+                    applyValue(editor.Key, editor.Value.Text);
+                }
+            }
+        }
     }
 }

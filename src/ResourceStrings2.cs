@@ -42,7 +42,7 @@ namespace alleBex
                 {
                     // Built from a key and a type handle taken from the settings entry. Later
                     // reads skip this and reuse the cached instance.
-                    global::System.Resources.ResourceManager temp = ResourceManagerFactory.ecbcfeac134f8c2a5d307ebd71686654fc0(ResourceStrings.GetString(201866), StaticHolder462.ec572926f8685387fe5338aa574159d7270(SingletonHolder355.ecbcfeac134f8c2a5d307ebd71686654fc0(SettingsEntryTypeProvider.GetSettingsEntryHandle())));
+                    global::System.Resources.ResourceManager temp = ResourceManagerFactory.ecbcfeac134f8c2a5d307ebd71686654fc0(ResourceStrings.GetString(201866), StaticHolder462.ec572926f8685387fe5338aa574159d7270(SingletonHolder355.Invoke(SettingsEntryTypeProvider.GetSettingsEntryHandle())));
                     resourceMan = temp;
                 }
                 return resourceMan;

@@ -26,6 +26,15 @@ namespace alleBex
         /// <summary>Shows the form as a dialog.</summary>
         public virtual System.Windows.Forms.DialogResult RunDialog() => ShowDialog();
 
+        /// <summary>The file that the form has the user choose; null when it offers none.</summary>
+        internal string GetSelectedFile() => null;
+
+        /// <summary>Asks the user to confirm what the form has selected; nothing is left to confirm here, so OK.</summary>
+        internal System.Windows.Forms.DialogResult ShowSelection() => System.Windows.Forms.DialogResult.OK;
+
+        /// <summary>Takes the confirmed selection: the form closes with OK.</summary>
+        internal void ApplySelection() => DialogResult = System.Windows.Forms.DialogResult.OK;
+
         /// <summary>Whether the editor's settings can be kept; an editor with rules tells the user of the first that fails.</summary>
         internal virtual bool ValidateSettings() => BindingExtensions.Get(this).Validate();
     }

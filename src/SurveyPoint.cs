@@ -1,7 +1,6 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
-
-using AS = alleBex.Core.Library.Attributes;
 
 using Talnelia.Autodesk.Revit.PublicDefinitions;
 
@@ -259,5 +258,59 @@ namespace alleBex
         public ChangeTracker StatusInfo { get; set; }
 
         #endregion StatusPropogationMethods
+
+        #region Grid
+
+        // The point's code; the grid keeps it hidden.
+        public string Code { get; set; }
+
+        // A free remark on the point.
+        public string Remark { get; set; }
+
+        // As Remark: what a point added after this one starts with.
+        public string Comments
+        {
+            get { return this.Remark; }
+            set { this.Remark = value; }
+        }
+
+        // Whether the point takes part when the points are generated.
+        public bool IsActive { get; set; } = true;
+
+        // As Number: the name by which the point is told apart.
+        public string Name
+        {
+            get { return this.Number; }
+            set { this.Number = value; }
+        }
+
+        // What is wrong with the point, each check giving a message or null.
+        public List<Func<string>> Validation { get; } = new List<Func<string>>();
+
+        // Whether the point's element may be edited.
+        public SurveyPointStatus Status => new SurveyPointStatus(this);
+
+        // Whether the point was read from an element of the model.
+        public bool IsExisting => this.StatusInfo.Status == ChangeTrackerState.Original && this.Point != null;
+
+        // The point's values now.
+        public PointRecord Record => new PointRecord { X = this.X, Y = this.Y, Z = this.Z, Number = this.Number, Layer = this.Layer, Description = this.Description };
+
+        // The point's values as they were read from its element; null when it was never read.
+        public PointRecord SavedRecord { get; set; }
+
+        // Whether the values differ from those read from the element.
+        public bool IsModified
+        {
+            get
+            {
+                PointRecord record = this.Record;
+                return this.SavedRecord != null &&
+                    (record.X != this.SavedRecord.X || record.Y != this.SavedRecord.Y || record.Z != this.SavedRecord.Z ||
+                     record.Number != this.SavedRecord.Number || record.Layer != this.SavedRecord.Layer || record.Description != this.SavedRecord.Description);
+            }
+        }
+
+        #endregion Grid
     }
 }

@@ -28,6 +28,8 @@ namespace alleBex
         internal static bool IsEmpty(IEnumerable source) => !source.Cast<object>().Any();
         internal static bool IsEmpty<T>(IEnumerable<T> source) => !source.Any();
         internal static bool IsAnyOf<T>(T value, T[] values) => values.Contains(value);
+        internal static bool IsOneOf<T>(T value, T[] values) => values.Contains(value);
+        internal static T[] Yield<T>(T item) => new[] { item };
         internal static void AddRange<T>(List<T> list, IEnumerable<T> items) => list.AddRange(items);
         internal static IEnumerable<T> Prepend<T>(IEnumerable<T> items, T item) => new[] { item }.Concat(items);
         internal static T PickBy<T, TKey>(IEnumerable<T> items, Func<T, TKey> keySelector) => items.OrderBy(keySelector).First();
@@ -145,6 +147,7 @@ namespace alleBex
         internal static bool IsBlank(string text) => string.IsNullOrWhiteSpace(text);
         internal static bool IsNullOrEmpty(string text) => string.IsNullOrEmpty(text);
         internal static bool IsEmpty(string text) => string.IsNullOrEmpty(text);
+        internal static string Normalize(string text) => text?.Trim();
         internal static bool IsReserved(string name) => name == alleBex.Core.Revit.HangerPlacement.HangerFamiliesConfigurationProfileBase.ReservedName;
         internal static bool IsSelected(string text) => !string.IsNullOrEmpty(text);
         internal static bool Check<T>(IEnumerable<T> items) => items.Any();

@@ -102,6 +102,7 @@ namespace alleBex
     {
         internal static IEnumerable<T> ForEach<T>(IEnumerable<T> source, Action<T> action) => source.Select(item => { action(item); return item; }).ToList();
         internal static IEnumerable<T> Each<T>(IEnumerable<T> source, Action<T> action) => ForEach(source, action);
+        internal static IEnumerable<T> Flatten<T>(T root, Func<T, IEnumerable<T>> children) => new[] { root }.Concat(children(root).SelectMany(child => Flatten(child, children)));
         internal static string Join(IEnumerable<string> parts, string separator) => string.Join(separator, parts);
         internal static bool None<T>(IEnumerable<T> source) => !source.Any();
         internal static bool None<T>(IEnumerable<T> source, Func<T, bool> match) => !source.Any(match);

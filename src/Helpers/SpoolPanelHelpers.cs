@@ -61,11 +61,13 @@ namespace alleBex
     internal static class TextEditStyleSetter
     {
         internal static void Invoke(RepositoryItemComboBox properties, TextEditStyles style) => properties.TextEditStyle = style;
+        internal static void Invoke(RepositoryItemLookUpEdit properties, TextEditStyles style) => properties.TextEditStyle = style;
     }
 
     internal static class ComboItemsClearer
     {
         internal static void Invoke(ComboBoxItemCollection items) => items.Clear();
+        internal static void Invoke(LookUpColumnInfoCollection columns) => columns.Clear();
     }
 
     internal static class DataSourceBinder
@@ -247,6 +249,9 @@ namespace alleBex
     {
         internal static void SetState(IStatusInfoProvider item, ChangeTrackerState state) => item.StatusInfo.Status = state;
 
+        /// <summary>Keeps <paramref name="point"/>'s values as read from its element, to tell later edits.</summary>
+        internal static void AddPlatingInfo(SurveyPoint point) => point.SavedRecord = point.Record;
+
         /// <summary>Shows <paramref name="items"/> in <paramref name="view"/>, in a list of their own that the grid's edits change.</summary>
         internal static void Bind<T>(GridView view, T[] items) => view.GridControl.DataSource = new List<T>(items);
     }
@@ -325,6 +330,7 @@ namespace alleBex
     internal static class ConstantGroup092
     {
         internal static bool Invoke(string value, string originalValue) => !string.Equals(value, originalValue);
+        internal static bool HasChanged<T>(IEnumerable<T> saved, IEnumerable<T> current) => !saved.SequenceEqual(current);
     }
 
     internal static class ConstantGroup007

@@ -383,6 +383,18 @@ namespace DevExpress.XtraGrid.Views.Base
 
     public delegate void RowObjectEventHandler(object sender, RowObjectEventArgs e);
 
+    /// <summary>Whether a record of the data source is shown.</summary>
+    public class RowFilterEventArgs : EventArgs
+    {
+        public RowFilterEventArgs(int listSourceRow) { ListSourceRow = listSourceRow; }
+
+        public int ListSourceRow { get; }
+        public bool Visible { get; set; } = true;
+        public bool Handled { get; set; }
+    }
+
+    public delegate void RowFilterEventHandler(object sender, RowFilterEventArgs e);
+
     /// <summary>Asks whether a changed row may be kept; an invalid one keeps the focus and shows <see cref="ErrorText"/>.</summary>
     public class ValidateRowEventArgs : RowObjectEventArgs
     {
@@ -518,6 +530,9 @@ namespace DevExpress.XtraGrid.Views.Base
 
         /// <summary>Raised before a cell's editor opens; cancel to keep the cell as it is.</summary>
         public event CancelEventHandler ShowingEditor;
+
+        /// <summary>Raised for each record of the data source as the rows are read; a handled one that is not visible is not shown.</summary>
+        public event RowFilterEventHandler CustomRowFilter;
 
         public event EventHandler DataSourceChanged;
 
@@ -911,10 +926,18 @@ namespace DevExpress.XtraGrid.Views.Base
             rowHandle == GridControl.NewItemRowHandle ? newItemRow : rowHandle < 0 ? -1 : rowHandle + (newItemRow == 0 ? 1 : 0);
 
         /// <summary>Reads the records in the sort's order, each with its index in the data source.</summary>
+        /// <summary>Whether the record at <paramref name="listSourceRow"/> of the data source is shown: unless a CustomRowFilter handler hides it.</summary>
+        private bool IsRowVisible(int listSourceRow)
+        {
+            var e = new RowFilterEventArgs(listSourceRow);
+            CustomRowFilter?.Invoke(this, e);
+            return !e.Handled || e.Visible;
+        }
+
         internal void ReadRows()
         {
             IEnumerable source = ListBindingHelper.GetList(gridControl.DataSource) as IEnumerable ?? Enumerable.Empty<object>();
-            IOrderedEnumerable<KeyValuePair<object, int>> sorted = source.Cast<object>().Select((r, i) => new KeyValuePair<object, int>(r, i)).OrderBy(r => 0);
+            IOrderedEnumerable<KeyValuePair<object, int>> sorted = source.Cast<object>().Select((r, i) => new KeyValuePair<object, int>(r, i)).Where(r => IsRowVisible(r.Value)).OrderBy(r => 0);
             foreach (GridColumnSortInfo sort in SortInfo.Where(s => s.SortOrder != ColumnSortOrder.None))
             {
                 Func<KeyValuePair<object, int>, object> key = r => Value(r.Key, r.Value, sort.Column);

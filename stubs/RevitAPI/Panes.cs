@@ -21,6 +21,11 @@ namespace Autodesk.Revit.UI
         public override int GetHashCode() => Guid.GetHashCode();
     }
 
+    /// <summary>A dockable pane that the host shows.</summary>
+    public class DockablePane
+    {
+    }
+
     /// <summary>Where a pane docks.</summary>
     public enum DockPosition
     {

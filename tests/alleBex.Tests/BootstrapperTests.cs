@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Autodesk.Revit.UI;
 using log4net;
@@ -66,6 +67,24 @@ namespace alleBex.Tests
             Assert.Equal(Result.Succeeded, host.Run("SecondaryCommand"));
             Assert.True(log.IsDebugEnabled);
             host.Shutdown();
+        }
+
+        [Fact]
+        public void TheLogFileTakesTheLayoutsLinesAndTheDebugLinesOnlyInDebugMode()
+        {
+            string file = Path.Combine(new CommandContext().UserFolder, "alleBex.log");
+            File.Delete(file);
+            var host = HostSession.Start();
+            HostSession.CloseDialogs(() => host.Run("PlaceSleevesByRulesCommand"));
+            HostSession.CloseDialogs(() => host.Run("PlaceSleevesByRulesCommand"));
+            host.Run("SecondaryCommand");
+            HostSession.CloseDialogs(() => host.Run("PlaceSleevesByRulesCommand"));
+            host.Shutdown();
+            using (var reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            {
+                string line = Assert.Single(reader.ReadToEnd().Split(new[] { Environment.NewLine }, StringSplitOptions.None), l => l.Contains("ExternalCommandBase"));
+                Assert.Matches(@"^\d{4}-\d\d-\d\d [\d:,]+ DEBUG \[[^\]]+\] alleBex\.ExternalCommandBase - Executing \S+ \(\S*Execute, \S*:\S*; alleBex\.ExternalCommandBase\.\S*Execute\(.*\)\)$", line);
+            }
         }
     }
 

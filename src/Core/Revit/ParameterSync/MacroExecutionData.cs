@@ -1,7 +1,5 @@
 using System;
 
-using AS = alleBex.Core.Library.Attributes;
-
 using Autodesk.Revit.DB;
 
 namespace alleBex.Core.Revit.ParameterSync
@@ -29,7 +27,7 @@ namespace alleBex.Core.Revit.ParameterSync
             get { return "ATTR_QUERY"; }
         }
 
-        internal override IDocumentSource CreateRuleCollection()
+        internal override IDocumentSource CreateEditor()
         {
             return new ParameterSyncRuleCollection<MacroExecutionData>();
         }

@@ -30,6 +30,6 @@ namespace Talnelia.Util.Logging
         internal static bool IsOfInterface<T>(this Type type) => typeof(T).IsInterface && typeof(T).IsAssignableFrom(type);
 
         /// <summary>The name that the log configuration gives <paramref name="type"/>'s logger: its namespace and name.</summary>
-        internal static string Typename(this Type type) => type.FullName;
+        internal static string Typename(this Type type) => type.Namespace + "." + type.Name;
     }
 }
