@@ -18,11 +18,11 @@ namespace alleBex.Materials.Net
         /// <summary>The values that the project <paramref name="projectId"/> knows of each of <paramref name="categories"/>.</summary>
         internal static Dictionary<string, HashSet<string>> MaterialDesignSyncGetValues(int projectId, string[] categories) =>
             Send(client => JsonConvert.DeserializeObject<Dictionary<string, HashSet<string>>>(
-                client.DownloadString(Address("designsync/values?projectId=" + projectId + "&categories=" + Uri.EscapeDataString(string.Join(",", categories))))));
+                client.DownloadString(Address(UserSettingsData.Load(), "designsync/values?projectId=" + projectId + "&categories=" + Uri.EscapeDataString(string.Join(",", categories))))));
 
         /// <summary>Opens a sync of the project's design elements; its id, 0 when the service opened none.</summary>
         internal static int MaterialDesignSyncStart(int projectId, string syncKey) =>
-            Send(client => JObject.Parse(Post(client, "designsync/start", new { projectId, workstationName = syncKey }))["designSyncId"].Value<int>());
+            Send(client => JObject.Parse(Post(client, Address(UserSettingsData.Load(), "designsync/start"), new { projectId, workstationName = syncKey }))["designSyncId"].Value<int>());
 
         /// <summary>Sends one batch of design elements of an open sync, with the user's credentials.</summary>
         internal static bool MaterialDesignSyncPost(DesignSyncUploadData data)
@@ -30,19 +30,19 @@ namespace alleBex.Materials.Net
             UserSettingsData settings = UserSettingsData.Load();
             data.emailAddress = settings.UserName;
             data.password = settings.Password;
-            return Send(client => Post(client, "designsync/" + data.designSyncId + "/elements", data) != null);
+            return Send(client => Post(client, Address(settings, "designsync/" + data.designSyncId + "/elements"), data) != null);
         }
 
         /// <summary>Closes the sync <paramref name="syncId"/>, whose batches are all sent.</summary>
         internal static bool MaterialDesignSyncComplete(int syncId, int projectId, string syncKey) =>
-            Send(client => Post(client, "designsync/" + syncId + "/complete", new { projectId, workstationName = syncKey }) != null);
+            Send(client => Post(client, Address(UserSettingsData.Load(), "designsync/" + syncId + "/complete"), new { projectId, workstationName = syncKey }) != null);
 
-        private static string Address(string path) => Utility.ReadSetting("MaterialsServiceUrl") + UserSettingsData.Load().ForesiteApi + path;
+        private static string Address(UserSettingsData settings, string path) => Utility.ReadSetting("MaterialsServiceUrl") + settings.ForesiteApi + path;
 
-        private static string Post(WebClient client, string path, object body)
+        private static string Post(WebClient client, string address, object body)
         {
             client.Headers[HttpRequestHeader.ContentType] = "application/json";
-            return client.UploadString(Address(path), JsonConvert.SerializeObject(body));
+            return client.UploadString(address, JsonConvert.SerializeObject(body));
         }
 
         /// <summary>The result of <paramref name="call"/>; the default of <typeparamref name="T"/> when the service can't be reached or refuses.</summary>

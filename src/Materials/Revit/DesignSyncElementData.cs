@@ -18,7 +18,7 @@ namespace alleBex.Materials.Revit
         internal static Dictionary<string, Dictionary<string, string>> GetDesignSyncElementData(this Document document, string buildingSystemExtension, ICollection<ElementId> elementIds) =>
             new FilteredElementCollector(document).WhereElementIsNotElementType()
                 .Where(e => e.Category?.Name == buildingSystemExtension && (elementIds == null || elementIds.Contains(e.Id)))
-                .ToDictionary(e => e.UniqueId, e => Keys.ToDictionary(k => k, k => e.LookupParameter(k)?.AsValueString() ?? "")
-                    .Concat(new[] { new KeyValuePair<string, string>("Category", e.Category.Name) }).ToDictionary(p => p.Key, p => p.Value));
+                .ToDictionary(e => e.UniqueId, e => Keys.Select(k => (Key: k, Value: e.LookupParameter(k)?.AsValueString() ?? ""))
+                    .Append((Key: "Category", Value: e.Category.Name)).ToDictionary(p => p.Key, p => p.Value));
     }
 }
