@@ -188,10 +188,9 @@ namespace alleBex
 
                     // Only members the pick filter allows and that are not being moved stay with
                     // the owner.
-                    var remainingMembers = SingletonHolder092.GetMemberIds(otherAssembly).Select(document.GetElement).Where(pickFilter.AllowElement).Where(member => !IdSetOps.Contains(associatedIds, ElementIdAccessor.GetId(member))).ToList();
+                    var remainingMembers = CollectRelatedElements(SingletonHolder092.GetMemberIds(otherAssembly).Select(document.GetElement).Where(pickFilter.AllowElement).Where(member => !IdSetOps.Contains(associatedIds, ElementIdAccessor.GetId(member))).ToList());
                     if (remainingMembers.Any())
                     {
-                        remainingMembers = CollectRelatedElements(remainingMembers);
                         AssemblyMembership.Apply(otherAssembly, ElementRelations.GetIds(remainingMembers).ToList());
                         AssemblyListOps.Add(changedAssemblies, otherAssembly);
                     }

@@ -56,6 +56,7 @@ namespace Autodesk.Revit.DB
         private string name;
         private Location location;
         private bool pinned;
+        private ElementId levelId = ElementId.InvalidElementId;
 
         public ElementId Id { get; internal set; }
 
@@ -64,7 +65,13 @@ namespace Autodesk.Revit.DB
 
         public Document Document { get; internal set; }
         public Category Category { get; internal set; }
-        public ElementId LevelId { get; internal set; } = ElementId.InvalidElementId;
+        /// <summary>The element's level: as in the host, one value with its Level parameter where it has one.</summary>
+        public ElementId LevelId
+        {
+            get => get_Parameter(BuiltInParameter.FAMILY_LEVEL_PARAM) is Parameter level && level.StorageType == StorageType.ElementId ? level.AsElementId() : levelId;
+            internal set => levelId = value;
+        }
+
         public IList<Parameter> Parameters { get; } = new List<Parameter>();
 
         /// <summary>The view that the element belongs to (a sheet's title block, say); InvalidElementId for a model element.</summary>

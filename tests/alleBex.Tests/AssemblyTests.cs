@@ -37,5 +37,22 @@ namespace alleBex.Tests
             Assert.False(host.Document.ActiveView.IsInTemporaryViewMode(TemporaryViewMode.TemporaryHideIsolate));
             host.Shutdown();
         }
+
+        [Fact]
+        public void AnOwnerLeftWithOnlyAFittingIsDissolved()
+        {
+            string model = Model.Replace("Members='10,11'", "Members='10,16'")
+                .Replace("<Point X='0' Y='0' Z='0' />", "<Point X='0' Y='0' Z='0' /><Connector Id='0' X='0' Y='0' Z='0' Domain='DomainPiping' ConnectedTo='16:0' />")
+                .Replace("<Point X='1' Y='0' Z='0' />", "<Point X='1' Y='0' Z='0' /><Connector Id='0' X='1' Y='0' Z='0' Domain='DomainPiping' ConnectedTo='16:1' />")
+                .Replace("</Model>", "<Element Id='30' Class='Family' Category='Pipe Fittings' Name='Elbow' /><Element Id='31' Class='FamilySymbol' Category='Pipe Fittings' Name='Elbow' Family='30' />" +
+                "<Element Id='16' Class='FamilyInstance' Category='Pipe Fittings' Name='Elbow' Symbol='31' Level='1'><Point X='0.5' Y='0' Z='0' /><Connector Id='0' X='0' Y='0' Z='0' Domain='DomainPiping' /><Connector Id='1' X='1' Y='0' Z='0' Domain='DomainPiping' /></Element></Model>");
+            AddinHost host = HostSession.Start(model);
+            Selection.QueuedPicks.Enqueue(new[] { new ElementId(41) });
+            Selection.QueuedPicks.Enqueue(new[] { 12, 13, 10 }.Select(id => new ElementId(id)).ToArray());
+            Assert.Equal(Result.Succeeded, host.Run("AssemblyMembershipCommand"));
+            Assert.Null(host.Document.GetElement(new ElementId(40)));
+            Assert.Equal(new[] { 10, 12, 13 }, Members(host, 41));
+            host.Shutdown();
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
@@ -16,7 +17,7 @@ namespace alleBex.Tests
             "<Element Id='10' Class='Element' Category='Plumbing Fixtures' Name='Sink'><Point X='0' Y='0' Z='12' />" +
             "<Parameter Name='Level' StorageType='ElementId' Value='1' ReadOnly='false' /><Parameter Name='Elevation from Level' StorageType='Double' Value='12' ReadOnly='false' /></Element>" +
             "<Element Id='11' Class='Element' Category='Plumbing Fixtures' Name='Basin'><Point X='5' Y='0' Z='4' />" +
-            "<Parameter Name='Level' StorageType='ElementId' Value='1' ReadOnly='false' /><Parameter Name='Elevation from Level' StorageType='Double' Value='4' ReadOnly='false' /></Element>" +
+            "<Parameter Name='Level' StorageType='ElementId' Value='2' ReadOnly='false' /><Parameter Name='Elevation from Level' StorageType='Double' Value='-6' ReadOnly='false' /></Element>" +
             "</Model>";
 
         [Fact]
@@ -31,6 +32,7 @@ namespace alleBex.Tests
             Assert.Equal(2, sink.LookupParameter("Elevation from Level").AsDouble());
             Assert.Equal(1, basin.LookupParameter("Level").AsElementId().IntegerValue);
             Assert.Equal(4, basin.LookupParameter("Elevation from Level").AsDouble());
+            Assert.Equal(new[] { "Level 2", "Level 1" }, new[] { sink, basin }.Select(e => host.Document.GetElement(e.LevelId).Name));
             host.Shutdown();
         }
     }
