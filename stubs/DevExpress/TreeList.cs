@@ -217,9 +217,9 @@ namespace DevExpress.XtraTreeList
                     cell.Value = Convert.ToString(nodes[e.RowIndex].GetValue(column));
                 }
             };
-            table.CurrentCellDirtyStateChanged += (s, e) =>
+            table.CellContentClick += (s, e) =>
             {
-                if (table.IsCurrentCellDirty && table.CurrentCell is DataGridViewCheckBoxCell)
+                if (table.CurrentCell is DataGridViewCheckBoxCell)
                 {
                     table.CommitEdit(DataGridViewDataErrorContexts.Commit);
                 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -67,6 +68,21 @@ namespace alleBex.Tests
             }
         };
 
+        /// <summary>Clicks the check boxes of <paramref name="names"/> in the editor's categories, then its OK at once.</summary>
+        private static void ClickCategoriesAndOk(Form form, params string[] names)
+        {
+            var grid = form.Controls.Find("operationTree", true).OfType<TreeList>().Single().Controls.OfType<DataGridView>().Single();
+            foreach (DataGridViewRow row in grid.Rows.Cast<DataGridViewRow>().Where(r => names.Contains(r.Cells[1].Value)))
+            {
+                Rectangle box = grid.GetCellDisplayRectangle(0, row.Index, false);
+                foreach (int message in new[] { 0x201, 0x202 })
+                {
+                    typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { Message.Create(grid.Handle, message, (IntPtr)1, (IntPtr)((box.Y + box.Height / 2) << 16 | (box.X + box.Width / 2))) });
+                }
+            }
+            form.Controls.OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).Single(i => i.Text == "OK").PerformClick();
+        }
+
         [Fact]
         public void AFilterMadeInThePaneSelectsTheElementsThatItMatches()
         {
@@ -78,17 +94,24 @@ namespace alleBex.Tests
                     if (form is SelectionFilterForm2)
                     {
                         form.Controls.Find("nameBox", true).Single().Text = "WALLS";
-                        var categories = (TreeList)form.Controls.Find("operationTree", true).Single();
-                        ((IEnumerable)categories.DataSource).Cast<FilterItem>().Single(i => i.Name == "Walls").IsSelected = true;
                         var rules = (IList)((TreeList)form.Controls.Find("operandTree", true).Single()).DataSource;
                         rules.Add(new SelectionFilterOperation { InputType = SelectionFilterOperand.Level, Value = "Level 1" });
-                        form.DialogResult = DialogResult.OK;
+                        ClickCategoriesAndOk(form, "Walls", "Doors");
+                    }
+                });
+                press("Apply");
+                Assert.Equal(new[] { 11, 20 }, Selected(host));
+                HostSession.CloseDialogs(() => press("Edit"), form =>
+                {
+                    if (form is SelectionFilterForm2)
+                    {
+                        ClickCategoriesAndOk(form, "Doors");
                     }
                 });
                 press("Apply");
             });
             Assert.Equal(new[] { 11 }, Selected(host));
-            Assert.Equal("WALLS", new SelectionFilterSource().Filters.Single().Name);
+            Assert.Equal(new[] { "Walls" }, new SelectionFilterSource().Filters.Single().Categories);
             host.Shutdown();
         }
 
