@@ -74,7 +74,7 @@ namespace alleBex
         /// <summary>The picture of an item that the library has none of: the add-in's placeholder art.</summary>
         internal static Image Picture => picture ?? (picture = Image.FromStream(ResourceLoader.GetEmbededResource("alleBex.Resources.RibbonIcon32.png")));
 
-        /// <summary>The items of the catalog, with their favourite marks and hotkeys as the browser remembers them.</summary>
+        /// <summary>The items of the catalog, with their favourite marks as the items loaded last have them (else as the browser remembers them) and hotkeys as it remembers them.</summary>
         internal static IEnumerable<FamilyContentItem> LoadItems()
         {
             string catalog = System.IO.Path.Combine(Folder, "Catalog.json");
@@ -83,7 +83,7 @@ namespace alleBex
             {
                 item.Path = System.IO.Path.Combine(Folder, item.Path ?? "");
                 item.LibraryName = new DirectoryInfo(Folder).Name;
-                item.IsFavorite = remembered.FavoriteNames.Contains(item.Name);
+                item.IsFavorite = (DashboardForm.ContentItems?.Where(i => i.IsFavorite).Select(i => i.Name) ?? remembered.FavoriteNames).Contains(item.Name);
                 item.Hotkey = remembered.HotKeyBindings.FirstOrDefault(h => h.CompanyName == item.Name)?.HotKeyList;
                 yield return item;
             }

@@ -21,6 +21,7 @@ namespace alleBex.Tests
             FamilyBrowserRememberedData remembered = Revit.FamilyBrowser.RememberedDataFromJSON(Revit.FamilyBrowser.RememberedDataJSONPath);
             remembered.FilterButtonIndex = -1;
             remembered.FavoriteNames = new string[0];
+            DashboardForm.ContentItems = null;
             System.IO.File.Delete(Revit.FamilyBrowser.RememberedDataJSONPath);
         }
 
@@ -67,6 +68,9 @@ namespace alleBex.Tests
             HostSession.CloseDialogs(() => PressRow(browser, "Floor lamp", MouseButtons.Right, 1), form => form.DialogResult = form is DashboardForm ? form.DialogResult : DialogResult.Yes);
             var favourites = Field<CheckButton>(browser, "filterButtonSecond");
             typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(favourites, new object[] { System.EventArgs.Empty });
+            browser.Close();
+            browser = Open(host);
+            Assert.Equal(new[] { "Floor lamp" }, ((System.Collections.IEnumerable)Field<DevExpress.XtraGrid.GridControl>(browser, "gridControl").DataSource).Cast<FamilyContentItem>().Select(i => i.Name));
             browser.Close();
             host.Shutdown();
             Assert.Contains("Floor lamp", System.IO.File.ReadAllText(Revit.FamilyBrowser.RememberedDataJSONPath));
