@@ -73,16 +73,24 @@ namespace alleBex
             return true;
         }
 
-        /// <summary>Moves <paramref name="second"/>'s element so that its connector stands on <paramref name="first"/>; needs an open transaction.</summary>
-        protected bool AlignConnectors(Connector first, Connector second, Document document) =>
-            second.Owner.Location != null && second.Owner.Location.Move(first.Origin - second.Origin);
+        /// <summary>
+        /// Moves <paramref name="second"/>'s element so that its connector stands on <paramref name="first"/>, and turns it
+        /// about there until its connector faces against <paramref name="first"/>; needs an open transaction.
+        /// </summary>
+        protected bool AlignConnectors(Connector first, Connector second, Document document)
+        {
+            XYZ facing = second.CoordinateSystem.BasisZ, against = first.CoordinateSystem.BasisZ.Negate();
+            XYZ axis = facing.CrossProduct(against).IsAlmostEqualTo(XYZ.Zero) ? first.CoordinateSystem.BasisY : facing.CrossProduct(against).Normalize();
+            return second.Owner.Location != null && second.Owner.Location.Move(first.Origin - second.Origin)
+                && second.Owner.Location.Rotate(Line.CreateBound(first.Origin, first.Origin + axis), facing.AngleTo(against));
+        }
 
         /// <summary>What the command's questions are about: the command.</summary>
         protected string DialogSubject => DisplayName;
 
-        /// <summary>The free connector of <paramref name="element"/> that a pick of it at <paramref name="reference"/> takes, in the connectors' domain; null when it has none.</summary>
+        /// <summary>The free connector of <paramref name="element"/> that a pick of it at <paramref name="reference"/> takes, the one nearest the picked point; null when it has none.</summary>
         protected Connector ListOfConnections(UIDocument document, Element element, Reference reference) =>
-            element?.GetOpenConnectors().FirstOrDefault(c => c.Domain == DialogResultProvider.ConnectorDomain);
+            element?.GetOpenConnectors().OrderBy(c => c.Origin.DistanceTo(reference.GlobalPoint)).FirstOrDefault();
 
         /// <summary>Whether the rule can compare the two: both given, in one domain.</summary>
         protected bool AreComparable(Connector first, Connector second) => first != null && second != null && first.Domain == second.Domain;

@@ -37,7 +37,7 @@ namespace alleBex
         /// <summary>Moves the panels so that their centre stands over the sensors' (in one transaction), and finds a free connector of each side.</summary>
         internal void TransformCenterPointOfAccessoryPanels()
         {
-            XYZ sensorsCenter = Center(sensors);
+            XYZ sensorsCenter = sensors.Length > 0 ? Center(sensors) : Center(panels);
             XYZ panelsCenter = Center(panels);
             XYZ move = new XYZ(sensorsCenter.X - panelsCenter.X, sensorsCenter.Y - panelsCenter.Y, 0);
             if (!move.IsAlmostEqualTo(XYZ.Zero))
@@ -49,7 +49,7 @@ namespace alleBex
             PanelConnector = FreeConnectors(panels).FirstOrDefault();
         }
 
-        /// <summary>Wires each sensor to the nearest free panel connector that the rule takes, in one transaction; a sensor without one stops the run.</summary>
+        /// <summary>Wires each sensor to the panels' connector while it is free, else to the nearest free panel connector that the rule takes, in one transaction; a sensor without one stops the run.</summary>
         internal void CreateRunFromSensorToPP()
         {
             ElementQueries.RunInTransaction(document, "Wire the sensors to the panels", () =>
@@ -58,7 +58,7 @@ namespace alleBex
                 {
                     Connector from = SensorConnector != null && SensorConnector.Owner.Id == sensor.Id && !SensorConnector.IsConnected ? SensorConnector : FreeConnectors(new[] { sensor }).FirstOrDefault()
                         ?? throw new CommandException(sensor.Name + ": no free connector.");
-                    Connector to = FreeConnectors(panels).OrderBy(c => c != PanelConnector).ThenBy(c => c.Origin.DistanceTo(from.Origin))
+                    Connector to = PanelConnector != null && !PanelConnector.IsConnected ? PanelConnector : FreeConnectors(panels).OrderBy(c => c.Origin.DistanceTo(from.Origin))
                         .FirstOrDefault(c => matcher.IsSameElement(new Element2(sensor, from), new Element2(c.Owner, c)))
                         ?? throw new CommandException(sensor.Name + ": no free panel connector.");
                     Wire.Create(document, ElementId.InvalidElementId, document.ActiveView?.Id, WiringType.Chamfer, new[] { from.Origin, to.Origin }, from, to);

@@ -135,6 +135,9 @@ namespace alleBex
             { 18844, 1 },   // AutoConnectCommand.IsEnabled: the command is enabled
             { 18848, 1 },   // AutoConnectCommand: the fixture pick's one predicate (slot 0)
             { 18856, 1 },   // AutoConnectCommand: Yes is the missing-connector question's default
+            { 24012, 1 },   // ConnectorHelpers.SortBranches: the trim starts at the last branch (Count less one)
+            { 24024, 0.5 }, // ConnectorHelpers.TrimBranch: the parallel tolerance in degrees (IsParallelOrAntiParallel's own default)
+            { 24032, 1 },   // ConnectorHelpers.TrimBranch: the trim steps down one branch at a time
             { 25100, 1 },   // ElementExtensions.GetEndConnectors: a run with more than one connector has a second end
             { 25104, 1 },   // ElementExtensions.GetEndConnectors: the second end is the next connector by id
             { 25760, 1 },   // ExternalIntegrationConfigView: the second expansion option

@@ -32,6 +32,9 @@ namespace Autodesk.Revit.DB
         public Reference(Element element) { ElementId = element.Id; }
 
         public ElementId ElementId { get; }
+
+        /// <summary>Where the pick met the element (a pick of a point on it), else null.</summary>
+        public XYZ GlobalPoint { get; internal set; }
     }
 
     /// <summary>A category of elements, found in its document by name.</summary>

@@ -536,7 +536,7 @@ namespace Autodesk.Revit.UI.Selection
             {
                 return false;
             }
-            return objectType == ObjectType.Element || filter.AllowReference(new Reference(element), Position(element));
+            return objectType == ObjectType.Element || filter.AllowReference(new Reference(element) { GlobalPoint = Position(element) }, Position(element));
         }
 
         /// <summary>Where a pick meets the element: its point, the middle of its curve, else the origin.</summary>

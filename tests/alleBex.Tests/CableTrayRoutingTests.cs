@@ -18,6 +18,7 @@ namespace alleBex.Tests
             "<Element Id='10' Class='CableTray' Category='Cable Trays' Name='A' Level='1'><Line X0='0' Y0='0' Z0='9' X1='10' Y1='0' Z1='9' /></Element>" +
             "<Element Id='11' Class='CableTray' Category='Cable Trays' Name='B' Level='1'><Line X0='0' Y0='1' Z0='9' X1='12' Y1='1' Z1='9' /></Element>" +
             "<Element Id='12' Class='CableTray' Category='Cable Trays' Name='C' Level='1'><Line X0='14' Y0='2' Z0='9' X1='2' Y1='2' Z1='9' /></Element>" +
+            "<Element Id='13' Class='CableTray' Category='Cable Trays' Name='D' Level='1'><Line X0='0' Y0='6' Z0='9' X1='8' Y1='10' Z1='9' /></Element>" +
             "</Model>";
 
         private static Result Route(AddinHost host, params int[] parts)
@@ -39,9 +40,11 @@ namespace alleBex.Tests
         {
             AddinHost host = HostSession.Start(Model);
             Assert.Equal(Result.Succeeded, Route(host, 10));
-            Assert.Equal(3, new FilteredElementCollector(host.Document).OfClass(typeof(CableTray)).Count());
+            Assert.Equal(4, new FilteredElementCollector(host.Document).OfClass(typeof(CableTray)).Count());
 
-            Assert.Equal(Result.Succeeded, Route(host, 10, 11, 12));
+            // Tray D runs across the others: it is dropped, and gets no new piece.
+            Assert.Equal(Result.Succeeded, Route(host, 10, 11, 12, 13));
+            Assert.Equal(7, new FilteredElementCollector(host.Document).OfClass(typeof(CableTray)).Count());
             foreach (int id in new[] { 10, 11, 12 })
             {
                 // Tray C runs the other way: its free end towards the point is its start, at X 14.
