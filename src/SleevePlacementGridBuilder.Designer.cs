@@ -87,10 +87,11 @@ namespace alleBex
             BandedGridColumn[] sleeveColumns = { sleeveFamilyColumn, sleeveTypeColumn, sleeveHeightColumn, levelsColumn, sleeveNoteColumn, sleeveDepthColumn, sleeveIdColumn, sleeveLevelColumn, sleeveOffsetColumn, sleeveWidthColumn };
             sleeveBandedView.Columns.AddRange(sleeveColumns);
             sleevesTab.Controls.Add(sleeveGrid);
-            // the box-out rules: shown in the grid, edited with the toolbar's button
+            // the box-out rules: a new rule is added in the grid's last row, and edited with the toolbar's button
             boxOutGrid.Dock = DockStyle.Fill;
             boxOutGrid.MainView = boxOutBandedView;
             boxOutBandedView.GridControl = boxOutGrid;
+            boxOutBandedView.OptionsView.NewItemRowPosition = NewItemRowPosition.Bottom;
             BandedGridColumn[] boxOutColumns = { boxOutFamilyColumn, boxOutTypeColumn, boxOutLevelColumn, boxOutOffsetColumn, boxOutRefColumn, boxOutWidthColumn, boxOutHeightColumn, boxOutDepthColumn, boxOutNoteColumn, boxOutIdColumn };
             boxOutBandedView.Columns.AddRange(boxOutColumns);
             foreach (BandedGridColumn[] columns in new[] { sleeveColumns, boxOutColumns })

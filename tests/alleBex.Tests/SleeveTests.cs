@@ -1,10 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using DevExpress.XtraEditors;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.BandedGrid;
+using DevExpress.XtraTab;
 using alleBex.Core.Revit.Framework;
 using alleBex.Core.Revit.Sleeves;
 using alleBex.Core.Revit.Sleeves.Forms;
@@ -132,18 +136,47 @@ namespace alleBex.Tests
             host.Shutdown();
         }
 
+        private static T Field<T>(Form form, string name) => (T)typeof(SleevePlacementGridBuilder).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+
+        private static BoxOutPlacementDefinition FocusedBoxOutRule(Form form) => (BoxOutPlacementDefinition)Field<BandedGridView>(form, "boxOutBandedView").GetFocusedRow();
+
+        /// <summary>Opens the box-out tab and clicks its grid's new-item row, as a user adds a rule.</summary>
+        private static void ClickNewBoxOutRow(Form form)
+        {
+            Field<XtraTabControl>(form, "tabControl").SelectedTabPage = Field<XtraTabPage>(form, "boxOutTab");
+            DataGridView table = Field<GridControl>(form, "boxOutGrid").Controls.OfType<DataGridView>().Single();
+            typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(table, new object[] { new DataGridViewCellEventArgs(0, table.Rows.Count - 1) });
+        }
+
         [Fact]
         public void TheEditorStoresTheRulesInTheDocumentAndAsksBeforeReplacingThem()
         {
             AddinHost host = HostSession.Start(Model);
-            Assert.Equal(1, HostSession.CloseDialogs(() => Assert.Equal(Result.Succeeded, host.Run("SleeveConfigurationCommand")), form =>
+            SleevesConfigurationData rules = Rules();
+            rules.BoxOutSleevesPlacementDefinition.Clear();
+            // The sleeve rule is loaded; two box-out rules are made in the box-out grid's last row, a step a tick.
+            var steps = new Queue<System.Action<Form>>(new System.Action<Form>[]
             {
-                ((IConfigurable<SleevesConfigurationData>)form).Configuration = Rules();
-                form.AcceptButton.PerformClick();
-            }));
+                f =>
+                {
+                    ((IConfigurable<SleevesConfigurationData>)f).Configuration = rules;
+                    ClickNewBoxOutRow(f);
+                },
+                f =>
+                {
+                    FocusedBoxOutRule(f).RuleName = "Round";
+                    ClickNewBoxOutRow(f);
+                },
+                f =>
+                {
+                    FocusedBoxOutRule(f).RuleName = "Drill";
+                    f.AcceptButton.PerformClick();
+                }
+            });
+            HostSession.CloseDialogs(() => Assert.Equal(Result.Succeeded, host.Run("SleeveConfigurationCommand")), form => steps.Dequeue()(form));
             SleevesConfigurationData stored = host.Document.LoadConfiguration<SleevesConfigurationData>();
             Assert.Equal("Round", stored.SleevesPlacementDefinition.Single().BoxOutRuleName);
-            Assert.Equal("Pipe Sleeve", stored.BoxOutSleevesPlacementDefinition.Single().FamilyName);
+            Assert.Equal(new[] { "Round", "Drill" }, stored.BoxOutSleevesPlacementDefinition.Select(r => r.RuleName));
 
             // With rules stored, the command asks first; closing the question keeps them.
             Assert.Equal(1, HostSession.CloseDialogs(() => Assert.Equal(Result.Cancelled, host.Run("SleeveConfigurationCommand"))));
