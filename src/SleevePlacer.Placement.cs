@@ -85,26 +85,28 @@ namespace alleBex
         private static bool IsBoxOutValid(BoxOutPlacementDefinition definition) => definition.StatusInfo.Message == null;
 
         /// <summary>
-        /// Turns each run into the placement items of the first rule whose run filter it passes, through the hosts
-        /// that the rule's host filter matches (all hosts without one); a run that no rule takes gets none.
+        /// Turns each run into the placement items, through each host, of the first rule whose run filter the run passes
+        /// and whose host filter matches the host (none matches all); a run and host that no rule takes get none.
         /// </summary>
         private void ConfigureSleeve(ParameterBuilder progress, Element[] runs, Element[] hosts, SleevesConfigurationData configuration, List<SleevePlacementItem> placements)
         {
             for (int i = 0; i < runs.Length; i++)
             {
                 progress.SetProgress(i, runs[i].Name);
-                SleevePlacementDefinition rule = FindRule(configuration, runs[i]);
-                if (rule != null)
+                foreach (Element host in hosts)
                 {
-                    WallThickness[] walls = hosts.Where(h => rule.HostSelectionFilter == null || rule.HostSelectionFilter.Match(h.Document).Contains(h.Id)).Select(h => new WallThickness(h)).ToArray();
-                    placements.AddRange(GetSleeveTypes(rule, runs[i], walls));
+                    SleevePlacementDefinition rule = FindRule(configuration, runs[i], host);
+                    if (rule != null)
+                    {
+                        placements.AddRange(GetSleeveTypes(rule, runs[i], new[] { new WallThickness(host) }));
+                    }
                 }
             }
         }
 
-        /// <summary>The first rule whose run filter <paramref name="run"/> passes; null when none does.</summary>
-        internal static SleevePlacementDefinition FindRule(SleevesConfigurationData configuration, Element run) =>
-            configuration.SleevesPlacementDefinition.FirstOrDefault(d => EvaluatePlacementFilter(d, IsAnyElement, run));
+        /// <summary>The first rule whose run filter <paramref name="run"/> passes and whose host filter matches <paramref name="host"/>; null when none does.</summary>
+        internal static SleevePlacementDefinition FindRule(SleevesConfigurationData configuration, Element run, Element host) =>
+            configuration.SleevesPlacementDefinition.FirstOrDefault(d => EvaluatePlacementFilter(d, IsAnyElement, run) && (d.HostSelectionFilter == null || d.HostSelectionFilter.Match(host.Document).Contains(host.Id)));
 
         /// <summary>
         /// Where <paramref name="run"/> goes through each of <paramref name="walls"/>: the middle of its way between the

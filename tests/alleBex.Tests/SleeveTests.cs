@@ -10,6 +10,7 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.BandedGrid;
 using DevExpress.XtraTab;
 using alleBex.Core.Revit.Framework;
+using alleBex.Core.Revit.SelectionFilter;
 using alleBex.Core.Revit.Sleeves;
 using alleBex.Core.Revit.Sleeves.Forms;
 using Host;
@@ -119,10 +120,14 @@ namespace alleBex.Tests
             AddinHost host = HostSession.Start(Model);
             Assert.Equal(1, HostSession.CloseDialogs(() => Assert.Equal(Result.Cancelled, host.Run("PlaceSleevesByRulesCommand"))));
 
-            host.Document.StoreInDocument(Rules());
+            // A first rule for floors, whose box-out rule widens by a foot; the walls fall to the second.
+            SleevesConfigurationData rules = Rules();
+            rules.SleevesPlacementDefinition.Insert(0, new SleevePlacementDefinition { SleeveFamilyName = "Pipe Sleeve", SleeveFamilyType = "Standard", SleeveFamilyFilePath = "Pipe Sleeve.rfa", BoxOutRuleName = "Drill", HostSelectionFilter = new SelectionFilter { Categories = { "Floors" } } });
+            rules.BoxOutSleevesPlacementDefinition.Add(new BoxOutPlacementDefinition { RuleName = "Drill", FamilyName = "Pipe Sleeve", FamilyType = "Standard", IncrementWidthValue = 1 });
+            host.Document.StoreInDocument(rules);
             Assert.Equal(Result.Succeeded, Place(host, "PlaceSleevesByRulesCommand", new[] { 10, 11, 12 }, new[] { 20, 21, 22 }, CloseModal));
             Assert.Equal(2, Sleeves(host, 20).Length);
-            Assert.Single(Sleeves(host, 22));
+            Assert.Equal(0.2 + 1, Value(Sleeves(host, 22).Single(), "Width"), 6);
             FamilyInstance insulated = Sleeves(host, 21).Single(s => ((LocationPoint)s.Location).Point.Y == 0);
             Assert.Equal(0.75, Value(insulated, "Length"), 6);
             // The run's 0.25 ft, its insulation on both sides, and the rule's half-foot increment.

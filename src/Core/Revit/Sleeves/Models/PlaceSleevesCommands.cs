@@ -35,8 +35,8 @@ namespace alleBex.Core.Revit.Sleeves.Models
         {
             SleeveInstance[] placements = hostAndRunIds.SelectMany(ids =>
             {
-                Element run = document.GetElement(ids[1]);
-                return SleevePlacer.GetSleeveTypes(manual == null ? SleevePlacer.FindRule(configuration, run) : null, run, new[] { new WallThickness(document.GetElement(ids[0])) });
+                Element run = document.GetElement(ids[1]), host = document.GetElement(ids[0]);
+                return SleevePlacer.GetSleeveTypes(manual == null ? SleevePlacer.FindRule(configuration, run, host) : null, run, new[] { new WallThickness(host) });
             }).ToArray<SleeveInstance>();
             if (manual != null && !combine)
             {
