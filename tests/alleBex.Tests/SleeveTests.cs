@@ -1,11 +1,16 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using DevExpress.XtraEditors;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.BandedGrid;
+using DevExpress.XtraTab;
 using alleBex.Core.Revit.Framework;
+using alleBex.Core.Revit.SelectionFilter;
 using alleBex.Core.Revit.Sleeves;
 using alleBex.Core.Revit.Sleeves.Forms;
 using Host;
@@ -115,10 +120,14 @@ namespace alleBex.Tests
             AddinHost host = HostSession.Start(Model);
             Assert.Equal(1, HostSession.CloseDialogs(() => Assert.Equal(Result.Cancelled, host.Run("PlaceSleevesByRulesCommand"))));
 
-            host.Document.StoreInDocument(Rules());
+            // A first rule for floors, whose box-out rule widens by a foot; the walls fall to the second.
+            SleevesConfigurationData rules = Rules();
+            rules.SleevesPlacementDefinition.Insert(0, new SleevePlacementDefinition { SleeveFamilyName = "Pipe Sleeve", SleeveFamilyType = "Standard", SleeveFamilyFilePath = "Pipe Sleeve.rfa", BoxOutRuleName = "Drill", HostSelectionFilter = new SelectionFilter { Categories = { "Floors" } } });
+            rules.BoxOutSleevesPlacementDefinition.Add(new BoxOutPlacementDefinition { RuleName = "Drill", FamilyName = "Pipe Sleeve", FamilyType = "Standard", IncrementWidthValue = 1 });
+            host.Document.StoreInDocument(rules);
             Assert.Equal(Result.Succeeded, Place(host, "PlaceSleevesByRulesCommand", new[] { 10, 11, 12 }, new[] { 20, 21, 22 }, CloseModal));
             Assert.Equal(2, Sleeves(host, 20).Length);
-            Assert.Single(Sleeves(host, 22));
+            Assert.Equal(0.2 + 1, Value(Sleeves(host, 22).Single(), "Width"), 6);
             FamilyInstance insulated = Sleeves(host, 21).Single(s => ((LocationPoint)s.Location).Point.Y == 0);
             Assert.Equal(0.75, Value(insulated, "Length"), 6);
             // The run's 0.25 ft, its insulation on both sides, and the rule's half-foot increment.
@@ -132,18 +141,47 @@ namespace alleBex.Tests
             host.Shutdown();
         }
 
+        private static T Field<T>(Form form, string name) => (T)typeof(SleevePlacementGridBuilder).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+
+        private static BoxOutPlacementDefinition FocusedBoxOutRule(Form form) => (BoxOutPlacementDefinition)Field<BandedGridView>(form, "boxOutBandedView").GetFocusedRow();
+
+        /// <summary>Opens the box-out tab and clicks its grid's new-item row, as a user adds a rule.</summary>
+        private static void ClickNewBoxOutRow(Form form)
+        {
+            Field<XtraTabControl>(form, "tabControl").SelectedTabPage = Field<XtraTabPage>(form, "boxOutTab");
+            DataGridView table = Field<GridControl>(form, "boxOutGrid").Controls.OfType<DataGridView>().Single();
+            typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(table, new object[] { new DataGridViewCellEventArgs(0, table.Rows.Count - 1) });
+        }
+
         [Fact]
         public void TheEditorStoresTheRulesInTheDocumentAndAsksBeforeReplacingThem()
         {
             AddinHost host = HostSession.Start(Model);
-            Assert.Equal(1, HostSession.CloseDialogs(() => Assert.Equal(Result.Succeeded, host.Run("SleeveConfigurationCommand")), form =>
+            SleevesConfigurationData rules = Rules();
+            rules.BoxOutSleevesPlacementDefinition.Clear();
+            // The sleeve rule is loaded; two box-out rules are made in the box-out grid's last row, a step a tick.
+            var steps = new Queue<System.Action<Form>>(new System.Action<Form>[]
             {
-                ((IConfigurable<SleevesConfigurationData>)form).Configuration = Rules();
-                form.AcceptButton.PerformClick();
-            }));
+                f =>
+                {
+                    ((IConfigurable<SleevesConfigurationData>)f).Configuration = rules;
+                    ClickNewBoxOutRow(f);
+                },
+                f =>
+                {
+                    FocusedBoxOutRule(f).RuleName = "Round";
+                    ClickNewBoxOutRow(f);
+                },
+                f =>
+                {
+                    FocusedBoxOutRule(f).RuleName = "Drill";
+                    f.AcceptButton.PerformClick();
+                }
+            });
+            HostSession.CloseDialogs(() => Assert.Equal(Result.Succeeded, host.Run("SleeveConfigurationCommand")), form => steps.Dequeue()(form));
             SleevesConfigurationData stored = host.Document.LoadConfiguration<SleevesConfigurationData>();
             Assert.Equal("Round", stored.SleevesPlacementDefinition.Single().BoxOutRuleName);
-            Assert.Equal("Pipe Sleeve", stored.BoxOutSleevesPlacementDefinition.Single().FamilyName);
+            Assert.Equal(new[] { "Round", "Drill" }, stored.BoxOutSleevesPlacementDefinition.Select(r => r.RuleName));
 
             // With rules stored, the command asks first; closing the question keeps them.
             Assert.Equal(1, HostSession.CloseDialogs(() => Assert.Equal(Result.Cancelled, host.Run("SleeveConfigurationCommand"))));
