@@ -24,8 +24,8 @@ namespace alleBex
             Generator = new ParameterSheetGenerator(configuration.FirstNumber, configuration.TitleBlock, configuration.GenerateSheets, configuration.OpenSheets);
         }
 
-        /// <summary>The parameter that holds an element's package number, as the last processor's configuration names it.</summary>
-        internal static string PackageParameter { get; private set; } = new SpoolGenerationData().PackageParameter;
+        /// <summary>The parameter that holds an element's package number, as the configuration read last names it.</summary>
+        internal static string PackageParameter { get; set; } = new SpoolGenerationData().PackageParameter;
 
         /// <summary>What numbers the packages, and what the packages' sheets are.</summary>
         internal SheetGeneratorBase Generator { get; }
@@ -178,6 +178,7 @@ namespace alleBex
         /// <summary>Makes <paramref name="picked"/> the package's elements; an assembly counts as its members.</summary>
         internal void AddElements(IEnumerable<Element> picked)
         {
+            elements.Clear();
             foreach (Element element in picked.SelectMany(e => e is AssemblyInstance assembly ? ElementQueries.GetMemberElements(assembly).Prepend(assembly) : new[] { e }))
             {
                 if (!elements.Contains(element))

@@ -6,6 +6,7 @@ using System.Diagnostics;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.Attributes;
+using alleBex.Core.Revit.Spooling;
 
 namespace alleBex
 {
@@ -25,6 +26,7 @@ namespace alleBex
         {
             UIDocument uiDocument = commandData.Application.ActiveUIDocument;
             Document document = uiDocument.Document;
+            PreFabPackageProcessor.PackageParameter = ConfigurationHelper.LoadConfiguration<SpoolGenerationData>(document).PackageParameter;
 
             string packageName = null;
             Predicate<Element>[] packageFilters = PredicateArrayFactory.CreateArray(IntConstants.GetValue(5632));

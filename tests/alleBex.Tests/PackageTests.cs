@@ -2,6 +2,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
+using alleBex.Core.Revit.Spooling;
 using Host;
 using Xunit;
 
@@ -20,7 +21,7 @@ namespace alleBex.Tests
             "<Element Id='40' Class='AssemblyInstance' Category='Assemblies' Name='Riser' Members='13,14' />" +
             "</Model>";
 
-        private static string Package(AddinHost host, int id) => host.Document.GetElement(new ElementId(id)).LookupParameter("Package").AsString();
+        private static string Package(AddinHost host, int id, string parameter = "Package") => host.Document.GetElement(new ElementId(id)).LookupParameter(parameter).AsString();
 
         /// <summary>Makes P-001 of 10 and 11, and P-002 of the assembly's members, by picking; the third pick is cancelled.</summary>
         private static AddinHost Packaged()
@@ -43,16 +44,28 @@ namespace alleBex.Tests
         }
 
         [Fact]
-        public void AnElementMovesFromOnePackageToAnotherAndACancelledPickChangesNothing()
+        public void AnElementLeavesItsPackageAnotherMovesInAndACancelledPickChangesNothing()
         {
             AddinHost host = Packaged();
             Result result = Result.Failed;
             Assert.Equal(1, HostSession.CloseDialogs(() => result = host.Run("SheetGroupCommand")));
             Assert.Equal(Result.Cancelled, result);
             Selection.QueuedPicks.Enqueue(new[] { new ElementId(13) });
-            Selection.QueuedPicks.Enqueue(new[] { new ElementId(13), new ElementId(14), new ElementId(11) });
+            Selection.QueuedPicks.Enqueue(new[] { new ElementId(14), new ElementId(11) });
             Assert.Equal(Result.Succeeded, host.Run("SheetGroupCommand"));
-            Assert.Equal(new[] { "P-001", "P-002", "P-002", "P-002" }, new[] { 10, 11, 13, 14 }.Select(id => Package(host, id)));
+            Assert.Equal(new[] { "P-001", "P-002", "", "P-002" }, new[] { 10, 11, 13, 14 }.Select(id => Package(host, id)));
+            host.Shutdown();
+        }
+
+        [Fact]
+        public void ThePackageEditReadsTheParameterThatTheDocumentsConfigurationNames()
+        {
+            AddinHost host = HostSession.Start(Model.Replace("'Package' StorageType='String' Value=''", "'Spool Package' StorageType='String' Value='P-004'"));
+            host.Document.StoreInDocument(new SpoolGenerationData { PackageParameter = "Spool Package" });
+            Selection.QueuedPicks.Enqueue(new[] { new ElementId(13) });
+            Selection.QueuedPicks.Enqueue(new[] { new ElementId(13), new ElementId(14) });
+            Assert.Equal(Result.Succeeded, host.Run("SheetGroupCommand"));
+            Assert.Equal(new[] { "", "", "P-004", "P-004" }, new[] { 10, 11, 13, 14 }.Select(id => Package(host, id, "Spool Package")));
             host.Shutdown();
         }
 
