@@ -80,7 +80,7 @@ namespace alleBex
             descriptors[column] = new ColumnDescriptor(column)
             {
                 BindingGetter = row => accessors.Getter((T)row),
-                BindingSetter = (row, value) => accessors.Setter((T)row, value is V typed ? typed : (V)Convert.ChangeType(value, typeof(V), System.Globalization.CultureInfo.CurrentCulture)),
+                BindingSetter = (row, value) => accessors.Setter((T)row, value is V typed ? typed : typeof(V).IsEnum ? (V)Enum.Parse(typeof(V), value.ToString()) : (V)Convert.ChangeType(value, typeof(V), System.Globalization.CultureInfo.CurrentCulture)),
                 ReadOnlyPredicate = readOnlyPredicate,
                 ColumnEditorFunction = columnEditorFunction,
                 IsOrdered = isOrdered,

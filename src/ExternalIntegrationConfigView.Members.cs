@@ -60,6 +60,7 @@ namespace alleBex
         /// <summary>Shows the columns of the integration at <paramref name="rowHandle"/>, and the column names that its list offers.</summary>
         private void UpdateFieldChoicePickList(int rowHandle)
         {
+            bandedGridView.UpdateCurrentRow();
             Definition = gridView.GetRow(rowHandle) as ExternalIntegrationDefinition;
             BindFieldDefinitions(Definition ?? new ExternalIntegrationDefinition());
             fieldChoices = Definition != null && ExternalIntegrationHelper.GetFieldChoicesUIDictionary().TryGetValue(Definition.ColumnNameSelectionList ?? "", out string[] names) ? names : new string[0];

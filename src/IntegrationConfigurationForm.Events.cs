@@ -307,6 +307,7 @@ namespace alleBex {
             // from the field grid.
             UpdateEditState(IntConstants.Value(25996) != 0);
             RefreshRowCount(RowObjectReader.Invoke(gridView));
+            UpdateFieldChoicePickList(gridView.FocusedRowHandle);
         }
     }
 }

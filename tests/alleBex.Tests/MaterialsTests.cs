@@ -48,6 +48,25 @@ namespace alleBex.Tests
         public void BehindTheCheckAModelsElementsAreCollectedAndUploadedInBatches()
         {
             AddinHost host = HostSession.Start(PipesModel);
+            bool typed = false;
+            HostSession.CloseDialogs(() => host.Document.ShowConfigurationDialog<ProjectConfigurationData>(), f =>
+            {
+                if (typed = !typed)
+                {
+                    Field<Control>(f, "projectIdEdit").Text = "7";
+                    TextBox systems = Field<TextBox>(f, "extensionsEdit");
+                    systems.Text = "Pipes";
+                    // Enter, as the message loop offers it to the dialog before the box; the box then starts a line.
+                    Message enter = Message.Create(systems.Handle, 0x100, (IntPtr)Keys.Enter, IntPtr.Zero);
+                    systems.PreProcessMessage(ref enter);
+                    systems.AppendText(Environment.NewLine + "Pipe Fittings");
+                }
+                else
+                {
+                    f.AcceptButton.PerformClick();
+                }
+            });
+            Assert.Equal(new[] { "Pipes", "Pipe Fittings" }, host.Document.LoadConfiguration<ProjectConfigurationData>().BuildingSystemExtensions);
             var projects = new Dictionary<int, Dictionary<string, List<string>>> { [7] = new Dictionary<string, List<string>> { ["Floor"] = new List<string> { "L1" } } };
             using (var service = new MaterialsServer("http://127.0.0.1:8732/", projects))
             {
@@ -70,7 +89,7 @@ namespace alleBex.Tests
             host.Shutdown();
         }
 
-        private static T Field<T>(Form form, string name) => (T)typeof(ExternalIntegrationConfigView).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+        private static T Field<T>(Form form, string name) => (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
 
         /// <summary>Clicks the new-item row of the grid <paramref name="name"/>, as a user adds a row.</summary>
         private static void ClickNewRow(Form form, string name)
@@ -89,6 +108,15 @@ namespace alleBex.Tests
             {
                 Field<GridView>(form, view).SetRowCellValue(row, Field<GridColumn>(form, column), value);
             }
+        }
+
+        /// <summary>Types <paramref name="text"/> into a cell of the grid <paramref name="name"/> through the cell's editor, as a user does; the editor stays open.</summary>
+        private static void Type(Form form, string name, int row, string column, string text)
+        {
+            DataGridView table = Field<GridControl>(form, name).Controls.OfType<DataGridView>().Single();
+            table.CurrentCell = table[table.Columns.Cast<DataGridViewColumn>().Single(c => c.Tag == Field<GridColumn>(form, column)).Index, row];
+            table.BeginEdit(true);
+            table.EditingControl.Text = text;
         }
 
         [Fact]
@@ -118,11 +146,15 @@ namespace alleBex.Tests
                 (f => Field<GridView>(f, "gridView").RowCount == 2, f =>
                 {
                     Write(f, "gridView", 1, ("nameColumn", "Export"), ("validatedColumn", "Nowhere"));
+                    Type(f, "definitionsGridControl", 1, "directionColumn", "Import");
+                    Type(f, "definitionsGridControl", 1, "selectionScopeColumn", "Model");
                     Navigate(f, "+");
                 }),
                 (f => Field<GridView>(f, "bandedGridView").RowCount == 1, f =>
                 {
-                    Write(f, "bandedGridView", 0, ("columnNameColumn", "Mark"));
+                    Type(f, "fieldsGridControl", 0, "columnNameColumn", "Mark");
+                    Field<GridView>(f, "gridView").FocusedRowHandle = 0;
+                    Field<GridView>(f, "gridView").FocusedRowHandle = 1;
                     DataGridView table = Field<GridControl>(f, "definitionsGridControl").Controls.OfType<DataGridView>().Single();
                     DataGridViewColumn list = table.Columns.Cast<DataGridViewColumn>().Single(c => c.HeaderText == "Column list");
                     table.CellFormatting += (s, e) => listColour = e.ColumnIndex == list.Index && e.RowIndex == 1 ? e.CellStyle.BackColor : listColour;
@@ -143,6 +175,10 @@ namespace alleBex.Tests
             Assert.Equal(new[] { "Takeoff", "Export" }, stored.Select(d => d.Name));
             Assert.Equal(new[] { ("Length", 1) }, stored[0].ToolFields.Select(t => (t.ColumnName, t.FieldOrderId)));
             Assert.Equal(new[] { "Mark" }, stored[1].ToolFields.Select(t => t.ColumnName));
+            Assert.Equal((IntegrationDirection.Import, SelectionScope.Model), (stored[1].Direction, stored[1].SelectionScope));
+            int shown = -1;
+            HostSession.CloseDialogs(() => host.Run("ExternalIntegrationConfigurationCommand"), f => { shown = Field<GridView>(f, "bandedGridView").RowCount; f.Close(); });
+            Assert.Equal(1, shown);
             host.Shutdown();
         }
     }

@@ -18,7 +18,7 @@ namespace alleBex.Toolset.DesignSync
     internal class DefaultConfiguration : SelectionFilterFormBase, IConfigurable<ProjectConfigurationData>, IDocumentSource
     {
         private readonly TextEdit projectIdEdit = new TextEdit { Location = new Point(160, 10), Size = new Size(200, 22) };
-        private readonly TextBox extensionsEdit = new TextBox { Multiline = true, Location = new Point(160, 40), Size = new Size(200, 90), ScrollBars = ScrollBars.Vertical };
+        private readonly TextBox extensionsEdit = new TextBox { Multiline = true, AcceptsReturn = true, Location = new Point(160, 40), Size = new Size(200, 90), ScrollBars = ScrollBars.Vertical };
         private readonly CheckedListBoxControl categoriesList = new CheckedListBoxControl { Location = new Point(160, 140), Size = new Size(200, 110), CheckOnClick = true };
         private ProjectConfigurationData configuration = new ProjectConfigurationData();
 
