@@ -116,7 +116,7 @@ namespace alleBex
             Transform takeoffFittingTransform = takeoffFitting.GetTransform();
             double distance = takeoffFittingTransform.Origin.DistanceTo(locationPoint);
 
-            if (distance > 0.00131233595800524934 && distance < 0.000751968503937)
+            if (distance < 0.00131233595800524934 && distance > 0.000751968503937)
             {
                 XYZ originToLocalOriginDirection = (takeoffFittingTransform.Origin - midPointEndPoints).Normalize();
                 ElementTransformUtils.RotateElement(takeoffFitting.Document, takeoffFitting.Id, Line.CreateBound(midPointEndPoints, midPointEndPoints + originToLocalOriginDirection), distance);

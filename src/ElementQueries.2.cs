@@ -309,7 +309,7 @@ namespace alleBex
 
             // The cross product vanishes for parallel and anti-parallel vectors alike, so both
             // count as aligned. Negating the first vector does not change that.
-            return AreAlmostEqual((XYZ.Zero - first).CrossProduct(second).Normalize(), XYZ.Zero);
+            return AreAlmostEqual((XYZ.Zero - first).CrossProduct(second), XYZ.Zero);
         }
 
         /// <summary>

@@ -121,7 +121,7 @@ namespace alleBex
                 linkInstance = linked.FirstOrDefault(IsSameDocument).Item1;
             }
 
-            foreach (var geometryObject in element.get_Geometry(options))
+            foreach (var geometryObject in element.get_Geometry(options) ?? Enumerable.Empty<GeometryObject>())
             {
                 if (!(geometryObject is Solid solid)) continue;
 
