@@ -53,11 +53,11 @@ namespace alleBex
         public BuiltInParameter OffsetParam { get; private set; }
 
         /// <summary>
-        /// Counts as linked when the element has no offset parameter, its definition is not
-        /// internal, or the parameter is shown.
+        /// Counts as linked when the element has the offset parameter and that parameter's
+        /// definition is not internal or is shown.
         /// </summary>
         public bool IsLevelLinked
-            => this.Element.GetParameter(this.OffsetParam)?.Definition is InternalDefinition def ? def.Visible : true;
+            => this.Element.GetParameter(this.OffsetParam) is Parameter offset && (offset.Definition is InternalDefinition def ? def.Visible : true);
 
         public bool TransformToZero { get; set; }
 

@@ -111,6 +111,7 @@ namespace alleBex
                   else
                   {
                      MessageBoxPresenter.ShowWarning(ResourceStrings.GetString(10028), ResourceStrings.GetString(1889));
+                     pickedElement = null;
                   }
                }
 

@@ -19,6 +19,7 @@ namespace alleBex.Tests
             "<Element Id='10' Class='Pipe' Category='Pipes' Name='Reference' Level='1' Diameter='0.5'><Line X0='0' Y0='0' Z0='10' X1='20' Y1='0' Z1='10' /></Element>" +
             "<Element Id='11' Class='Pipe' Category='Pipes' Name='North' Level='1' Diameter='0.25'><Line X0='0' Y0='3' Z0='12' X1='20' Y1='3' Z1='12' /></Element>" +
             "<Element Id='12' Class='Pipe' Category='Pipes' Name='South' Level='1' Diameter='0.3333'><Line X0='2' Y0='-2' Z0='8' X1='18' Y1='-2' Z1='8' /></Element>" +
+            "<Element Id='13' Class='Pipe' Category='Pipes' Name='Across' Level='1' Diameter='0.25'><Line X0='10' Y0='-5' Z0='9' X1='10' Y1='5' Z1='9' /></Element>" +
             "<Element Id='20' Class='ReferencePlane' Name='Ceiling' Origin='0,2,9' Normal='0,0.5,1' />" +
             "</Model>";
 
@@ -79,6 +80,17 @@ namespace alleBex.Tests
             host = HostSession.Start(Model);
             Align(host, "<RunElevationAlignment>false</RunElevationAlignment>" + edgeToEdge);
             Assert.True(Start(host, 11).IsAlmostEqualTo(new XYZ(0, 1, 12)));
+            host.Shutdown();
+        }
+
+        [Fact]
+        public void WithoutAReferencePickAPickThatRunsAcrossIsAskedAgainAndTheNewPicksFirstRunLeads()
+        {
+            AddinHost host = HostSession.Start(Model);
+            Selection.QueuedPicks.Enqueue(new[] { new ElementId(13), new ElementId(10) });
+            Selection.QueuedPicks.Enqueue(new[] { new ElementId(11), new ElementId(12) });
+            Align(host, "<AlignmentBasis>Offset</AlignmentBasis><OffsetValue>5</OffsetValue><RunHorizontalSpacing>false</RunHorizontalSpacing>");
+            Assert.True(Start(host, 11).IsAlmostEqualTo(new XYZ(0, 3, 5)));
             host.Shutdown();
         }
 

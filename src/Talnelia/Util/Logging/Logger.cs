@@ -47,9 +47,9 @@ namespace Talnelia.Util.Logging
         /// <param name="type"></param>
         public Logger( Type type )
         {            
-            // When this check fails, the constructor returns early and Log stays as the
-            // NullLogAppender from its initializer, without any error.
-            if ( !type.IsOfInterface<ILog>() ) return;
+            // A type that is itself a log (implements ILog) gets no logger: the constructor returns
+            // early and Log stays as the NullLogAppender from its initializer, without any error.
+            if ( type.IsOfInterface<ILog>() ) return;
             // log4net names this logger after the type's full name, so config entries must use
             // that name to apply.
             Log = LogManager.GetLogger( type );

@@ -54,16 +54,16 @@ namespace Talnelia.Autodesk.Revit.PartAtom
     public class Part
     {
         string name;
-        XElement typeParameters;
+        XElement[] typeParameters;
 
         [System.Xml.Serialization.XmlElementAttribute("title")]
         public string Name { get => name; set => name = value; }
         /// <summary>
-        /// Receives child elements not bound to title, without mapping them to typed members. Type
+        /// Receives each child element not bound to title, without mapping them to typed members. Type
         /// parameters are read from this raw XML.
         /// </summary>
         [System.Xml.Serialization.XmlAnyElementAttribute()]
-        public XElement TypeParameters { get => typeParameters; set => typeParameters = value; }
+        public XElement[] TypeParameters { get => typeParameters; set => typeParameters = value; }
     }
 
     [System.Xml.Serialization.XmlRootAttribute(ElementName = "family")]
@@ -149,15 +149,15 @@ namespace Talnelia.Autodesk.Revit.PartAtom
     public class FamilyParameterGroup
     {
         string title;
-        XElement familyParameters;
+        XElement[] familyParameters;
 
         [System.Xml.Serialization.XmlElementAttribute("title")]
         public string Title { get => title; set => title = value; }
         /// <summary>
-        /// Holds the group's parameter elements as raw XML next to the typed title.
+        /// Holds each of the group's parameter elements as raw XML next to the typed title.
         /// </summary>
         [System.Xml.Serialization.XmlAnyElementAttribute()]
-        public XElement FamilyParameters { get => familyParameters; set => familyParameters = value; }
+        public XElement[] FamilyParameters { get => familyParameters; set => familyParameters = value; }
 
     }
 
