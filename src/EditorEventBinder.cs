@@ -303,7 +303,7 @@ namespace alleBex
                 panel.Height = AnchorControl.Height;
                 panel.Top = AnchorControl.Top;
                 formSize = InputBoxForm.Size;
-                panel.Left = formSize.Height / IntConstants.Get(87092);
+                panel.Left = formSize.Width / IntConstants.Get(87092);
                 formControls.Add(panel);
             }
         }

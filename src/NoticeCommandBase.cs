@@ -101,6 +101,7 @@ namespace alleBex
                 timer.Interval = InstanceHolder12710.Invoke(ActiveDocumentProvider.Get()).FirstKeyListenTime;
 
                 timer.Tick += (s, e) => xtraForm.Close();
+                xtraForm.FormClosed += (s, e) => timer.Dispose();
                 xtraForm.Shown += (s, e) => timer.Start();
                 xtraForm.KeyPreview = true;
                 xtraForm.KeyDown += (s, e) =>

@@ -178,7 +178,10 @@ namespace alleBex.Core.Revit.UI
 			// equal a definition's Name.
 			string text = e.Item.ToString();
 			Color color = this.GetStatusColor(text);
-			e.Graphics.FillRectangle(new SolidBrush(color), e.Bounds);
+			using (SolidBrush brush = new SolidBrush(color))
+			{
+				e.Graphics.FillRectangle(brush, e.Bounds);
+			}
 			Font font = e.Appearance.Font;
 			if (e.State.HasFlag(DrawItemState.Selected))
 			{
