@@ -198,7 +198,7 @@ namespace alleBex
 		{
 			// Return the full path with exactly one trailing separator. For example, "C:\A"
 			// becomes "C:\A\", and "C:\A\" stays the same.
-			return Path.GetFullPath(path) + (path.EndsWith(Path.DirectorySeparatorChar.ToString()) ? "" : Path.DirectorySeparatorChar.ToString());
+			return Path.GetFullPath(path).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 		}
 
 		private class ModelFile
@@ -299,12 +299,18 @@ namespace alleBex
 					if (model.IsRevitFile)
 					{
 						UIDocument uidocument = this.commandData.Application.OpenAndActivateDocument(model.FullPath);
-						uidocument.Document.SaveAs(targetPath, this.saveOptions);
-						// Reactivate the starting document so the opened model is no longer
-						// active, since Revit cannot close the active document. This is why
-						// Execute requires that document to have a path.
-						UIDocument uidocument2 = this.commandData.Application.OpenAndActivateDocument(this.document.PathName);
-						bool flag = uidocument.SaveAndClose();
+						try
+						{
+							uidocument.Document.SaveAs(targetPath, this.saveOptions);
+						}
+						finally
+						{
+							// Reactivate the starting document so the opened model is no longer
+							// active, since Revit cannot close the active document, also when the
+							// save-as fails. This is why Execute requires that document to have a path.
+							UIDocument uidocument2 = this.commandData.Application.OpenAndActivateDocument(this.document.PathName);
+							bool flag = uidocument.SaveAndClose();
+						}
 					}
 					else
 					{

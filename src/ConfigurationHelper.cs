@@ -146,6 +146,7 @@ namespace alleBex
             IConfigurable<TConfiguration> view = source as IConfigurable<TConfiguration>;
             if (view == null)
             {
+                InstanceHolder658.Invoke(form);
                 return (DialogResult)IntConstants.Get(892);
             }
 

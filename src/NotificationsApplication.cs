@@ -48,7 +48,8 @@ namespace alleBex
         {
             var eveNotification = Utility.DeserializeObject<alleBex.Core.Revit.Notifications.NotificationData>(System.Text.Encoding.UTF8.GetString(downloadedFile == null ? Properties.Resources.eveNotificationData : System.IO.File.ReadAllBytes(downloadedFile)), true, true);
             var newVersionHigher = eveNotification != null ? eveNotification.Version : null;
-            NewNotificationAvailable = !string.IsNullOrEmpty(newVersionHigher) && string.Compare(newVersionHigher, Assembly.GetExecutingAssembly().GetName().Version.ToString()) > 0;
+            Version installed = Assembly.GetExecutingAssembly().GetName().Version;
+            NewNotificationAvailable = !string.IsNullOrEmpty(newVersionHigher) && (Version.TryParse(newVersionHigher, out Version newer) ? newer > installed : string.Compare(newVersionHigher, installed.ToString()) > 0);
             Log.Info("New notification available: " + NewNotificationAvailable + " (" + (downloadedFile ?? "stored data") + ")");
         }
 
