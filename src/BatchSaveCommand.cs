@@ -271,7 +271,11 @@ namespace alleBex
 
 			internal void AddModels(string pattern)
 			{
-				this.models.AddRange(Directory.EnumerateFiles(this.sourceFolder, pattern, SearchOption.AllDirectories).Select(this.modelFactory ?? (this.modelFactory = new Func<string, BatchSaveCommand.ModelFile>(this.MakeModelFile))));
+				// A related-file folder that the source lacks adds nothing.
+				if (Directory.Exists(Path.Combine(this.sourceFolder, Path.GetDirectoryName(pattern))))
+				{
+					this.models.AddRange(Directory.EnumerateFiles(this.sourceFolder, pattern, SearchOption.AllDirectories).Select(this.modelFactory ?? (this.modelFactory = new Func<string, BatchSaveCommand.ModelFile>(this.MakeModelFile))));
+				}
 			}
 
 			internal BatchSaveCommand.ModelFile MakeModelFile(string file)

@@ -48,5 +48,31 @@ namespace alleBex.Tests
             Assert.NotNull(host.Application.OpenDocumentFile(Path.Combine(target, files[2])));
             host.Shutdown();
         }
+
+        [Fact]
+        public void ASourceWithoutTheRelatedFileFolderIsSaved()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(Path.Combine(root, "source"));
+            File.WriteAllText(Path.Combine(root, "source", "#107875"), "<Model />");
+            AddinHost host = HostSession.Start();
+            var folders = new System.Collections.Generic.Queue<string>(new[] { Path.Combine(root, "source"), Path.Combine(root, "target") });
+            Result result = Result.Failed;
+            HostSession.CloseDialogs(() => result = host.Run("BatchSaveCommand"), form =>
+            {
+                if (form.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(form) is FolderBrowserDialog dialog)
+                {
+                    dialog.SelectedPath = folders.Dequeue();
+                    form.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                }
+                else
+                {
+                    form.Close();
+                }
+            });
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal("<Model />", File.ReadAllText(Path.Combine(root, "target", "#107875")));
+            host.Shutdown();
+        }
     }
 }
