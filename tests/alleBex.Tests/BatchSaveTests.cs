@@ -25,22 +25,7 @@ namespace alleBex.Tests
             }
             AddinHost host = HostSession.Start();
             var folders = new System.Collections.Generic.Queue<string>(new[] { source, source, target });
-            int messages = 0;
-            Result result = Result.Failed;
-            HostSession.CloseDialogs(() => result = host.Run("BatchSaveCommand"), form =>
-            {
-                FieldInfo owner = form.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance);
-                if (owner?.GetValue(form) is FolderBrowserDialog dialog)
-                {
-                    dialog.SelectedPath = folders.Dequeue();
-                    form.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
-                }
-                else if (form.ControlBox)
-                {
-                    messages++;
-                    form.Close();
-                }
-            });
+            (Result result, int messages) = RunBatchSave(host, folders);
             Assert.Equal(Result.Succeeded, result);
             Assert.Empty(folders);
             Assert.Equal(2, messages);
@@ -57,22 +42,31 @@ namespace alleBex.Tests
             File.WriteAllText(Path.Combine(root, "source", "#107875"), "<Model />");
             AddinHost host = HostSession.Start();
             var folders = new System.Collections.Generic.Queue<string>(new[] { Path.Combine(root, "source"), Path.Combine(root, "target") });
+            Assert.Equal(Result.Succeeded, RunBatchSave(host, folders).result);
+            Assert.Equal("<Model />", File.ReadAllText(Path.Combine(root, "target", "#107875")));
+            host.Shutdown();
+        }
+
+        // Runs the batch save, answering its folder dialogs from the queue and closing its messages.
+        private static (Result result, int messages) RunBatchSave(AddinHost host, System.Collections.Generic.Queue<string> folders)
+        {
+            int messages = 0;
             Result result = Result.Failed;
             HostSession.CloseDialogs(() => result = host.Run("BatchSaveCommand"), form =>
             {
-                if (form.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(form) is FolderBrowserDialog dialog)
+                FieldInfo owner = form.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance);
+                if (owner?.GetValue(form) is FolderBrowserDialog dialog)
                 {
                     dialog.SelectedPath = folders.Dequeue();
                     form.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
                 }
-                else
+                else if (form.ControlBox)
                 {
+                    messages++;
                     form.Close();
                 }
             });
-            Assert.Equal(Result.Succeeded, result);
-            Assert.Equal("<Model />", File.ReadAllText(Path.Combine(root, "target", "#107875")));
-            host.Shutdown();
+            return (result, messages);
         }
     }
 }
