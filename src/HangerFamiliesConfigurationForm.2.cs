@@ -23,7 +23,7 @@ namespace alleBex
             get
             {
                 if (tabControl.Enabled)
-                    return !ComboSelectionReader.IsReserved(FamilyComboBox.Text);
+                    return FamilyComboBox.Text != HangerFamiliesConfigurationProfileBase.ReservedName;
                 return false;
             }
         }
@@ -61,7 +61,7 @@ namespace alleBex
                     profiles.RemoveAt(context.Index);
                     SkipValidation = true;
 
-                    PopulateProfileCombo(TextHolder.Text);
+                    PopulateProfileCombo(string.Empty);
                 }
 
                 return;
@@ -87,7 +87,7 @@ namespace alleBex
                 ba.Prompt = ResourceStrings.GetString(88131) + profileGroup.Text;
                 invokeAfterAction = context.RenameProfile;
             }
-            else if (e.Item == addButton && !ComboSelectionReader.IsReserved(FamilyComboBox.Text))
+            else if (e.Item == addButton && FamilyComboBox.Text != HangerFamiliesConfigurationProfileBase.ReservedName)
             {
                 ba.Prompt =
                     ResourceStrings.GetString(88182) +
@@ -120,7 +120,7 @@ namespace alleBex
             {
                 match = new NameMatchContext();
                 object result = XtraInputBox.Show(ba);
-                match.ExpectedName = StringAs.AsString(result);
+                match.ExpectedName = result as string;
                 if (match.ExpectedName == null)
                     return;
                 // Surrounding spaces are dropped, so the trimmed name is both the one checked and

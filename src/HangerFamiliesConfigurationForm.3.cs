@@ -14,63 +14,62 @@ namespace alleBex
             RodCenterContext context = new RodCenterContext();
             context.Profile = profile;
 
-            // Value controls are filled through HarborBox with the value cast to object. Check
-            // edits go through CheckValueBinder instead.
-            HarborBox.Invoke(this.ContentSelectionRadioGroup, (object)ProfileTypeFormatter.Invoke(context.Profile));
-            HarborBox.Invoke(this.DiameterTextBox, (object)SingletonHolder1022.Invoke(context.Profile));
-            HarborBox.Invoke(this.ClearanceTextBox, (object)DescriptionFormatter.Invoke(context.Profile));
-            HarborBox.Invoke(this.SpacingComboBox, (object)InstanceHolder169.Invoke(context.Profile));
-            CheckValueBinder.Invoke(this.EnableCheckEdit, BoolFormatter.Invoke(context.Profile));
-            HarborBox.Invoke(this.MaterialLookUp, TypeLookUpSource.Invoke(context.Profile));
-            CheckValueBinder.Invoke(this.OptionCheckBox, BoolSource.Invoke(context.Profile));
-            HarborBox.Invoke(this.AttachmentLookUp, (object)InstanceHolder0227.Invoke(context.Profile));
+            // Value controls are filled through EditValue. Check edits are set through Checked
+            // instead.
+            this.ContentSelectionRadioGroup.EditValue = context.Profile.ContentSelection;
+            this.DiameterTextBox.EditValue = context.Profile.Diameter;
+            this.ClearanceTextBox.EditValue = context.Profile.Clearance;
+            this.SpacingComboBox.EditValue = context.Profile.Spacing;
+            this.EnableCheckEdit.Checked = context.Profile.Enabled;
+            this.MaterialLookUp.EditValue = context.Profile.Material;
+            this.OptionCheckBox.Checked = context.Profile.Option;
+            this.AttachmentLookUp.EditValue = context.Profile.Attachment;
 
-            // All four strut rows read the same three values, through ObjectSource, IdSource and
-            // IndexSource. Only the profile member they read them from differs, so a new row
+            // All four strut rows read the same three values, ContentToBearer, StrutSize and
+            // StrutType. Only the profile member they read them from differs, so a new row
             // follows the same pattern.
-            HarborBox.Invoke(this.ContentToBearerLookUp, (object)ObjectSource.Invoke(ProfileSource.Invoke(context.Profile)));
-            HarborBox.Invoke(this.StrutSizeLookUp, (object)IdSource.Invoke(ProfileSource.Invoke(context.Profile)));
-            HarborBox.Invoke(this.orientationRadio, (object)IndexSource.Invoke(ProfileSource.Invoke(context.Profile)));
+            this.ContentToBearerLookUp.EditValue = context.Profile.StrutTier.ContentToBearer;
+            this.StrutSizeLookUp.EditValue = context.Profile.StrutTier.StrutSize;
+            this.orientationRadio.EditValue = context.Profile.StrutTier.StrutType;
 
-            HarborBox.Invoke(this.SecondContentToBearerLookUp, (object)ObjectSource.Invoke(SingletonHolder0272.Invoke(context.Profile)));
-            HarborBox.Invoke(this.SecondStrutSizeLookUp, (object)IdSource.Invoke(SingletonHolder0272.Invoke(context.Profile)));
-            HarborBox.Invoke(this.SecondStrutTypeRadioGroup, (object)IndexSource.Invoke(SingletonHolder0272.Invoke(context.Profile)));
+            this.SecondContentToBearerLookUp.EditValue = context.Profile.SecondStrutTier.ContentToBearer;
+            this.SecondStrutSizeLookUp.EditValue = context.Profile.SecondStrutTier.StrutSize;
+            this.SecondStrutTypeRadioGroup.EditValue = context.Profile.SecondStrutTier.StrutType;
 
-            HarborBox.Invoke(this.ThirdContentToBearerLookUp, (object)ObjectSource.Invoke(ObjectPool.Invoke(context.Profile)));
-            HarborBox.Invoke(this.ThirdStrutSizeLookUp, (object)IdSource.Invoke(ObjectPool.Invoke(context.Profile)));
-            HarborBox.Invoke(this.ThirdStrutTypeRadioGroup, (object)IndexSource.Invoke(ObjectPool.Invoke(context.Profile)));
+            this.ThirdContentToBearerLookUp.EditValue = context.Profile.ThirdStrutTier.ContentToBearer;
+            this.ThirdStrutSizeLookUp.EditValue = context.Profile.ThirdStrutTier.StrutSize;
+            this.ThirdStrutTypeRadioGroup.EditValue = context.Profile.ThirdStrutTier.StrutType;
 
-            HarborBox.Invoke(this.FourthContentToBearerLookUp, (object)ObjectSource.Invoke(FinishSource.Invoke(context.Profile)));
-            HarborBox.Invoke(this.FourthStrutSizeLookUp, (object)IdSource.Invoke(FinishSource.Invoke(context.Profile)));
-            HarborBox.Invoke(this.FourthStrutTypeRadioGroup, (object)IndexSource.Invoke(FinishSource.Invoke(context.Profile)));
+            this.FourthContentToBearerLookUp.EditValue = context.Profile.FourthStrutTier.ContentToBearer;
+            this.FourthStrutSizeLookUp.EditValue = context.Profile.FourthStrutTier.StrutSize;
+            this.FourthStrutTypeRadioGroup.EditValue = context.Profile.FourthStrutTier.StrutType;
 
-            HarborBox.Invoke(this.MaxSpacingTextBox, (object)WidthFormatter.Invoke(context.Profile));
-            HarborBox.Invoke(this.BracingSpacingTextBox, (object)SingletonHolder1123.Invoke(context.Profile));
-            CheckValueBinder.Invoke(this.CenteredCheckBox, InstanceHolder547.Invoke(context.Profile));
+            this.MaxSpacingTextBox.EditValue = context.Profile.MaxSpacing;
+            this.BracingSpacingTextBox.EditValue = context.Profile.BracingSpacing;
+            this.CenteredCheckBox.Checked = context.Profile.Centered;
 
             // The CheckEdit in RodCenterOptionsGroup that context.IsRodCenterSelected accepts gets
             // the check state. OfType skips any other kind of control. First throws
             // InvalidOperationException when no CheckEdit matches, so every stored rod-center
             // value needs a matching CheckEdit.
-            CheckValueBinder.Invoke(
-                ((System.Collections.IEnumerable)CheckEditCollectionFinder.FindAll(this.RodCenterOptionsGroup, IntConstants.Get(28436) != 0))
-                    .OfType<CheckEdit>()
-                    .First(new Func<CheckEdit, bool>(context.IsRodCenterSelected)),
-                IntConstants.Get(28440) != 0);
+            CheckEditCollectionFinder.FindAll(this.RodCenterOptionsGroup, IntConstants.Get(28436) != 0)
+                .OfType<CheckEdit>()
+                .First(new Func<CheckEdit, bool>(context.IsRodCenterSelected))
+                .Checked = IntConstants.Get(28440) != 0;
 
-            HarborBox.Invoke(this.OffsetTextBox, (object)CommentFormatter.Invoke(context.Profile));
-            HarborBox.Invoke(this.HardwareSizeLookUp, (object)Anchor085.Invoke(context.Profile));
-            CheckValueBinder.Invoke(this.AutoSpacingCheckBox, SingletonHolder274.Invoke(context.Profile));
-            CheckValueBinder.Invoke(this.WarningsCheckBox, InstanceHolder338.Invoke(context.Profile));
-            HarborBox.Invoke(this.CollisionAdjustmentLookUp, (object)ManufacturerFormatter.Invoke(context.Profile));
-            HarborBox.Invoke(this.ThicknessComboBox, (object)StaticHolder19.Invoke(context.Profile));
-            HarborBox.Invoke(this.ExtensionTextBox, (object)NoteFormatter.Invoke(context.Profile));
-            HarborBox.Invoke(this.WidthTextBox, (object)CodeFormatter.Invoke(context.Profile));
-            HarborBox.Invoke(this.LengthTextBox, (object)QuantityFormatter.Invoke(context.Profile));
-            HarborBox.Invoke(this.MaximumLengthTextBox, (object)InstanceHolder0875.Invoke(context.Profile));
-            HarborBox.Invoke(this.MinimumLengthTextBox, (object)MaxLoadFormatter.Invoke(context.Profile));
-            CheckValueBinder.Invoke(this.SwayCheckBox, ActiveFlagFormatter.Invoke(context.Profile));
-            CheckValueBinder.Invoke(this.HardwareCheckBox, UsedFlagFormatter.Invoke(context.Profile));
+            this.OffsetTextBox.EditValue = context.Profile.Offset;
+            this.HardwareSizeLookUp.EditValue = context.Profile.HardwareSize;
+            this.AutoSpacingCheckBox.Checked = context.Profile.AutoSpacing;
+            this.WarningsCheckBox.Checked = context.Profile.ShowWarnings;
+            this.CollisionAdjustmentLookUp.EditValue = context.Profile.CollisionAdjustment;
+            this.ThicknessComboBox.EditValue = context.Profile.Thickness;
+            this.ExtensionTextBox.EditValue = context.Profile.Extension;
+            this.WidthTextBox.EditValue = context.Profile.Width;
+            this.LengthTextBox.EditValue = context.Profile.Length;
+            this.MaximumLengthTextBox.EditValue = context.Profile.MaximumLength;
+            this.MinimumLengthTextBox.EditValue = context.Profile.MinimumLength;
+            this.SwayCheckBox.Checked = context.Profile.Sway;
+            this.HardwareCheckBox.Checked = context.Profile.Hardware;
         }
 
         public string LocalizedTitle
@@ -87,7 +86,7 @@ namespace alleBex
         {
             get
             {
-                return InstanceHolder1022.Invoke(new MessageDialogOptions());
+                return new MessageDialogOptions().Icon;
             }
         }
 

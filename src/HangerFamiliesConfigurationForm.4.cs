@@ -14,16 +14,16 @@ namespace alleBex
                 ValueTuple<PictureEdit, string> tuple = item;
                 PictureEdit pictureEdit = tuple.Item1;
                 string text = tuple.Item2;
-                InstanceHolder0246.Invoke(pictureEdit, PioneerBox.Get());
-                CaptionSetter.Invoke(pictureEdit, ImageFactory.Get(ResourceLoader.Combine(StaticInstanceHolder89.Get(), text)));
+                pictureEdit.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
+                pictureEdit.Image = ImageFactory.Get(ResourceLoader.Combine(System.Reflection.Assembly.GetExecutingAssembly(), text));
             }
 
-            internal string GetFamilySymbolLabel(FamilySymbol symbol) => InstanceHolder09.Invoke(symbol);
-            internal string GetFamilySymbolCode(FamilySymbol symbol) => SymbolCodeReader.Invoke(symbol);
+            internal string GetFamilySymbolLabel(FamilySymbol symbol) => symbol?.Name;
+            internal string GetFamilySymbolCode(FamilySymbol symbol) => symbol.Family?.Name;
             /// <summary>
-            /// Returns the same text as GetFamilySymbolLabel, since both call InstanceHolder09.
+            /// Returns the same text as GetFamilySymbolLabel, since both read the symbol's Name.
             /// </summary>
-            internal string GetFamilySymbolTitle(FamilySymbol symbol) => InstanceHolder09.Invoke(symbol);
+            internal string GetFamilySymbolTitle(FamilySymbol symbol) => symbol?.Name;
             /// <summary>
             /// Divides by the constant, so a stored value equal to it displays as 1 and half of it
             /// as 0.5.
@@ -32,7 +32,7 @@ namespace alleBex
 
             internal string FormatLength(double length)
             {
-                return ElementQueries.FormatValue(length, DialogResultProvider.Value, DefaultProvider.Get(), IntConstants.GetInt(91564) != 0);
+                return ElementQueries.FormatValue(length, DialogResultProvider.Value, StorageKey.Length, IntConstants.GetInt(91564) != 0);
             }
             internal double ToDisplayDistance(double value) => value / IntConstants.GetDouble(91568);
 
@@ -42,7 +42,7 @@ namespace alleBex
             /// </summary>
             internal string FormatDistance(double length)
             {
-                return ElementQueries.FormatValue(length, DialogResultProvider.Value, DefaultProvider.Get(), IntConstants.GetInt(91576) != 0);
+                return ElementQueries.FormatValue(length, DialogResultProvider.Value, StorageKey.Length, IntConstants.GetInt(91576) != 0);
             }
 
             internal void StyleFirstLabel(BaseControl control)
@@ -54,17 +54,17 @@ namespace alleBex
                 EditorEventBinder.Bind(control, null, ResourceStrings.GetString(264750), ResourceStrings.GetString(265010));
             }
 
-            internal string GetProfileName(HangerFamiliesConfigurationProfileBase profile) => ProtectedSelfHolder91.Invoke(profile);
+            internal string GetProfileName(HangerFamiliesConfigurationProfileBase profile) => profile.Name;
 
             internal void ShowMessageDialog(object sender, XtraMessageShowingArgs e)
             {
-                // The cast throws InvalidCastException unless InstanceHolder0293 returns an
-                // XtraForm. A new MessageDialogOptions is built for every message.
-                EditorEventBinder.ShowDialog((XtraForm)InstanceHolder0293.Invoke(e), InstanceHolder1022.Invoke(new MessageDialogOptions()), (string)null, IntConstants.GetInt(91580) != 0);
+                // The cast throws InvalidCastException unless e.Form is an XtraForm. A new
+                // MessageDialogOptions is built for every message.
+                EditorEventBinder.ShowDialog((XtraForm)e.Form, new MessageDialogOptions().Icon, (string)null, IntConstants.GetInt(91580) != 0);
             }
 
-            internal bool IsChecked(CheckEdit checkEdit) => InstanceHolder0532.Invoke(checkEdit);
-            internal object GetCheckTag(CheckEdit checkEdit) => AudioMixer.Invoke(checkEdit);
+            internal bool IsChecked(CheckEdit checkEdit) => checkEdit.Checked;
+            internal object GetCheckTag(CheckEdit checkEdit) => checkEdit.Tag;
         }
 
         private sealed class ClickContext
@@ -75,25 +75,25 @@ namespace alleBex
             internal void RenameProfile(string name)
             {
                 HangerFamiliesConfigurationProfileBase profile = Owner.FindProfile();
-                // Renaming comes before ProfileStore so the stored profile carries the new name.
-                InstanceHolder172.Invoke(profile, name);
-                ProfileStore.Invoke(SingletonHolder036.Get(Owner), profile);
+                // The name is set before the profile is added, so the stored profile carries it.
+                profile.Name = name;
+                Owner.ConfigProfiles.Add(profile);
             }
 
             internal void ApplyValue(string name)
             {
-                InstanceHolder172.Invoke(InstanceHolder602.Invoke(SingletonHolder036.Get(Owner), Index), name);
-                Sentinel059.Get(Owner, IntConstants.GetInt(91584) != 0);
+                Owner.ConfigProfiles[Index].Name = name;
+                Owner.SkipValidation = IntConstants.GetInt(91584) != 0;
             }
 
             internal void ReplaceProfile(string name)
             {
                 HangerFamiliesConfigurationProfileBase profile = Owner.FindProfile();
                 // The name is set after CopyProperties, so it is the last write to profile before
-                // ProfileStore receives it.
-                ResourceLoader.CopyProperties<HangerFamiliesConfigurationProfileBase, HangerFamiliesConfigurationProfileBase>(InstanceHolder602.Invoke(SingletonHolder036.Get(Owner), Index), profile);
-                InstanceHolder172.Invoke(profile, name);
-                ProfileStore.Invoke(SingletonHolder036.Get(Owner), profile);
+                // it is added to the list.
+                ResourceLoader.CopyProperties<HangerFamiliesConfigurationProfileBase, HangerFamiliesConfigurationProfileBase>(Owner.ConfigProfiles[Index], profile);
+                profile.Name = name;
+                Owner.ConfigProfiles.Add(profile);
             }
         }
 
@@ -102,7 +102,7 @@ namespace alleBex
             public string ExpectedName;
 
             internal bool MatchesExpectedName(HangerFamiliesConfigurationProfileBase profile) =>
-                ComboSelectionReader.AreEqual(ProtectedSelfHolder91.Invoke(profile), ExpectedName);
+                string.Equals(profile.Name, ExpectedName);
         }
 
         private sealed class RodCenterContext
@@ -114,7 +114,7 @@ namespace alleBex
             /// tag or any other type makes this unboxing cast throw.
             /// </summary>
             internal bool IsRodCenterSelected(CheckEdit checkEdit) =>
-                (RodCenterOption)AudioMixer.Invoke(checkEdit) == ProtectedSelfHolder95.Invoke(Profile);
+                (RodCenterOption)checkEdit.Tag == Profile.RodCenterOption;
         }
     }
 }
