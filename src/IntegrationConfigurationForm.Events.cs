@@ -21,7 +21,7 @@ namespace alleBex {
         /// refreshed last.
         /// </summary>
         void HandleFormLoad(object sender, EventArgs e) {
-            SingletonHolder72.Invoke(definitionsGridControl, DefinitionListProvider.Create(this));
+            definitionsGridControl.DataSource = ConfigurationData.Definitions;
             // Builds the definitions grid columns. Each AddColumn in the chain binds one column to
             // one property of ExternalIntegrationDefinition through its selector, and the four
             // flags per column come from IntConstants.
@@ -98,72 +98,60 @@ namespace alleBex {
 
             // The direction and scope columns get their alignment separately. Changing the value
             // on one line does not affect the other.
-            AlignmentSetter.Invoke(AppearanceOptionsAccessor.Invoke(InstanceHolder382.Invoke(directionColumn)),
-                (HorzAlignment)IntConstants.Value(25736));
-            AlignmentSetter.Invoke(AppearanceOptionsAccessor.Invoke(InstanceHolder382.Invoke(selectionScopeColumn)),
-                (HorzAlignment)IntConstants.Value(25740));
-            OptionSetter.Invoke(layoutView,
-                Holder092.Invoke(this));
-            ConstantGroup024.Invoke(layoutView,
-                Content);
-            TextEditStyleSetter.Invoke(directionComboBox,
-                (TextEditStyles)IntConstants.Value(25744));
+            directionColumn.AppearanceCell.TextOptions.HAlignment = (HorzAlignment)IntConstants.Value(25736);
+            selectionScopeColumn.AppearanceCell.TextOptions.HAlignment = (HorzAlignment)IntConstants.Value(25740);
+            layoutView.Text = Text;
+            layoutView.Image = Content == null ? null : System.Drawing.Image.FromStream(Content);
+            directionComboBox.TextEditStyle = (TextEditStyles)IntConstants.Value(25744);
             // The items are cleared before the enum values are added, so running this setup again
             // does not duplicate entries. The same clear-then-fill order is used for the scope and
             // column-name combos.
-            ComboItemsClearer.Invoke(
-                Holder05.Invoke(directionComboBox));
+            directionComboBox.Items.Clear();
             // The collection is fetched again after clearing and is then filled from the
             // IntegrationDirection enum.
             ComboBoxItemCollection
                 directionItems
-                = Holder05.Invoke(directionComboBox);
-            Sentinel097.Invoke(directionItems,
-                               EnumHelper.GetItems<IntegrationDirection>());
-            TextEditStyleSetter.Invoke(selectionScopeComboBox,
-                (TextEditStyles)IntConstants.Value(25748));
-            ComboItemsClearer.Invoke(
-                Holder05.Invoke(selectionScopeComboBox));
+                = directionComboBox.Items;
+            directionItems.AddRange(Enum.GetValues(typeof(IntegrationDirection)).Cast<object>().ToArray());
+            selectionScopeComboBox.TextEditStyle = (TextEditStyles)IntConstants.Value(25748);
+            selectionScopeComboBox.Items.Clear();
             ComboBoxItemCollection scopeItems
-                = Holder05.Invoke(selectionScopeComboBox);
-            Sentinel097.Invoke(scopeItems,
-                               EnumHelper.GetItems<SelectionScope>());
+                = selectionScopeComboBox.Items;
+            scopeItems.AddRange(Enum.GetValues(typeof(SelectionScope)).Cast<object>().ToArray());
             // The category set is formatted with FormatCategory and joined into one string for the
             // expansion option column's display text.
-            HashSet<BuiltInCategory> categories = CategoryRegistry.Create();
-            InstanceHolder644.Invoke(expansionOptionColumn,
-                InstanceHolder105.Create(
+            HashSet<BuiltInCategory> categories = ElementQueries.GetIncludedCategories();
+            expansionOptionColumn.ToolTip =
+                string.Concat(
                     ResourceStrings.GetString(82245),
-                    CollectionHelper.Join(categories.Select<BuiltInCategory, string>(FormatCategory),
-                                          ResourceStrings.GetString(4019)),
+                    string.Join(ResourceStrings.GetString(4019),
+                                categories.Select<BuiltInCategory, string>(FormatCategory)),
                     ResourceStrings.GetString(82491),
-                    InstanceHolder0425.Create(ResourceStrings.GetString(82723),
-                                              InstanceHolder0454.Invoke(selectionScopeColumn),
-                                              (SelectionScope)IntConstants.Value(25752))));
+                    string.Concat(ResourceStrings.GetString(82723),
+                                  selectionScopeColumn.Caption,
+                                  (SelectionScope)IntConstants.Value(25752)));
             // The expansion lookup is built only from this dictionary, so an ExpansionOption value
             // added to the enum has no entry here until it is added below as well.
-            Dictionary<ExpansionOption, string> expansionOptions = InstanceHolder106.Create();
-            DictionaryAdder.Invoke(expansionOptions, (ExpansionOption)IntConstants.Value(25756), ResourceStrings.GetString(82961));
-            DictionaryAdder.Invoke(expansionOptions, (ExpansionOption)IntConstants.Value(25760), ResourceStrings.GetString(82986));
-            DictionaryAdder.Invoke(expansionOptions, (ExpansionOption)IntConstants.Value(25764), ResourceStrings.GetString(83037));
+            Dictionary<ExpansionOption, string> expansionOptions = new Dictionary<ExpansionOption, string>();
+            expansionOptions.Add((ExpansionOption)IntConstants.Value(25756), ResourceStrings.GetString(82961));
+            expansionOptions.Add((ExpansionOption)IntConstants.Value(25760), ResourceStrings.GetString(82986));
+            expansionOptions.Add((ExpansionOption)IntConstants.Value(25764), ResourceStrings.GetString(83037));
             EditorEventBinder
                 .Bind<ExpansionOption>
                 (
                     expansionOptionLookUpEdit, expansionOptions,
-                    ResourceStrings.GetString(5595), TextHolder.Text);
+                    ResourceStrings.GetString(5595), string.Empty);
             // The validated column's text is built from columnNameColumn, a column that belongs to
             // the field grid, not to the definitions grid.
-            InstanceHolder644.Invoke(validatedColumn,
-                ElementSetNameFormatter.Create(ResourceStrings.GetString(83094),
-                         InstanceHolder0454.Invoke(columnNameColumn),
-                         ResourceStrings.GetString(83250)));
-            TextEditStyleSetter.Invoke(columnNameSelectionComboBox,
-                (TextEditStyles)IntConstants.Value(25768));
-            ComboItemsClearer.Invoke(
-                Holder05.Invoke(columnNameSelectionComboBox));
-            // ToArray materializes the sorted names once, so the Any check and Prepend below work
-            // on the same snapshot and don't re-run FieldValueMap.Create.
-            var columnNames = SingletonHolder605.Invoke(FieldValueMap.Create())
+            validatedColumn.ToolTip =
+                string.Concat(ResourceStrings.GetString(83094),
+                         columnNameColumn.Caption,
+                         ResourceStrings.GetString(83250));
+            columnNameSelectionComboBox.TextEditStyle = (TextEditStyles)IntConstants.Value(25768);
+            columnNameSelectionComboBox.Items.Clear();
+            // ToArray materializes the sorted names once, so the Any check and the blank entry below
+            // work on the same snapshot and don't re-run GetFieldChoicesUIDictionary.
+            var columnNames = ExternalIntegrationHelper.GetFieldChoicesUIDictionary().Keys
                                                       .OrderBy<string, string>(PassThrough)
                                                       .ToArray();
             // The blank entry is added only when there are names. For example, {"B", "A"} sorts to
@@ -171,24 +159,17 @@ namespace alleBex {
             // no items rather than a single blank one.
             if (columnNames.Any()) {
                 columnNames
-                    = ViewSheetCaster.Prepend<string>(columnNames, "")
+                    = new[] { "" }.Concat(columnNames)
                                                          .ToArray();
             }
-            Sentinel097.Invoke(Holder05.Invoke(columnNameSelectionComboBox),
-                columnNames);
+            columnNameSelectionComboBox.Items.AddRange(columnNames);
 
-            ViewStringSetter.Invoke(gridView,
-                ResourceStrings.GetString(83371));
-            FocusedRowEvents.Invoke(gridView,
-                new FocusedRowChangedEventHandler(OnFocusedRowChanged));
-            RowUpdatedSubscriber.Invoke(gridView,
-                new RowObjectEventHandler(OnRowObjectChanged));
-            RowCellStyleSubscriber.Invoke(gridView,
-                new RowCellStyleEventHandler(OnRowCellStyle));
-            Holder0434.Create(this,
-                SingletonHolder823.Create());
-            SingletonHolder72.Invoke(fieldsGridControl,
-                FieldListProvider.Create(this));
+            gridView.ViewCaption = ResourceStrings.GetString(83371);
+            gridView.FocusedRowChanged += new FocusedRowChangedEventHandler(OnFocusedRowChanged);
+            gridView.RowUpdated += new RowObjectEventHandler(OnRowObjectChanged);
+            gridView.RowCellStyle += new RowCellStyleEventHandler(OnRowCellStyle);
+            MinimumSize = new System.Drawing.Size(640, 420);
+            fieldsGridControl.DataSource = FieldDefinitions;
             #region Column Setup
             // Builds the field-mapping grid columns over ExternalIntegrationFieldDefinition in the
             // same way. The four scope flags (type, instance, built-in, shared) are separate bool
@@ -282,31 +263,25 @@ namespace alleBex {
                  IntConstants.Value(25988) != 0,
                 null, null, default(StorageKey?));
             // This alignment applies to the whole fields band rather than to a single column.
-            AlignmentSetter.Invoke(AppearanceOptionsAccessor.Invoke(InputRouter2.Invoke(fieldsBand)),
-                (HorzAlignment)IntConstants.Value(25992));
+            fieldsBand.AppearanceHeader.TextOptions.HAlignment = (HorzAlignment)IntConstants.Value(25992);
             #endregion
-            InitNewRowSubscriber.Invoke(bandedGridView,
-                new InitNewRowEventHandler(OnInitNewRow));
+            bandedGridView.InitNewRow += new InitNewRowEventHandler(OnInitNewRow);
             // Row updates in the field grid go to OnDefinitionRowChanged, while updates in the
             // definitions grid go to OnRowObjectChanged. Don't swap them just because of their
             // names.
-            RowUpdatedSubscriber.Invoke(bandedGridView,
-                new RowObjectEventHandler(OnDefinitionRowChanged));
-            RowDeletedSubscriber.Invoke(bandedGridView,
-                new DevExpress.Data.RowDeletedEventHandler(OnRowDeleted));
+            bandedGridView.RowUpdated += new RowObjectEventHandler(OnDefinitionRowChanged);
+            bandedGridView.RowDeleted += new DevExpress.Data.RowDeletedEventHandler(OnRowDeleted);
             // Both handlers are attached to CustomRowCellEdit on the same view. Delegates run in
             // the order they were added, so OnCustomRowCellEditLookup runs after
             // OnCustomRowCellEdit and can replace any editor it chose. Swapping these two lines
             // changes which editor is used.
-            CustomRowCellEditSubscriber.Invoke(bandedGridView,
-                new CustomRowCellEditEventHandler(OnCustomRowCellEdit));
-            CustomRowCellEditSubscriber.Invoke(bandedGridView,
-                new CustomRowCellEditEventHandler(OnCustomRowCellEditLookup));
+            bandedGridView.CustomRowCellEdit += new CustomRowCellEditEventHandler(OnCustomRowCellEdit);
+            bandedGridView.CustomRowCellEdit += new CustomRowCellEditEventHandler(OnCustomRowCellEditLookup);
             // These calls come after every handler is attached, so the initial state matches the
             // data already bound. The row count is read from gridView, the definitions grid, not
             // from the field grid.
             UpdateEditState(IntConstants.Value(25996) != 0);
-            RefreshRowCount(RowObjectReader.Invoke(gridView));
+            RefreshRowCount(gridView.RowCount);
             UpdateFieldChoicePickList(gridView.FocusedRowHandle);
         }
     }
