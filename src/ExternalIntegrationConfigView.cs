@@ -91,7 +91,7 @@ namespace alleBex
 
 		private void BindFieldDefinitions(ExternalIntegrationDefinition item)
 		{
-			GridBinder.Bind<ExternalIntegrationFieldDefinition>(bandedGridView, item.ToolFields);
+			bandedGridView.GridControl.DataSource = new List<ExternalIntegrationFieldDefinition>(item.ToolFields);
 		}
 
 		#endregion // Methods
