@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,60 +17,59 @@ namespace alleBex
         /// </summary>
         private void SheetSpoolPanel_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if ((int)DialogResultReader.Get(this) != IntConstants.Get(8040) && ShouldConfirmClose(IntConstants.Get(8044) != 0))
+            if ((int)DialogResult != IntConstants.Get(8040) && ShouldConfirmClose(IntConstants.Get(8044) != 0))
             {
                 if (!MessageBoxPresenter.Confirm(ResourceStrings.GetString(11967), ResourceStrings.GetString(12119)))
                 {
-                    InstanceHolder32.Invoke(e, IntConstants.Get(8048) != 0);
+                    e.Cancel = IntConstants.Get(8048) != 0;
                     return;
                 }
             }
 
             // Generation runs here, from the closing handler, only for one dialog result and only
             // after the confirmation above has passed.
-            if ((int)DialogResultReader.Get(this) == IntConstants.Get(8052))
+            if ((int)DialogResult == IntConstants.Get(8052))
             {
                 GenerateSheets(IntConstants.Get(8056) != 0);
             }
         }
 
         public override bool CanGoBack => IntConstants.Get(8060) != 0;
-        public override DialogResult RunDialog() => Holder11.Invoke(DialogResultSource.Get());
+        public override DialogResult RunDialog() => SpoolCommandBase.OpenSpoolConfiguration();
 
         public override void Initialize()
         {
-            SpoolingConfigurationData = SingletonHolder50.Invoke(SingletonHolder050.Get());
-            ComboItemsClearer.Invoke(Holder05.Invoke(ConfigComboBox));
+            SpoolingConfigurationData = SpoolGenerationCommand.GetSpoolingConfigData();
+            ConfigComboBox.Items.Clear();
             DevExpress.XtraEditors.Controls.ComboBoxItemCollection comboBoxItems =
-                Holder05.Invoke(ConfigComboBox);
+                ConfigComboBox.Items;
             object[] allSheetNames = SpoolingConfigurationData.Items.Select(DelegateCache.Instance.GetConfigurationName).ToArray();
-            Sentinel097.Invoke(comboBoxItems, allSheetNames);
-            DataSourceBinder.Invoke(SpoolsBindingSource, SpoolingConfigurationData.Items);
-            ConstantGroup025.Invoke(ItemsView);
+            comboBoxItems.AddRange(allSheetNames);
+            SpoolsBindingSource.DataSource = SpoolingConfigurationData.Items;
+            ItemsView.RefreshData();
         }
 
         private void PreFabGridView_CellValueChanged(object sender, DevExpress.XtraGrid.Views.Base.CellValueChangedEventArgs e)
         {
             // Every spool whose name matches the changed cell gets the change. No match does
             // nothing, and duplicates are all updated.
-            CollectionHelper.ForEach<TSpool>(
-                FindSpools(StringCast.ToStringValue(RowCellValueReader.Invoke(PreFabGridView, StaticHolder692.Invoke(e), ValueColumn))),
-                DelegateCache.Instance.ApplySpoolChange);
+            FindSpools(PreFabGridView.GetRowCellValue(e.RowHandle, ValueColumn)?.ToString())
+                .Select(spool => { DelegateCache.Instance.ApplySpoolChange(spool); return spool; }).ToList();
         }
 
         private void RefreshPackageNames()
         {
-            ComboItemsClearer.Invoke(Holder05.Invoke(PreFabComboBox));
-            DevExpress.XtraEditors.Controls.ComboBoxItemCollection comboBoxItems = Holder05.Invoke(PreFabComboBox);
+            PreFabComboBox.Items.Clear();
+            DevExpress.XtraEditors.Controls.ComboBoxItemCollection comboBoxItems = PreFabComboBox.Items;
             // Distinct comes before sorting, so a name shared by several packages is listed once.
             object[] allPackageNames =
                 (PreFabPackagesData.Select(DelegateCache.Instance.GetPackageName)).Distinct().OrderBy(DelegateCache.Instance.SelectSortKey).ToArray();
-            Sentinel097.Invoke(comboBoxItems, allPackageNames);
+            comboBoxItems.AddRange(allPackageNames);
         }
 
         private static ViewSheet[] GetViewSheets()
         {
-            return Holder0142.Get(CollectorFactory.Get(DialogResultProvider.Document), SingletonHolder355.Get(ViewSheetTypeHandle.GetTypeHandle()))
+            return new FilteredElementCollector(DialogResultProvider.Document).OfClass(typeof(ViewSheet))
                     .Cast<ViewSheet>().ToArray();
         }
 
@@ -80,34 +80,34 @@ namespace alleBex
             // Both lists are emptied first so a reload replaces the earlier rows instead of adding
             // to them.
             SpoolsData.Clear();
-            ListClearer.Invoke(PreFabPackagesData);
+            PreFabPackagesData.Clear();
             Dictionary<ElementId, GeneratorStepRunner.StepInfo> spoolableAssemblies =
                 GeneratorStepRunner.GetAssemblies(DialogResultProvider.Document);
             context.Assemblies = spoolableAssemblies.Select(DelegateCache.Instance.GetAssemblyInstance).ToArray();
             context.Sheets = GetViewSheets();
 
-            int assemblyInstanceCount = (int)AssemblyArrayLengthReader.GetLength(context.Assemblies);
+            int assemblyInstanceCount = context.Assemblies.Length;
 
             // The progress maximum is one step per assembly plus a fixed extra. When the run ends
             // with the compared result, both lists are cleared again, dropping whatever the load
             // had added.
             if ((int)new ParameterBuilder()
-                .SetTitle(FileNames.Get(ResourceStrings.GetString(31122), Holder092.Invoke(this)))
-                .SetMessage(ElementSetNameFormatter.Get(ResourceStrings.GetString(31139),
-                    Holder092.Invoke(SheetsTab),
+                .SetTitle(string.Concat(ResourceStrings.GetString(31122), Text))
+                .SetMessage(string.Concat(ResourceStrings.GetString(31139),
+                    SheetsTab.Text,
                     ResourceStrings.GetString(31180)))
                 .SetMaximum(assemblyInstanceCount + IntConstants.Get(8064))
                 .Run(context.Load) == IntConstants.Get(8068))
             {
                 SpoolsData.Clear();
-                ListClearer.Invoke(PreFabPackagesData);
+                PreFabPackagesData.Clear();
             }
         }
 
         private void RefreshGrids()
         {
-            Labeler.Invoke(SpoolsGridControl);
-            Labeler.Invoke(PreFabGridControl);
+            SpoolsGridControl.RefreshDataSource();
+            PreFabGridControl.RefreshDataSource();
         }
 
         public void Reload()
@@ -126,21 +126,21 @@ namespace alleBex
 
             // With no spool and no package selected, this returns before any progress dialog or
             // grid refresh.
-            if (ViewSheetCaster.IsEmpty(context.Spools) && ViewSheetCaster.IsEmpty(context.Packages))
+            if (!context.Spools.Any() && !context.Packages.Any())
             {
                 return;
             }
 
             context.SpoolIds = context.Spools.Select(DelegateCache.Instance.GetSpoolId).ToArray();
-            context.AffectedItems = HashSetFactory.Get();
-            context.Errors = InstanceHolder086.Get();
+            context.AffectedItems = new HashSet<ViewSheet>();
+            context.Errors = new HashSet<string>();
 
             var runner = new ParameterBuilder();
             // One step per selected spool and package, so 3 spools and 2 packages give a maximum
             // of 5.
             if ((int)runner.SetOwner(this)
                     .SetTitle(ResourceStrings.GetString(31187))
-                    .SetMaximum(context.Spools.Length + (int)Ecaec32ArrayLengthReader.GetLength(context.Packages))
+                    .SetMaximum(context.Spools.Length + context.Packages.Length)
                     .Run(context.Generate) == IntConstants.Get(8072))
             {
                 MessageBoxPresenter.ShowInformation(ResourceStrings.GetString(31220), ResourceStrings.GetString(11424));
@@ -149,19 +149,19 @@ namespace alleBex
             if (context.Errors.Any())
             {
                 HashSet<string> validatedErrors = context.Errors;
-                string[] ignoredErrors = StringArrayFactories.CreateArray(IntConstants.Get(8076));
+                string[] ignoredErrors = new string[IntConstants.Get(8076)];
                 ignoredErrors[IntConstants.Get(8080)] = ResourceStrings.GetString(31261);
                 // The collected errors are filtered against the ignored messages before being
                 // joined into one warning.
-                context.Errors = ViewSheetCaster.ToHashSet<string>(CollectionHelper.Filter<string>(validatedErrors, ignoredErrors, IntConstants.Get(8084)));
-                MessageBoxPresenter.ShowWarning(CollectionHelper.Join(context.Errors, ResourceStrings.GetString(31346)),
-                    FileNames.Get(Holder092.Invoke(this), ResourceStrings.GetString(31353)));
+                context.Errors = new HashSet<string>(CollectionHelper.Filter<string>(validatedErrors, ignoredErrors, IntConstants.Get(8084)));
+                MessageBoxPresenter.ShowWarning(string.Join(ResourceStrings.GetString(31346), context.Errors),
+                    string.Concat(Text, ResourceStrings.GetString(31353)));
             }
 
             if (updateSheets)
             {
                 // Only items that generation added to AffectedItems are written.
-                bool wasUpdated = SheetWriter.Write(Holder0593.Get(DialogResultProvider.Document), SingletonHolder1144.Invoke(context.AffectedItems));
+                bool wasUpdated = SheetWriter.Write(new UIDocument(DialogResultProvider.Document), context.AffectedItems);
             }
 
             RefreshGrids();

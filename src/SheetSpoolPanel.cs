@@ -92,9 +92,9 @@ namespace alleBex
             FormClosing += closeHandler;
             FormClosed += closedHandler;
             IGridBinding<TSpool> spoolView = BindingExtensions.Bind(this).
-                ToControl<TSpool>(ItemsView, Holder092.Resolve(SheetsTab));
+                ToControl<TSpool>(ItemsView, SheetsTab.Text);
             IGridBinding<IPreFabPackage> packageView = BindingExtensions.Bind(this).
-                ToControl<IPreFabPackage>(PreFabGridView, Holder092.Resolve(SpoolsTab));
+                ToControl<IPreFabPackage>(PreFabGridView, SpoolsTab.Text);
         }
 
         private BindingList<TSpool> SpoolsData
