@@ -114,10 +114,10 @@ namespace alleBex
             {
                 item.Assignment = selector(item);
                 item.DisplayText = item.Name + ResourceStrings.GetString(32216);
-                GridBinder.SetState((IStatusInfoProvider)item, (ChangeTrackerState)IntConstants.Get(8148));
+                ((IStatusInfoProvider)item).StatusInfo.Status = (ChangeTrackerState)IntConstants.Get(8148);
             }
 
-            FinishGeneration(DocumentFlagReader.GetFlag(SingletonHolder18.GetValue(ActiveDocumentProvider.GetActiveDocument())));
+            FinishGeneration(ActiveDocumentProvider.GetActiveDocument().Settings.ViewCropping);
         }
         #endregion
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
 using DevExpress.XtraBars;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraTab;
@@ -31,9 +32,9 @@ namespace alleBex
             // mark assignment.
             var selection = EditorEventBinder.GetSelectedRows<TSpool>(ItemsView).ToArray();
 
-            if(ViewSheetCaster.IsNullOrEmpty(selection))
+            if(selection == null || !selection.Any())
             {
-                MessageBoxPresenter.ShowWarning(ElementSetNameFormatter.Call(ResourceStrings.GetString(4651), Holder092.Invoke(SheetsTab), ResourceStrings.GetString(32285)), ResourceStrings.GetString(1889));
+                MessageBoxPresenter.ShowWarning(string.Concat(ResourceStrings.GetString(4651), SheetsTab.Text, ResourceStrings.GetString(32285)), ResourceStrings.GetString(1889));
 
                 return;
             }
@@ -47,15 +48,15 @@ namespace alleBex
             // other rows.
             if(assemblies.Any(DelegateCache.Instance.IsRejectedAssembly))
             {
-                var packageStrings = StringArrayFactories.CreateArray(IntConstants.GetValue(8204));
+                var packageStrings = new string[IntConstants.GetValue(8204)];
 
                 packageStrings[IntConstants.GetValue(8208)] = ResourceStrings.GetString(32314);
-                packageStrings[IntConstants.GetValue(8212)] = Holder092.Invoke(SheetsTab);
+                packageStrings[IntConstants.GetValue(8212)] = SheetsTab.Text;
                 packageStrings[IntConstants.GetValue(8216)] = ResourceStrings.GetString(32357);
-                packageStrings[IntConstants.GetValue(8220)] = InstanceHolder0454.Invoke(packageColumn);
+                packageStrings[IntConstants.GetValue(8220)] = packageColumn.Caption;
                 packageStrings[IntConstants.GetValue(8224)] = ResourceStrings.GetString(32406);
 
-                MessageBoxPresenter.ShowInformation(StringJoiner.Call(packageStrings), ResourceStrings.GetString(11424));
+                MessageBoxPresenter.ShowInformation(string.Concat(packageStrings), ResourceStrings.GetString(11424));
 
                 return;
             }
@@ -64,7 +65,7 @@ namespace alleBex
 
             // A blank name means the user cancelled. Nothing is created and the panel is not
             // refreshed.
-            if(ComboSelectionReader.IsBlank(state.Mark))
+            if(string.IsNullOrWhiteSpace(state.Mark))
                 return;
 
             // Made unique against the chosen assemblies before creation, so the stored mark and
@@ -75,31 +76,31 @@ namespace alleBex
             {
                 var package = PreFabPackageWorker.CreatePackage(assemblies, state.Mark);
 
-                Compiler2.Invoke(PreFabPackagesData, package);
+                PreFabPackagesData.Add(package);
 
                 PreFabPackageWorker.Refresh();
 
                 // Marks are written to the rows only after the package is created and added to the
                 // data, so a failure above leaves the rows untouched.
-                CollectionHelper.ForEach(selection, state.AssignMark);
+                selection.Select(spool => { state.AssignMark(spool); return spool; }).ToList();
 
-                SingletonHolder213.Invoke(ItemsView);
+                ItemsView.RefreshData();
 
-                if(SheetOptionChecker.Invoke(GeneratorFactory.Invoke(PreFabPackageWorker)))
+                if(GeneratorFactory.Invoke(PreFabPackageWorker).GenerateSheets)
                 {
                     // Sheet parameters are set before Apply so that the applied package carries
                     // them.
-                    SheetParameterSetter.Invoke(package, SingletonHolder303.Invoke(GeneratorFactory.Invoke(PreFabPackageWorker)));
+                    package.TitleBlock = GeneratorFactory.Invoke(PreFabPackageWorker).TitleBlock;
 
                     package.Apply();
 
                     // The sheet is opened only when both worker options are on.
-                    if(ViewSheetChecker.Invoke(GeneratorFactory.Invoke(PreFabPackageWorker)))
+                    if(GeneratorFactory.Invoke(PreFabPackageWorker).OpenSheets)
                     {
-                        var uiDocument = Holder0593.Call(DialogResultProvider.ActiveDocument);
-                        var views      = ViewSheetArrayFactory.CreateArray(IntConstants.GetValue(8228));
+                        var uiDocument = new UIDocument(DialogResultProvider.ActiveDocument);
+                        var views      = new ViewSheet[IntConstants.GetValue(8228)];
 
-                        views[IntConstants.GetValue(8232)] = SingletonHolder0522.Invoke(package);
+                        views[IntConstants.GetValue(8232)] = package.Sheet;
 
                         SheetWriter.OpenSheets(uiDocument, views);
                     }
@@ -111,7 +112,7 @@ namespace alleBex
             {
                 // The message names the mark that failed, which is the unique name and not
                 // necessarily what the user typed.
-                MessageBoxPresenter.ShowError(InstanceHolder105.Call(ResourceStrings.GetString(32479), state.Mark, ResourceStrings.GetString(9717), ExceptionMessageReader.Invoke(eX)), ResourceStrings.GetString(2972));
+                MessageBoxPresenter.ShowError(string.Concat(ResourceStrings.GetString(32479), state.Mark, ResourceStrings.GetString(9717), eX.Message), ResourceStrings.GetString(2972));
             }
 
             // Runs after success or a caught failure, but not after the early returns above.
@@ -125,9 +126,9 @@ namespace alleBex
             state.Owner    = this;
             state.Packages = EditorEventBinder.GetSelectedRows<IPreFabPackage>(PreFabGridView).ToArray();
 
-            if(ViewSheetCaster.IsNullOrEmpty(state.Packages))
+            if(state.Packages == null || !state.Packages.Any())
             {
-                MessageBoxPresenter.ShowWarning(ElementSetNameFormatter.Call(ResourceStrings.GetString(4651), Holder092.Invoke(SpoolsTab), ResourceStrings.GetString(32285)), ResourceStrings.GetString(1889));
+                MessageBoxPresenter.ShowWarning(string.Concat(ResourceStrings.GetString(4651), SpoolsTab.Text, ResourceStrings.GetString(32285)), ResourceStrings.GetString(1889));
 
                 return;
             }
@@ -135,11 +136,11 @@ namespace alleBex
             // Confirmation is asked only when the action is not blocked, because the check
             // short-circuits.
             if(IsActionBlocked(IntConstants.GetValue(8236) != 0) ||
-               !MessageBoxPresenter.Confirm(ElementSetNameFormatter.Call(ResourceStrings.GetString(32514), Holder092.Invoke(SpoolsTab), ResourceStrings.GetString(32591)), ResourceStrings.GetString(2386)))
+               !MessageBoxPresenter.Confirm(string.Concat(ResourceStrings.GetString(32514), SpoolsTab.Text, ResourceStrings.GetString(32591)), ResourceStrings.GetString(2386)))
                 return;
 
             // The assignment itself happens in state.Run, executed against the active document.
-            ElementQueries.Execute(DialogResultProvider.ActiveDocument, Holder101.Invoke(packageButton), state.Run);
+            ElementQueries.Execute(DialogResultProvider.ActiveDocument, packageButton.Caption, state.Run);
 
             RefreshPanel();
         }
@@ -150,12 +151,12 @@ namespace alleBex
         /// </summary>
         private static void CheckSheetCount(XtraTabPage page, int tab, IEnumerable<ViewSheet> sheets)
         {
-            var viewSheets = ViewSheetCaster.Cast<ViewSheet>(sheets).ToArray();
+            var viewSheets = sheets.ToArray();
 
-            if(SheetWriter.OpenSheets(Holder0593.Call(DialogResultProvider.ActiveDocument), viewSheets))
+            if(SheetWriter.OpenSheets(new UIDocument(DialogResultProvider.ActiveDocument), viewSheets))
             {
-                if(tab != (int)ViewSheetArrayLengths.GetLength(viewSheets))
-                    MessageBoxPresenter.ShowWarning(ElementSetNameFormatter.Call(ResourceStrings.GetString(32594), Holder092.Invoke(page), ResourceStrings.GetString(32623)), ResourceStrings.GetString(1889));
+                if(tab != viewSheets.Length)
+                    MessageBoxPresenter.ShowWarning(string.Concat(ResourceStrings.GetString(32594), page.Text, ResourceStrings.GetString(32623)), ResourceStrings.GetString(1889));
             }
         }
 
@@ -165,14 +166,14 @@ namespace alleBex
             if(ViewSheetCaster.IsNullOrEmpty(EditorEventBinder.GetSelectedRowHandles(ItemsView)))
                 return;
 
-            var                        buttonCaption = Holder101.Invoke(refreshButton);
+            var                        buttonCaption = refreshButton.Caption;
             var                        grid          = ItemsView;
             Action<GridColumn, object> assigment     = FormatSpoolCell;
-            var                        columns       = GridColumnArrayFactory.CreateArray(IntConstants.GetValue(8240));
+            var                        columns       = new GridColumn[IntConstants.GetValue(8240)];
 
             columns[IntConstants.GetValue(8244)] = NameColumn;
 
-            PropertyEntry.Export(buttonCaption, grid, assigment, columns, null, ColumnValuesHolder.ColumnValues);
+            PropertyEntry.Export(buttonCaption, grid, assigment, columns, null, ColumnValues.DisplayText);
         }
 
         private void ExportPackages()
@@ -180,29 +181,29 @@ namespace alleBex
             if(ViewSheetCaster.IsNullOrEmpty(EditorEventBinder.GetSelectedRowHandles(PreFabGridView)))
                 return;
 
-            var                        caption = Holder101.Invoke(refreshButton);
+            var                        caption = refreshButton.Caption;
             var                        sender  = PreFabGridView;
             Action<GridColumn, object> action  = FormatPackageCell;
-            var                        cols    = GridColumnArrayFactory.CreateArray(IntConstants.GetValue(8248));
+            var                        cols    = new GridColumn[IntConstants.GetValue(8248)];
 
             cols[IntConstants.GetValue(8252)] = packagesColumn;
 
-            PropertyEntry.Export(caption, sender, action, cols, null, ColumnValuesHolder.ColumnValues);
+            PropertyEntry.Export(caption, sender, action, cols, null, ColumnValues.DisplayText);
         }
 
         private void PreviewPackages(object sender, ItemClickEventArgs e)
         {
             var selection = EditorEventBinder.GetSelectedRows<IPreFabPackage>(PreFabGridView);
 
-            if(ViewSheetCaster.IsNullOrEmpty(selection) || IsActionBlocked(IntConstants.GetValue(8256) != 0))
+            if(selection == null || !selection.Any() || IsActionBlocked(IntConstants.GetValue(8256) != 0))
                 return;
 
-            using(var form = new ReportForm(Holder101.Invoke(SingletonHolder984.Invoke(e))))
+            using(var form = new ReportForm(e.Item.Caption))
             {
                 EditorEventBinder.SetupForm(form, IconResource, null, IntConstants.GetValue(8260) != 0);
 
                 // Anything but the expected dialog result abandons the preview.
-                if((int)StaticInstanceHolder37.Invoke(form, this) != IntConstants.GetValue(8264))
+                if((int)form.ShowDialog(this) != IntConstants.GetValue(8264))
                     return;
 
                 var prefabPackage = new IRunContext(DialogResultProvider.ActiveDocument, form.GetReportName(), PreFabPackagesData, selection);
@@ -221,14 +222,14 @@ namespace alleBex
 
             var selection = EditorEventBinder.GetSelectedRows<TSpool>(ItemsView);
 
-            if(ViewSheetCaster.IsNullOrEmpty(selection) || IsActionBlocked(IntConstants.GetValue(8268) != 0))
+            if(selection == null || !selection.Any() || IsActionBlocked(IntConstants.GetValue(8268) != 0))
                 return;
 
-            using(var form = new ReportForm(Holder101.Invoke(SingletonHolder984.Invoke(e))))
+            using(var form = new ReportForm(e.Item.Caption))
             {
                 EditorEventBinder.SetupForm(form, IconResource, null, IntConstants.GetValue(8272) != 0);
 
-                if((int)StaticInstanceHolder37.Invoke(form, this) != IntConstants.GetValue(8276))
+                if((int)form.ShowDialog(this) != IntConstants.GetValue(8276))
                     return;
 
                 state.Context = new IRunContext(DialogResultProvider.ActiveDocument, form.GetReportName(), SpoolsData, selection);
@@ -245,7 +246,7 @@ namespace alleBex
         private bool ValidateSheets(IEnumerable<ViewSheet> sheets, ref string mark)
         {
             // An empty or null set skips the exporter entirely.
-            if(ViewSheetCaster.IsNullOrEmpty(sheets))
+            if(sheets == null || !sheets.Any())
                 return IntConstants.GetValue(8280) != 0;
 
             var service = new SheetSetExporter(DialogResultProvider.ActiveDocument, IconResource);

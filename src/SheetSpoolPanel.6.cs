@@ -269,8 +269,8 @@ namespace alleBex
 
         private void RefreshItems()
         {
-            SingletonHolder213.Invoke(ItemsView);
-            SingletonHolder213.Invoke(PreFabGridView);
+            ItemsView.RefreshData();
+            PreFabGridView.RefreshData();
         }
 
         /// <summary>Reads the rows again from the model.</summary>
@@ -375,14 +375,14 @@ namespace alleBex
             {
                 for (int i = 0; i < Assemblies.Length; i++)
                 {
-                    progress.SetProgress(i, InstanceHolder09.Apply(Assemblies[i]));
+                    progress.SetProgress(i, Assemblies[i]?.Name);
                     var spool = new TSpool();
                     spool.LoadSpool(Assemblies[i], Sheets);
                     Owner.SpoolsData.Add(spool);
                 }
                 foreach (string name in Owner.SpoolsData.Select(s => s.PreFabPackageName).Where(n => !string.IsNullOrEmpty(n)).Distinct().OrderBy(n => n))
                 {
-                    Compiler2.Invoke(Owner.PreFabPackagesData, IPreFabPackage.FindPackages(DialogResultProvider.Document, false, true, name)[0]);
+                    Owner.PreFabPackagesData.Add(IPreFabPackage.FindPackages(DialogResultProvider.Document, false, true, name)[0]);
                 }
             }
         }
