@@ -49,7 +49,7 @@ namespace alleBex
             // instance, because the tracker is created once and held in a readonly field.
             statusInfo = new ChangeTracker(
                 IntConstants.Get(9332) != 0
-                , StringProviderHolder.Provider
+                , () => null
             );
         }
         #endregion
@@ -119,7 +119,7 @@ namespace alleBex
         /// </summary>
         public string Name
         {
-            get { return StaticHolder592.Invoke(this); }
+            get { return SpoolName; }
         }
 
         /// <summary>
@@ -136,7 +136,7 @@ namespace alleBex
         /// </summary>
         public string FamilyName
         {
-            get { return SheetWriter.Resolve(StaticHolder592.Invoke(this)); }
+            get { return SheetWriter.Resolve(SpoolName); }
         }
 
         /// <summary>
@@ -206,7 +206,7 @@ namespace alleBex
         /// </summary>
         public bool IsDefined
         {
-            get { return ConstantGroup092.Invoke(StaticHolder21.Invoke(this), InstanceHolder807.Invoke(this)); }
+            get { return !string.Equals(TitleBlock, TitleBlockOriginalValue); }
         }
 
         /// <summary>
@@ -240,7 +240,7 @@ namespace alleBex
         /// </summary>
         AssemblyInstance IElementCache<AssemblyInstance>.Element
         {
-            get { return ConstantGroup007.Invoke(this); }
+            get { return Spool; }
         }
         
         /// <summary>
@@ -268,9 +268,9 @@ namespace alleBex
         string IStatusHolder.Status
         {
             // Explicit interface member, kept apart from SpoolStatus. LoadSpool seeds it at load
-            // through the same setter helper used here.
-            get { return StatusReader.Invoke(this); }
-            set { Holder0304.Invoke(this, value); }
+            // through the same SpoolStatus setter used here.
+            get { return SpoolStatus; }
+            set { SpoolStatus = value; }
         }
 
         /// <summary>
@@ -292,23 +292,23 @@ namespace alleBex
         /// <param name="sheets">An array of Revit sheets.</param>
         internal void LoadSpool(AssemblyInstance assembly, ViewSheet[] sheets)
         {
-            InternalSelfHolder63.Invoke(this, assembly);
-            IdAccessor.Invoke(this, Holder019.Apply(assembly));
+            Spool = assembly;
+            SpoolId = assembly.Id;
 
             // The members are materialized once, so the parameter store and LoadSpoolElements work
             // on the same element set rather than querying twice.
             Element[] elements = ElementQueries.GetMemberElements(assembly).ToArray();
 
             // The parameter cache is rebuilt from this assembly and its members on every load.
-            Holder048.Invoke(this, new SpoolParameterStore(assembly, elements, IntConstants.Get(9308) != 0));
-            NameAccessor.Invoke(this, InstanceHolder09.Apply(assembly));
-            PackageAccessor.Invoke(this, PreFabPackageProcessor.GetPackageName(assembly));
+            ParameterCache = new SpoolParameterStore(assembly, elements, IntConstants.Get(9308) != 0);
+            SpoolName = assembly?.Name;
+            PreFabPackageName = PreFabPackageProcessor.GetPackageName(assembly);
             // FirstOrDefault gives null when no sheet matches, and a null sheets array throws. The
             // match reads FamilyName from this instance, so it runs after the values above are
             // stored.
-            SheetAccessor.Invoke(this, sheets.FirstOrDefault(IsMatchingSheet));
+            ViewSheet = sheets.FirstOrDefault(IsMatchingSheet);
 
-            ViewSheet sheet = SheetReader.Invoke(this);
+            ViewSheet sheet = ViewSheet;
             // Stays null unless both a sheet and a title block instance on it are found.
             string titleBlockName = null;
             if (sheet != null)
@@ -320,27 +320,21 @@ namespace alleBex
                 }
             }
             // A missing sheet or title block yields an empty string instead of null.
-            TitleBlockAccessor.Invoke(this, titleBlockName ?? "");
+            TitleBlock = titleBlockName ?? "";
 
             // The status comes from a parameter on the assembly, with null as the default when the
             // value cannot be read.
-            Holder0304.Invoke(
-                this
-                , ElementQueries.GetParameterValue<string>(assembly, TransformStack.Invoke(), null, (ParameterScope)IntConstants.Get(9312))
-            );
-            OriginalTitleBlockAccessor.Invoke(this, StaticHolder21.Invoke(this));
+            SpoolStatus = ElementQueries.GetParameterValue<string>(assembly, StatusParameterName, null, (ParameterScope)IntConstants.Get(9312));
+            TitleBlockOriginalValue = TitleBlock;
             // The condition is always one of two resource strings, chosen by a check on the same
             // value that the previous line stores.
-            ConditionAccessor.Invoke(
-                this
-                , ComboSelectionReader.Check(StaticHolder21.Invoke(this))
-                    ? ResourceStrings.GetString(21863)
-                    : ResourceStrings.GetString(34590)
-            );
+            SpoolSheetCondition = TitleBlock.Any()
+                ? ResourceStrings.GetString(21863)
+                : ResourceStrings.GetString(34590);
 
             Autodesk.Revit.DB.Level spoolLevel = SheetWriter.GetLevel(assembly);
-            // An assembly without a level gets a fixed fallback text instead of a null level name.
-            LevelAccessor.Invoke(this, spoolLevel == null ? TextHolder.Text : InstanceHolder09.Apply(spoolLevel));
+            // An assembly without a level gets an empty text instead of a null level name.
+            Level = spoolLevel == null ? string.Empty : spoolLevel.Name;
 
             // The abstract hook runs last, so overrides can rely on the id, parameter cache,
             // sheet, title block and status already being set.
@@ -355,7 +349,7 @@ namespace alleBex
         private protected void BindParameterColumns(GridView view, ProjectParameterData[] parameters)
         {
             // Without a cached element no columns are bound and the view is left unchanged.
-            if (ConstantGroup007.Invoke(this) == null)
+            if (Spool == null)
             {
                 return;
             }
@@ -363,11 +357,11 @@ namespace alleBex
             EditorEventBinder.Bind(
                 view
                 , (parameters ?? Array.Empty<ProjectParameterData>())
-                    .Where(parameter => ParameterFilter.Apply(parameter))
-                    .Select(parameter => Holder27.Apply(parameter))
+                    .Where(parameter => parameter.Visible)
+                    .Select(parameter => parameter.Name)
                     .Select(parameterName => ElementQueries.FindParameterElement(DialogResultProvider.Current, parameterName))
                 , null
-                , StringPredicateHolder.StringMatcher
+                , (first, second) => string.Equals(first, second, StringComparison.OrdinalIgnoreCase)
             );
         }
 
@@ -384,13 +378,13 @@ namespace alleBex
             // A matching parameter adds its plain name to includedNames. Otherwise a formatted
             // entry built from that name goes to excludedNames, so an excluded name is not stored
             // in its raw form.
-            if (ElementQueries.MatchesParameter(ConstantGroup007.Invoke(this), parameterName, value, IntConstants.Get(9316) != 0, (ParameterScope)IntConstants.Get(9320)))
+            if (ElementQueries.MatchesParameter(Spool, parameterName, value, IntConstants.Get(9316) != 0, (ParameterScope)IntConstants.Get(9320)))
             {
-                ProtectedSelfHolder108.Apply(includedNames, parameterName);
+                includedNames.Add(parameterName);
                 return IntConstants.Get(9324) != 0;
             }
 
-            ProtectedSelfHolder108.Apply(excludedNames, FileNames.Invoke(ResourceStrings.GetString(34605), parameterName));
+            excludedNames.Add(string.Concat(ResourceStrings.GetString(34605), parameterName));
             return IntConstants.Get(9328) != 0;
         }
 
@@ -409,7 +403,7 @@ namespace alleBex
         /// </summary>
         private bool IsMatchingSheet(ViewSheet sheet)
         {
-            return ComboSelectionReader.Matches(SelfInstanceHolder121.Apply(sheet), FamilyName);
+            return string.Equals(sheet.SheetNumber, FamilyName);
         }
         #endregion
 
