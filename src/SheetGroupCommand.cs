@@ -29,7 +29,7 @@ namespace alleBex
             PreFabPackageProcessor.PackageParameter = ConfigurationHelper.LoadConfiguration<SpoolGenerationData>(document).PackageParameter;
 
             string packageName = null;
-            Predicate<Element>[] packageFilters = PredicateArrayFactory.CreateArray(IntConstants.GetValue(5632));
+            Predicate<Element>[] packageFilters = new Predicate<Element>[IntConstants.GetValue(5632)];
             packageFilters[IntConstants.GetValue(5636)] = IsSelectableElement;
             var packageFilter = new ElementPredicateFilter(packageFilters);
 
@@ -52,15 +52,15 @@ namespace alleBex
                 }
                 // The selection is cleared after every attempt, accepted or rejected, so the next
                 // prompt starts empty.
-                ElementQueries.ClearSelection(Holder50.Invoke(uiDocument));
+                ElementQueries.ClearSelection(uiDocument.Selection);
             }
 
             IPreFabPackage sourcePackage = IPreFabPackage.FindPackages(document, IntConstants.GetValue(5656) != 0, IntConstants.GetValue(5660) != 0, packageName)[IntConstants.GetValue(5664)];
-            Element[] packageElements = PackageElementReader.Invoke(sourcePackage);
-            AssemblyInstance[] assemblies = InstanceHolder196.Invoke(sourcePackage);
+            Element[] packageElements = sourcePackage.GetElements(false);
+            AssemblyInstance[] assemblies = sourcePackage.Assemblies;
             Element[] sourceElements = sourcePackage.GetElements(IntConstants.GetValue(5668) != 0);
 
-            Predicate<Element>[] elementFilters = PredicateArrayFactory.CreateArray(IntConstants.GetValue(5672));
+            Predicate<Element>[] elementFilters = new Predicate<Element>[IntConstants.GetValue(5672)];
             elementFilters[IntConstants.GetValue(5676)] = IsSelectableWithLocation;
             var elementFilter = new ElementPredicateFilter(elementFilters);
             // The package's current elements and assemblies are preselected, so the user edits the
@@ -72,36 +72,36 @@ namespace alleBex
             // The runner is reset before any step is queued below.
             GeneratorStepRunner.Reset();
             IPreFabPackage package = new IPreFabPackage(sourceElements.First());
-            package.FindSheet(ViewSheetEnumerableHolder.ViewSheets);
+            package.FindSheet(IPreFabPackage.GetSheets(ActiveDocumentProvider.Invoke(), null));
             package.AddElements(pickedElements);
             // ToDictionary throws ArgumentException if two sheets resolve to the same name.
             Dictionary<string, ViewSheet> sheetsByName = IPreFabPackage.GetSheets(document, packageName).ToDictionary(sheet => PreFabPackageProcessor.GetName(sheet), sheet => sheet);
 
             // One transaction covers every change, including those made after the confirmation
             // dialogs. Declining a dialog skips only that group of changes.
-            using (Transaction transaction = InstanceHolder1074.Call(document, ElementSetNameFormatter.Call(new SheetGroupCommand().DisplayName, ResourceStrings.GetString(3539), StaticHolder71.Invoke(package))))
+            using (Transaction transaction = new Transaction(document, string.Concat(new SheetGroupCommand().DisplayName, ResourceStrings.GetString(3539), package.Name)))
             {
                 transaction.Start();
                 // The source package name is checked along with the picked elements' names. Nulls
                 // are dropped and duplicates removed, so each name is looked up once.
-                string[] names = ViewSheetCaster.WhereNotNull(ViewSheetCaster.Append(pickedElements.Select(PreFabPackageProcessor.GetName), packageName)).Distinct().ToArray();
-                HashSet<ElementId> packageElementIds = ViewSheetCaster.ToHashSet(ElementQueries.GetIds(package.GetElements(IntConstants.GetValue(5692) != 0)));
+                string[] names = pickedElements.Select(PreFabPackageProcessor.GetName).Concat(new[] { packageName }).Where(item => item != null).Distinct().ToArray();
+                HashSet<ElementId> packageElementIds = new HashSet<ElementId>(ElementQueries.GetIds(package.GetElements(IntConstants.GetValue(5692) != 0)));
                 // Each source element is tested against the ids of the updated package before
                 // processing.
-                CollectionHelper.ForEach(sourceElements.Where(element => (Holder089.Invoke(packageElementIds, Holder019.Invoke(element)) ? 1 : 0) == IntConstants.GetValue(87812)), element => PreFabPackageProcessor.Process(element));
+                sourceElements.Where(element => (packageElementIds.Contains(element.Id) ? 1 : 0) == IntConstants.GetValue(87812)).Select(element => { PreFabPackageProcessor.Process(element); return element; }).ToList();
                 package.Update(null, IntConstants.GetValue(5696) != 0);
 
                 List<string> missingNames = new List<string>();
                 Dictionary<string, IEnumerable<Element>> elementsByName = new Dictionary<string, IEnumerable<Element>>();
-                for (int i = IntConstants.GetValue(5700); i < StringArrayLengthReader.GetLength(names); i += IntConstants.GetValue(5704))
+                for (int i = IntConstants.GetValue(5700); i < names.Length; i += IntConstants.GetValue(5704))
                 {
                     string name = names[i];
                     // A new collector runs for every name, so the cost grows with names times
                     // elements.
-                    Element[] matches = SelfHolder065.Invoke(InstanceHolder0592.Call(CollectorFactory.Call(document)), ElementFilterProvider.Call()).Where(element => TextComparer.Call(PreFabPackageProcessor.GetName(element), name)).ToArray();
+                    Element[] matches = new FilteredElementCollector(document).WhereElementIsNotElementType().Where(ElementValidator.IsValid).Where(element => string.Equals(PreFabPackageProcessor.GetName(element), name)).ToArray();
 
                     // A name with matches but no sheet lands in neither list and is ignored.
-                    if (ViewSheetCaster.IsNullOrEmpty(matches))
+                    if (matches == null || !matches.Any())
                     {
                         missingNames.Add(name);
                     }
@@ -114,37 +114,37 @@ namespace alleBex
 
                 if (missingNames.Any())
                 {
-                    if (MessageBoxPresenter.Confirm(ElementSetNameFormatter.Call(ResourceStrings.GetString(20448), CollectionHelper.Join(missingNames, ResourceStrings.GetString(4019)), ResourceStrings.GetString(20575)), ResourceStrings.GetString(2386)))
+                    if (MessageBoxPresenter.Confirm(string.Concat(ResourceStrings.GetString(20448), string.Join(ResourceStrings.GetString(4019), missingNames), ResourceStrings.GetString(20575)), ResourceStrings.GetString(2386)))
                     {
                         // Packages for the missing names are created only after the user confirms.
-                        CollectionHelper.ForEach(missingNames.Select(missingName =>
+                        missingNames.Select(missingName =>
                         {
                             IPreFabPackage group = new IPreFabPackage();
-                            InstanceHolder10811.Invoke(group, missingName);
+                            group.Name = missingName;
                             return group;
-                        }), group => group.Apply(IntConstants.GetValue(87832) != 0));
+                        }).Select(group => { group.Apply(IntConstants.GetValue(87832) != 0); return group; }).ToList();
                     }
                 }
 
                 if (elementsByName.Any())
                 {
-                    if (MessageBoxPresenter.Confirm(ElementSetNameFormatter.Call(ResourceStrings.GetString(20694), CollectionHelper.Join(elementsByName.Keys, ResourceStrings.GetString(4019)), ResourceStrings.GetString(20830)), ResourceStrings.GetString(2386)))
+                    if (MessageBoxPresenter.Confirm(string.Concat(ResourceStrings.GetString(20694), string.Join(ResourceStrings.GetString(4019), elementsByName.Keys), ResourceStrings.GetString(20830)), ResourceStrings.GetString(2386)))
                     {
                         foreach (var entry in elementsByName)
                         {
                             IPreFabPackage sheetPackage = new IPreFabPackage();
-                            InstanceHolder10811.Invoke(sheetPackage, entry.Key);
-                            SheetParameterSetter.Invoke(sheetPackage, InstanceHolder09.Invoke(ElementQueries.GetSheetValue(sheetsByName[entry.Key])));
+                            sheetPackage.Name = entry.Key;
+                            sheetPackage.TitleBlock = ElementQueries.GetSheetValue(sheetsByName[entry.Key])?.Name;
                             sheetPackage.AddElements(entry.Value);
-                            StepCollection<GeneratorStepRunner.Step> steps = StepCollectionProvider.Call();
+                            StepCollection<GeneratorStepRunner.Step> steps = GeneratorStepRunner.Steps;
                             GeneratorStepRunner.Step step = new GeneratorStepRunner.Step();
-                            StepPackageSetter.Invoke(step, sheetPackage);
+                            step.Package = sheetPackage;
                             steps.Add(step);
                         }
                     }
                 }
 
-                IvyHolder.Invoke(transaction);
+                transaction.Commit();
             }
 
             return (Result)IntConstants.GetValue(5708);
@@ -156,9 +156,9 @@ namespace alleBex
         /// </summary>
         private static bool IsSelectableElement(Element element)
         {
-            if (element != null && ElementValidator.Call(element) && ElementFilterChecker.Invoke(ElementFilterProvider.Call(), element))
+            if (element != null && ElementValidator.Call(element) && ElementValidator.IsValid(element))
             {
-                return (ComboSelectionReader.IsSelected(PreFabPackageProcessor.GetName(element)) ? 1 : 0) == IntConstants.GetValue(87816);
+                return (!string.IsNullOrEmpty(PreFabPackageProcessor.GetName(element)) ? 1 : 0) == IntConstants.GetValue(87816);
             }
             return IntConstants.GetValue(87820) != 0;
         }
@@ -169,9 +169,9 @@ namespace alleBex
         /// </summary>
         private static bool IsSelectableWithLocation(Element element)
         {
-            if (element != null && ElementValidator.Call(element) && ElementFilterChecker.Invoke(ElementFilterProvider.Call(), element))
+            if (element != null && ElementValidator.Call(element) && ElementValidator.IsValid(element))
             {
-                return (ElementQueries.IsValid(ElementIdProvider.Invoke(element)) ? 1 : 0) == IntConstants.GetValue(87824);
+                return (ElementQueries.IsValid(element.Id) ? 1 : 0) == IntConstants.GetValue(87824);
             }
             return IntConstants.GetValue(87828) != 0;
         }
@@ -181,12 +181,12 @@ namespace alleBex
 
         protected override string ToolTip
         {
-            get { return ToolTipProvider.Call(); }
+            get { return HelpLinkUrl; }
         }
 
         public override System.IO.Stream IconResource
         {
-            get { return ResourceLoader.LoadStream(StaticInstanceHolder89.Call(), ResourceStrings.GetString(19930)); }
+            get { return ResourceLoader.LoadStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(19930)); }
         }
     }
 }
