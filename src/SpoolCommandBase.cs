@@ -8,7 +8,7 @@ namespace alleBex
     {
         protected abstract object CreateForm();
 
-        public override string Description => FileNames.Format(ResourceStrings.GetString(24985), Title);
+        public override string Description => string.Concat(ResourceStrings.GetString(24985), Title);
 
         protected override Result CommandResult => (Result)IntConstants.Get(6236);
 
@@ -27,7 +27,7 @@ namespace alleBex
             {
                 EditorEventBinder.Bind(form, this, IntConstants.Get(6240) != 0);
 
-                StaticInstanceHolder37.Invoke(form, DialogResultProvider.Owner);
+                form.ShowDialog(DialogResultProvider.Owner);
             }
             finally
             {

@@ -36,7 +36,7 @@ namespace alleBex
         {
             get
             {
-                return StatusTextProvider.GetText();
+                return HelpLinkUrl;
             }
         }
 
@@ -53,7 +53,7 @@ namespace alleBex
         {
             get
             {
-                return ResourceLoader.GetStream(StaticInstanceHolder89.GetAssembly(), ResourceStrings.GetString(21084));
+                return ResourceLoader.GetStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(21084));
             }
         }
         #endregion
@@ -76,14 +76,14 @@ namespace alleBex
             var spoolManager = new PreFabPackageProcessor(
                 document, 
                 ConfigurationHelper.LoadConfiguration<SpoolGenerationData>(document), 
-                SharedStateHolderEpsilon.StateEpsilon
+                GeneratorStepRunner.Steps
                 );
 
            // Each round takes a new number from the processor; with none available the command
            // ends before the user is asked to pick anything.
            var spoolNumber = spoolManager.GetNextNumber();
 
-           if (ComboSelectionReader.IsNullOrEmpty(spoolNumber))
+           if (string.IsNullOrEmpty(spoolNumber))
            {
                return Result.Cancelled;
             }
@@ -97,7 +97,7 @@ namespace alleBex
                            element != null
                            && ElementValidator.IsValid(element)
                            && !ElementQueries.IsExcluded(element.Id)
-                           && ComboSelectionReader.IsNullOrEmpty(PreFabPackageProcessor.GetPackageNumber(element))
+                           && string.IsNullOrEmpty(PreFabPackageProcessor.GetPackageNumber(element))
             };
 
             ElementPredicateFilter elementFilter = new ElementPredicateFilter(seedElementFilter);
@@ -108,7 +108,7 @@ namespace alleBex
             // user stops picking.
             while (true)
             {
-                if (!ElementIteratorHelper.SelectElements(elementFilter, uiDocument, true, ElementSetNameFormatter.Combine(ResourceStrings.GetString(21131), spoolNumber, ResourceStrings.GetString(21252)), out IEnumerable<Element> elements, null, IntConstants.GetValue(5728) != 0))
+                if (!ElementIteratorHelper.SelectElements(elementFilter, uiDocument, true, string.Concat(ResourceStrings.GetString(21131), spoolNumber, ResourceStrings.GetString(21252)), out IEnumerable<Element> elements, null, IntConstants.GetValue(5728) != 0))
                 {
                     break;
                 }
@@ -134,18 +134,18 @@ namespace alleBex
 
             // Sheets are updated only when assignments exist, and written out only when those
             // assignments have sheets.
-            if (PackageListChecker.HasAny(GeneratorFactory.GetAssignments(spoolManager)))
+            if (GeneratorFactory.GetAssignments(spoolManager).GenerateSheets)
             {
                 sheets.ForEach(temp1 =>
                 {
-                    SheetParameterSetter.Apply(temp1, SingletonHolder303.GetValue(GeneratorFactory.GetAssignments(spoolManager)));
+                    temp1.TitleBlock = GeneratorFactory.GetAssignments(spoolManager).TitleBlock;
                     temp1.Refresh();
                 });
-                if (ViewSheetChecker.HasSheets(GeneratorFactory.GetAssignments(spoolManager)))
+                if (GeneratorFactory.GetAssignments(spoolManager).OpenSheets)
                 {
                     // Only results that are ViewSheet instances are passed to the writer.
-                    var currentSheets = ViewSheetCaster.Filter<ViewSheet>(sheets.Select(temp1 => SingletonHolder0522.GetSheet(temp1))).ToArray();
-                    bool cres = SheetWriter.Write(Holder0593.Convert(DialogResultProvider.DefaultValue), currentSheets);
+                    var currentSheets = sheets.Select(temp1 => temp1.Sheet).OfType<ViewSheet>().ToArray();
+                    bool cres = SheetWriter.Write(DialogResultProvider.DefaultValue.ActiveUIDocument, currentSheets);
                 }
             }
             return Result.Succeeded;
