@@ -19,7 +19,7 @@ namespace alleBex
         /// </summary>
         internal override ViewSchedule CreateSchedule(Document document, ElementId AssemblyUnitId, Element[] instances)
         {
-            var viewSchedule = SelfInstanceHolder18.Invoke(document, AssemblyUnitId, ViewTemplateId, AssignTemplate);
+            var viewSchedule = AssemblyViewUtils.CreatePartList(document, AssemblyUnitId, ViewTemplateId, AssignTemplate);
 
             var viewFamilyType = ViewFamilyType;
 

@@ -77,7 +77,7 @@ namespace alleBex
 
         /// <summary>Asks the user for a new package's name, the next number first; blank when the user cancels.</summary>
         internal string PromptPackageName() =>
-            StringCast.ToStringValue(DevExpress.XtraEditors.XtraInputBox.Show(new DevExpress.XtraEditors.XtraInputBoxArgs(null, "Package", "Create package", GetNextNumber())))?.Trim() ?? "";
+            DevExpress.XtraEditors.XtraInputBox.Show(new DevExpress.XtraEditors.XtraInputBoxArgs(null, "Package", "Create package", GetNextNumber()))?.ToString()?.Trim() ?? "";
 
         /// <summary>Makes the package <paramref name="name"/> of <paramref name="assemblies"/> and their members.</summary>
         internal IPreFabPackage CreatePackage(AssemblyInstance[] assemblies, string name)
@@ -127,12 +127,12 @@ namespace alleBex
         internal bool IsDefined => TitleBlock != originalTitleBlock;
 
         /// <summary>The level of the package's first element that has one.</summary>
-        internal string Level => elements.Select(e => Document?.GetElement(e.LevelId)?.Name).FirstOrDefault(n => n != null) ?? TextHolder.Text;
+        internal string Level => elements.Select(e => Document?.GetElement(e.LevelId)?.Name).FirstOrDefault(n => n != null) ?? string.Empty;
 
         /// <summary>Whether the package has a title block, in the words of the spools' conditions.</summary>
         internal string SheetCondition => GetSheetCondition();
 
-        internal string GetSheetCondition() => ComboSelectionReader.IsSelected(TitleBlock) ? ResourceStrings.GetString(21863) : ResourceStrings.GetString(34590);
+        internal string GetSheetCondition() => !string.IsNullOrEmpty(TitleBlock) ? ResourceStrings.GetString(21863) : ResourceStrings.GetString(34590);
 
         /// <summary>The package's status; by default its condition, whose colour its row takes.</summary>
         public string Status
@@ -404,7 +404,7 @@ namespace alleBex
             HashSet<string> used = PreFabPackageProcessor.UsedNumbers(document, e => !own.Contains(e.Id));
             while (used.Contains(name) && SheetGeneratorBase.TrySplitNumber(name, out string prefix, out string number))
             {
-                name = prefix + ComboSelectionReader.IncrementNumber(number);
+                name = prefix + (long.Parse(number) + 1).ToString(new string('0', number.Length));
             }
             return name;
         }

@@ -34,7 +34,7 @@ namespace alleBex
                 throw new InvalidCastException(ResourceStrings.GetString(24130));
             // With no elements this only sets SubstitutedPrefix, and CreateSheets is never
             // reached.
-            ComputeNextNumber(Array.Empty<Element>(), TextHolder.Text);
+            ComputeNextNumber(Array.Empty<Element>(), string.Empty);
         }
 
         public string TitleBlock => _titleBlock;
@@ -144,7 +144,7 @@ namespace alleBex
 
         public void IncrementNumber()
         {
-            Number = ComboSelectionReader.IncrementNumber(Number);
+            Number = (long.Parse(Number) + 1).ToString(new string('0', Number.Length));
         }
     }
 }

@@ -32,7 +32,7 @@ namespace alleBex
         /// </summary>
         public bool PrintSheetSet(SelectionFilterFormBase form, IEnumerable<ViewSheet> records, ref string lastSelectedSetName)
         {
-            if(records.Any(sheet => sheet == ViewSheetCache.Sheet))
+            if(records.Any(sheet => sheet == null))
             {
                 MessageBoxPresenter.ShowWarning(ResourceStrings.GetString(7084), ResourceStrings.GetString(2972));
                 return false;
@@ -98,7 +98,7 @@ namespace alleBex
                 comboBox.Properties.TextEditStyle = TextEditStyles.Standard;
                 xtraInputBoxArgs.Editor = comboBox;
                 xtraInputBoxArgs.Showing += ViewSheetSetSelection;
-                setName = StringCast.ToStringValue(XtraInputBox.Show(xtraInputBoxArgs));
+                setName = XtraInputBox.Show(xtraInputBoxArgs)?.ToString();
                 if (setName == null)
                 {
                     return null;

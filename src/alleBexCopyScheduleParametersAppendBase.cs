@@ -60,7 +60,7 @@ namespace alleBex
 
             var scheduleBuilderForEdit = this;
 
-            // When the element lacks this parameter, TextHolder.Text becomes the name of the
+            // When the element lacks this parameter, an empty text becomes the name of the
             // schedule to copy.
             Parameter scheduleParameter = context.Element
                 .LookupParameter(ResourceStrings.GetString(6949));
@@ -68,7 +68,7 @@ namespace alleBex
             string parameterValue;
 
             if (scheduleParameter is null)
-                parameterValue = TextHolder.Text;
+                parameterValue = string.Empty;
             else
                 parameterValue = scheduleParameter.AsString();
 
