@@ -16,7 +16,7 @@ namespace alleBex
 		/// </summary>
 		public override IEnumerable<ValueConverter> BuildSlots(ValueConverter value, IEnumerable<ValueConverter> existing, BuildOptions options)
 		{
-			ValueConverter[] array = OpaqueArrayFactory1.CreateArray(IntConstants.Get(84636));
+			ValueConverter[] array = new ValueConverter[IntConstants.Get(84636)];
 			array[IntConstants.Get(84640)] = value;
 			return array;
 		}

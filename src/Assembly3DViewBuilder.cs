@@ -19,7 +19,7 @@ namespace alleBex
             bool useTemplate
         )
         {
-            var view3D = View3DHolder.View3D;
+            View3D view3D = null;
 
             ElementQueries.RunInTransaction(document, ResourceStrings.GetString(25077), () =>
             {
@@ -47,7 +47,7 @@ namespace alleBex
 
                 // Revit rejects a name that another view already uses.
                 view3D.Name = nameOverride;
-                Holder1272.Invoke(view3D);
+                view3D.Document.Regenerate();
             });
 
             return view3D;

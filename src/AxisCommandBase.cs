@@ -93,7 +93,7 @@ namespace alleBex
 
             // With nothing preselected, ask for one element; Esc cancels before any transaction
             // starts.
-            if (ViewSheetCaster.IsEmpty(gridIds))
+            if (!gridIds.Any())
                 try
                 {
                     pickedObject = uiDoc.Selection.PickObject(ObjectType.Element, ResourceStrings.GetString(13136));

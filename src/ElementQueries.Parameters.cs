@@ -39,7 +39,7 @@ namespace alleBex
         internal static Element ec7c0099cef8a5bd403b76aaeda83684ef0(FaceWall faceWall) => faceWall.Document.GetElement(faceWall.GetTypeId());
 
         /// <summary>The title of <paramref name="document"/>.</summary>
-        internal static string ec472268c634692f139917f3e5d141d10e0(Document document) => DocumentTitleReader.Invoke(document);
+        internal static string ec472268c634692f139917f3e5d141d10e0(Document document) => document.Title;
 
         /// <summary>The linked models of <paramref name="document"/>, by their names, with their documents (null for one that is not loaded).</summary>
         internal static IEnumerable<KeyValuePair<string, Document>> GetLinkedDocuments(Document document) =>

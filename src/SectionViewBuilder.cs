@@ -43,7 +43,7 @@ namespace alleBex
 
             if (sectionView is null)
             {
-                parameterValueAsString = TextHolder.Text;
+                parameterValueAsString = string.Empty;
             }
             else
             {
@@ -89,7 +89,7 @@ namespace alleBex
             // picks the default detail-view or section type.
             if (this.ViewFamilyType is null)
             {
-                var sectionType = ComboSelectionReader.ContainsIgnoringCase(sectionTypeGroup, ResourceStrings.GetString(7071))
+                var sectionType = sectionTypeGroup != null && sectionTypeGroup.IndexOf(ResourceStrings.GetString(7071), StringComparison.OrdinalIgnoreCase) >= 0
                     ? ElementTypeGroup.ViewTypeDetailView
                     : ElementTypeGroup.ViewTypeSection;
 
