@@ -32,7 +32,7 @@ static partial class ElementQueries
         /// readonly field it is created once, when the class is first initialized, and is never
         /// replaced.
         /// </summary>
-        public static readonly DelegateCache Instance =  LambdaCacheFactory.Create();
+        public static readonly DelegateCache Instance =  new DelegateCache();
 
         /// <summary>
         /// Delegate fields are null until something assigns them, and invoking a null one throws
@@ -42,12 +42,12 @@ static partial class ElementQueries
         public static global::System.Func<global::Autodesk.Revit.DB.BuiltInCategory, global::Autodesk.Revit.DB.ElementCategoryFilter> CategoryFilterFromBuiltIn;
 
         internal global::Autodesk.Revit.DB.ElementCategoryFilter ToCategoryFilter(global::Autodesk.Revit.DB.BuiltInCategory category)
-        { return CategoryFilterFactory.Create(category); }
+        { return new global::Autodesk.Revit.DB.ElementCategoryFilter(category); }
 
         public static global::System.Func<global::System.Type, global::Autodesk.Revit.DB.ElementClassFilter> ClassFilterFromType;
         
         internal global::Autodesk.Revit.DB.ElementClassFilter ToClassFilter(global::System.Type type)
-        { return ClassFilterFactory.Create(type); }
+        { return new global::Autodesk.Revit.DB.ElementClassFilter(type); }
 
         public static global::System.Func<global::Autodesk.Revit.DB.Connector, bool> IsConnectorPrimary;
         
@@ -57,7 +57,7 @@ static partial class ElementQueries
         /// alone.
         /// </summary>
         internal bool IsPrimary(global::Autodesk.Revit.DB.Connector connector)
-        { int primaryFlag=((int)ConnectorPropertyHolder.Invoke(connector) == IntConstants.GetInt(95060)) ? 1 : 0; bool result=primaryFlag == IntConstants.GetInt(95064); return result; }
+        { int primaryFlag=((int)connector.Shape == IntConstants.GetInt(95060)) ? 1 : 0; bool result=primaryFlag == IntConstants.GetInt(95064); return result; }
 
         public static global::System.Func<global::Autodesk.Revit.DB.Connector, bool> IsConnectorSecondary;
         
@@ -66,17 +66,17 @@ static partial class ElementQueries
         /// means true or false.
         /// </summary>
         internal bool IsSecondary(global::Autodesk.Revit.DB.Connector connector)
-        { int secondaryFlag=ElementQueries.CheckConnectorValue(SingletonHolder1075.Invoke(connector)) ? 1 : 0; bool result=secondaryFlag == IntConstants.GetInt(95068); return result; }
+        { int secondaryFlag=ElementQueries.CheckConnectorValue(connector.Owner) ? 1 : 0; bool result=secondaryFlag == IntConstants.GetInt(95068); return result; }
 
         public static global::System.Func<global::Autodesk.Revit.DB.RevitLinkInstance, global::Autodesk.Revit.DB.Document> LinkedDocumentSelector;
         
         internal global::Autodesk.Revit.DB.Document GetLinkDocument(global::Autodesk.Revit.DB.RevitLinkInstance linkInstance)
-        { return InstanceHolder244.Invoke(linkInstance); }
+        { return linkInstance.GetLinkDocument(); }
 
         public static global::System.Func<global::Autodesk.Revit.DB.Document, string> DocumentTitleSelector;
         
         internal string GetTitle(global::Autodesk.Revit.DB.Document document)
-        { return InstanceHolder0620.Invoke(document); }
+        { return document.Title; }
 
         public static global::System.Func<global::Autodesk.Revit.DB.Document, string> DocumentPathSelector;
         
@@ -98,31 +98,31 @@ static partial class ElementQueries
         /// depends on the link document being available from the instance.
         /// </summary>
         internal string GetLinkName(global::Autodesk.Revit.DB.RevitLinkInstance linkInstance)
-        { return ElementQueries.GetDocumentPath(InstanceHolder244.Invoke(linkInstance)); }
+        { return ElementQueries.GetDocumentPath(linkInstance.GetLinkDocument()); }
 
         public static global::System.Func<global::Autodesk.Revit.DB.FamilySymbol, global::Autodesk.Revit.DB.Family> SymbolFamilySelector;
         
         internal global::Autodesk.Revit.DB.Family GetFamily(global::Autodesk.Revit.DB.FamilySymbol symbol)
-        { return SingletonHolder1013.Invoke(symbol); }
+        { return symbol.Family; }
 
         public static global::System.Func<global::Autodesk.Revit.DB.Family, int> FamilyTypeCountSelector;
         
         /// <summary>
-        /// The count comes from a lookup applied to the family's id, not from the family object
-        /// directly.
+        /// Despite the name, this is the integer value of the family's id, not a count read from
+        /// the family object.
         /// </summary>
         internal int CountTypes(global::Autodesk.Revit.DB.Family family)
-        { return SingletonHolder0102.Invoke(Holder019.Invoke(family)); }
+        { return family.Id.IntegerValue; }
 
         public static global::System.Func<global::Autodesk.Revit.DB.Family, global::System.Collections.Generic.IEnumerable<global::Autodesk.Revit.DB.ElementId>> FamilySymbolIdsSelector;
         
         internal global::System.Collections.Generic.IEnumerable<global::Autodesk.Revit.DB.ElementId> GetSymbolIds(global::Autodesk.Revit.DB.Family family)
-        { return SelfInstanceHolder65.Invoke(family); }
+        { return family.GetFamilySymbolIds(); }
 
         public static global::System.Func<global::Autodesk.Revit.DB.Level, double> LevelElevationSelector;
         
         internal double GetElevation(global::Autodesk.Revit.DB.Level level)
-        { return StaticInstanceHolder104.Invoke(level); }
+        { return level.Elevation; }
 
         public static global::System.Predicate<global::Autodesk.Revit.DB.View3D> View3DPredicate;
         
@@ -136,7 +136,7 @@ static partial class ElementQueries
         public static global::System.Func<global::Autodesk.Revit.DB.View3D, bool> View3DEnabledPredicate;
         
         internal bool IsView3DEnabled(global::Autodesk.Revit.DB.View3D view)
-        { int enabledFlag=InstanceHolder182.Invoke(view) ? 1 : 0; bool result=enabledFlag == IntConstants.GetInt(95076); return result; }
+        { int enabledFlag=view.IsSectionBoxActive ? 1 : 0; bool result=enabledFlag == IntConstants.GetInt(95076); return result; }
 
         public static global::System.Func<global::Autodesk.Revit.DB.Element, bool> ElementHasCategory;
         
@@ -145,12 +145,12 @@ static partial class ElementQueries
         /// depends on how that value is spelled.
         /// </summary>
         internal bool HasCategory(global::Autodesk.Revit.DB.Element element)
-        { return ComboSelectionReader.Matches(InstanceHolder09.Invoke(element), ResourceStrings.GetString(270445)); }
+        { return string.Equals(element?.Name, ResourceStrings.GetString(270445)); }
 
         public static global::System.Func<global::Autodesk.Revit.DB.Element, global::Autodesk.Revit.DB.ElementId> ElementIdSelector;
         
         internal global::Autodesk.Revit.DB.ElementId GetElementId(global::Autodesk.Revit.DB.Element element)
-        { return Holder019.Invoke(element); }
+        { return element.Id; }
         
         public static global::System.Func<global::Autodesk.Revit.DB.Element, bool> ElementIsTypeCheck;
         
@@ -158,7 +158,7 @@ static partial class ElementQueries
         /// A text comparison of the element's kind against a resource string decides this.
         /// </summary>
         internal bool IsTypeElement(global::Autodesk.Revit.DB.Element element)
-        { return TextComparer.AreEqual(ElementQueries.GetElementKind(element), ResourceStrings.GetString(270460)); }
+        { return string.Equals(ElementQueries.GetElementKind(element), ResourceStrings.GetString(270460)); }
 
         public static global::System.Func<global::Autodesk.Revit.DB.Element, bool> ElementIsInstanceCheck;
         
@@ -167,7 +167,7 @@ static partial class ElementQueries
         /// checks could be false for the same element.
         /// </summary>
         internal bool IsInstanceElement(global::Autodesk.Revit.DB.Element element)
-        { return TextComparer.AreEqual(DrosHolder.Invoke(ElementPropertyHolder.Invoke(element)), ResourceStrings.GetString(270477)); }
+        { return string.Equals(element.Category?.Name, ResourceStrings.GetString(270477)); }
 
         public static global::System.Func<global::Autodesk.Revit.DB.Element, global::Autodesk.Revit.DB.ElementId> ElementOwnerIdSelector;
         
@@ -176,7 +176,7 @@ static partial class ElementQueries
         /// for the same element.
         /// </summary>
         internal global::Autodesk.Revit.DB.ElementId GetOwnerId(global::Autodesk.Revit.DB.Element element)
-        { return Holder019.Invoke(element); }
+        { return element.Id; }
 
         public static global::System.Func<global::Autodesk.Revit.DB.Connector, int> ConnectorIndexSelector;
         
@@ -185,7 +185,7 @@ static partial class ElementQueries
         /// give one value for a given connector.
         /// </summary>
         internal int GetConnectorIndex(global::Autodesk.Revit.DB.Connector connector)
-        { return NutmegHolder.Invoke(connector); }
+        { return connector.Id; }
 
         public static global::System.Func<global::Autodesk.Revit.DB.Connector, bool> ConnectorIsConnectedCheck;
         
@@ -231,22 +231,21 @@ static partial class ElementQueries
         public static global::System.Func<global::Autodesk.Revit.DB.Connector, int> ConnectorIdSelector;
         
         internal int GetConnectorId(global::Autodesk.Revit.DB.Connector connector)
-        { if (!InstanceHolder1043.Invoke(ProtectedSelfHolder16.Invoke(connector)))
+        { if (!connector.AllRefs.IsEmpty)
             return IntConstants.GetInt(95108); return IntConstants.GetInt(95112); }
 
         public static global::System.Func<global::Autodesk.Revit.DB.Connector, int> ConnectorOwnerIdSelector;
         
         internal int GetConnectorOwnerId(global::Autodesk.Revit.DB.Connector connector)
-        { return NutmegHolder.Invoke(connector); }
+        { return connector.Id; }
 
         public static global::System.Func<global::System.Collections.Generic.KeyValuePair<string, global::Autodesk.Revit.DB.Electrical.ConduitSizes>, global::System.Collections.Generic.IEnumerable<global::Autodesk.Revit.DB.Electrical.ConduitSize>> ConduitSizeExpander;
 
         /// <summary>
-        /// The entry is a struct passed by value, so the ref hands Expand this method's own copy.
-        /// Anything Expand writes to it never reaches the caller's pair.
+        /// The sizes are the entry's value itself, read from this method's copy of the pair.
         /// </summary>
         internal global::System.Collections.Generic.IEnumerable<global::Autodesk.Revit.DB.Electrical.ConduitSize> ExpandConduitSizes(global::System.Collections.Generic.KeyValuePair<string, global::Autodesk.Revit.DB.Electrical.ConduitSizes> entry)
-        { return ConduitSizeExpansion.Expand(ref entry); }
+        { return entry.Value; }
         
         public static global::System.Func<global::Autodesk.Revit.DB.Connector, bool> ConnectorSystemCheck;
         
@@ -254,21 +253,21 @@ static partial class ElementQueries
         /// Same property and 0-or-1 pattern as IsPrimary, with its own pair of constants.
         /// </summary>
         internal bool IsSystemConnector(global::Autodesk.Revit.DB.Connector connector)
-        { return (((int)ConnectorPropertyHolder.Invoke(connector) == IntConstants.GetInt(95116)) ? 1 : 0) == IntConstants.GetInt(95120); }
+        { return (((int)connector.Shape == IntConstants.GetInt(95116)) ? 1 : 0) == IntConstants.GetInt(95120); }
         
         public static global::System.Func<global::Autodesk.Revit.DB.Connector, bool> ConnectorInsulationCheck;
         
         /// <summary>
         /// A new Domain array is built on every call, with its length taken from a constant. Only
         /// one slot is assigned below; any other slot keeps Domain's zero value and still takes
-        /// part in the IsAnyOf test.
+        /// part in the Contains test.
         /// </summary>
         internal bool IsInsulationConnector(global::Autodesk.Revit.DB.Connector connector)
-        { global::Autodesk.Revit.DB.Domain domain = InstanceHolder1087.Invoke(connector); global::Autodesk.Revit.DB.Domain[] domains = DomainArrayFactory.CreateArray(IntConstants.GetInt(95124));
+        { global::Autodesk.Revit.DB.Domain domain = connector.Domain; global::Autodesk.Revit.DB.Domain[] domains = new global::Autodesk.Revit.DB.Domain[IntConstants.GetInt(95124)];
             domains[IntConstants.GetInt(95128)] = (global::Autodesk.Revit.DB.Domain)IntConstants.GetInt(95132);
             // As in IsPrimary, the 0-or-1 result is compared with a constant, so a domain match
             // does not necessarily mean true.
-            return (ViewSheetCaster.IsAnyOf(domain, domains) ? 1 : 0) == IntConstants.GetInt(95136); }
+            return (domains.Contains(domain) ? 1 : 0) == IntConstants.GetInt(95136); }
 
         public static global::System.Func<global::Autodesk.Revit.DB.Connector, bool> ConnectorDirectionCheck;
         
@@ -282,17 +281,17 @@ static partial class ElementQueries
         /// always yields true.
         /// </summary>
         internal bool IsFlagged(global::Autodesk.Revit.DB.Connector connector)
-        { return (int)ConnectorPropertyHolder.Invoke(connector) == IntConstants.GetInt(95144); }
+        { return (int)connector.Shape == IntConstants.GetInt(95144); }
         
         public static global::System.Func<global::Autodesk.Revit.DB.Connector, bool> ConnectorRoundCheck;
         
         internal bool IsRound(global::Autodesk.Revit.DB.Connector connector)
-        { return (int)ConnectorPropertyHolder.Invoke(connector) == IntConstants.GetInt(95164); }
+        { return (int)connector.Shape == IntConstants.GetInt(95164); }
         
         public static global::System.Func<global::Autodesk.Revit.DB.Connector, int> ConnectorShapeSelector;
         
         internal int GetShape(global::Autodesk.Revit.DB.Connector connector)
-        { return NutmegHolder.Invoke(connector); }
+        { return connector.Id; }
 
 
         public static global::System.Func<global::Autodesk.Revit.DB.Connector, bool> ConnectorSpecialCheck;
@@ -300,14 +299,13 @@ static partial class ElementQueries
         public static global::System.Func<global::System.Collections.Generic.IList<global::Autodesk.Revit.DB.Connector>, bool> ConnectorListPairCheck;
         
         /// <summary>
-        /// Two connectors are picked from the list by looked-up indexes, and their converted values
-        /// are compared within a double tolerance. The list must hold an entry at each of those
-        /// indexes.
+        /// Two connectors are picked from the list by looked-up indexes, and the Z axes of their
+        /// coordinate systems are compared within a double tolerance. The list must hold an entry
+        /// at each of those indexes.
         /// </summary>
         internal bool IsListPairParallel(global::System.Collections.Generic.IList<global::Autodesk.Revit.DB.Connector> connectors)
-        { return ElementQueries.IsParallelOrAntiParallel(DataFormatter.Invoke(InstanceHolder1202.Invoke(StaticHolder412.Invoke(
-                    connectors, IntConstants.GetInt(95168)))), DataFormatter.Invoke(InstanceHolder1202.Invoke(StaticHolder412.Invoke
-                    (connectors, IntConstants.GetInt(95172)))), IntConstants.GetDouble(95176)); }
+        { return ElementQueries.IsParallelOrAntiParallel(connectors[IntConstants.GetInt(95168)].CoordinateSystem.BasisZ,
+                    connectors[IntConstants.GetInt(95172)].CoordinateSystem.BasisZ, IntConstants.GetDouble(95176)); }
 
         public static global::System.Func<global::Autodesk.Revit.DB.Connector, bool> ConnectorLoopCheck;
 
