@@ -16,20 +16,20 @@ namespace alleBex
 			{
 				// The connector type is compared as an int, so the constant must hold the
 				// underlying enum value.
-				return (int)ConnectorTypeReader.Invoke(connector) == IntConstants.GetInt(95184);
+				return (int)connector.ConnectorType == IntConstants.GetInt(95184);
 			}
 
 			internal int GetServiceStatus(FabricationService service)
 			{
-				return ServiceIdReader.Invoke(service);
+				return service.ServiceId;
 			}
 
 			internal string GetServiceDescription(FabricationService service)
 			{
 				// Finds where the looked-up marker text starts in the service text, moves past it
-				// by a fixed offset and passes the rest to TextTrimmer. An empty char array is
-				// passed as the trim set.
-				return TextTrimmer.Invoke(SelfHolder012.Invoke(StaticHolder112.Invoke(service), TextIndexFinder.Invoke(StaticHolder112.Invoke(service), ResourceStrings.GetString(5178)) + IntConstants.GetInt(95188)), Array.Empty<char>());
+				// by a fixed offset and trims the rest. An empty char array is passed as the trim
+				// set.
+				return service.Name.Substring(service.Name.IndexOf(ResourceStrings.GetString(5178), StringComparison.Ordinal) + IntConstants.GetInt(95188)).Trim(Array.Empty<char>());
 			}
 
 			internal FabricationServiceButton GetButtonItem((int, int, FabricationServiceButton) entry)
@@ -39,7 +39,7 @@ namespace alleBex
 
 			internal bool IsButtonEnabled(FabricationServiceButton entry)
 			{
-				return Formatter.Invoke(entry);
+				return entry.IsEnabled;
 			}
 
 			internal FabricationServiceButton GetButtonFromTuple((int, int, FabricationServiceButton) entry)
@@ -49,7 +49,7 @@ namespace alleBex
 
 			internal bool IsButtonVisible(FabricationServiceButton button)
 			{
-				return Formatter.Invoke(button);
+				return button.IsEnabled;
 			}
 
 			internal bool HasButton((FabricationServiceButton, int) pair)
@@ -61,15 +61,15 @@ namespace alleBex
 			{
 				// The array is built on each call. The usage matches only when its ancillary type
 				// equals one of the values stored in it.
-				FabricationAncillaryType[] supportedTypes = AncillaryTypeArrayFactory.Create(IntConstants.GetInt(95192));
+				FabricationAncillaryType[] supportedTypes = new FabricationAncillaryType[IntConstants.GetInt(95192)];
 				supportedTypes[IntConstants.GetInt(95196)] = (FabricationAncillaryType)IntConstants.GetInt(95200);
 				supportedTypes[IntConstants.GetInt(95204)] = (FabricationAncillaryType)IntConstants.GetInt(95208);
-				return Enumerable.Contains<FabricationAncillaryType>(supportedTypes, InstanceHolder245.Invoke(item));
+				return Enumerable.Contains<FabricationAncillaryType>(supportedTypes, item.Type);
 			}
 
 			internal double GetAncillaryValue(FabricationAncillaryUsage item)
 			{
-				return AncillaryQuantityReader.Invoke(item);
+				return item.Quantity;
 			}
 
 			internal IEnumerable<XYZ> GetPointCoordinates(ProviderSlotRecord record)
@@ -81,32 +81,32 @@ namespace alleBex
 
 			internal double GetXCoordinate(XYZ point)
 			{
-				return SelfInstanceHolder93.Invoke(point);
+				return point.X;
 			}
 
 			internal double GetYCoordinate(XYZ point)
 			{
-				return YCoordinateReader.Invoke(point);
+				return point.Y;
 			}
 
 			internal double GetZCoordinate(XYZ point)
 			{
-				return InstanceHolder060.Invoke(point);
+				return point.Z;
 			}
 
 			internal double GetUCoordinate(UV point)
 			{
-				return UCoordinateReader.Invoke(point);
+				return point.U;
 			}
 
 			internal double GetVCoordinate(UV point)
 			{
-				return Anchor063.Invoke(point);
+				return point.V;
 			}
 
 			internal bool IsCategoryAllowed(Category category)
 			{
-				return CategoryCheck.Invoke(category);
+				return category.AllowsBoundParameters;
 			}
 
 			internal BuiltInCategory GetBuiltInCategoryOf(Category category)
@@ -121,12 +121,12 @@ namespace alleBex
 
 			internal BuiltInCategory GetBuiltInCategoryId(Category category)
 			{
-				return (BuiltInCategory)SingletonHolder0102.Invoke(CategoryIdReader.Invoke(category));
+				return (BuiltInCategory)category.Id.IntegerValue;
 			}
 
 			internal ElementCategoryFilter CreateCategoryFilter(BuiltInCategory builtInCategory)
 			{
-				return CategoryFilterFactory.Call(builtInCategory);
+				return new ElementCategoryFilter(builtInCategory);
 			}
 
 			internal string GetStringIdentity(string name)
@@ -136,17 +136,17 @@ namespace alleBex
 
 			internal ElementId GetParameterElementId(Parameter parameter)
 			{
-				return ParameterIdReader.Invoke(parameter);
+				return parameter.Id;
 			}
 
 			internal FilteredElementCollector GetCollectorIdentity(FilteredElementCollector collector)
 			{
-				return InstanceHolder0592.Invoke(collector);
+				return collector.WhereElementIsNotElementType();
 			}
 
 			internal FilteredElementCollector ApplyCollectorFilter(FilteredElementCollector collector)
 			{
-				return WillowBox.Invoke(collector);
+				return collector.WhereElementIsElementType();
 			}
 
 			internal IEnumerable<ElementId> GetElementIdentities(IEnumerable<ElementId> ids)
@@ -174,26 +174,26 @@ namespace alleBex
 
 			internal string GetFamilyName(ParameterBindingEntry item)
 			{
-				return BindingNameReader.Invoke(item);
+				return item.ParameterName;
 			}
 
 			internal bool IsStandardFamily(ParameterBindingEntry item)
 			{
 				// The empty test becomes 0 or 1 and is compared with a constant, so that constant
 				// decides which state counts as standard.
-				return (ComboSelectionReader.IsEmpty(BindingPathReader.Invoke(item)) ? 1 : 0) == IntConstants.GetInt(95216);
+				return (string.IsNullOrEmpty(item.GroupName) ? 1 : 0) == IntConstants.GetInt(95216);
 			}
 
 			internal bool IsCategoryValid(Category item)
 			{
-				return CategoryCheck.Invoke(item);
+				return item.AllowsBoundParameters;
 			}
 
 			internal bool IsNameValid(string item)
 			{
 				// The empty test becomes 0 or 1 and is compared with a constant, so that constant
 				// decides whether an empty name passes.
-				return (ComboSelectionReader.IsEmpty(item) ? 1 : 0) == IntConstants.GetInt(95220);
+				return (string.IsNullOrEmpty(item) ? 1 : 0) == IntConstants.GetInt(95220);
 			}
 
 			internal string GetNameText(string item)
@@ -215,8 +215,8 @@ namespace alleBex
 			}
 
 			/// <summary>
-			/// Returns the group element chosen by ViewSheetCaster.PickBy, with each (d, p) pair
-			/// keyed on its p item.
+			/// Returns the group element that comes first when the (d, p) pairs are ordered by their
+			/// p item.
 			/// </summary>
 			internal (string, string) ResolveGroupElement(IGrouping<string, (string d, string p)> group)
 			{
@@ -228,7 +228,7 @@ namespace alleBex
 				{
 					keySelector = (CachedKeySelector = new Func<ValueTuple<string, string>, string>(Instance.GetSecondItem));
 				}
-				return ViewSheetCaster.PickBy<ValueTuple<string, string>, string>(arg, keySelector);
+				return arg.OrderBy(keySelector).First();
 			}
 
 			internal string GetSecondItem((string d, string p) item)
@@ -238,29 +238,29 @@ namespace alleBex
 
 			internal bool IsFillPatternValid(FillPatternElement item)
 			{
-				return SolidFillReader.Invoke(FillPatternReader.Invoke(item));
+				return item.GetFillPattern().IsSolidFill;
 			}
 
 			internal bool IsViewFamilyOfType(ViewFamilyType item)
 			{
-				return IntConstants.GetInt(95228) == (int)ViewFamilyReader.Invoke(item);
+				return IntConstants.GetInt(95228) == (int)item.ViewFamily;
 			}
 
 			internal ElementId GetScheduleSheetId(ScheduleSheetInstance instance)
 			{
-				return InstanceHolder562.Invoke(instance);
+				return instance.ScheduleId;
 			}
 
 			internal bool IsNamedCategory(BuiltInCategory category)
 			{
 				// Matches on the enum member's name text, not its numeric value.
-				return TextContainsCheck.Invoke(category.ToString(), ResourceStrings.GetString(200271));
+				return category.ToString().Contains(ResourceStrings.GetString(200271));
 			}
 
 			internal bool IsOtherNamedCategory(BuiltInCategory category)
 			{
 				// Matches on the enum member's name text, not its numeric value.
-				return TextContainsCheck.Invoke(category.ToString(), ResourceStrings.GetString(270500));
+				return category.ToString().Contains(ResourceStrings.GetString(270500));
 			}
 		}
 
@@ -270,9 +270,9 @@ namespace alleBex
 
 			internal bool IsFaceOnPlane(PlanarFace face)
 			{
-				// The face passes when the vector read from it is parallel to target within the
-				// given tolerance.
-				return ElementQueries.IsCloseToParallel(InstanceHolder0395.Invoke(face), this.target, IntConstants.GetDouble(95232));
+				// The face passes when its normal is parallel to target within the given
+				// tolerance.
+				return ElementQueries.IsCloseToParallel(face.FaceNormal, this.target, IntConstants.GetDouble(95232));
 			}
 		}
 
@@ -284,7 +284,7 @@ namespace alleBex
 			{
 				// Connectors match by comparing the ElementIds reached from each, not by object
 				// reference.
-				return ElementIdComparer.Call(Holder019.Invoke(SingletonHolder1075.Invoke(this.connector)), Holder019.Invoke(SingletonHolder1075.Invoke(other)));
+				return this.connector.Owner.Id == other.Owner.Id;
 			}
 		}
 
@@ -294,7 +294,7 @@ namespace alleBex
 
 			internal bool IsExpectedType(Connector connector)
 			{
-				return NutmegHolder.Invoke(connector) == this.expectedType;
+				return connector.Id == this.expectedType;
 			}
 		}
 
@@ -304,8 +304,7 @@ namespace alleBex
 
 			internal bool HasTitle(System.Collections.Generic.KeyValuePair<string, Autodesk.Revit.DB.Document> entry)
 			{
-				// The KeyValuePair is a struct and is passed by ref to the reader.
-				return TextComparer.Call(InstanceHolder434.Call(ref entry), this.documentTitle);
+				return string.Equals(entry.Key, this.documentTitle);
 			}
 		}
 
@@ -317,7 +316,7 @@ namespace alleBex
 			{
 				// A link matches when its document title compares equal to the parent document's
 				// title.
-				return TextComparer.Call(DocumentTitleReader.Invoke(InstanceHolder244.Invoke(link)), DocumentTitleReader.Invoke(this.parentDocument));
+				return string.Equals(link.GetLinkDocument().Title, this.parentDocument.Title);
 			}
 		}
 
@@ -339,7 +338,7 @@ namespace alleBex
 
 			internal bool MatchesFamilyName(Family item)
 			{
-				return ComboSelectionReader.AreEqual(InstanceHolder09.Invoke(item), this.familyName);
+				return string.Equals(item?.Name, this.familyName);
 			}
 
 			internal void LoadFamily()
@@ -349,10 +348,10 @@ namespace alleBex
 				// load call is made.
 				if (this.loadOptions != null)
 				{
-					bool flag = Anchor045.Invoke(this.document, this.familyPath, this.loadOptions, out family);
+					bool flag = this.document.LoadFamily(this.familyPath, this.loadOptions, out family);
 					return;
 				}
-				FamilyLoadCall.Invoke(this.document, this.familyPath, out family);
+				this.document.LoadFamily(this.familyPath, out family);
 			}
 		}
 
@@ -362,7 +361,7 @@ namespace alleBex
 
 			internal bool MatchesSymbolName(FamilySymbol element)
 			{
-				return ComboSelectionReader.AreEqual(InstanceHolder09.Invoke(element), this.symbolName);
+				return string.Equals(element?.Name, this.symbolName);
 			}
 		}
 
@@ -372,7 +371,7 @@ namespace alleBex
 
 			internal bool MatchesTargetName(FamilySymbol symbol)
 			{
-				return ComboSelectionReader.AreEqual(InstanceHolder09.Invoke(symbol), this.targetSymbolName);
+				return string.Equals(symbol?.Name, this.targetSymbolName);
 			}
 		}
 
@@ -382,7 +381,7 @@ namespace alleBex
 
 			internal bool ContainsUniqueId(TElement element)
 			{
-				return Catalog.Invoke(this.uniqueIds, InstanceHolder09.Invoke(element));
+				return this.uniqueIds.Contains(element?.Name);
 			}
 		}
 
@@ -399,7 +398,7 @@ namespace alleBex
 
 			internal string GetName(T element)
 			{
-				return InstanceHolder09.Invoke(element);
+				return element?.Name;
 			}
 		}
 
