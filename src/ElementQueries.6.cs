@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace alleBex
@@ -15,19 +16,19 @@ namespace alleBex
             /// </summary>
             internal void Scan()
             {
-				// List<T>.Enumerator is a struct, so it is passed by ref below; a copy would not
-				// advance and the loop would never end.
-				List<Definition>.Enumerator enumerator = InstanceHolder144.Invoke(Definitions);
+				// List<T>.Enumerator is a struct, so it is used through this one variable; a copy
+				// would not advance and the loop would never end.
+				List<Definition>.Enumerator enumerator = Definitions.GetEnumerator();
 				try
 				{
-					while (DefinitionEnumeratorMover.Call(ref enumerator))
+					while (enumerator.MoveNext())
 					{
-						Definition definition = DefinitionEnumeratorReader.Call(ref enumerator);
+						Definition definition = enumerator.Current;
 						int num = ProcessedCount;
 						int num2;
 						// The increment depends only on this check; it does not stop the walk for
 						// definitions that fail it.
-						if (!InstanceHolder556.Invoke(DocumentBindingsReader.Invoke(TargetDocument), definition))
+						if (!TargetDocument.ParameterBindings.Contains(definition))
 						{
 							num2 = IntConstants.Get(95576);
 						}
@@ -38,10 +39,10 @@ namespace alleBex
 						ProcessedCount = num + num2;
 						// Only internal definitions go on to the element lookup; any other
 						// Definition is counted and then skipped.
-						InternalDefinition internalDefinition = InternalDefinitionTryCaster.TryCast(definition);
+						InternalDefinition internalDefinition = definition as InternalDefinition;
 						if (internalDefinition != null)
 						{
-							ICollection<ElementId> collection = InstanceHolder098.Invoke(TargetDocument, SelfInstanceHolder92.Invoke(internalDefinition));
+							ICollection<ElementId> collection = TargetDocument.Delete(internalDefinition.Id);
 						}
 					}
 				}
@@ -60,12 +61,12 @@ namespace alleBex
 			{
 			}
 			/// <summary>
-			/// Predicate over one captured definition, compared to the given name by
-			/// StringEqualityChecker.
+			/// Predicate over one captured definition, whose name is compared to the given name by
+			/// string.Equals.
 			/// </summary>
 			internal bool NameEquals(string name)
 			{
-				return StringEqualityChecker.Invoke(DefinitionNameReader.Invoke(definition), name);
+				return string.Equals(definition.Name, name);
 			}
 		}
 		private sealed class ParameterCollector
@@ -89,12 +90,12 @@ namespace alleBex
 				ElementQueries.ElementParameterMatcher matcher = new ElementQueries.ElementParameterMatcher();
 				matcher.parent = this;
 				matcher.match = match;
-				CollectionHelper.ForEach<Element>(elements, new Action<Element>(matcher.TryAddParameter));
+				elements.Select(item => { matcher.TryAddParameter(item); return item; }).ToList();
 			}
 			internal void AppendResult((string, string) entry)
 			{
 				// A null value is written as an empty string, so each entry still produces a line.
-				LineAppender.Invoke(output, entry.Item1, entry.Item2 ?? "");
+				output.Append(entry.Item1).Append('\t').AppendLine(entry.Item2 ?? "");
 			}
 		}
 		private sealed class ElementParameterMatcher
@@ -111,13 +112,13 @@ namespace alleBex
             internal void TryAddParameter(Element element)
             {
                 Parameter parameter;
-                if (ElementQueries.TryGetParameter(element, ElementQueries.NormalizeParameterName(MatchTextReader.Invoke(match)), out parameter, parent.scope))
+                if (ElementQueries.TryGetParameter(element, ElementQueries.NormalizeParameterName(match.Value), out parameter, parent.scope))
                 {
                     // Elements without the parameter, or whose parameter fails the filter, are
                     // skipped without a result.
-                    if (ProtectedSelfHolder58.Invoke(parent.filter, parameter))
+                    if (parent.filter(parameter))
                     {
-                        ResultListAdder.Invoke(parent.results, (MatchTextReader.Invoke(match), ElementQueries.FormatParameterValue(parameter, parent.includeUnits)));
+                        parent.results.Add((match.Value, ElementQueries.FormatParameterValue(parameter, parent.includeUnits)));
                     }
                 }
             }
@@ -131,7 +132,7 @@ namespace alleBex
 			}
 			internal bool MatchesName(ParameterElement parameterElement)
 			{
-				return TextComparer.Call(InstanceHolder09.Invoke(parameterElement), name);
+				return string.Equals(parameterElement?.Name, name);
 			}
 		}
 		private sealed class TemporaryHideContext
@@ -149,11 +150,11 @@ namespace alleBex
 			}
 			internal void EnterTemporaryMode()
 			{
-				TemporaryViewModeSetter.Invoke(view, (TemporaryViewMode)IntConstants.Get(95584));
+				view.DisableTemporaryViewMode((TemporaryViewMode)IntConstants.Get(95584));
 			}
 			internal bool IsInView(Element element)
 			{
-				return InstanceHolder0154.Invoke(element, view);
+				return element.CanBeHidden(view);
 			}
 			/// <summary>
 			/// Hide or isolate runs before the overrides, and both act on the same elementIds list.
@@ -162,7 +163,7 @@ namespace alleBex
 			{
 				if (hideIsolate)
 				{
-					InstanceHolder0466.Invoke(view, elementIds);
+					view.IsolateElementsTemporary(elementIds);
 				}
 				if (applyOverrides)
 				{
@@ -170,8 +171,8 @@ namespace alleBex
 					applier.parent = this;
 					// One settings object is built here and shared by every id below, so all
 					// elements get identical graphics.
-					applier.settings = InstanceHolder0805.Invoke(InstanceDefaultHolder02.Call(OverrideSettingsFactory.Call(), IntConstants.Get(95588) != 0), IntConstants.Get(95592));
-					ProtectedSelfHolder81.Invoke(elementIds, new Action<ElementId>(applier.ApplyTo));
+					applier.settings = new OverrideGraphicSettings().SetHalftone(IntConstants.Get(95588) != 0).SetSurfaceTransparency(IntConstants.Get(95592));
+					elementIds.ForEach(new Action<ElementId>(applier.ApplyTo));
 				}
 			}
 		}
@@ -186,7 +187,7 @@ namespace alleBex
 			}
 			internal void ApplyTo(ElementId elementId)
 			{
-				Holder0162.Invoke(parent.view, elementId, settings);
+				parent.view.SetElementOverrides(elementId, settings);
 			}
 		}
 		private sealed class ValidationContext
@@ -198,7 +199,7 @@ namespace alleBex
 			}
 			internal void Refresh()
 			{
-				Holder1272.Invoke(view3D);
+				view3D.Document.Regenerate();
 			}
 		}
 		private sealed class ElementOverrideApplier
@@ -214,7 +215,7 @@ namespace alleBex
 			}
 			internal void ApplyOverride(Element element)
 			{
-				Holder0162.Invoke(view, Holder019.Invoke(element), overrides);
+				view.SetElementOverrides(element.Id, overrides);
 			}
 		}
 		/// <summary>
@@ -241,7 +242,7 @@ namespace alleBex
 			public ScheduleFieldEnumerator(int state)
 			{
 				this.state = state;
-				initialThreadId = SingletonHolder1014.Call();
+				initialThreadId = Environment.CurrentManagedThreadId;
 			}
 
 			[System.Diagnostics.DebuggerHidden]
@@ -257,7 +258,7 @@ namespace alleBex
 					state = IntConstants.Get(95604);
 					// The field count is read once on the first MoveNext, so fields added later in
 					// the walk are not seen.
-					count = SingletonHolder0213.Invoke(definition);
+					count = definition.GetFieldCount();
 					index = IntConstants.Get(95608);
 				}
 				else if (num == IntConstants.Get(95596))
@@ -273,7 +274,7 @@ namespace alleBex
 				// With zero fields this fails at once and the sequence is empty.
 				if (index < count)
 				{
-					current = SingletonHolder713.Invoke(definition, index);
+					current = definition.GetField(index);
 					state = IntConstants.Get(95612);
 					return IntConstants.Get(95616) != 0;
 				}
@@ -293,7 +294,7 @@ namespace alleBex
 			void System.Collections.IEnumerator.Reset()
 			{
 				// Reset always throws; call GetEnumerator again to restart.
-				throw Holder0674.Call();
+				throw new NotSupportedException();
 			}
 
 			object System.Collections.IEnumerator.Current
@@ -311,7 +312,7 @@ namespace alleBex
 				ElementQueries.ScheduleFieldEnumerator enumerator;
 				// This instance is reused only on its creating thread and in the state checked
 				// here; otherwise a fresh one is made so two walks never share an index.
-				if (state == IntConstants.Get(95632) && initialThreadId == SingletonHolder1014.Call())
+				if (state == IntConstants.Get(95632) && initialThreadId == Environment.CurrentManagedThreadId)
 				{
 					state = IntConstants.Get(95636);
 					enumerator = this;
@@ -341,7 +342,7 @@ namespace alleBex
 			}
 			internal bool MatchesId(ScheduleField field)
 			{
-				return DefaultHolder03.Call(ScheduleFieldIdReader.Invoke(field), id);
+				return field.ParameterId == id;
 			}
 		}
 		private sealed class SheetViewportLookup
@@ -353,7 +354,7 @@ namespace alleBex
 			}
 			internal ElementId GetViewportId(ElementId viewId)
 			{
-				return SingletonHolder1276.Invoke(ViewportCaster.CastToViewport(AnchorCase.Invoke(MenuHandler.Invoke(sheet), viewId)));
+				return (sheet.Document.GetElement(viewId) as Viewport).ViewId;
 			}
 		}
 
