@@ -40,9 +40,9 @@ namespace alleBex
                 // instance, and the last assignment is the one kept.
                 if (object.ReferenceEquals(resourceMan, null))
                 {
-                    // Built from a key and a type handle taken from the settings entry. Later
-                    // reads skip this and reuse the cached instance.
-                    global::System.Resources.ResourceManager temp = ResourceManagerFactory.ecbcfeac134f8c2a5d307ebd71686654fc0(ResourceStrings.GetString(201866), StaticHolder462.ec572926f8685387fe5338aa574159d7270(SingletonHolder355.Invoke(SettingsEntryTypeProvider.GetSettingsEntryHandle())));
+                    // Built from a key and the assembly of this class. Later reads skip this
+                    // and reuse the cached instance.
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager(ResourceStrings.GetString(201866), typeof(ResourceStrings2).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
@@ -70,10 +70,9 @@ namespace alleBex
         {
             get
             {
-                // Each read performs a fresh lookup through the provider rather than through the
-                // cached ResourceManager above. Nothing is cached per string, so a change to
-                // Culture applies on the next read.
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(201951), resourceCulture);
+                // Each read performs a fresh lookup through ResourceManager above. Nothing is
+                // cached per string, so a change to Culture applies on the next read.
+                return ResourceManager.GetString(ResourceStrings.GetString(201951), resourceCulture);
             }
         }
         
@@ -81,7 +80,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(201982), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(201982), resourceCulture);
             }
         }
         
@@ -89,7 +88,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(201991), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(201991), resourceCulture);
             }
         }
         
@@ -97,7 +96,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202024), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202024), resourceCulture);
             }
         }
         
@@ -105,7 +104,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202043), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202043), resourceCulture);
             }
         }
         
@@ -113,7 +112,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202064), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202064), resourceCulture);
             }
         }
         
@@ -121,7 +120,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202087), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202087), resourceCulture);
             }
         }
         
@@ -129,7 +128,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202106), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202106), resourceCulture);
             }
         }
         
@@ -137,7 +136,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202121), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202121), resourceCulture);
             }
         }
         
@@ -149,7 +148,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202136), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202136), resourceCulture);
             }
         }
         
@@ -157,7 +156,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(113618), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(113618), resourceCulture);
             }
         }
         
@@ -165,7 +164,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202171), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202171), resourceCulture);
             }
         }
         
@@ -173,7 +172,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(200079), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(200079), resourceCulture);
             }
         }
         
@@ -181,7 +180,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202180), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202180), resourceCulture);
             }
         }
         
@@ -189,7 +188,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202191), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202191), resourceCulture);
             }
         }
         
@@ -197,7 +196,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202214), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202214), resourceCulture);
             }
         }
         
@@ -205,7 +204,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202225), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202225), resourceCulture);
             }
         }
         
@@ -213,7 +212,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202250), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202250), resourceCulture);
             }
         }
         
@@ -221,7 +220,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202267), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202267), resourceCulture);
             }
         }
         
@@ -229,7 +228,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202284), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202284), resourceCulture);
             }
         }
         
@@ -237,7 +236,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202303), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202303), resourceCulture);
             }
         }
         
@@ -245,7 +244,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202318), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202318), resourceCulture);
             }
         }
         
@@ -253,7 +252,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202325), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202325), resourceCulture);
             }
         }
         
@@ -261,7 +260,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202346), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202346), resourceCulture);
             }
         }
         
@@ -269,7 +268,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202357), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202357), resourceCulture);
             }
         }
         
@@ -277,7 +276,7 @@ namespace alleBex
         {
             get
             {
-                return BristleHolder.ec572926f8685387fe5338aa574159d7270(ResourceManagerProvider.ecbcfeac134f8c2a5d307ebd71686654fc0(), ResourceStrings.GetString(202366), resourceCulture);
+                return ResourceManager.GetString(ResourceStrings.GetString(202366), resourceCulture);
             }
         }
     }
