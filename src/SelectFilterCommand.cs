@@ -74,7 +74,7 @@ namespace alleBex
                     mSelectionFilterAction :
                     mIsSelectAction ? SelectionFilterAction.Select : SelectionFilterAction.EditProperties;
 
-                filter.FilterAction(filterAction, ActionHolder.Action);
+                filter.FilterAction(filterAction, ActiveDocumentProvider.Application?.ActiveUIDocument);
 
                 return Result.Succeeded;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using DevExpress.XtraEditors;
 using Autodesk.Revit.DB;
@@ -50,23 +51,23 @@ namespace alleBex
     internal class SelectionFilterPane : DockablePaneBase<FilterRecord>
     {
         private readonly string paneTitle =
-            ElementSetNameFormatter.Get(
-                PaneTitleTemplate.Get(),
+            string.Concat(
+                string.Empty,
                 ResourceStrings.GetString(3539),
                 new ResourceLocator().Name);
 
         private readonly DockPosition initialDockPosition = (DockPosition) IntConstants.Get(14864);
 
         public override string PaneName =>
-            PaneNameSource.Get();
+            nameof(SelectionFilterPane);
 
         public override string PaneTitle => paneTitle;
-        public override string PaneSubtitle => SingletonHolder514.Get();
+        public override string PaneSubtitle => string.Empty;
 
         public override DockPosition InitialDockPosition => initialDockPosition;
 
         public override DockablePaneId PaneId =>
-            Planner.Get();
+            new DockablePaneId(new Guid("5f0d6d3e-2c4b-4e8a-9b1f-7a3c2e9d4b61"));
     }
 
     internal class SelectionFilterApplication : IAppLifecycle
@@ -77,7 +78,7 @@ namespace alleBex
 
         internal const string FilterFileExtension = ".eVFilter";
 
-        private static string LegacyStoragePath => StaticHolder101.Get(
+        private static string LegacyStoragePath => Path.Combine(
            DialogResultProvider.Value, ResourceStrings.GetString(3542),
            ResourceStrings.GetString(52948));
 
@@ -91,10 +92,10 @@ namespace alleBex
         {
             // The legacy file is moved only when nothing exists at the current location and the
             // legacy file does exist. A file already at the current location is never overwritten.
-            if (!SingletonHolder844.Get(StaticHolder66.Get()) &&
-                SingletonHolder844.Get(LegacyStoragePath))
+            if (!File.Exists(SelectionFilterRememberedData.UserStoragePath) &&
+                File.Exists(LegacyStoragePath))
             {
-                FileRelocator.Get(LegacyStoragePath, StaticHolder66.Get());
+                FileRelocator.Get(LegacyStoragePath, SelectionFilterRememberedData.UserStoragePath);
             }
             ElementCollector.RegisterPane<SelectionFilterPane,
                 FilterRecord>();
@@ -115,19 +116,19 @@ namespace alleBex
         {
             var array = Array.Empty<alleBex.Core.Revit.SelectionFilter.SelectionFilter>();
             var xtraOpenFileDialog = EditorEventBinder.CreateDialog<XtraOpenFileDialog>(
-                SingletonHolder394.Get(), initialDirectory,
+                "*" + FilterFileExtension + "|*" + FilterFileExtension, initialDirectory,
                ResourceStrings.GetString(53013));
             try
             {
-                if ((int) Sentinel069.Apply(xtraOpenFileDialog) != IntConstants.Get(14872))
+                if ((int) xtraOpenFileDialog.ShowDialog() != IntConstants.Get(14872))
                 {
                     return array;
                 }
                 array = JsonLoader.Load<alleBex.Core.Revit.SelectionFilter.SelectionFilter[]>(
-                    InstanceHolder0615.Apply(xtraOpenFileDialog), IntConstants.Get(14876) != 0, IntConstants.Get(14880) != 0) ?? array;
+                    xtraOpenFileDialog.FileName, IntConstants.Get(14876) != 0, IntConstants.Get(14880) != 0) ?? array;
                 // The empty result is still returned after the message, so callers must handle an
                 // empty array.
-                if (ViewSheetCaster.IsNullOrEmpty(array))
+                if (array == null || !array.Cast<object>().Any())
                 {
                     MessageBoxPresenter.Show(ResourceStrings.GetString(53074),
                        ResourceStrings.GetString(2972));
@@ -146,23 +147,27 @@ namespace alleBex
             string initialDirectory)
         {
             // With nothing to export, the method returns before any dialog is shown.
-            if (ViewSheetCaster.IsNullOrEmpty(filters))
+            if (filters == null || !filters.Cast<object>().Any())
             {
                 return IntConstants.Get(14884) != 0;
             }
             var xtraSaveFileDialog = EditorEventBinder.CreateDialog<XtraSaveFileDialog>(
-                SingletonHolder0812.Get(), initialDirectory,
+                "*" + FilterFileExtension + "|*" + FilterFileExtension, initialDirectory,
                ResourceStrings.GetString(53013));
             try
             {
-                if ((int) Sentinel069.Apply(xtraSaveFileDialog) == IntConstants.Get(14888))
+                if ((int) xtraSaveFileDialog.ShowDialog() == IntConstants.Get(14888))
                 {
                     // The property setter runs on the values returned by Clone, not on the filters
                     // passed in. ToArray materializes the sequence so the save receives a fixed
                     // array.
-                    JsonLoader.Save(CollectionHelper.ForEach(filters.Select((alleBex.Core.Revit.SelectionFilter.SelectionFilter filter) => ResourceLoader.Clone(filter)),
-                        (alleBex.Core.Revit.SelectionFilter.SelectionFilter filter) => FilterPropertySetter.Apply(filter, Holder067.Get(InstanceHolder10713.Get()))).ToArray(),
-                        InstanceHolder0615.Apply(xtraSaveFileDialog));
+                    JsonLoader.Save(filters.Select((alleBex.Core.Revit.SelectionFilter.SelectionFilter filter) => ResourceLoader.Clone(filter))
+                        .Select(filter =>
+                        {
+                            filter.IsNetworkFilter = new alleBex.Core.Revit.SelectionFilter.SelectionFilter().IsNetworkFilter;
+                            return filter;
+                        }).ToList().ToArray(),
+                        xtraSaveFileDialog.FileName);
                     return IntConstants.Get(14892) != 0;
                 }
             }
@@ -175,14 +180,14 @@ namespace alleBex
         }
         /// <summary>
         /// The category set is built from an array whose size and two entries come from constants.
-        /// ToHashSet drops any duplicate categories.
+        /// The HashSet drops any duplicate categories.
         /// </summary>
         static SelectionFilterApplication()
         {
-            var array = BuiltInCategoryArrayFactory.CreateCategoryArray(IntConstants.Get(14900));
+            var array = new BuiltInCategory[IntConstants.Get(14900)];
             array[IntConstants.Get(14904)] = (BuiltInCategory) IntConstants.Get(14908);
             array[IntConstants.Get(14912)] = (BuiltInCategory) IntConstants.Get(14916);
-            containerCategories = ViewSheetCaster.ToHashSet<BuiltInCategory>(array);
+            containerCategories = new HashSet<BuiltInCategory>(array);
         }
     }
 }

@@ -26,7 +26,7 @@ namespace alleBex
             {
                 ResourceLocator locator = new ResourceLocator();
 
-                form.Text = FileNames.Format(ResourceStrings.GetString(53161), locator.Version);
+                form.Text = string.Concat(ResourceStrings.GetString(53161), locator.Version);
                 EditorEventBinder.ApplyTheme(form, locator.Theme, null, IntConstants.GetInt(14920) != 0);
 
 

@@ -26,7 +26,7 @@ namespace alleBex
         private readonly bool allowsMultiple;
         private readonly ItemStore2<FilterItem> operandStore;
         private readonly ItemStore2<SelectionFilterOperation> operations;
-        private readonly List<SelectionFilterAction> actions = SingletonHolder1084.Get().ToList();
+        private readonly List<SelectionFilterAction> actions = Enum.GetValues(typeof(SelectionFilterAction)).Cast<SelectionFilterAction>().Where(a => a != SelectionFilterAction.None).ToList();
         private SelectionFilter loadedFilter;
 
         private IContainer components;
@@ -154,7 +154,7 @@ namespace alleBex
             }
             addButton.Click += OnAddClicked;
             removeButton.Click += OnDeleteClicked;
-            activeSelection.Click += (sender, e) => Filter.FilterAction(SelectionFilterAction.Select, ActionHolder.Action);
+            activeSelection.Click += (sender, e) => Filter.FilterAction(SelectionFilterAction.Select, ActiveDocumentProvider.Application?.ActiveUIDocument);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterParent;
         }
@@ -162,9 +162,9 @@ namespace alleBex
         private static RepositoryItemLookUpEdit CreateLookUp(System.Collections.IDictionary items)
         {
             var editor = new RepositoryItemLookUpEdit();
-            SplitterBar.Set(editor, items);
-            EditorMemberA.Set(editor, ResourceStrings.GetString(5588));
-            EditorMemberB.Set(editor, ResourceStrings.GetString(5595));
+            editor.DataSource = LookupTable.From(items);
+            editor.DisplayMember = ResourceStrings.GetString(5588);
+            editor.ValueMember = ResourceStrings.GetString(5595);
             return editor;
         }
 
@@ -255,12 +255,12 @@ namespace alleBex
         private void OnNodeDropped(object sender, AfterDropNodeEventArgs e) => operandTree.RefreshDataSource();
 
         /// <summary>Exports the filter as the editor holds it.</summary>
-        private void OnSaveClicked(object sender, EventArgs e) => SelectionFilterApplication.ExportFilters(new[] { Filter }, DefaultHolder15.Get());
+        private void OnSaveClicked(object sender, EventArgs e) => SelectionFilterApplication.ExportFilters(new[] { Filter }, new CommandContext().UserFolder);
 
         /// <summary>Shows the first filter of an exported file in place of the one being edited.</summary>
         private void OnLoadClicked(object sender, EventArgs e)
         {
-            SelectionFilter imported = SelectionFilterApplication.ImportFilters(DefaultHolder15.Get()).FirstOrDefault();
+            SelectionFilter imported = SelectionFilterApplication.ImportFilters(new CommandContext().UserFolder).FirstOrDefault();
             if (imported != null)
             {
                 LoadFilter(imported);

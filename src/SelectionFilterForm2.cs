@@ -19,10 +19,10 @@ namespace alleBex
             // handler can use it.
             operands = new HashSet<SelectionFilterOperand>();
             InitializeComponent();
-            categoryFilter = PredicateCombiner.Combine<Category>(categoryPredicate, DefaultCategoryPredicate.Get());
-            Text = ComboSelectionReader.Combine(title, new ResourceLocator().DefaultTitle);
-            nameLabel.Text = Holder1083.Get();
-            valueLabel.Text = Cove.Get();
+            categoryFilter = PredicateCombiner.Combine<Category>(categoryPredicate, category => !string.IsNullOrEmpty(category.Name));
+            Text = string.Concat(title, new ResourceLocator().DefaultTitle);
+            nameLabel.Text = nameof(SelectionFilter.Group);
+            valueLabel.Text = nameof(SelectionFilter.SubGroup);
             allowsMultiple = allowMultiple;
             EditorEventBinder.Attach(invertCheck);
 
@@ -32,18 +32,18 @@ namespace alleBex
             // Binding names come from the properties, so renaming a property keeps the tree bound.
             operationTree.CheckBoxFieldName = ResourceLoader.NameOf(sample, x => x.IsSelected);
             operationColumn.FieldName = ResourceLoader.NameOf(sample, x => x.Name);
-            ViewFlagA.Set(TreeViewOptions.Get(operationTree), IntConstants.Get(17516) != 0);
-            Brook.Set(TreeViewOptions.Get(operationTree), IntConstants.Get(17520) != 0);
-            InstanceHolder1103.Set(TreeViewOptions.Get(operationTree), IntConstants.Get(17524) != 0);
-            BehaviorFlagA.Set(InstanceHolder368.Get(operationTree), IntConstants.Get(17528) != 0);
-            BehaviorFlagB.Set(InstanceHolder368.Get(operationTree), IntConstants.Get(17532) != 0);
-            TreeListSetup.Apply(operationTree);
-            FormFlag.Set(this, IntConstants.Get(17536) != 0);
+            operationTree.OptionsView.ShowIndicator = IntConstants.Get(17516) != 0;
+            operationTree.OptionsView.ShowColumns = IntConstants.Get(17520) != 0;
+            operationTree.OptionsView.ShowHorzLines = IntConstants.Get(17524) != 0;
+            operationTree.OptionsBehavior.Editable = IntConstants.Get(17528) != 0;
+            operationTree.OptionsBehavior.ImmediateEditor = IntConstants.Get(17532) != 0;
+            operationTree.BestFitColumns();
+            ShowInTaskbar = IntConstants.Get(17536) != 0;
             operationTree.NodeChanged += OnNodeChanged;
             operationTree.CustomRowFilter += OnCustomRowFilter;
 
-            embedCheck.Text = SingletonHolder130.Invoke(embedCheck.Text, nameGroup.Text);
-            Holder1064.Add(embedCheck, new EventHandler(OnTreeListChanged));
+            embedCheck.Text = string.Format(embedCheck.Text, nameGroup.Text);
+            embedCheck.CheckedChanged += new EventHandler(OnTreeListChanged);
 
             // This instance also serves only to read property names for the column bindings.
             SelectionFilterOperation operation = new SelectionFilterOperation();
@@ -55,33 +55,42 @@ namespace alleBex
             operatorColumn.FieldName = ResourceLoader.NameOf(operation, o => o.InputType);
             parameterColumn.FieldName = ResourceLoader.NameOf(operation, o => o.Value);
             operations = new ItemStore2<SelectionFilterOperation>(operandTree);
-            CollectionHelper.ForEach<TreeListColumn>(operandTree.Columns, FormHandlers.FormHandlerCache.ConfigureColumn);
+            operandTree.Columns.Select(column =>
+            {
+                FormHandlers.FormHandlerCache.ConfigureColumn(column);
+                return column;
+            }).ToList();
 
-            SplitterBar.Set(categoryEditor, CategorySource.Get());
-            EditorMemberA.Set(categoryEditor, ResourceStrings.GetString(5588));
-            EditorMemberB.Set(categoryEditor, ResourceStrings.GetString(5595));
-            InstanceHolder473.Set(categoryEditor, ShoalHolder.Get(CategorySource.Get()));
+            categoryEditor.DataSource = LookupTable.From(new FilteredElementCollector(ActiveDocumentProvider.Invoke()).Where(e => e.Category != null).Select(e => e.Category.Name).Distinct().OrderBy(n => n).ToDictionary(n => n));
+            categoryEditor.DisplayMember = ResourceStrings.GetString(5588);
+            categoryEditor.ValueMember = ResourceStrings.GetString(5595);
+            categoryEditor.DropDownRows = new FilteredElementCollector(ActiveDocumentProvider.Invoke()).Where(e => e.Category != null).Select(e => e.Category.Name).Distinct().OrderBy(n => n).ToDictionary(n => n).Count;
             categoryEditor.TextEditStyle = (TextEditStyles)IntConstants.Get(17580);
 
             // Only operands passing IsOperandAvailable reach the editor, and each goes through
             // TrackOperand. ToDictionary throws ArgumentException if two operands yield the same
             // key.
-            SplitterBar.Set(parameterEditor, CollectionHelper.Each(InstanceHolder299.Get().Where(IsOperandAvailable), TrackOperand)
+            parameterEditor.DataSource = LookupTable.From(Enum.GetValues(typeof(SelectionFilterOperand)).Cast<SelectionFilterOperand>().Where(IsOperandAvailable)
+                .Select(operand =>
+                {
+                    TrackOperand(operand);
+                    return operand;
+                }).ToList()
                 .ToDictionary(FormHandlers.FormHandlerCache.SelectOperand, FormHandlers.FormHandlerCache.SelectOperandText));
-            EditorMemberA.Set(parameterEditor, ResourceStrings.GetString(5588));
-            EditorMemberB.Set(parameterEditor, ResourceStrings.GetString(5595));
-            EditorFlag.Set(parameterEditor, IntConstants.Get(17584) != 0);
+            parameterEditor.DisplayMember = ResourceStrings.GetString(5588);
+            parameterEditor.ValueMember = ResourceStrings.GetString(5595);
+            parameterEditor.ShowHeader = IntConstants.Get(17584) != 0;
             parameterEditor.TextEditStyle = (TextEditStyles)IntConstants.Get(17588);
 
             operandTree.Validating += OnOperationsValidating;
-            SingletonHolder225.Add(operandTree, new GetCustomNodeCellEditEventHandler(OnGetCellEditor));
+            operandTree.CustomNodeCellEdit += new GetCustomNodeCellEditEventHandler(OnGetCellEditor);
             operandTree.GetNodeDisplayValue += OnGetDisplayValue;
-            ZephyrNode.Add(operandTree, new EventHandler(OnOperationsChanged));
-            InstanceHolder1059.Add(operandTree, new MouseEventHandler(OnOperationsMouseDown));
+            operandTree.SelectionChanged += new EventHandler(OnOperationsChanged);
+            operandTree.MouseDown += new MouseEventHandler(OnOperationsMouseDown);
             operandTree.AfterDropNode += OnNodeDropped;
 
             EditorEventBinder.Link(invertCheck, typeCombo);
-            typeCombo.Properties.Items.AddRange(SingletonHolder1084.Get().Select(FormHandlers.FormHandlerCache.SelectActionText).ToList());
+            typeCombo.Properties.Items.AddRange(Enum.GetValues(typeof(SelectionFilterAction)).Cast<SelectionFilterAction>().Where(a => a != SelectionFilterAction.None).Select(FormHandlers.FormHandlerCache.SelectActionText).ToList());
             typeCombo.Properties.TextEditStyle = (TextEditStyles)IntConstants.Get(17592);
 
             // The menu items copy their captions from buttons, so the wording is kept in one
@@ -105,9 +114,9 @@ namespace alleBex
 
             // The closing handler is attached only in the else branch. When this check is true,
             // the form gets a changed title and no closing handler.
-            if (Holder0962.Get(SelfHolder0982.Get(this)))
+            if (ActiveDocumentProvider.Invoke() == null)
             {
-                Text = FileNames.Invoke(Text, ResourceStrings.GetString(61340));
+                Text = string.Concat(Text, ResourceStrings.GetString(61340));
                 activeSelection.IsActive = IntConstants.Get(17596) != 0;
             }
             else
@@ -115,26 +124,38 @@ namespace alleBex
                 FormClosing += OnFormClosing;
             }
 
-            CollectionHelper.ForEach(new SimpleButton[] { removeButton, addButton }, StyleButton);
+            new SimpleButton[] { removeButton, addButton }.Select(button =>
+            {
+                StyleButton(button);
+                return button;
+            }).ToList();
 
             // This branch runs after LoadFilter, so it appends to the name that was loaded, not to
             // an empty box.
-            if (FormState.Get(this))
+            if (LoadedFilter.IsNetworkFilter)
             {
-                nameBox.Text = ComboSelectionReader.Combine(nameBox.Text, ResourceStrings.GetString(21863));
-                Text = FileNames.Invoke(Text, ResourceStrings.GetString(61397));
-                CollectionHelper.ForEach(new BaseControl[] { nameLabel, filterNameBox, valueLabel, valueBox }, FormHandlers.FormHandlerCache.StyleControl);
-                CollectionHelper.ForEach(new GroupControl[] { detailsGroup, optionsGroup }, FormHandlers.FormHandlerCache.StyleGroup);
+                nameBox.Text = string.Concat(nameBox.Text, ResourceStrings.GetString(21863));
+                Text = string.Concat(Text, ResourceStrings.GetString(61397));
+                new BaseControl[] { nameLabel, filterNameBox, valueLabel, valueBox }.Select(control =>
+                {
+                    FormHandlers.FormHandlerCache.StyleControl(control);
+                    return control;
+                }).ToList();
+                new GroupControl[] { detailsGroup, optionsGroup }.Select(group =>
+                {
+                    FormHandlers.FormHandlerCache.StyleGroup(group);
+                    return group;
+                }).ToList();
             }
 
             EditorEventBinder.Register(toolbarManager);
-            Anchor057.Set(this, IntConstants.Get(17644) != 0);
-            Holder0563.Set(BarItemImages.Get(saveItem), ImageLibrary.Image15143);
-            Holder0563.Set(BarItemImages.Get(redoItem), ImageLibrary.Image15884);
-            Holder0563.Set(BarItemImages.Get(undoItem), ImageLibrary.Image15463);
+            MaximizeBox = IntConstants.Get(17644) != 0;
+            saveItem.ImageOptions.Image = ImageLibrary.Image15143;
+            redoItem.ImageOptions.Image = ImageLibrary.Image15884;
+            undoItem.ImageOptions.Image = ImageLibrary.Image15463;
 
             // Rules are added last, after the filter has loaded and every control is filled.
-            BindingExtensions.Get(this).AddRule(IsFilterValid, ElementSetNameFormatter.Invoke(ResourceStrings.GetString(4651), nameGroup.Text, ResourceStrings.GetString(61434)));
+            BindingExtensions.Get(this).AddRule(IsFilterValid, string.Concat(ResourceStrings.GetString(4651), nameGroup.Text, ResourceStrings.GetString(61434)));
             BindingExtensions.Get(this).AddRule(CanApply, string.Concat(
                 ResourceStrings.GetString(61455),
                 filterGroup.Text,
@@ -143,7 +164,7 @@ namespace alleBex
                 ResourceStrings.GetString(2969)));
             // The required-name rule takes its caption from operandGroup, not from nameBox's own
             // label.
-            BindingExtensions.Get(this).Require<TextEdit>(nameBox, LabelHolder.Label).WithCaption(operandGroup.Text);
+            BindingExtensions.Get(this).Require<TextEdit>(nameBox, nameof(SelectionFilter.Name)).WithCaption(operandGroup.Text);
         }
     }
 }
