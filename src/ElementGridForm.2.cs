@@ -35,7 +35,7 @@ namespace alleBex
                     , valueColumn
                     , unitColumn
                 };
-                if (ViewSheetCaster.IsOneOf(focusedColumn, lockedColumns))
+                if (lockedColumns.Contains(focusedColumn))
                 {
                     e.Cancel = true;
                 }
@@ -50,7 +50,7 @@ namespace alleBex
                 // open.
                 e.Cancel = !TryGeneratePoints();
             }
-            else if (Points.Any(point => point.IsModified) || ConstantGroup092.HasChanged(SavedState.Points, CurrentPoints))
+            else if (Points.Any(point => point.IsModified) || !SavedState.Points.SequenceEqual(CurrentPoints))
             {
                 // Declining the prompt keeps the form open with the changes.
                 e.Cancel = !MessageBoxPresenter.Confirm(ResourceStrings.GetString(11967), ResourceStrings.GetString(12119));
@@ -63,13 +63,13 @@ namespace alleBex
             ApplyToMatchingRows(points => true, point => matchingElements.Add(point.Record));
             if (matchingElements.Any())
             {
-                ElementSelector.Select(matchingElements, null, null, StringItemsHolder.StringItems);
+                ElementSelector.Select(matchingElements, null, null, new[] { NumberParameter });
             }
         }
 
         private void ExportToExcel(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
-            var fileName = ElementSetNameFormatter.Format(ResourceStrings.GetString(39213), Text, ResourceStrings.GetString(39226));
+            var fileName = string.Concat(ResourceStrings.GetString(39213), Text, ResourceStrings.GetString(39226));
             if (!SpreadsheetExporter.TryCreate(this, fileName, out var exportFile, out var workbook, out var exportOptions))
             {
                 return;
@@ -85,14 +85,22 @@ namespace alleBex
             // Only data rows are exported; selected group rows are skipped.
             var rowHandles = gridView.GetSelectedRows().Where(rowHandle => gridView.IsDataRow(rowHandle)).ToArray();
 
-            CollectionHelper.ForEach(columns, pair => exportOptions.Cells[0, pair.Second].PutValue(pair.First.GetCaption()));
+            columns.Select(pair =>
+            {
+                exportOptions.Cells[0, pair.Second].PutValue(pair.First.GetCaption());
+                return pair;
+            }).ToList();
             // Row counter for the sheet despite its name; it starts at 1 because row 0 holds the
             // column captions.
             var columnIndex = 1;
             for (var i = 0; i < rowHandles.Length; i++)
             {
                 var sourceIndex = rowHandles[i];
-                CollectionHelper.ForEach(columns, pair => exportOptions.Cells[columnIndex, pair.Second].PutValue(gridView.GetRowCellDisplayText(sourceIndex, pair.First)));
+                columns.Select(pair =>
+                {
+                    exportOptions.Cells[columnIndex, pair.Second].PutValue(gridView.GetRowCellDisplayText(sourceIndex, pair.First));
+                    return pair;
+                }).ToList();
                 columnIndex++;
             }
 
@@ -103,11 +111,11 @@ namespace alleBex
 
         private void PromptAndApplyValue(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
-            var args = new XtraInputBoxArgs(this, ResourceStrings.GetString(39255), e.Item.Caption, GetDefaultResponse(TextHolder.Text));
+            var args = new XtraInputBoxArgs(this, ResourceStrings.GetString(39255), e.Item.Caption, GetDefaultResponse(string.Empty));
             args.Showing += (o, showingArgs) => showingArgs.Form.TopMost = true;
             // A cancelled box returns null, which becomes an empty string and applies nothing.
             var value = XtraInputBox.Show(args) as string ?? "";
-            if (ComboSelectionReader.IsEmpty(value))
+            if (string.IsNullOrEmpty(value))
             {
                 return;
             }
@@ -118,17 +126,17 @@ namespace alleBex
 
         private void ShowParameterValues(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
-            if (ViewSheetCaster.IsEmpty(EditorEventBinder.GetSelectedRowHandles(gridView)))
+            if (!EditorEventBinder.GetSelectedRowHandles(gridView).Any())
             {
                 return;
             }
 
             var point = gridView.GetFocusedRow() as SurveyPoint;
             Autodesk.Revit.DB.Element element;
-            // With no focused point, parameter names come from ElementHolder.Element.
+            // With no focused point, there is no element to take parameter names from (null).
             if (point == null)
             {
-                element = ElementHolder.Element;
+                element = null;
             }
             else
             {
@@ -139,7 +147,7 @@ namespace alleBex
             var caption = e.Item.Caption;
             var view = gridView;
             var applyValue = new Action<GridColumn, object>(SetColumnValue);
-            var columns = ViewSheetCaster.Yield(captionColumn);
+            var columns = new[] { captionColumn };
             var values = new Dictionary<GridColumn, IEnumerable<string>>();
             // Names are sorted before trimming, so leading spaces still affect the order.
             values.Add(valuesColumn, parameterNames.OrderBy(name => name).Select(name => name.Trim()));
@@ -166,7 +174,7 @@ namespace alleBex
         private void ApplyToMatchingRows(Predicate<SurveyPoint[]> predicate, Action<SurveyPoint> action)
         {
             var points = EditorEventBinder.GetSelectedItems<SurveyPoint>(gridView).ToArray();
-            if (ViewSheetCaster.IsEmpty(points))
+            if (!points.Any())
             {
                 MessageBoxPresenter.ShowWarning(ResourceStrings.GetString(39286), ResourceStrings.GetString(2972));
                 return;
@@ -177,7 +185,11 @@ namespace alleBex
                 return;
             }
 
-            CollectionHelper.ForEach(points, action);
+            points.Select(point =>
+            {
+                action(point);
+                return point;
+            }).ToList();
             gridControl.RefreshDataSource();
         }
     }

@@ -17,7 +17,7 @@ namespace alleBex
             SurveyPoint row = (SurveyPoint)gridView.GetRow(e.RowHandle);
 
             // Without a template point, the name is seeded from the text box.
-            row.Name = GetUniqueName(lastPoint != null ? lastPoint.Name : TextHolder.Text);
+            row.Name = GetUniqueName(lastPoint != null ? lastPoint.Name : string.Empty);
 
             row.Comments = lastPoint?.Comments ?? "";
 
@@ -45,12 +45,16 @@ namespace alleBex
             SurveyPoint[] selectedPoints = Points.Where(IsPointToGenerate).ToArray();
             // With nothing selected, no transaction group is opened and LastPointName is not
             // stored.
-            if (ViewSheetCaster.IsEmpty(selectedPoints))
+            if (!selectedPoints.Any())
             {
                 return IntConstants.GetValue(10540) != 0;
             }
 
-            CollectionHelper.ForEach(selectedPoints, ResetPoint);
+            selectedPoints.Select(point =>
+            {
+                ResetPoint(point);
+                return point;
+            }).ToList();
 
             TransactionGroup transactionGroup = new TransactionGroup(DialogResultProvider.CurrentDocument, Text);
             try
@@ -63,7 +67,11 @@ namespace alleBex
                         .SetMaximum(selectedPoints.Length)
                         .Run(b => GeneratePoints(b, transactionGroup, selectedPoints)) == IntConstants.GetValue(10544))
                 {
-                    CollectionHelper.ForEach(Points.Where(IsGeneratedPoint).ToArray(), CommitPoint);
+                    Points.Where(IsGeneratedPoint).ToArray().Select(point =>
+                    {
+                        CommitPoint(point);
+                        return point;
+                    }).ToList();
                 }
             }
             finally
@@ -77,11 +85,19 @@ namespace alleBex
             // Runs only after the transaction group has been disposed. Failed points are restored
             // using the selection made before generation, and new points that were never placed
             // are dropped.
-            CollectionHelper.ForEach(Points.Where(IsFailedPoint).ToArray(), point => RestorePoint(point, selectedPoints));
-            CollectionHelper.ForEach(Points.Where(IsNewPoint).Where(IsUnplacedPoint).ToArray(), point => RemovePoint(point, selectedPoints));
+            Points.Where(IsFailedPoint).ToArray().Select(point =>
+            {
+                RestorePoint(point, selectedPoints);
+                return point;
+            }).ToList();
+            Points.Where(IsNewPoint).Where(IsUnplacedPoint).ToArray().Select(point =>
+            {
+                RemovePoint(point, selectedPoints);
+                return point;
+            }).ToList();
 
             PointGenerationData data = ConfigurationHelper.LoadConfiguration<PointGenerationData>(DialogResultProvider.CurrentDocument);
-            data.LastPointName = GetUniqueName(TextHolder.Text);
+            data.LastPointName = GetUniqueName(string.Empty);
             ConfigurationHelper.StoreInDocument(DialogResultProvider.CurrentDocument, data);
 
             gridControl.RefreshDataSource();
@@ -91,7 +107,7 @@ namespace alleBex
 
         private string GetPointError(SurveyPoint point)
         {
-            if (ComboSelectionReader.IsEmpty(ComboSelectionReader.Normalize(point.Name)))
+            if (string.IsNullOrEmpty(point.Name?.Trim()))
             {
                 return string.Concat(captionColumn.Caption, ResourceStrings.GetString(39544));
             }

@@ -95,7 +95,7 @@ namespace alleBex
 
         /// <summary>A row that the grid adds: a new point, not in the model yet.</summary>
         private void OnAddingNewPoint(object sender, AddingNewEventArgs e) =>
-            e.NewObject = new SurveyPoint(CurrentCoordinateSystem) { StatusInfo = new ChangeTracker(true, StringProviderHolder.Provider) };
+            e.NewObject = new SurveyPoint(CurrentCoordinateSystem) { StatusInfo = new ChangeTracker(true, () => null) };
 
         /// <summary>Whether the grid shows the point: not when its element has been deleted from the model meanwhile.</summary>
         private bool IncludePoint(SurveyPoint point) => point.Point == null || point.Point.IsValidObject;
@@ -106,7 +106,7 @@ namespace alleBex
         /// <summary>A point without a number is shown by its label.</summary>
         private void OnCustomColumnDisplayText(object sender, CustomColumnDisplayTextEventArgs e)
         {
-            if (e.Column == captionColumn && ComboSelectionReader.IsEmpty(e.DisplayText) && e.ListSourceRowIndex >= 0 && e.ListSourceRowIndex < Settings.Points.Count)
+            if (e.Column == captionColumn && string.IsNullOrEmpty(e.DisplayText) && e.ListSourceRowIndex >= 0 && e.ListSourceRowIndex < Settings.Points.Count)
             {
                 e.DisplayText = Settings.Points[e.ListSourceRowIndex].Label ?? "";
             }
@@ -124,7 +124,7 @@ namespace alleBex
         private void OnRowObjectChanged(object sender, RowObjectEventArgs e) => (e.Row as SurveyPoint)?.RefreshCoordinates();
 
         /// <summary>Whether a point gives the name and remark of a point added after it: one that has a name.</summary>
-        private bool IsTemplatePoint(SurveyPoint point) => !ComboSelectionReader.IsEmpty(point.Name);
+        private bool IsTemplatePoint(SurveyPoint point) => !string.IsNullOrEmpty(point.Name);
 
         /// <summary>
         /// <paramref name="name"/>, or the stored last point name when it is empty, counted up by its trailing number
@@ -132,7 +132,7 @@ namespace alleBex
         /// </summary>
         private string GetUniqueName(string name)
         {
-            string unique = ComboSelectionReader.IsEmpty(name) ? lastPointName ?? "" : name;
+            string unique = string.IsNullOrEmpty(name) ? lastPointName ?? "" : name;
             while (AllPoints.Any(point => point.Name == unique))
             {
                 Match number = Regex.Match(unique, @"\d+$");

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
@@ -21,7 +22,7 @@ namespace alleBex
         /// </summary>
         private void InitializeGrid(object sender, EventArgs e)
         {
-            SingletonHolder72.Invoke(gridControl, FormValueAccessor.Create(this));
+            gridControl.DataSource = Settings.Points;
 
             // Column names do not match the members they show: nameColumn, valueColumn and
             // unitColumn hold X, Y and Z; captionColumn holds Number and valuesColumn holds
@@ -40,39 +41,43 @@ namespace alleBex
                 .Load()
                 .Filter(IncludePoint);
 
-            ViewOptionSetter.Invoke(Tokenizer.Invoke(gridView), IntConstants.Get(10432) != 0);
-            InstanceHolder0219.Invoke(activeColumn);
-            InstanceHolder0219.Invoke(codeColumn);
+            gridView.OptionsView.ShowGroupPanel = IntConstants.Get(10432) != 0;
+            activeColumn.Visible = false;
+            codeColumn.Visible = false;
 
             // The three coordinate columns (X, Y, Z) all get the same setup from
             // ConfigureCoordinateColumn.
             var coordinateColumns = new GridColumn[] { nameColumn, valueColumn, unitColumn };
-            CollectionHelper.ForEach<GridColumn>(coordinateColumns, ConfigureCoordinateColumn);
+            coordinateColumns.Select(column =>
+            {
+                ConfigureCoordinateColumn(column);
+                return column;
+            }).ToList();
 
             // Navigator, row, validation and display-text handlers are attached only after the
             // columns are bound and the rows loaded.
-            NavigatorClickHook.Invoke(NavigatorAccessor.Invoke(gridControl), new NavigatorButtonClickEventHandler(HandleNavigatorClick));
-            InitNewRowHook.Invoke(gridView, new InitNewRowEventHandler(OnInitNewRow));
-            CancelEventHook.Invoke(gridView, new CancelEventHandler(ValidateSelection));
-            SingletonHolder633.Invoke(gridView, new ValidateRowEventHandler(OnValidateRow));
-            Holder026.Invoke(gridView, new CustomColumnDisplayTextEventHandler(OnCustomColumnDisplayText));
-            RowObjectEventHook.Invoke(gridView, new RowObjectEventHandler(OnRowObjectChanged));
+            gridControl.EmbeddedNavigator.ButtonClick += new NavigatorButtonClickEventHandler(HandleNavigatorClick);
+            gridView.InitNewRow += new InitNewRowEventHandler(OnInitNewRow);
+            gridView.ShowingEditor += new CancelEventHandler(ValidateSelection);
+            gridView.ValidateRow += new ValidateRowEventHandler(OnValidateRow);
+            gridView.CustomColumnDisplayText += new CustomColumnDisplayTextEventHandler(OnCustomColumnDisplayText);
+            gridView.RowUpdated += new RowObjectEventHandler(OnRowObjectChanged);
             DeferredActions.Schedule(new Action(OnDeferredLoad));
-            FormClosingHooks.Create(this, new FormClosingEventHandler(ConfirmClose));
+            FormClosing += new FormClosingEventHandler(ConfirmClose);
 
             // Each toolbar item gets its image and its click handler as a pair.
-            Holder0563.Invoke(ImageOptionsAccessor.Invoke(applyValueItem), ImageLibrary.Image15054);
-            InstanceHolder563.Invoke(applyValueItem, new ItemClickEventHandler(PromptAndApplyValue));
-            Holder0563.Invoke(ImageOptionsAccessor.Invoke(showValuesItem), ImageLibrary.Image15083);
-            InstanceHolder563.Invoke(showValuesItem, new ItemClickEventHandler(ShowParameterValues));
-            Holder0563.Invoke(ImageOptionsAccessor.Invoke(exportItem), ImageLibrary.Image15484);
-            InstanceHolder563.Invoke(exportItem, new ItemClickEventHandler(ExportToExcel));
-            Holder0563.Invoke(ImageOptionsAccessor.Invoke(selectItem), ImageLibrary.Image15521);
-            InstanceHolder563.Invoke(selectItem, new ItemClickEventHandler(SelectMatchingElements));
-            Holder0563.Invoke(ImageOptionsAccessor.Invoke(applyValueItem), ImageLibrary.Image15054);
-            Holder0563.Invoke(ImageOptionsAccessor.Invoke(showValuesItem), ImageLibrary.Image15083);
-            Holder0563.Invoke(ImageOptionsAccessor.Invoke(exportItem), ImageLibrary.Image15484);
-            Holder0563.Invoke(ImageOptionsAccessor.Invoke(selectItem), ImageLibrary.Image15521);
+            applyValueItem.ImageOptions.Image = ImageLibrary.Image15054;
+            applyValueItem.ItemClick += new ItemClickEventHandler(PromptAndApplyValue);
+            showValuesItem.ImageOptions.Image = ImageLibrary.Image15083;
+            showValuesItem.ItemClick += new ItemClickEventHandler(ShowParameterValues);
+            exportItem.ImageOptions.Image = ImageLibrary.Image15484;
+            exportItem.ItemClick += new ItemClickEventHandler(ExportToExcel);
+            selectItem.ImageOptions.Image = ImageLibrary.Image15521;
+            selectItem.ItemClick += new ItemClickEventHandler(SelectMatchingElements);
+            applyValueItem.ImageOptions.Image = ImageLibrary.Image15054;
+            showValuesItem.ImageOptions.Image = ImageLibrary.Image15083;
+            exportItem.ImageOptions.Image = ImageLibrary.Image15484;
+            selectItem.ImageOptions.Image = ImageLibrary.Image15521;
 
             // The keys must be distinct OriginPoint values, or the dictionary initializer's Add
             // throws ArgumentException when the form is built.
@@ -82,23 +87,23 @@ namespace alleBex
                 {(OriginPoint)IntConstants.Get(10456), ResourceStrings.GetString(39151)},
                 {(OriginPoint)IntConstants.Get(10460), ResourceStrings.GetString(39188)}
             };
-            LookUpMemberSetter.Invoke(originPointLookUpEdit, ResourceStrings.GetString(5595));
-            LookUpKeySetter.Invoke(originPointLookUpEdit, ResourceStrings.GetString(5588));
+            originPointLookUpEdit.DisplayMember = ResourceStrings.GetString(5595);
+            originPointLookUpEdit.ValueMember = ResourceStrings.GetString(5588);
             // Existing lookup columns are cleared before adding one, so the dropdown shows only
             // the single display-member column.
-            ComboItemsClearer.Invoke(LookUpColumnsAccessor.Invoke(originPointLookUpEdit));
-            LookUpColumnAdder.Invoke(LookUpColumnsAccessor.Invoke(originPointLookUpEdit), LookUpColumnFactory.Create(LookUpMemberAccessor.Invoke(originPointLookUpEdit)));
-            TextEditStyleSetter.Invoke(originPointLookUpEdit, (TextEditStyles)IntConstants.Get(10464));
-            LookUpFlagSetter.Invoke(originPointLookUpEdit, IntConstants.Get(10468) != 0);
+            originPointLookUpEdit.Columns.Clear();
+            originPointLookUpEdit.Columns.Add(new LookUpColumnInfo(originPointLookUpEdit.DisplayMember));
+            originPointLookUpEdit.TextEditStyle = (TextEditStyles)IntConstants.Get(10464);
+            originPointLookUpEdit.ShowHeader = IntConstants.Get(10468) != 0;
 
             // The initial edit value and check state are set before the change handlers are
             // attached below, so setting them here does not run OnOriginPointChanged.
-            EditValueSetter.Invoke(originPointItem, InstanceHolder1244.Invoke(SingletonHolder504.Create(this)));
-            Holder0124.Invoke(checkItem, CheckStateAccessor.Invoke(SingletonHolder504.Create(this)));
-            EditValueChangedHook.Invoke(originPointItem, new EventHandler(OnOriginPointChanged));
+            originPointItem.EditValue = Settings.OriginPoint;
+            checkItem.Checked = Settings.UseTrueNorth;
+            originPointItem.EditValueChanged += new EventHandler(OnOriginPointChanged);
             // The check item's click and the origin point's edit-value change both route to the
             // same OnOriginPointChanged handler.
-            SingletonHolder194.Invoke(checkItem, new ItemClickEventHandler(OnOriginPointChanged));
+            checkItem.CheckedChanged += new ItemClickEventHandler(OnOriginPointChanged);
             EditorEventBinder.Attach(editorHost);
         }
         #endregion
