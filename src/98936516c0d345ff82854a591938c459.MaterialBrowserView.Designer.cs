@@ -12,19 +12,19 @@ namespace alleBex {
 	internal partial class DashboardForm : BaseForm {
 		public DashboardForm() {
 			InitializeComponent();
-			InstanceHolder0174.Invoke(Holder0642.Invoke(tileView), DevExpress.XtraGrid.Views.Tile.TileViewLayoutMode.Kanban);
-			InstanceHolder514.Invoke(Holder0642.Invoke(tileView), System.Windows.Forms.Orientation.Horizontal);
+			tileView.OptionsTiles.LayoutMode = DevExpress.XtraGrid.Views.Tile.TileViewLayoutMode.Kanban;
+			tileView.OptionsTiles.Orientation = System.Windows.Forms.Orientation.Horizontal;
 
 			List<FamilyContentItem> items = ContentLibrary.LoadItems().ToList();
-			int matchCount = Yew.Invoke(items, new Predicate<FamilyContentItem>(Cache.callbacks.MatchItem));
+			int matchCount = items.RemoveAll(new Predicate<FamilyContentItem>(Cache.callbacks.MatchItem));
 			if (matchCount > IntConstants.GetValue(34540)) {
 				MessageBoxPresenter.Show(
-					FileNames.Get(MessageResolver.Resolve(SingletonHolder130.Get(ResourceStrings.GetString(106189), (object)matchCount)), ResourceStrings.GetString(106212)),
-					FileNames.Get(new ApplicationInfo().Title, ResourceStrings.GetString(106342)));
+					string.Concat(MessageResolver.Resolve(string.Format(ResourceStrings.GetString(106189), (object)matchCount)), ResourceStrings.GetString(106212)),
+					string.Concat(new ApplicationInfo().Title, ResourceStrings.GetString(106342)));
 			}
-			ContentRegistry.Get(ItemListWrapper.Invoke(items));
+			ContentItems = items.ToArray();
 
-			SingletonHolder72.Invoke(gridControl, new BindingList<FamilyContentItem>(GorseHolder.Get().ToList()));
+			gridControl.DataSource = new BindingList<FamilyContentItem>(ContentItems.ToList());
 			BindControls();
 
 			ColumnViewExtensions.ToColumnQuery<FamilyContentItem>(gridView, null, true)
@@ -49,34 +49,36 @@ namespace alleBex {
 				.AddColumn<string>(linkColumn, item => item.HardwareType, null, false, true, false, false, null, null, null)
 				.AddColumn<string>(notesColumn, item => item.Hotkey, null, false, true, false, false, null, null, null);
 
-			InstanceHolder403.Invoke(TileColumnSetAccessor.Invoke(tileView), priceColumn);
-			InstanceHolder0219.Invoke(statusColumn);
-			CollectionHelper.ForEach<GridColumn>(
-				((IEnumerable<GridColumn>)Anchor112.Invoke(gridView)).AsEnumerable().Except(ViewSheetCaster.AsSequence<GridColumn>(notesColumn)),
-				new Action<GridColumn>(Cache.callbacks.ApplyColumnOption));
-			TileOptionSetter.Invoke(TileOptionsAccessor.Invoke(tileView), true);
-			StaticHolder72.Invoke(tileView);
+			tileView.ColumnSet.GroupColumn = priceColumn;
+			statusColumn.Visible = false;
+			((IEnumerable<GridColumn>)gridView.Columns).AsEnumerable().Except(new GridColumn[] { notesColumn })
+				.Select(column => {
+					Cache.callbacks.ApplyColumnOption(column);
+					return column;
+				}).ToList();
+			tileView.OptionsTiles.ShowGroupText = true;
+			tileView.RefreshData();
 
-			MouseDownSubscriber.Invoke(tileView, new MouseEventHandler(GridMouseDown));
-			MouseDownSubscriber.Invoke(gridView, new MouseEventHandler(GridMouseDown));
-			CellValueEvents.Invoke(gridView, new CellValueChangedEventHandler(OnCellValueChanged));
-			ToolTipSubscriber.Invoke(toolTips, new ToolTipControllerGetActiveObjectInfoEventHandler(ShowToolTip));
-			ClickSubscriber.Invoke(resetButton, new EventHandler(Cache.callbacks.OnToggleClicked));
+			tileView.MouseDown += new MouseEventHandler(GridMouseDown);
+			gridView.MouseDown += new MouseEventHandler(GridMouseDown);
+			gridView.CellValueChanged += new CellValueChangedEventHandler(OnCellValueChanged);
+			toolTips.GetActiveObjectInfo += new ToolTipControllerGetActiveObjectInfoEventHandler(ShowToolTip);
+			resetButton.Click += new EventHandler(Cache.callbacks.OnToggleClicked);
 
 			CheckButton[] buttons = Fjord.Get(this);
-			for (int index = 0; index < (int)CheckButtonArrayLengthReader.GetLength(buttons); index++) {
+			for (int index = 0; index < buttons.Length; index++) {
 				CheckButtonHandler handler = new CheckButtonHandler();
 				handler.Owner = this;
 				handler.Button = buttons[index];
-				ProtectedSelfHolder4.Invoke(handler.Button, new EventHandler(handler.OnClick));
+				handler.Button.Click += new EventHandler(handler.OnClick);
 			}
 
 			buttons = ConstantGroup022.Get(this);
-			for (int index = 0; index < (int)CheckButtonArrayLengthReader.GetLength(buttons); index++) {
+			for (int index = 0; index < buttons.Length; index++) {
 				SecondaryButtonHandler handler = new SecondaryButtonHandler();
 				handler.Owner = this;
 				handler.Button = buttons[index];
-				ProtectedSelfHolder4.Invoke(handler.Button, new EventHandler(handler.OnClick));
+				handler.Button.Click += new EventHandler(handler.OnClick);
 			}
 		}
 	}

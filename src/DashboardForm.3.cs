@@ -104,7 +104,7 @@ namespace alleBex
         // When the description equals the name, the text is shown once.
         IEnumerable<string> descriptions = titles.Distinct();
 
-        var tip = new ToolTipControlInfo(item, CollectionHelper.Join(descriptions, ResourceStrings.GetString(4804)));
+        var tip = new ToolTipControlInfo(item, string.Join(ResourceStrings.GetString(4804), descriptions));
 
         tip.ToolTipImage = item.Preview;
         e.Info = tip;
@@ -123,7 +123,11 @@ namespace alleBex
 
       // Handlers are detached around the loop so that unchecking the other buttons does not run
       // this method again.
-      CollectionHelper.ForEach(tuples, UnsubscribeGroupButton);
+      tuples.Select(tuple =>
+      {
+        UnsubscribeGroupButton(tuple);
+        return tuple;
+      }).ToList();
 
       CheckButton clickedButton = (CheckButton)sender;
       foreach (var tuple in tuples)
@@ -136,7 +140,11 @@ namespace alleBex
           tuple.Button.Checked = false;
       }
 
-      CollectionHelper.ForEach(tuples, SubscribeGroupButton);
+      tuples.Select(tuple =>
+      {
+        SubscribeGroupButton(tuple);
+        return tuple;
+      }).ToList();
     }
   }
 }
