@@ -35,5 +35,5 @@ namespace alleBex.Core.Revit.Points;
     /// </summary>
     internal override bool IsUserSpecific => true;
     internal override IDocumentSource CreateEditor() => null;
-    internal override string DefaultConfigurationData => DefaultsProvider.Get().DefaultJson;
+    internal override string DefaultConfigurationData => new PointGenerationData().Json;
 }

@@ -17,7 +17,7 @@ namespace alleBex.Core.Revit.SelectionFilter
         public SelectionFilterUserData[] UserData { get; set; } = Array.Empty<SelectionFilterUserData>();
 
         internal static string UserStoragePath =>
-            Path.Combine(DefaultHolder15.Get(),
+            Path.Combine(new CommandContext().UserFolder,
                ResourceStrings.GetString(52907));
     }
 }

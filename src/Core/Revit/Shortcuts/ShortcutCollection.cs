@@ -47,7 +47,7 @@ namespace alleBex.Core.Revit.Shortcuts
         /// <summary>Opens the file of each shortcut, in order; a shortcut whose file is not found is passed over.</summary>
         internal void Execute()
         {
-            foreach (UserShortcut shortcut in GetUserShortcuts().Where(s => !ComboSelectionReader.IsMissing(s.FilePath)))
+            foreach (UserShortcut shortcut in GetUserShortcuts().Where(s => File.Exists(s.FilePath)))
             {
                 Process.Start(shortcut.FilePath);
             }

@@ -21,7 +21,7 @@ namespace alleBex.Core.Revit.Shortcuts
                 () =>
                 {
                     // Status is null while the file can be found, otherwise the not-found message.
-                    if (!ComboSelectionReader.IsMissing(FilePath))
+                    if (System.IO.File.Exists(FilePath))
                     {
                         return null;
                     }
