@@ -23,11 +23,11 @@ namespace alleBex
                 /// </summary>
                 internal bool IsInRange(SegmentCandidate candidate)
                 {
-                    if (SingletonHolder204.Invoke(candidate) <= Max)
+                    if (candidate.Value <= Max)
                     {
-                        if (DiameterReader.Invoke(candidate) >= Max)
+                        if (candidate.Diameter >= Max)
                         {
-                            return (!(SingletonHolder204.Invoke(candidate) >= Min) ? 1 : 0) ==
+                            return (!(candidate.Value >= Min) ? 1 : 0) ==
                                    IntConstants.Value(105644);
                         }
                     }
@@ -41,9 +41,9 @@ namespace alleBex
                 /// </summary>
                 internal bool IsAtOrBelowMin(SegmentCandidate candidate)
                 {
-                    if (SingletonHolder204.Invoke(candidate) <= Min)
+                    if (candidate.Value <= Min)
                     {
-                        return (!(Max <= DiameterReader.Invoke(candidate)) ? 1 : 0) ==
+                        return (!(Max <= candidate.Diameter) ? 1 : 0) ==
                                IntConstants.Value(105652);
                     }
 
@@ -56,9 +56,9 @@ namespace alleBex
                 /// </summary>
                 internal bool IsAboveMinBeyondMax(SegmentCandidate candidate)
                 {
-                    if (Min <= SingletonHolder204.Invoke(candidate))
+                    if (Min <= candidate.Value)
                     {
-                        return (!(DiameterReader.Invoke(candidate) <= Max) ? 1 : 0) ==
+                        return (!(candidate.Diameter <= Max) ? 1 : 0) ==
                                IntConstants.Value(105660);
                     }
 
@@ -74,7 +74,7 @@ namespace alleBex
             internal sealed class SharedDelegates
             {
                 public static readonly ConnectorFilters.SharedDelegates SharedInstance =
-                    SharedDelegatesFactory.Call();
+                    new SharedDelegates();
 
                 public static Func<Connector, bool> ConnectorPredicate;
 
@@ -90,7 +90,7 @@ namespace alleBex
 
                 private double ToDoubleValue(SegmentCandidate candidate)
                 {
-                    return SingletonHolder204.Invoke(candidate);
+                    return candidate.Value;
                 }
 
                 internal bool IsConnectorActive(Connector connector)
@@ -110,7 +110,7 @@ namespace alleBex
 
                 internal double GetSegmentLength(ConnectedElement connected)
                 {
-                    return ConstantGroup004.Invoke(connected);
+                    return connected.length();
                 }
             }
         }
@@ -119,7 +119,7 @@ namespace alleBex
         internal sealed class DelegateCache
         {
             public static readonly DelegateCache Shared =
-                DelegateCacheFactory.Call();
+                new DelegateCache();
 
             public static Predicate<Element> ElementPredicate;
 
@@ -215,22 +215,19 @@ namespace alleBex
 
             internal double SumLengths(List<ConnectedElement> list)
             {
-                // Lengths are selected, summed and then passed through InstanceHolder060, so the
+                // Lengths are selected, summed and then passed through Math.Abs, so the
                 // returned value is that call's result rather than the raw sum.
-                return InstanceHolder060
-                    .Invoke(
-                        SumValues.Invoke(
-                            SelectLengths.Invoke(
-                                list,
-                                IntConstants.Value(91016)
-                            )
-                        )
-                    );
+                return Math.Abs(
+                    SelectLengths.Invoke(
+                        list,
+                        IntConstants.Value(91016)
+                    ).Sum()
+                );
             }
 
             internal int GetElementId(ConnectedElement connected)
             {
-                return ElementIdReader.Invoke(connected);
+                return connected.groupId;
             }
 
             internal List<ConnectedElement> GroupToList(IGrouping<int, ConnectedElement> group)
@@ -242,15 +239,12 @@ namespace alleBex
 
             internal int CountItems(List<ConnectedElement> list)
             {
-                return ListCounter.Invoke(list);
+                return list.Count;
             }
 
             internal int GetOwnerId(ConnectedElement connected)
             {
-                return SingletonHolder0102.Invoke(
-                    Holder019.Invoke(
-                        Auditor.Invoke(
-                            connected)));
+                return connected.element.Id.IntegerValue;
             }
 
             internal IEnumerable<Element> SelectElements(List<ConnectedElement> list)
@@ -262,7 +256,7 @@ namespace alleBex
 
             internal Element GetElement(ConnectedElement connected)
             {
-                return Auditor.Invoke(connected);
+                return connected.element;
             }
 
             /// <summary>
@@ -291,14 +285,14 @@ namespace alleBex
 
             internal double GetLengthParameter(ConnectedElement connected)
             {
-                // Length is measured against ViewHolder.DefaultView, not the owner's view, so it
+                // Length is measured with no view, not against the owner's view, so it
                 // does not follow the view being highlighted.
-                return ElementQueries.GetLength(Auditor.Invoke(connected), ViewHolder.DefaultView);
+                return ElementQueries.GetLength(connected.element, null);
             }
 
             internal int CountList(List<ConnectedElement> list)
             {
-                return ListCounter.Invoke(list);
+                return list.Count;
             }
 
             internal double GetThreshold((List<ConnectedElement>, double) tuple)
@@ -318,14 +312,14 @@ namespace alleBex
 
             internal bool IsValidConnection(ConnectedElement connected)
             {
-                return ConnectionValidator.Invoke(connected);
+                return connected.endConnector != null;
             }
 
             internal bool HasActiveConnector(ConnectedElement connected)
             {
                 // The connector flag is turned into 0 or 1 and compared with a constant, so the
                 // constant decides which state counts as true.
-                return (NimbusCase.Invoke(connected) ? 1 : 0) == IntConstants.Value(91020);
+                return (connected.endConnector.IsConnected ? 1 : 0) == IntConstants.Value(91020);
             }
 
             internal IEnumerable<ConnectedElement> EnumerateAll(List<ConnectedElement> list)
@@ -340,7 +334,7 @@ namespace alleBex
 
             internal int CountSegments(List<ConnectedElement> segments)
             {
-                return ListCounter.Invoke(segments);
+                return segments.Count;
             }
 
             internal double GetLengthValue((ConnectedElement, double) tuple)
@@ -359,14 +353,14 @@ namespace alleBex
             {
                 // The colour is built from three constants. The element set is enumerated on each
                 // call, so a deferred sequence is evaluated again here.
-                ElementQueries.ColorElements(OwnerViewGetter.Call(owner), elements, InstanceHolder063.Call(IntConstants.Value(91024), IntConstants.Value(91028), IntConstants.Value(91032)), null, IntConstants.Value(91036), IntConstants.Value(91040) != 0);
+                ElementQueries.ColorElements(owner.ActiveView, elements, System.Drawing.Color.FromArgb(IntConstants.Value(91024), IntConstants.Value(91028), IntConstants.Value(91032)), null, IntConstants.Value(91036), IntConstants.Value(91040) != 0);
             }
 
             internal void ResetHighlight()
             {
                 // This clears overrides only for this context's elements in the owner's view.
                 // Passing a different set leaves earlier highlights in place.
-                ElementQueries.ResetElementOverrides(OwnerViewGetter.Call(owner), elements, null, IntConstants.Value(91044) != 0);
+                ElementQueries.ResetElementOverrides(owner.ActiveView, elements, null, IntConstants.Value(91044) != 0);
             }
         }
 
@@ -383,18 +377,18 @@ namespace alleBex
                 {
                     // Every pass hands the same indexPairs list to ProcessPairs, so anything a
                     // pass does to the list carries into the next pass.
-                    owner.ProcessPairs(InstanceHolder0120.Call(owner), IntConstants.Value(91048) != 0, indexPairs);
+                    owner.ProcessPairs(owner.OneBranch, IntConstants.Value(91048) != 0, indexPairs);
                     // Update runs before the cancel check, so a cancelled pass still has its
                     // result pushed through before the loop stops.
-                    SingletonHolder37.Call(owner).Update();
-                    if (CancelChecker.Call(owner))
+                    owner.LocationValidatorObj.Update();
+                    if (owner.ShouldCancel)
                     {
                         break;
                     }
 
                     // Settings are read again after every pass, so a change made while a pass runs
                     // affects whether the next one starts.
-                    RunSettings settings = SettingsGetter.Call(owner);
+                    RunSettings settings = owner.MultiRunConfigurationData;
                     int proceed;
                     // Without settings the outcome comes from a fixed constant, not from any mode.
                     if (settings == null)
@@ -405,7 +399,7 @@ namespace alleBex
                     {
                         // With settings, the loop continues only when the mode read from them
                         // equals the configured constant.
-                        proceed = ((int)ModeReader.Call(settings) == IntConstants.Value(91056)) ? 1 : 0;
+                        proceed = ((int)settings.ActionMode == IntConstants.Value(91056)) ? 1 : 0;
                     }
 
                     if (proceed == 0)
@@ -446,11 +440,11 @@ namespace alleBex
                 // positions are never reassigned.
                 if (index >= startIndex)
                 {
-                    if (ElementIdReader.Invoke(connected) == searchState.targetId)
+                    if (connected.groupId == searchState.targetId)
                     {
                         // Only elements whose id equals searchState.targetId are passed on with
                         // groupIndex.
-                        SelfHolder0032.Invoke(connected, groupIndex);
+                        connected.groupId = groupIndex;
                     }
                 }
             }

@@ -21,11 +21,11 @@ namespace alleBex
    /// </summary>
    internal bool Intersects(ConnectedElement pipe)
    {
-    bool flag = DefaultHolder03.Call(Holder019.Invoke(Auditor.Invoke(pipe)), Holder019.Invoke(Auditor.Invoke(start)));
-    IntersectionResult val = Holder1202.Invoke(line, OriginGetter.Invoke(pipe));
+    bool flag = pipe.element.Id == start.element.Id;
+    IntersectionResult val = line.Project(pipe.point);
     if (!flag)
     {
-     return Dune.Invoke(val) < IntConstants.GetDouble(91192);
+     return val.Distance < IntConstants.GetDouble(91192);
     }
 
     return IntConstants.GetInt(91200) != 0;
@@ -44,7 +44,7 @@ namespace alleBex
 
    internal bool Matches(ConnectedElement pipe)
    {
-    return DefaultHolder03.Call(Holder019.Invoke(Auditor.Invoke(pipe)), Holder019.Invoke(Auditor.Invoke(start)));
+    return pipe.element.Id == start.element.Id;
    }
   }
 
@@ -62,7 +62,7 @@ namespace alleBex
    /// </summary>
    internal (ConnectedElement pipe, double distance) ProjectWithDistance(ConnectedElement pipe)
    {
-    return (pipe, ElementExtensions.GetPlaneU(plane, OriginGetter.Invoke(pipe)));
+    return (pipe, ElementExtensions.GetPlaneU(plane, pipe.point));
    }
   }
 
@@ -80,7 +80,7 @@ namespace alleBex
 
    internal bool IsOwnElement(ElementId id)
    {
-    return DefaultHolder03.Call(id, Holder019.Invoke(element));
+    return id == element.Id;
    }
 
    /// <summary>
@@ -91,9 +91,9 @@ namespace alleBex
    {
     if (ElementExtensions.IsSupportedSegment(segment))
     {
-     pipe = SingletonHolder37.Call(owner).Extend(LineConverter.Invoke(referenceLine), new ConnectedElement(segment, connector0, connector1), connector1, IntConstants.GetInt(91204), IntConstants.GetInt(91208) != 0);
-     // The Anchor004 flag is turned into 0 or 1 and compared with the table value.
-     return (Anchor004.Invoke(pipe) ? 1 : 0) == IntConstants.GetInt(91212);
+     pipe = owner.LocationValidatorObj.Extend(Line.CreateUnbound(referenceLine.Origin, referenceLine.Direction), new ConnectedElement(segment, connector0, connector1), connector1, IntConstants.GetInt(91204), IntConstants.GetInt(91208) != 0);
+     // The extended flag is turned into 0 or 1 and compared with the table value.
+     return (pipe.extended ? 1 : 0) == IntConstants.GetInt(91212);
     }
 
     pipe = null;

@@ -242,7 +242,7 @@ namespace alleBex
             if (categoriesToSkip != null)
             {
                 selFilter.ExcludedCategories = new List<BuiltInCategory>();
-                ViewSheetCaster.AddRange(selFilter.ExcludedCategories, categoriesToSkip);
+                selFilter.ExcludedCategories.AddRange(categoriesToSkip);
             }
 
             if (!ElementIteratorHelper.TrySelectElements(
@@ -300,7 +300,7 @@ namespace alleBex
                 }
                 catch (Autodesk.Revit.Exceptions.OperationCanceledException)
                 {
-                    point = PointHolder.Point;
+                    point = null;
                 }
             }
 
