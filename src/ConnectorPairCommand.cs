@@ -35,7 +35,7 @@ namespace alleBex
         {
             get
             {
-                return ResourceLoader.GetStream(StaticInstanceHolder89.Call(), ResourceStrings.GetString(63034));
+                return ResourceLoader.GetStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(63034));
             }
         }
         protected override bool ConnectorsMatch(Connector firstConnector, Connector secondConnector)
@@ -49,11 +49,11 @@ namespace alleBex
             firstConnector = null;
             secondConnector = null;
             // Any existing selection is cleared so the pick starts from an empty set.
-            if (InstanceHolder11411.Invoke(Holder50.Invoke(uiDocument)).Any())
+            if (uiDocument.Selection.GetElementIds().Any())
             {
-                ElementQueries.ClearSelection(Holder50.Invoke(uiDocument));
+                ElementQueries.ClearSelection(uiDocument.Selection);
             }
-            Predicate<Element>[] filters = PredicateArrayFactory.CreateArray(IntConstants.Get(18316));
+            Predicate<Element>[] filters = new Predicate<Element>[IntConstants.Get(18316)];
             filters[IntConstants.Get(18320)] = IsCandidate;
             if (!ElementIteratorHelper.TryPickElements(new ElementPredicateFilter(filters), uiDocument, IntConstants.Get(18324) != 0, ResourceStrings.GetString(63091), out IEnumerable<Element> pickedElements, null, IntConstants.Get(18328) != 0))
             {
@@ -75,37 +75,37 @@ namespace alleBex
             }
             // The ids of the elements picked in the first step are passed along with the first
             // connector to the second pick.
-            return TryPickMatchingConnector(uiDocument, firstConnector, ResourceStrings.GetString(63140), out secondConnector, ViewSheetCaster.ToCollection<ElementId>(pickedElements.Select<Element, ElementId>(Callbacks.ElementIdSelector ?? (Callbacks.ElementIdSelector = new Func<Element, ElementId>(Callbacks.Instance.GetElementId)))));
+            return TryPickMatchingConnector(uiDocument, firstConnector, ResourceStrings.GetString(63140), out secondConnector, pickedElements.Select<Element, ElementId>(Callbacks.ElementIdSelector ?? (Callbacks.ElementIdSelector = new Func<Element, ElementId>(Callbacks.Instance.GetElementId))).ToList());
         }
         protected override Autodesk.Revit.UI.Result Execute(Autodesk.Revit.UI.ExternalCommandData commandData, ref string commandMessage, ElementSet elements)
         {
-            Document document = InstanceHolder051.Invoke(Anchor108.Invoke(ConstantGroup101.Invoke(commandData)));
-            string text = TextHolder.Text;
+            Document document = commandData.Application.ActiveUIDocument.Document;
+            string text = string.Empty;
             // The command runs until a selection attempt fails. Only that failure ends it, with
-            // the text from TrySelectConnectors shown first when StringChecker.Call rejects it.
+            // the text from TrySelectConnectors shown first when it is not empty.
             while (true)
             {
-                if (!TrySelectConnectors(Anchor108.Invoke(ConstantGroup101.Invoke(commandData)), out var firstConnector, out var secondConnector, ref text))
+                if (!TrySelectConnectors(commandData.Application.ActiveUIDocument, out var firstConnector, out var secondConnector, ref text))
                 {
-                    if (!StringChecker.Call(text))
+                    if (!string.IsNullOrEmpty(text))
                     {
                         MessageBoxPresenter.Show(text, ResourceStrings.GetString(2972));
                     }
                     return (Autodesk.Revit.UI.Result)IntConstants.Get(18340);
                 }
-                Transaction transaction = InstanceHolder1074.Call(document, TransactionName);
+                Transaction transaction = new Transaction(document, TransactionName);
                 try
                 {
-                    TransactionStarter.Invoke(transaction);
+                    transaction.Start();
                     // Commit only when both the align and the connect steps succeed. Otherwise the
                     // transaction is rolled back and the loop asks for the next pair, so a failed
                     // pair leaves no partial change.
                     if (AlignConnectors(firstConnector, secondConnector, document) && ConnectConnectors(firstConnector, secondConnector, document))
                     {
-                        IvyHolder.Invoke(transaction);
+                        transaction.Commit();
                         continue;
                     }
-                    InstanceHolder213.Invoke(transaction);
+                    transaction.RollBack();
                 }
                 finally
                 {
@@ -113,19 +113,19 @@ namespace alleBex
                     // thrown by the align or connect steps.
                     if (transaction != null)
                     {
-                        InstanceHolder658.Invoke(transaction);
+                        transaction.Dispose();
                     }
                 }
             }
         }
         private bool IsCandidate(Element element)
         {
-            // An element qualifies only if it passes validation, fails Holder1292, and has a
+            // An element qualifies only if it passes validation, is not pinned, and has a
             // connector accepted by IsConnected. Its category must also be one of
             // Product.AllowedCategories.
-            if (element != null && ElementValidator.Call(element) && !Holder1292.Invoke(element) && ElementQueries.GetConnectors(element).Any<Connector>(Callbacks.ConnectedFilter ?? (Callbacks.ConnectedFilter = new Func<Connector, bool>(Callbacks.Instance.IsConnected))))
+            if (element != null && ElementValidator.Call(element) && !element.Pinned && ElementQueries.GetConnectors(element).Any<Connector>(Callbacks.ConnectedFilter ?? (Callbacks.ConnectedFilter = new Func<Connector, bool>(Callbacks.Instance.IsConnected))))
             {
-                return CategoryFilter.Invoke(Product.AllowedCategories, ElementQueries.GetCategory(element));
+                return Product.AllowedCategories.Contains(ElementQueries.GetCategory(element));
             }
             return IntConstants.Get(18344) != 0;
         }
@@ -139,7 +139,7 @@ namespace alleBex
             public static Func<Element, ElementId> ElementIdSelector;
             internal bool IsConnected(Connector connector)
             {
-                return (InstanceHolder0265.Invoke(connector) ? 1 : 0) == IntConstants.Get(89216);
+                return (connector.IsConnected ? 1 : 0) == IntConstants.Get(89216);
             }
             internal ElementConnectors WrapElement(Element element)
             {
@@ -148,7 +148,7 @@ namespace alleBex
 
             internal ElementId GetElementId(Element element)
             {
-                return Holder019.Invoke(element);
+                return element.Id;
             }
         }
     }

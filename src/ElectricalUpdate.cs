@@ -23,7 +23,7 @@ namespace alleBex {
             set { AutoConnectCommand<TApp>.helpLinkUrl = value; }
         }
         public override string HelpLink => AutoConnectCommand<TApp>.HelpLinkUrl;
-        public override System.IO.Stream IconResource => ResourceLoader.GetResourceStream(StaticInstanceHolder89.Create(), ResourceStrings.GetString(67034));     
+        public override System.IO.Stream IconResource => ResourceLoader.GetResourceStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(67034));     
         protected override bool IsEnabled => IntConstants.Get(18844) != 0;
         ConnectorCompatibilityRule IConnectorMatcher.Connectors => (ConnectorCompatibilityRule)Product;
 
@@ -32,8 +32,8 @@ namespace alleBex {
         {
             #region Application Declarations
             UIDocument uidoc = DialogResultProvider.ActiveUiDocument;
-            Document doc = InstanceHolder051.Invoke(uidoc);
-            Predicate<Element>[] pickPredicates = PredicateArrayFactory.CreateArray(IntConstants.Get(18848));
+            Document doc = uidoc.Document;
+            Predicate<Element>[] pickPredicates = new Predicate<Element>[IntConstants.Get(18848)];
             pickPredicates[IntConstants.Get(18852)] = delegate (Element elem)
             {
                 if (ElementQueries.IsFixture(elem))
@@ -41,20 +41,20 @@ namespace alleBex {
                     // A fixture passes only if at least one of its connectors meets both
                     // conditions. Elements that are not fixtures all get the same fixed answer.
                     return ElementQueries.Connectors(elem)
-                        .Where(x => NutmegHolder.Invoke(x) < IntConstants.Get(89348))
-                        .Where(x => (InstanceHolder0265.Invoke(x) ? 1 : 0) == IntConstants.Get(89352))
+                        .Where(x => x.Id < IntConstants.Get(89348))
+                        .Where(x => (x.IsConnected ? 1 : 0) == IntConstants.Get(89352))
                         .Any();
                 }
                 return IntConstants.Get(89344) != 0;
             };
             ElementPredicateFilter pickFilter = new ElementPredicateFilter(pickPredicates);
-            Connector baseConn = ConnectorHolder.CurrentConnector;
+            Connector baseConn = null;
             // This filter does more than accept or reject. Each element it accepts overwrites
             // baseConn, and PickConnector returns that value after a successful pick. Changing the
             // filter therefore changes which connector gets picked.
             Func<Reference, XYZ, bool> BaseConnectorsFilter = (Reference arg1, XYZ point) =>
             {
-                Connector c = ListOfConnections(uidoc, DocumentElementLookup.Invoke(doc, arg1), arg1);
+                Connector c = ListOfConnections(uidoc, doc.GetElement(arg1), arg1);
                 if (c != null)
                 {
                     baseConn = c;
@@ -63,20 +63,20 @@ namespace alleBex {
                 return IntConstants.Get(89332) != 0;
             };
             ElementPredicateFilter connectorFilter = new ElementPredicateFilter();
-            FilterCallbackBinder.Invoke(connectorFilter, BaseConnectorsFilter);
+            connectorFilter.ReferenceFilter = BaseConnectorsFilter;
 
             Func<string, Element[], Connector> PickConnector = (string prompt, Element[] candidates) =>
             {
-                Transaction t = InstanceHolder1074.Create(doc, ResourceStrings.GetString(262961));
+                Transaction t = new Transaction(doc, ResourceStrings.GetString(262961));
                 try
                 {
-                    TransactionStatus status = TransactionStarter.Invoke(t);
-                    StaticHolder1072.Invoke(SelfInstanceHolder117.Invoke(uidoc), ElementQueries.ElementIds(candidates).ToArray());
+                    TransactionStatus status = t.Start();
+                    uidoc.Selection.SetElementIds(ElementQueries.ElementIds(candidates).ToArray());
                     Reference pickedRef;
-                    // If the pick is abandoned, the current holder connector is returned instead
-                    // of baseConn. The caller ends the loop when the result is null.
+                    // If the pick is abandoned, null is returned instead of baseConn. The caller
+                    // ends the loop when the result is null.
                     if (!ElementIteratorHelper.TryPickObject(connectorFilter, uidoc, (ObjectType)IntConstants.Get(89336), prompt, out pickedRef))
-                        return ConnectorHolder.CurrentConnector;
+                        return null;
                     return baseConn;
                 }
                 finally
@@ -84,7 +84,7 @@ namespace alleBex {
                     // The finally block runs on every path, including the early return after an
                     // abandoned pick.
                     if (t != null)
-                        InstanceHolder658.Invoke(t);
+                        t.Dispose();
                 }
             };
 
@@ -93,14 +93,14 @@ namespace alleBex {
                 try
                 {
                     // Any exception from the selection, including one from a cancelled pick, is
-                    // swallowed here and the default array is returned. The caller stops only when
+                    // swallowed here and null is returned. The caller stops only when
                     // the result is null.
-                    IEnumerable<Reference> pickedRefs = (IEnumerable<Reference>)SelectionPicker.Invoke(Holder50.Invoke(uidoc), (ObjectType)IntConstants.Get(89340), pickFilter, prompt);
+                    IEnumerable<Reference> pickedRefs = uidoc.Selection.PickObjects((ObjectType)IntConstants.Get(89340), pickFilter, prompt, null);
                     return pickedRefs.Select(r => doc.GetElement(r)).ToArray();
                 }
                 catch
                 {
-                    return ElementArrayHolder.DefaultElements;
+                    return null;
                 }
             };
             #endregion
@@ -119,7 +119,7 @@ namespace alleBex {
                     elec.TransformCenterPointOfAccessoryPanels();
                     // Both checks are combined here only to decide whether to warn. Answering the
                     // dialog negatively goes back to fixture selection.
-                    if (!SensorConnectorCheck.Invoke(elec) || !PanelConnectorCheck.Invoke(elec))
+                    if (elec.SensorConnector == null || elec.PanelConnector == null)
                     {
                         if (!alleBexDialog.OpenMessageDialog(null, DialogSubject,
                             ResourceStrings.GetString(67365), ResourceStrings.GetString(67571),
@@ -129,24 +129,24 @@ namespace alleBex {
                     }
                     // Each check runs again separately, so the user is asked to pick only the
                     // connector that could not be found.
-                    if (!SensorConnectorCheck.Invoke(elec))
+                    if (elec.SensorConnector == null)
                     {
                         Connector sensorConn = PickConnector(ResourceStrings.GetString(67606), sensors);
                         if (sensorConn == null) break;
-                        SingletonHolder003.Invoke(elec, ElementQueries.ResolveConnector(SingletonHolder1075.Invoke(sensorConn), sensorConn, ViewHolder.DefaultView));
+                        elec.SensorConnector = ElementQueries.ResolveConnector(sensorConn.Owner, sensorConn, null);
                     }
-                    if (!PanelConnectorCheck.Invoke(elec))
+                    if (elec.PanelConnector == null)
                     {
                         Connector panelConn = PickConnector(ResourceStrings.GetString(67675), accPanels);
                         if (panelConn == null) break;
-                        StaticHolder78.Invoke(elec, ElementQueries.ResolveConnector(SingletonHolder1075.Invoke(panelConn), panelConn, ViewHolder.DefaultView));
+                        elec.PanelConnector = ElementQueries.ResolveConnector(panelConn.Owner, panelConn, null);
                     }
                     elec.CreateRunFromSensorToPP();
                     elec.CreateRunFromSensorToBase();
                 }
                 catch (CommandException ex)
                 {
-                    MessageBoxPresenter.ShowError(ExceptionFormatter.Invoke(ex), ResourceStrings.GetString(2972));
+                    MessageBoxPresenter.ShowError(ex.Message, ResourceStrings.GetString(2972));
                 }
             }
             return (Result)IntConstants.Get(18864);
@@ -156,9 +156,9 @@ namespace alleBex {
         {
             // Compatibility is tested only for comparable connectors. Otherwise the fixed result
             // is returned.
-            bool rcv = AreComparable(Element2Connector.Invoke(first), Element2Connector.Invoke(second));
+            bool rcv = AreComparable(first.Connector, second.Connector);
             if (rcv)
-                return AreCompatible(Element2Connector.Invoke(first), Element2Connector.Invoke(second));
+                return AreCompatible(first.Connector, second.Connector);
             return IntConstants.Get(18868) != 0;
         }
         bool IConnectorMatcher.AreConnected(Connector con1, Connector con2)
