@@ -45,10 +45,10 @@ namespace alleBex
         }
 
         public override string ClassName =>
-            MenuWriter.Invoke();
+            typeof(FlagAvailability).FullName;
 
         public override System.IO.Stream IconResource =>
-            ResourceLoader.LoadStream(StaticInstanceHolder89.Invoke(), ResourceStrings.GetString(14637));
+            ResourceLoader.LoadStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(14637));
 
         protected override bool IsEnabled =>
             IntConstants.Get(3236) != 0;
@@ -72,18 +72,18 @@ namespace alleBex
             string caption = DialogCaption;
             // The starting value is read from the active document before the box is built, so the
             // box opens on the current setting.
-            double defaultValue = SingletonHolder075.Apply(ActiveDocumentProvider.Invoke());
-            DevExpress.XtraEditors.XtraInputBoxArgs args = InputBoxArgsFactory.Invoke(owner, prompt, caption, Sentinel016.Invoke(ref defaultValue));
-            DevExpress.XtraEditors.ComboBoxEdit editor = StaticHolder1042.Invoke();
-            ComboBoxItemCollection items = Holder05.Apply(ComboEditAccessor.Apply(editor));
-            object[] angles = InternalSelfHolder87.Invoke();
-            Sentinel097.Apply(items, angles);
-            StaticHolder1102.Apply(MaskPropertiesAccessor.Apply(ComboEditAccessor.Apply(editor)), (DevExpress.XtraEditors.Mask.MaskType)IntConstants.Get(3240));
-            InputBoxShower.Apply(args, editor);
+            double defaultValue = DocumentUserSettings.Of(ActiveDocumentProvider.Invoke()).Angle;
+            DevExpress.XtraEditors.XtraInputBoxArgs args = new DevExpress.XtraEditors.XtraInputBoxArgs(owner, prompt, caption, defaultValue.ToString());
+            DevExpress.XtraEditors.ComboBoxEdit editor = new DevExpress.XtraEditors.ComboBoxEdit();
+            ComboBoxItemCollection items = editor.Properties.Items;
+            object[] angles = AvailableAngleSelections;
+            items.AddRange(angles);
+            editor.Properties.Mask.MaskType = (DevExpress.XtraEditors.Mask.MaskType)IntConstants.Get(3240);
+            args.Editor = editor;
             // Attached before the result is requested on the next line, so the handler is
             // registered before the box can show its form.
-            MessageShowingHook.Apply(args, new System.EventHandler<DevExpress.XtraEditors.XtraMessageShowingArgs>(OnMessageShowing));
-            object result = InputBoxResult.Invoke(args);
+            args.Showing += new System.EventHandler<DevExpress.XtraEditors.XtraMessageShowingArgs>(OnMessageShowing);
+            object result = DevExpress.XtraEditors.XtraInputBox.Show(args);
             // A null result returns here, before the write below, so nothing is stored in the
             // document.
             if (result == null)
@@ -92,13 +92,13 @@ namespace alleBex
             }
             // The result is read as text and converted before being written back to the same
             // active document.
-            SingletonHolder0911.Apply(ActiveDocumentProvider.Invoke(), InstanceHolder0305.Invoke(StringValueReader.Apply(result)));
+            SingletonHolder0911.Apply(ActiveDocumentProvider.Invoke(), double.Parse(result.ToString()));
             return (Autodesk.Revit.UI.Result)IntConstants.Get(3248);
         }
 
         private void OnMessageShowing(object sender, DevExpress.XtraEditors.XtraMessageShowingArgs e)
         {
-            EditorEventBinder.Bind((DevExpress.XtraEditors.XtraForm)InstanceHolder0293.Apply(e), this, IntConstants.Get(3252) != 0);
+            EditorEventBinder.Bind((DevExpress.XtraEditors.XtraForm)e.Form, this, IntConstants.Get(3252) != 0);
         }
     }
 }

@@ -36,7 +36,7 @@ namespace alleBex
 
       protected virtual AlignmentAndSpacingPreferences LoadPreferences()
       {
-         return SingletonHolder021.Invoke(ActiveDocumentProvider.Call());
+         return AlignmentAndSpacingPreferences.Load();
       }
 
       protected virtual RunAlignmentConfigurationDataBase GetConfiguration()
@@ -59,9 +59,9 @@ namespace alleBex
          // null, Esc is pressed, or an error breaks out.
          while (routineData != null)
          {
-            bool shouldAlign = ShouldAlignReader.Invoke(routineData);
-            bool performAlignment = InstanceHolder375.Invoke(routineData);
-            bool performRunAlignment = RunAlignmentReader.Invoke(routineData);
+            bool shouldAlign = routineData.IncludeInsulation;
+            bool performAlignment = routineData.RunElevationAlignment;
+            bool performRunAlignment = routineData.RunHorizontalSpacing;
 
             Element pickedElement = null;
             NestedItemContainer.Item alignedItem = null;
@@ -69,18 +69,18 @@ namespace alleBex
             Line targetLine = null;
             try
             {
-               // The suffix is added to every prompt only when DefaultHolder25 holds.
-               string promptCat = DefaultHolder25.Call() ? ResourceStrings.GetString(9727) : "";
+               // The suffix is added to every prompt only when ContinuouslyAlign is set.
+               string promptCat = ContinuouslyAlign ? ResourceStrings.GetString(9727) : "";
 
                bool picking = true;
                while (picking)
                {
                   // Without this separate pick, pickedElement stays null and the first element of
                   // the multi-pick becomes the reference.
-                  if (performRunAlignment || performAlignment && (int)GingkoHolder.Invoke(routineData) == 0)
+                  if (performRunAlignment || performAlignment && (int)routineData.AlignmentBasis == 0)
                   {
                      string prompt = ResourceStrings.GetString(9764);
-                     if (!performAlignment || (int)GingkoHolder.Invoke(routineData) != 0)
+                     if (!performAlignment || (int)routineData.AlignmentBasis != 0)
                         prompt = string.Concat(prompt, ResourceStrings.GetString(9807));
                      prompt = string.Concat(prompt, ResourceStrings.GetString(2969));
 
@@ -116,7 +116,7 @@ namespace alleBex
                }
 
                picking = true;
-               while (picking && performAlignment && (int)GingkoHolder.Invoke(routineData) == IntConstants.GetInt(2200))
+               while (picking && performAlignment && (int)routineData.AlignmentBasis == IntConstants.GetInt(2200))
                {
                   Reference edgeReference = uidoc.Selection.PickObject((ObjectType)IntConstants.GetInt(2180), string.Concat(ResourceStrings.GetString(10204), promptCat));
                   Element edgeElement = doc.GetElement(edgeReference);
@@ -147,18 +147,18 @@ namespace alleBex
                   }
                }
 
-               if (performAlignment && (int)GingkoHolder.Invoke(routineData) == IntConstants.GetInt(2204))
+               if (performAlignment && (int)routineData.AlignmentBasis == IntConstants.GetInt(2204))
                {
                   // The plane is picked only when the stored plane id matches this value.
                   // Otherwise the stored plane is reused without a prompt.
-                  if (Anchor127.Invoke(routineData) == SingletonHolder0102.Invoke(SingletonHolder1023.Call()))
+                  if (routineData.SelectedReferencePlaneElementId == ElementId.InvalidElementId.IntegerValue)
                   {
                      Reference planeReference = uidoc.Selection.PickObject((ObjectType)IntConstants.GetInt(2208),
                                                   new ElementPredicateFilter(new Predicate<Element>[] { element => element.GetType() == typeof(ReferencePlane) }),
                                                   string.Concat(ResourceStrings.GetString(10445), promptCat));
-                     // The picked id is kept in the preferences. While DefaultHolder25 holds, they
+                     // The picked id is kept in the preferences. While ContinuouslyAlign is set, they
                      // are not reloaded, so later rounds reuse this plane.
-                     ReferencePlaneIdWriter.Invoke(routineData, SingletonHolder0102.Invoke(planeReference.ElementId));
+                     routineData.SelectedReferencePlaneElementId = planeReference.ElementId.IntegerValue;
                   }
                }
             }
@@ -181,41 +181,41 @@ namespace alleBex
                   {
                      if (targetLine != null)
                      {
-                        alignedItem = NestedItemContainer.AlignToLine(alignedItem, targetLine, doc, (int)SingletonHolder49.Invoke(routineData) == IntConstants.GetInt(2220), shouldAlign);
+                        alignedItem = NestedItemContainer.AlignToLine(alignedItem, targetLine, doc, (int)routineData.ElevationAlignmentType == IntConstants.GetInt(2220), shouldAlign);
                      }
-                     else if ((int)GingkoHolder.Invoke(routineData) == IntConstants.GetInt(2224))
+                     else if ((int)routineData.AlignmentBasis == IntConstants.GetInt(2224))
                      {
-                        alignedItem = NestedItemContainer.ApplyOffset(alignedItem, InstanceHolder1084.Invoke(routineData), doc, (int)SingletonHolder49.Invoke(routineData) == IntConstants.GetInt(2228), shouldAlign);
+                        alignedItem = NestedItemContainer.ApplyOffset(alignedItem, routineData.OffsetValue, doc, (int)routineData.ElevationAlignmentType == IntConstants.GetInt(2228), shouldAlign);
                      }
-                     else if ((int)GingkoHolder.Invoke(routineData) == IntConstants.GetInt(2232))
+                     else if ((int)routineData.AlignmentBasis == IntConstants.GetInt(2232))
                      {
-                        ReferencePlane referencePlane = (ReferencePlane)doc.GetElement(DefaultHolder10.Call(Anchor127.Invoke(routineData)));
-                        XYZ point = ItemPointReader.Invoke(alignedItem);
+                        ReferencePlane referencePlane = (ReferencePlane)doc.GetElement(new ElementId(routineData.SelectedReferencePlaneElementId));
+                        XYZ point = alignedItem.Point;
                         // Z is replaced so the plane elevation depends only on the item's XY
                         // position.
                         point = new XYZ(point.X, point.Y, IntConstants.GetDouble(2236));
 
-                        Level level = ElementQueries.GetLevel(doc.GetElement(SelfInstanceHolder13.Invoke(alignedItem)));
+                        Level level = ElementQueries.GetLevel(doc.GetElement(alignedItem.Id));
                         // This elevation is used when the element has no level.
                         double levelElevation = IntConstants.GetDouble(2244);
                         if (level != null)
                         {
-                           levelElevation = StaticInstanceHolder104.Invoke(level);
+                           levelElevation = level.Elevation;
                         }
 
                         // The offset is measured from the item's level, not from zero. For
                         // example, a plane at 12.0 at this XY with the level at 10.0 gives an
                         // offset of 2.0.
-                        double offset = ElementQueries.GetElevationOnPlane(Wren.Invoke(referencePlane), point) - levelElevation;
-                        alignedItem = NestedItemContainer.ApplyOffset(alignedItem, offset, doc, (int)SingletonHolder49.Invoke(routineData) == IntConstants.GetInt(2252), shouldAlign);
+                        double offset = ElementQueries.GetElevationOnPlane(referencePlane.GetPlane(), point) - levelElevation;
+                        alignedItem = NestedItemContainer.ApplyOffset(alignedItem, offset, doc, (int)routineData.ElevationAlignmentType == IntConstants.GetInt(2252), shouldAlign);
                      }
 
-                     NestedItemContainer.AlignRelated(alignedItem, relatedItems, SingletonHolder49.Invoke(routineData), doc, shouldAlign);
+                     NestedItemContainer.AlignRelated(alignedItem, relatedItems, routineData.ElevationAlignmentType, doc, shouldAlign);
 
                      List<NestedItemContainer.Item> results = new List<NestedItemContainer.Item>();
                      // Items are rebuilt from fresh element lookups so that run alignment sees the
                      // positions after alignment.
-                     relatedItems.ForEach(item => results.Add(NestedItemContainer.CreateItem(doc.GetElement(SelfInstanceHolder13.Invoke(item)), shouldAlign)));
+                     relatedItems.ForEach(item => results.Add(NestedItemContainer.CreateItem(doc.GetElement(item.Id), shouldAlign)));
                      relatedItems = results;
                   }
 
@@ -241,9 +241,9 @@ namespace alleBex
                }
             }
 
-            // When DefaultHolder25 holds, the same preferences object is reused, including values
+            // When ContinuouslyAlign is set, the same preferences object is reused, including values
             // written during earlier rounds.
-            if (!DefaultHolder25.Call())
+            if (!ContinuouslyAlign)
             {
                routineData = LoadPreferences();
             }
