@@ -11,17 +11,17 @@ namespace alleBex
     {
         internal override HashSet<BuiltInCategory> AllowedCategories
         {
-            get { throw DefaultHolder06.CreateException(); }
+            get { throw new System.NotImplementedException(); }
         }
         internal override bool AreCompatible(
             Connector first, Connector second)
         {
-            throw DefaultHolder06.CreateException();
+            throw new System.NotImplementedException();
         }
         protected internal override bool AreCompatibleInDocument(
             Connector first, Connector second, Document document)
         {
-            throw DefaultHolder06.CreateException();
+            throw new System.NotImplementedException();
         }
     }
 }

@@ -33,21 +33,21 @@ namespace alleBex
             // ToArray runs the lazy iterator once, here.
             faces = GetPlanarFaces(DialogResultProvider.ecd373a0b605007c1b9f8707eb7c0ad8e00).ToArray();
 
-            if (sourceElement.get_BoundingBox(ViewHolder.DefaultView) == null)
+            if (sourceElement.get_BoundingBox(null) == null)
             {
                 // Thickness stays 0 for elements without a bounding box.
                 isValid = false;
                 return;
             }
 
-            Wall wall = WallAs.AsWall(sourceElement);
+            Wall wall = sourceElement as Wall;
             if (wall != null)
             {
                 thickness = wall.Width;
                 return;
             }
 
-            WallFoundation foundation = WallFoundationCasts.TryCast(sourceElement);
+            WallFoundation foundation = sourceElement as WallFoundation;
             if (foundation != null)
             {
                 double volume = ElementQueries.ec77b5fcf45cecef43f6869d16f0131d420<double>(
@@ -72,18 +72,18 @@ namespace alleBex
                 return;
             }
 
-            Floor floor = FloorCaster.TryCastToFloor(sourceElement);
+            Floor floor = sourceElement as Floor;
             if (floor != null)
             {
                 thickness = floor.get_Parameter(BuiltInParameter.FLOOR_ATTR_THICKNESS_PARAM).AsDouble();
                 return;
             }
 
-            FaceWall faceWall = FaceWallCast.AsFaceWall(sourceElement);
+            FaceWall faceWall = sourceElement as FaceWall;
             if (faceWall != null)
             {
                 // Face walls take their thickness from the width of their wall type.
-                thickness = WallTypeCaster.CastToWallType(ElementQueries.ec7c0099cef8a5bd403b76aaeda83684ef0(faceWall)).Width;
+                thickness = (ElementQueries.ec7c0099cef8a5bd403b76aaeda83684ef0(faceWall) as WallType).Width;
                 return;
             }
 
@@ -108,12 +108,12 @@ namespace alleBex
                 IncludeNonVisibleObjects = false
             };
 
-            SleevePlacer placer = Holder102.ecbcfeac134f8c2a5d307ebd71686654fc0();
-            Dictionary<Document, (RevitLinkInstance, Document)[]> links = InstanceHolder0918.ec572926f8685387fe5338aa574159d7270(placer);
+            SleevePlacer placer = SleevePlacer.Instance;
+            Dictionary<Document, (RevitLinkInstance, Document)[]> links = placer.LinkedDocuments;
             links.TryGetValue(document, out var linked);
 
             // This default is kept when the document has no link entries.
-            RevitLinkInstance linkInstance = RevitLinkInstanceHolder.RevitLink;
+            RevitLinkInstance linkInstance = null;
             if (linked != null && linked.Any())
             {
                 // If no entry matches, FirstOrDefault yields a default tuple, so the instance
@@ -152,7 +152,7 @@ namespace alleBex
         private bool IsSameDocument((RevitLinkInstance, Document) link)
         {
             // Links are matched on a text value taken from each document.
-            return TextComparer.ecbcfeac134f8c2a5d307ebd71686654fc0(
+            return string.Equals(
                 ElementQueries.ec472268c634692f139917f3e5d141d10e0(link.Item2),
                 ElementQueries.ec472268c634692f139917f3e5d141d10e0(element.Document));
         }

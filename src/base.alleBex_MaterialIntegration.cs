@@ -129,7 +129,7 @@ namespace alleBex
   /// </summary>
   public virtual void ExecuteRun(Document doc)
   {
-   RunExecutor.Call(this, ElementQueries.CreateService(doc, InstanceHolder693.Call(this), InstanceHolder333.Call(this), (ToggleState3)IntConstants.GetInt(25040)));
+   PlacementType = ElementQueries.CreateService(doc, ServiceId, ServiceButton, (ToggleState3)IntConstants.GetInt(25040))?.Name;
   }
 
   /// <summary>
@@ -150,18 +150,18 @@ namespace alleBex
   /// </summary>
   internal static bool HasConnectorInCategories(this Element pipe, IEnumerable<BuiltInCategory> validCategories, bool excludeElbowFittings = false, XYZ direction = null)
   {
-   if (!ElementQueries.IsInvalid(pipe) && !CategoryMatcher.Matches(InstanceHolder02.Call(), pipe) && !CategoryMatcher.Matches(CategoryHolder1.Call(), pipe) && !CategoryMatcher.Matches(CategoryHolder2.Call(), pipe) && !CategoryMatcher.Matches(CategoryHolder3.Call(), pipe))
+   if (!ElementQueries.IsInvalid(pipe) && ElementQueries.GetCategory(pipe) != BuiltInCategory.OST_PipeInsulations && ElementQueries.GetCategory(pipe) != BuiltInCategory.OST_PipeCurveInsulation && ElementQueries.GetCategory(pipe) != BuiltInCategory.OST_Wire && ElementQueries.GetCategory(pipe) != BuiltInCategory.OST_ElectricalCircuit)
    {
     if (excludeElbowFittings && validCategories.Contains(ElementQueries.GetCategory(pipe)))
     {
      Connector[] connectors = ElementQueries.GetConnectors(pipe).ToArray();
      // Direction matters only for elements in validCategories that have exactly the table's
      // connector count. A null direction accepts them whatever their orientation.
-     if (connectors != null && (int)ConnectorArrayLength.GetLength(connectors) == IntConstants.GetInt(25064))
+     if (connectors != null && connectors.Length == IntConstants.GetInt(25064))
      {
       if (direction != null)
       {
-       return ElementQueries.IsParallelOrAntiParallel(CobaltCase.Call(Holder0483.Invoke(connectors[IntConstants.GetInt(25068)]), Holder0483.Invoke(connectors[IntConstants.GetInt(25072)])), direction, IntConstants.GetDouble(25076));
+       return ElementQueries.IsParallelOrAntiParallel(connectors[IntConstants.GetInt(25068)].Origin - connectors[IntConstants.GetInt(25072)].Origin, direction, IntConstants.GetDouble(25076));
       }
 
       return IntConstants.GetInt(25084) != 0;
@@ -187,14 +187,14 @@ namespace alleBex
    }
 
    Connector[] array = align.OrderBy(sortKey).ToArray();
-   // With no connectors, both results stay ConnectorHolder.CurrentConnector. If the count does not
-   // exceed the table value, second keeps it.
-   Connector first = ConnectorHolder.CurrentConnector;
-   Connector second = ConnectorHolder.CurrentConnector;
-   if ((int)ConnectorArrayLength.GetLength(array) != 0)
+   // With no connectors, both results stay null. If the count does not exceed the table value,
+   // second stays null.
+   Connector first = null;
+   Connector second = null;
+   if (array.Length != 0)
    {
     first = array[IntConstants.GetInt(25096)];
-    if ((int)ConnectorArrayLength.GetLength(array) > IntConstants.GetInt(25100))
+    if (array.Length > IntConstants.GetInt(25100))
     {
      second = array[IntConstants.GetInt(25104)];
     }
@@ -205,7 +205,7 @@ namespace alleBex
 
   internal static double GetProjectedLength(this Line plumbingPipes, XYZ p)
   {
-   return Holder53.Invoke(Holder1202.Invoke(plumbingPipes, p));
+   return plumbingPipes.Project(p).Parameter;
   }
 
   internal static double GetPlaneU(this Plane groundSpace, XYZ point)
@@ -213,8 +213,8 @@ namespace alleBex
    UV face = default;
    double component = default;
    // The projection fills both face and component; only U is returned.
-   SingletonHolder0613.Invoke(groundSpace, point, ref face, ref component);
-   return UVGetter.Invoke(face);
+   groundSpace.Project(point, out face, out component);
+   return face.U;
   }
 
   internal static bool IsNearEndConnector(this Element pipe, XYZ pickedPoint)
@@ -222,18 +222,18 @@ namespace alleBex
    Connector[] connectors = ElementQueries.GetConnectors(pipe).ToArray();
    // Only elements with the table's connector count whose two checked connectors are both
    // unconnected go further.
-   if ((int)ConnectorArrayLength.GetLength(connectors) != IntConstants.GetInt(25140) || (ElementQueries.IsConnected(connectors[IntConstants.GetInt(25144)]) || ElementQueries.IsConnected(connectors[IntConstants.GetInt(25148)])))
+   if (connectors.Length != IntConstants.GetInt(25140) || (ElementQueries.IsConnected(connectors[IntConstants.GetInt(25144)]) || ElementQueries.IsConnected(connectors[IntConstants.GetInt(25148)])))
    {
     return IntConstants.GetInt(25152) != 0;
    }
 
-   XYZ direction = CobaltCase.Call(Holder0483.Invoke(connectors[IntConstants.GetInt(25156)]), Holder0483.Invoke(connectors[IntConstants.GetInt(25160)]));
+   XYZ direction = connectors[IntConstants.GetInt(25156)].Origin - connectors[IntConstants.GetInt(25160)].Origin;
    if (ElementQueries.IsParallelOrAntiParallel(direction, pickedPoint, IntConstants.GetDouble(25164)))
    {
     return IntConstants.GetInt(25172) != 0;
    }
 
-   return InstanceHolder1159.Call(InstanceHolder060.Invoke(VectorOperation.Invoke(pickedPoint, direction))) < IntConstants.GetDouble(25176);
+   return Math.Abs(pickedPoint.CrossProduct(direction).Z) < IntConstants.GetDouble(25176);
   }
 
   [Serializable]
@@ -244,7 +244,7 @@ namespace alleBex
    /// </summary>
    public static Func<Connector, int> cachedSortKey;
 
-   public static readonly ConnectorComparers Instance = SingletonHolder004.Call();
+   public static readonly ConnectorComparers Instance = new ConnectorComparers();
 
    public ConnectorComparers()
    {
@@ -252,7 +252,7 @@ namespace alleBex
 
    internal int GetSortKey(Connector connector)
    {
-    return NutmegHolder.Invoke(connector);
+    return connector.Id;
    }
   }
  }
