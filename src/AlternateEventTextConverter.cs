@@ -13,9 +13,9 @@ namespace alleBex
         }
         override protected void Convert(System.IO.TextWriter writer, log4net.Core.LoggingEvent loggingEvent)
         {
-            // This one reads through EventPropertyExtractor instead of EventDataExtractor before
-            // the transform is applied.
-            TextWriterHelper.Write(writer, Fern.Transform(EventPropertyExtractor.Extract(loggingEvent)));
+            // This one reads the event's level instead of its location information before the
+            // display name is taken.
+            writer.Write(loggingEvent.Level.DisplayName);
         }
     }
 }

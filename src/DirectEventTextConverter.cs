@@ -13,9 +13,9 @@ namespace alleBex
         }
         override protected void Convert(System.IO.TextWriter writer, log4net.Core.LoggingEvent loggingEvent)
         {
-            // Unlike its siblings, this passes the whole logging event to the transform, with no
-            // extraction step.
-            TextWriterHelper.Write(writer, InstanceHolder158.Transform(loggingEvent));
+            // Unlike its siblings, this reads the thread name from the logging event itself, with no
+            // location information step.
+            writer.Write(loggingEvent.ThreadName);
         }
     }
 }

@@ -13,8 +13,8 @@ namespace alleBex
         }
         override protected void Convert(System.IO.TextWriter writer, log4net.Core.LoggingEvent loggingEvent)
         {
-            // The helper does all the writing and receives the event and the writer directly.
-            EventWriterHelper.Write(loggingEvent, writer);
+            // The event writes its rendered message straight to the writer.
+            loggingEvent.WriteRenderedMessage(writer);
         }
     }
 }

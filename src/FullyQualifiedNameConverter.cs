@@ -15,7 +15,7 @@ namespace alleBex
         /// </summary>
         override protected string GetFullyQualifiedName(log4net.Core.LoggingEvent loggingEvent)
         {
-            return SelfHolder0882.GetFullyQualifiedName(loggingEvent);
+            return loggingEvent.LoggerName;
         }
     }
 }

@@ -13,9 +13,8 @@ namespace alleBex
         }
         override protected void Convert(System.IO.TextWriter writer, log4net.Core.LoggingEvent loggingEvent)
         {
-            // Extraction runs first and feeds the transform, so only the transformed text reaches
-            // the writer.
-            TextWriterHelper.Write(writer, InstanceHolder684.Transform(EventDataExtractor.Extract(loggingEvent)));
+            // The location information is read first, and only its file name reaches the writer.
+            writer.Write(loggingEvent.LocationInformation.FileName);
         }
     }
 }

@@ -13,9 +13,9 @@ namespace alleBex
         }
         override protected void Convert(System.IO.TextWriter writer, log4net.Core.LoggingEvent loggingEvent)
         {
-            // Only the transform differs from the other extraction-based converters, and the
-            // writer gets ValueTransformerE's result.
-            TextWriterHelper.Write(writer, ValueTransformerE.Transform(EventDataExtractor.Extract(loggingEvent)));
+            // Only the part read differs from the other location-based converters, and the
+            // writer gets the full location text.
+            writer.Write(loggingEvent.LocationInformation.FullInfo);
         }
     }
 }

@@ -13,9 +13,9 @@ namespace alleBex
         }
         override protected void Convert(System.IO.TextWriter writer, log4net.Core.LoggingEvent loggingEvent)
         {
-            // The extraction matches the sibling converters, but the extracted data goes through
-            // ValueTransformerB before it is written.
-            TextWriterHelper.Write(writer, ValueTransformerB.Transform(EventDataExtractor.Extract(loggingEvent)));
+            // The location information matches the sibling converters, but its line number is
+            // what is written.
+            writer.Write(loggingEvent.LocationInformation.LineNumber);
         }
     }
 }

@@ -17,7 +17,7 @@ namespace alleBex
         }
         override protected void Convert(System.IO.TextWriter writer, log4net.Core.LoggingEvent loggingEvent)
         {
-            TextWriterHelper.Write(writer, SingletonHolder63.Transform(EventDataExtractor.Extract(loggingEvent)));
+            writer.Write(loggingEvent.LocationInformation.MethodName);
         }
     }
 }
