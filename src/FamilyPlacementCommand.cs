@@ -22,21 +22,21 @@ namespace alleBex
 
         protected override string ButtonText => ResourceStrings.GetString(36868);
         protected override string ToolTipText => ResourceStrings.GetString(36893);
-        public override System.IO.Stream IconResource => ResourceLoader.LoadStream(StaticInstanceHolder89.Get(), ResourceStrings.GetString(37006));
+        public override System.IO.Stream IconResource => ResourceLoader.LoadStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(37006));
         internal static string HelpLinkUrl
         {
             get => helpLinkUrl;
             set => helpLinkUrl = value;
         }
 
-        public override string ClassName => ClassNameProvider.Get();
+        public override string ClassName => typeof(FlagAvailability).FullName;
         protected override Autodesk.Revit.DB.FamilyInstance Host
         {
             get => host;
             set => host = value;
         }
 
-        protected override string ReferenceName => FileNames.Get(ResourceStrings.GetString(37104), SelfHolder1132.Invoke(TypeNameResolver.Invoke(ReflectionHelper.Invoke(this))));
+        protected override string ReferenceName => string.Concat(ResourceStrings.GetString(37104), GetType().Name.Trim());
         /// <summary>
         /// The cast is unchecked, so the stored integer must be a defined FaceBasedPlacementType
         /// value.

@@ -19,7 +19,7 @@ namespace alleBex
         }
 
         protected override string ToolTipText =>
-            FileNames.Get(ResourceStrings.GetString(24985), CommandName);
+            string.Concat(ResourceStrings.GetString(24985), CommandName);
 
         internal static string HelpLinkUrl
         {
@@ -27,8 +27,8 @@ namespace alleBex
             set => helpLinkUrl = value;
         }
 
-        public override string ClassName => ClassNameSource.Get();
-        public override System.IO.Stream IconResource => ResourceLoader.LoadStream(StaticInstanceHolder89.Get(), ResourceStrings.GetString(37117));
+        public override string ClassName => typeof(DefaultAvailability).FullName;
+        public override System.IO.Stream IconResource => ResourceLoader.LoadStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(37117));
         /// <summary>
         /// Passed to the ElementGridForm constructor, so each concrete command chooses whether its
         /// form is modal.
@@ -60,15 +60,15 @@ namespace alleBex
 
             try
             {
-                InstanceHolder0711.Invoke(form, CommandName);
+                form.Text = CommandName;
                 EditorEventBinder.Bind(form, this, IntConstants.GetInt(9784) != 0);
-                StaticInstanceHolder37.Invoke(form, DialogResultProvider.OwnerWindow);
+                form.ShowDialog(DialogResultProvider.OwnerWindow);
             }
             finally
             {
                 // Runs even if showing the form throws.
                 if (form != null)
-                    InstanceHolder658.Invoke(form);
+                    form.Dispose();
             }
 
             // The result is a fixed constant and does not depend on how the dialog closes.

@@ -11,7 +11,7 @@ namespace alleBex
 
         /// <summary>
         /// Every property below goes through this one method, so a change to how pictures are found
-        /// or built changes all entries at once. The holder instance is fetched again on every
+        /// or built changes all entries at once. The executing assembly is fetched again on every
         /// call.
         /// </summary>
         private static System.Drawing.Image LoadImage(string resourceName)
@@ -19,7 +19,7 @@ namespace alleBex
             // If the factory returns null, the cast passes it through and the caller receives null
             // rather than an exception. A non-null result that is not an Image makes the cast
             // throw InvalidCastException here.
-            return (System.Drawing.Image)(ImageFactory.CreateImage(ResourceLoader.Load(StaticInstanceHolder89.GetInstance(), resourceName)));
+            return (System.Drawing.Image)(ImageFactory.CreateImage(ResourceLoader.Load(System.Reflection.Assembly.GetExecutingAssembly(), resourceName)));
         }
         /// <summary>
         /// Each read repeats the name lookup and the load, because nothing in this class keeps the

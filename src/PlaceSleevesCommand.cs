@@ -34,7 +34,7 @@ namespace alleBex
 
         public override string CommandName
         {
-            get { return SleevesPanel.GetName(); }
+            get { return nameof(PlaceSleevesCommand); }
         }
 
         public override Stream IconResource
@@ -121,7 +121,7 @@ namespace alleBex
                 form?.Dispose();
             }
             // This is also reached when the form closes without OK, which still reports Succeeded.
-            ElementQueries.Refresh(Holder50.Resolve(DialogResultValues.Current));
+            ElementQueries.Refresh(DialogResultProvider.ActiveUiDocument.Document);
             return Result.Succeeded;
         }
     }

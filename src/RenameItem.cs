@@ -11,7 +11,7 @@ namespace alleBex
 
         public string OldName { get; set; }
 
-        public string Label => InstanceHolder105.Concat(LabelFormatter.GetPrefix(), ResourceStrings.GetString(4617), RenameItemText.GetText(this), ResourceStrings.GetString(34778));
+        public string Label => string.Concat("Rename ", ResourceStrings.GetString(4617), OldName + " > " + NewName, ResourceStrings.GetString(34778));
 
         public string NewName { get; set; }
     }

@@ -34,7 +34,7 @@ namespace alleBex
 
         public override string CommandName
         {
-            get { return Velvet.AllebexSleeves(); }
+            get { return nameof(SleeveConfigurationCommand); }
         }
 
         public override Stream IconResource
