@@ -35,7 +35,7 @@ namespace alleBex
             AddTool("Delete", Delete);
             AddTool("Pick", () => Request(Pick));
             AddTool("Import", Import);
-            AddTool("Export", () => SelectionFilterApplication.ExportFilters(data.SelectionFilters, DefaultHolder15.Get()));
+            AddTool("Export", () => SelectionFilterApplication.ExportFilters(data.SelectionFilters, new CommandContext().UserFolder));
             Controls.Add(filterList);
             Controls.Add(new Label { Text = PaneSubtitle, Dock = DockStyle.Top, AutoSize = true });
             Controls.Add(tools);
@@ -94,7 +94,7 @@ namespace alleBex
         private void Apply() => Run(Selected);
 
         private static void Run(SelectionFilter filter) =>
-            filter?.FilterAction(filter.SelectionFilterAction == SelectionFilterAction.None ? SelectionFilterAction.Select : filter.SelectionFilterAction, ActionHolder.Action);
+            filter?.FilterAction(filter.SelectionFilterAction == SelectionFilterAction.None ? SelectionFilterAction.Select : filter.SelectionFilterAction, ActiveDocumentProvider.Application?.ActiveUIDocument);
 
         private void Pick() => Run(SelectionFilterForm.PickSelectionFilter(FindForm()));
 
@@ -122,7 +122,7 @@ namespace alleBex
 
         private void Import()
         {
-            foreach (SelectionFilter filter in SelectionFilterApplication.ImportFilters(DefaultHolder15.Get()))
+            foreach (SelectionFilter filter in SelectionFilterApplication.ImportFilters(new CommandContext().UserFolder))
             {
                 data.Store(filter);
             }

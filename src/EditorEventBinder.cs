@@ -272,10 +272,10 @@ namespace alleBex
             internal bool HasExcludedValue(BaseEdit edit)
             {
                 string text = edit.Text;
-                string[] values = StringArrayFactories.CreateArray(IntConstants.Get(87076));
+                string[] values = new string[IntConstants.Get(87076)];
                 values[IntConstants.Get(87080)] = ResourceStrings.GetString(260607);
                 values[IntConstants.Get(87084)] = ResourceStrings.GetString(260632);
-                return ViewSheetCaster.IsAnyOf<string>(text, values);
+                return values.Contains(text);
             }
         }
 
@@ -387,7 +387,7 @@ namespace alleBex
                 string filePath = HelpProvider.GetSelectedFile();
                 if (filePath != null)
                 {
-                    if (ComboSelectionReader.IsMissing(filePath))
+                    if (!System.IO.File.Exists(filePath))
                     {
                         MessageBoxPresenter.Show(filePath, ResourceStrings.GetString(2972));
                         return;

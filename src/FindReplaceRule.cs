@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 namespace alleBex
 {
@@ -26,8 +27,10 @@ namespace alleBex
                         OldName = package.GetPdfName(),
                         NewName = ElementQueries.Sanitize(
                             !MatchCase
-                                ? ComboSelectionReader.Replace(package.GetPdfName(), FindText, ReplaceText)
-                                : RangeSlider.Replace(package.GetPdfName(), FindText, ReplaceText),
+                                ? (string.IsNullOrEmpty(FindText)
+                                    ? package.GetPdfName()
+                                    : Regex.Replace(package.GetPdfName(), Regex.Escape(FindText), (ReplaceText ?? "").Replace("$", "$$"), RegexOptions.IgnoreCase))
+                                : (string.IsNullOrEmpty(FindText) ? package.GetPdfName() : package.GetPdfName().Replace(FindText, ReplaceText ?? "")),
                             "")
                     };
                 }
@@ -39,8 +42,10 @@ namespace alleBex
                         OldName = spool.SpoolName,
                         NewName = ElementQueries.Sanitize(
                             !MatchCase
-                                ? ComboSelectionReader.Replace(spool.SpoolName, FindText, ReplaceText)
-                                : RangeSlider.Replace(spool.SpoolName, FindText, ReplaceText),
+                                ? (string.IsNullOrEmpty(FindText)
+                                    ? spool.SpoolName
+                                    : Regex.Replace(spool.SpoolName, Regex.Escape(FindText), (ReplaceText ?? "").Replace("$", "$$"), RegexOptions.IgnoreCase))
+                                : (string.IsNullOrEmpty(FindText) ? spool.SpoolName : spool.SpoolName.Replace(FindText, ReplaceText ?? "")),
                             "")
                     };
                 }

@@ -42,7 +42,7 @@ namespace alleBex
                 LabelControl labelKeyPress = null;
                 // In suppressed mode no label or checkbox is created, so labelKeyPress stays null
                 // and the key handler must check it.
-                if (InstanceHolder12710.Invoke(ActiveDocumentProvider.Get()).SuppressDialog)
+                if (DocumentUserSettings.Of(ActiveDocumentProvider.Get()).HotKeySettings.SuppressDialog)
                 {
                     xtraForm.FormBorderStyle = FormBorderStyle.None;
                     xtraForm.Size = new Size(IntConstants.Value(3640), IntConstants.Value(3644));
@@ -64,8 +64,8 @@ namespace alleBex
                     checkDontShowAgain.Text = ResourceStrings.GetString(16393);
                     checkDontShowAgain.Left = labelKeyPress.Left + labelKeyPress.Width + IntConstants.Value(3668);
                     checkDontShowAgain.Top = labelKeyPress.Top;
-                    Sentinel109.Invoke(checkDontShowAgain.Properties, IntConstants.Value(3672) != 0);
-                    SingletonHolder0842.Invoke(checkDontShowAgain.Properties, IntConstants.Value(3676) != 0);
+                    checkDontShowAgain.Properties.AutoWidth = IntConstants.Value(3672) != 0;
+                    checkDontShowAgain.Properties.AllowFocused = IntConstants.Value(3676) != 0;
                     xtraForm.Controls.Add(checkDontShowAgain);
                     // On confirmation the setting is turned on and the box stays checked;
                     // otherwise it is forced unchecked, re-raising this handler once with Checked
@@ -76,7 +76,7 @@ namespace alleBex
                         {
                             if (MessageBoxPresenter.Confirm(ResourceStrings.GetString(260758), ResourceStrings.GetString(2386)))
                             {
-                                InstanceHolder12710.Invoke(ActiveDocumentProvider.Get()).SuppressDialog = true;
+                                DocumentUserSettings.Of(ActiveDocumentProvider.Get()).HotKeySettings.SuppressDialog = true;
                                 return;
                             }
                         }
@@ -98,7 +98,7 @@ namespace alleBex
                 // Timeout counts from when the form is shown. With defaults: 200 ms for the first
                 // key, then 100 ms after each further key.
                 System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-                timer.Interval = InstanceHolder12710.Invoke(ActiveDocumentProvider.Get()).FirstKeyListenTime;
+                timer.Interval = DocumentUserSettings.Of(ActiveDocumentProvider.Get()).HotKeySettings.FirstKeyListenTime;
 
                 timer.Tick += (s, e) => xtraForm.Close();
                 xtraForm.FormClosed += (s, e) => timer.Dispose();
@@ -125,7 +125,7 @@ namespace alleBex
                         timer.Stop();
                         text = text + e.KeyCode.ToString().Last();
                         if (labelKeyPress != null) labelKeyPress.Text = text;
-                        timer.Interval = InstanceHolder12710.Invoke(ActiveDocumentProvider.Get()).SubsequentKeyListenTime;
+                        timer.Interval = DocumentUserSettings.Of(ActiveDocumentProvider.Get()).HotKeySettings.SubsequentKeyListenTime;
                         timer.Start();
                         // Keeps accepted keys from reaching the form's controls.
                         e.SuppressKeyPress = true;

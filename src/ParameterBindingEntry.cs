@@ -85,24 +85,24 @@ namespace alleBex
         {
             // A null category list is replaced with an empty array, so the setter below never
             // receives null.
-            IEnumerable<BuiltInCategory> collection = Sentinel101.Call(this);
+            IEnumerable<BuiltInCategory> collection = LimitToCategories;
             if (collection == null)
             {
                 collection = Array.Empty<BuiltInCategory>();
             }
-            InstanceHolder0342.Call(this, collection);
-            // Success means the value read back through the combo selection equals the expected
+            LimitToCategories = collection;
+            // Success means whether the list read back has any item, compared with the expected
             // constant.
-            return Convert.ToInt32(ComboSelectionReader.Check(CategoryLimitReader.Call(this))) == IntConstants.Get(60632);
+            return Convert.ToInt32(LimitToCategories.Any()) == IntConstants.Get(60632);
         }
 
         internal bool ContainsCategory(BuiltInCategory category)
         {
             // Membership is tested only when limits are set; an empty list returns the fixed value
             // below whatever the category.
-            if (!ViewSheetCaster.IsEmpty<BuiltInCategory>(Sentinel101.Call(this)))
+            if (LimitToCategories.Any())
             {
-                return Sentinel101.Call(this).Contains(category);
+                return LimitToCategories.Contains(category);
             }
             return IntConstants.Get(60636) != 0;
         }
