@@ -54,7 +54,7 @@ namespace alleBex
 		{
 			get
 			{
-				return InstanceHolder1147.Value;
+				return typeof(FlagAvailability).FullName;
 			}
 		}
 
@@ -70,7 +70,7 @@ namespace alleBex
 		{
 			get
 			{
-				return Type.GetTypeFromHandle(ServiceTypeHandle.GetTypeHandle());
+				return typeof(alleBexApplication);
 			}
 		}
 

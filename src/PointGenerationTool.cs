@@ -85,8 +85,8 @@ namespace alleBex
                 MessageBoxPresenter.ShowError(errorMessage, ResourceStrings.GetString(2972));
                 return Result.Cancelled;
             }
-            // Start from the shared text. A confirmed dialog replaces it.
-            string parameterValue = TextHolder.Text;
+            // Start from an empty text. A confirmed dialog replaces it.
+            string parameterValue = string.Empty;
             string str = pointGenerationData.SetupForFamilyName;
             string familyName = this.FamilyName;
             string referenceName = this.ReferenceName;
@@ -273,7 +273,7 @@ namespace alleBex
             }
         }
 
-        public override string HelpUrl => InstanceHolder516.GetHelpText();
+        public override string HelpUrl => PointPlacementCommandOne.HelpLinkUrl;
 
         public override Stream IconResource => ResourceLoader.GetIcon(
             MethodBase.GetCurrentMethod().DeclaringType,
@@ -313,7 +313,7 @@ namespace alleBex
             }
         }
 
-        public override string HelpUrl => HelpTextHolderTwo.GetHelpText();
+        public override string HelpUrl => PointPlacementCommandTwo.HelpLinkUrl;
 
         public override Stream IconResource => ResourceLoader.GetIcon(
             MethodBase.GetCurrentMethod().DeclaringType,
@@ -353,7 +353,7 @@ namespace alleBex
             }
         }
 
-        public override string HelpUrl => HelpTextHolderThree.GetHelpText();
+        public override string HelpUrl => PointPlacementCommandThree.HelpLinkUrl;
 
         public override Stream IconResource => ResourceLoader.GetIcon(
             MethodBase.GetCurrentMethod().DeclaringType,

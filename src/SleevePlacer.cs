@@ -103,7 +103,7 @@ namespace alleBex
                         ElementPredicateFilter selFilter = new ElementPredicateFilter(predicates);
                         // Picks are also checked by reference and picked point, not only by
                         // element.
-                        ReferenceFilterBinder.Bind(selFilter, (reference, point) => AcceptPickedPoint(reference, point));
+                        selFilter.ReferenceFilter = (reference, point) => AcceptPickedPoint(reference, point);
 
                         //attempt sleeves selection
                         string prompt = string.Concat(
@@ -158,7 +158,7 @@ namespace alleBex
         {
             // Retrieve the active UI document from the Revit document instance.
             UIDocument uiDoc = new UIDocument(doc);
-            SelfInstanceHolder117.Invoke(uiDoc);
+            _ = uiDoc.Selection;
 
             // Retrieve the current sleeve configuration settings from the document.
             SleevesConfigurationData sleevesConfigData = ConfigurationHelper.LoadConfiguration<SleevesConfigurationData>(doc);
@@ -185,9 +185,9 @@ namespace alleBex
                 return Result.Cancelled;
             }
 
-            // When this check holds, the user must confirm. Declining cancels before any selection
-            // starts.
-            if (InstanceHolder667.Invoke(sleevesConfigData, InstanceHolder051.Invoke(uiDoc)))
+            // When some linked model of the document is not loaded, the user must confirm. Declining
+            // cancels before any selection starts.
+            if (ElementQueries.GetLinkedDocuments(uiDoc.Document).Any(link => link.Value == null))
                 if (!MessageBoxPresenter.ShowQuestion(ResourceStrings.GetString(72170), ResourceStrings.GetString(2386)))
                     return Result.Cancelled;
 

@@ -24,9 +24,9 @@ namespace alleBex
         /// Only this constructor sets the status to Original; the others keep whatever status the
         /// new ChangeTracker starts with.
         /// </summary>
-        public SurveyPoint() : this(TransformHolder.Transform)
+        public SurveyPoint() : this(Transform.Identity)
         {
-            this.StatusInfo = new ChangeTracker(true, StringProviderHolder.Provider);
+            this.StatusInfo = new ChangeTracker(true, () => null);
             this.StatusInfo.Status = ChangeTrackerState.Original;
         }
 
@@ -47,7 +47,7 @@ namespace alleBex
             XYZ location = (this.Point.Location as LocationPoint)?.Point ?? XYZ.Zero;
             this.InternalPoint = location;
 
-            this.StatusInfo = new ChangeTracker(true, StringProviderHolder.Provider);
+            this.StatusInfo = new ChangeTracker(true, () => null);
             // Fills X, Y and Z from the location first, because TryUpdateParameters rebuilds
             // InternalPoint from them. Otherwise it would use the values the coordinate system
             // setter derived from the origin.
@@ -63,7 +63,7 @@ namespace alleBex
             this.Number = locator.Number;
             this.InternalPoint = locator.ComputePosition();
 
-            this.StatusInfo = new ChangeTracker(true, StringProviderHolder.Provider);
+            this.StatusInfo = new ChangeTracker(true, () => null);
             this.UpdateCoordinates(this.InternalPoint);
             this.Source = locator.Source;
         }
@@ -144,7 +144,7 @@ namespace alleBex
             this.Number = ElementQueries.GetParameterValue<string>(this.Point, "GARSAVO_Item_ID", "", ParameterScope.Instance);
             this.Layer = ElementQueries.GetParameterValue<string>(this.Point, "Params_ItemClass", "", ParameterScope.Instance);
             this.Description = ElementQueries.GetParameterValue<string>(this.Point, "GARSAVO_Sub_Item_ID", "", ParameterScope.Instance);
-            GridBinder.AddPlatingInfo(this);
+            this.SavedRecord = this.Record;
 
             return true;
         }
