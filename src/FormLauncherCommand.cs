@@ -27,7 +27,7 @@ namespace alleBex
     {
       get
       {
-        return FileNames.Invoke(ResourceStrings.GetString(46464), new CommandContext().ProductName);
+        return string.Concat(ResourceStrings.GetString(46464), new CommandContext().ProductName);
       }
     }
 
@@ -39,14 +39,14 @@ namespace alleBex
 
     protected override string ToolTip
     {
-      get => InstanceHolder0022.Invoke();
+      get => "Opens the " + new CommandContext().ProductName + " settings.";
     }
 
     public override Stream IconResource
     {
       get
       {
-        return ResourceLoader.LoadStream(StaticInstanceHolder89.Invoke(), ResourceStrings.GetString(46477));
+        return ResourceLoader.LoadStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(46477));
       }
     }
 
@@ -54,7 +54,7 @@ namespace alleBex
     {
       get
       {
-        return SingletonHolder355.Invoke(ProcessorHandle.GetTypeHandle());
+        return typeof(FlagAvailability);
       }
     }
 
@@ -71,33 +71,33 @@ namespace alleBex
       bool flag = (byte)IntConstants.Get(12392) != 0;
       using (SettingsForm mapSetupForm = new SettingsForm())
       {
-        InstanceHolder0711.Call(mapSetupForm, ProductName);
+        mapSetupForm.Text = ProductName;
         // The size is read before binding and applied again after it, so binding leaves the dialog
         // at that size.
-        Size size = FormSizeProvider.Call(mapSetupForm);
+        Size size = mapSetupForm.Size;
         EditorEventBinder.Bind((XtraForm) mapSetupForm, (ExternalCommandBase) this, IntConstants.Get(12396) != 0);
-        FormSizeApplier.Call(mapSetupForm, size);
+        mapSetupForm.Size = size;
         // Any other dialog result returns at once, so nothing below runs and no notice is shown.
-        if ((int) StaticInstanceHolder37.Call(mapSetupForm, DialogResultProvider.Owner) != IntConstants.Get(12400))
+        if ((int) mapSetupForm.ShowDialog(DialogResultProvider.Owner) != IntConstants.Get(12400))
           return (Autodesk.Revit.UI.Result) IntConstants.Get(12404);
-        if (InstanceHolder0532.Call(mapSetupForm.GlobalSettingsChanged))
+        if (mapSetupForm.GlobalSettingsChanged.Checked)
         {
           // The call site is built on first use and reused by every later run of the command.
           if (FormLauncherCommand.CallSiteCache.UserSettingsCallSite == null)
-            FormLauncherCommand.CallSiteCache.UserSettingsCallSite = CallSiteFactory.Invoke(BinderFactory.Invoke((CSharpBinderFlags) IntConstants.Get(12408), SingletonHolder355.Invoke(GlobalUserSettingsTypeHandle.GetTypeHandle()), SingletonHolder355.Invoke(SettingsBlockHandle.GetTypeHandle())));
-          CallSiteInvoker.Invoke(DynamicMemberBinder.Call(FormLauncherCommand.CallSiteCache.UserSettingsCallSite.Target, FormLauncherCommand.CallSiteCache.UserSettingsCallSite, InstanceHolder544.Invoke(InstanceHolder0945.Call(ActiveDocumentProvider.Invoke()))));
+            FormLauncherCommand.CallSiteCache.UserSettingsCallSite = CallSite<Func<CallSite, object, GlobalUserSettingsDataBase>>.Create(Binder.Convert((CSharpBinderFlags) IntConstants.Get(12408), typeof(GlobalUserSettingsDataBase), typeof(FormLauncherCommand)));
+          FormLauncherCommand.CallSiteCache.UserSettingsCallSite.Target(FormLauncherCommand.CallSiteCache.UserSettingsCallSite, DocumentUserSettings.Of(ActiveDocumentProvider.Invoke()).GlobalUserSettings).Save();
           // Only a change to global settings leads to the notice after the dialog closes.
           flag = (byte)IntConstants.Get(12412) != 0;
         }
-        if (InstanceHolder0532.Call(mapSetupForm.ClearEditorMessages))
+        if (mapSetupForm.ClearEditorMessages.Checked)
           MessageResolver.TryGet(EditorEventBinder.MessageKey, out string _);
-        if (InstanceHolder0532.Call(mapSetupForm.ClearWarningMessages))
+        if (mapSetupForm.ClearWarningMessages.Checked)
         {
           MessageResolver.TryGet(WarningMessages.Key, out string _);
-          InstanceHolder1069.Invoke().Refresh();
+          WarningMessages.Shown.Refresh();
         }
-        if (InstanceHolder0532.Call(mapSetupForm.ResetDocumentMessages))
-          SelfInstanceHolder58.Call(StaticHolder012.Call(ActiveDocumentProvider.Invoke()), Array.Empty<SuppressibleDialogMessage>());
+        if (mapSetupForm.ResetDocumentMessages.Checked)
+          DocumentUserSettings.Of(ActiveDocumentProvider.Invoke()).SuppressedMessages = Array.Empty<SuppressibleDialogMessage>();
       }
       // Runs after the form has been disposed, so the notice never sits above the dialog.
       if (flag)
