@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -28,7 +29,7 @@ namespace alleBex
         private static readonly ActionRequestHandleAndCallback<FamilyLinkageData> mFamilyLoadEvent = new FamilyLinkageDataRequestHandler()
             .Request(ResourceStrings.GetString(107320))
             .Setup<FamilyLinkageData>(FamilyLoadEventHandler)
-            .SetupUIFrameworkCallback(new TaskDuplicateCheck<FamilyLinkageData>((pendingRequests, request) => ViewSheetCaster.Any<FamilyLinkageData>(pendingRequests)));
+            .SetupUIFrameworkCallback(new TaskDuplicateCheck<FamilyLinkageData>((pendingRequests, request) => pendingRequests.Any()));
 
         /// <summary>
         /// This object handles the family load requests and places the loaded family type.
@@ -52,13 +53,13 @@ namespace alleBex
         public void OnShutdown(UIControlledApplication application)
         {
             // When the browser has no item list, neither names nor shortcuts are saved.
-            if (GorseHolder.GetItems() != null)
+            if (DashboardForm.ContentItems != null)
             {
                 FamilyBrowserRememberedData rememberedData = StaticInstanceHolder94.GetRememberedData(ActiveDocumentProvider.GetActive());
 
-                FamilyContentItem[] LoadbuttonDataItems = GorseHolder.GetItems();
+                FamilyContentItem[] LoadbuttonDataItems = DashboardForm.ContentItems;
 
-                Func<FamilyContentItem, bool> filterCondition = q => ContentItemCheck.IsLoadable(q);
+                Func<FamilyContentItem, bool> filterCondition = q => q.IsFavorite;
                 // Only items that pass the loadable check have their names remembered.
                 IEnumerable<FamilyContentItem> filteredItems = LoadbuttonDataItems.Where(filterCondition);
                 Func<FamilyContentItem, string> selectName = q => q.Name;
@@ -68,28 +69,28 @@ namespace alleBex
 
 
 
-                RememberedNamesWriter.Write(rememberedData, aggregatedNames);
+                rememberedData.FavoriteNames = aggregatedNames;
 
 
                 // Whether blank or non-blank shortcuts are kept depends on the configured value
                 // this 0/1 result is compared with.
-                Func<FamilyContentItem, bool> hotKeyFilter = q => (ComboSelectionReader.IsBlank(HotKeyReader.GetHotKey(q)) ? 1 : 0) == IntConstants.GetInt(91800);
+                Func<FamilyContentItem, bool> hotKeyFilter = q => (string.IsNullOrWhiteSpace(q.Hotkey) ? 1 : 0) == IntConstants.GetInt(91800);
 
                 Func<FamilyContentItem, HotKeyBinding> toHotKeyBinding = q =>
                 {
-                    HotKeyBinding binding = InstanceHolder964.Create();
-                    HotKeyBindingNameSetter.SetName(binding, q.Name);
-                    InstanceHolder045.SetKeys(binding, HotKeyReader.GetHotKey(q));
+                    HotKeyBinding binding = new HotKeyBinding();
+                    binding.CompanyName = q.Name;
+                    binding.HotKeyList = q.Hotkey;
                     return binding;
                 };
 
                 // Shortcuts are built from the full item list, not from the loadable subset used
                 // for the names.
-                HotKeyBinding[] hotKeys = GorseHolder.GetItems().Where(hotKeyFilter).Select(toHotKeyBinding).ToArray();
+                HotKeyBinding[] hotKeys = DashboardForm.ContentItems.Where(hotKeyFilter).Select(toHotKeyBinding).ToArray();
 
 
 
-                RememberedHotKeysWriter.Write(StaticInstanceHolder94.GetRememberedData(ActiveDocumentProvider.GetActive()), hotKeys);
+                StaticInstanceHolder94.GetRememberedData(ActiveDocumentProvider.GetActive()).HotKeyBindings = hotKeys;
                 Revit.FamilyBrowser.RememberedDataToJSON(Revit.FamilyBrowser.RememberedDataJSONPath);
 
             }
@@ -110,9 +111,9 @@ namespace alleBex
             bool isSketchUpLibrary;
 
             // A successful load places the symbol at the request's target and skips all reporting.
-            if (TryLoadFamilySymbol(RequestDocumentReader.GetDocument(i_FamilyLinkageData), SingletonHolder843.GetItem(i_FamilyLinkageData), IntConstants.GetInt(35096) != 0, out familySymbol, out error, out isSketchUpLibrary))
+            if (TryLoadFamilySymbol(i_FamilyLinkageData.Target.Document, i_FamilyLinkageData.Item, IntConstants.GetInt(35096) != 0, out familySymbol, out error, out isSketchUpLibrary))
             {
-                Holder23.Place(Harbor.GetTarget(i_FamilyLinkageData), familySymbol);
+                Holder23.Place(i_FamilyLinkageData.Target, familySymbol);
                 return;
             }
 
@@ -121,8 +122,8 @@ namespace alleBex
             if (isSketchUpLibrary)
             {
                 MessageDialog.Show(null, new DialogImages().Warning, ResourceStrings.GetString(106386), ResourceStrings.GetString(106996), ResourceStrings.GetString(3161), ResourceStrings.GetString(3101), IntConstants.GetInt(35100) != 0, (MessageDialog.DialogButtons)IntConstants.GetInt(35104));
-                LibraryFolderHandler.Handle(InstanceHolder208.GetLibraryPath(SingletonHolder843.GetItem(i_FamilyLinkageData)));
-                StatusReporter.Report(StatusTarget.GetCurrent(), InstanceHolder1175.Create(ResourceStrings.GetString(107035)));
+                LibraryFolderHandler.Handle(i_FamilyLinkageData.Item.Path);
+                System.Windows.Forms.Application.OpenForms.OfType<DashboardForm>().FirstOrDefault()?.ShowStatus(ResourceStrings.GetString(107035));
                 return;
             }
 
@@ -150,7 +151,7 @@ namespace alleBex
             {
                 // This check only runs when the library path is used, and it returns before any
                 // family lookup.
-                if (SingletonHolder844.Check(NookHolder.GetValue(entry)))
+                if (File.Exists(Path.ChangeExtension(entry.Path, ".skp")))
                 {
                     errorMessage = ResourceStrings.GetString(107064);
                     isSketchUpLibrary = IntConstants.GetInt(35112) != 0;
@@ -159,21 +160,21 @@ namespace alleBex
             }
 
             // The entry's library path is only passed when CreateGenericType is set.
-            Family ownerFamily = ElementQueries.FindFamily(document, Holder0994.GetFamilyName(entry), CreateGenericType ? InstanceHolder208.GetLibraryPath(entry) : "", new FamilyLoadOptions());
+            Family ownerFamily = ElementQueries.FindFamily(document, entry.Family, CreateGenericType ? entry.Path : "", new FamilyLoadOptions());
             if (ownerFamily == null)
             {
                 // The library path appears in the message only when it was used for the lookup.
-                errorMessage = InstanceHolder105.Format(ResourceStrings.GetString(107085), Holder0994.GetFamilyName(entry), ResourceStrings.GetString(4504), !CreateGenericType ? "" : FileNames.Format(ResourceStrings.GetString(107132), InstanceHolder208.GetLibraryPath(entry)));
+                errorMessage = string.Concat(ResourceStrings.GetString(107085), entry.Family, ResourceStrings.GetString(4504), !CreateGenericType ? "" : string.Concat(ResourceStrings.GetString(107132), entry.Path));
                 return IntConstants.GetInt(35120) != 0;
             }
             // The symbols are fetched lazily, so the selection below reads elements only up to the
             // first match.
-            IEnumerable<FamilySymbol> types = SelfInstanceHolder65.GetSymbolIds(ownerFamily).Select(
-                       id => FamilySymbolCaster.CastToFamilySymbol(AnchorCase.GetElement(document, id)));
-            bool isTypeNameBlank = ComboSelectionReader.IsBlank(TypeNameReader.GetTypeName(entry));
+            IEnumerable<FamilySymbol> types = ownerFamily.GetFamilySymbolIds().Select(
+                       id => document.GetElement(id) as FamilySymbol);
+            bool isTypeNameBlank = string.IsNullOrWhiteSpace(entry.TypeDisplay);
             // A blank type name takes the family's first type. Otherwise the first type whose name
             // matches is used.
-            familySymbol = isTypeNameBlank ? types.FirstOrDefault() : types.FirstOrDefault(f => ComboSelectionReader.AreEqual(InstanceHolder09.GetName(f), TypeNameReader.GetTypeName(entry)));
+            familySymbol = isTypeNameBlank ? types.FirstOrDefault() : types.FirstOrDefault(f => string.Equals(f.Name, entry.TypeDisplay));
             if (familySymbol == null)
             {
                 string errorMessage_1;
@@ -181,19 +182,19 @@ namespace alleBex
                 {
                     // The array length and the slot indices below all come from constants, so
                     // every index must stay below that length.
-                    string[] steps = StringArrayFactories.CreateArray(IntConstants.GetInt(35124));
+                    string[] steps = new string[IntConstants.GetInt(35124)];
                     steps[IntConstants.GetInt(35128)] = ResourceStrings.GetString(107157);
-                    steps[IntConstants.GetInt(35132)] = TypeNameReader.GetTypeName(entry);
+                    steps[IntConstants.GetInt(35132)] = entry.TypeDisplay;
                     steps[IntConstants.GetInt(35136)] = ResourceStrings.GetString(107204);
-                    steps[IntConstants.GetInt(35140)] = Holder0994.GetFamilyName(entry);
+                    steps[IntConstants.GetInt(35140)] = entry.Family;
                     steps[IntConstants.GetInt(35144)] = ResourceStrings.GetString(4504);
-                    errorMessage_1 = TextJoiner.Join(steps);
+                    errorMessage_1 = string.Concat(steps);
                 }
                 else
                 {
                     // With no type name, a missing symbol means the family yielded no type at all,
                     // so the message names only the family.
-                    errorMessage_1 = ElementSetNameFormatter.Format(ResourceStrings.GetString(107239), Holder0994.GetFamilyName(entry), ResourceStrings.GetString(4504));
+                    errorMessage_1 = string.Concat(ResourceStrings.GetString(107239), entry.Family, ResourceStrings.GetString(4504));
                 }
                 errorMessage = errorMessage_1;
                 return IntConstants.GetInt(35148) != 0;
