@@ -1,5 +1,7 @@
+using System;
+using System.Linq;
+using Autodesk.Revit.DB;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraGrid.Columns;
 using alleBex.Core.Revit.Framework;
 using alleBex.Core.Revit.Sleeves;
 
@@ -13,7 +15,7 @@ namespace alleBex
         /// </summary>
         private void InitializeColumns()
         {
-            SingletonHolder72.Invoke(sleeveGrid, StaticInstanceHolder98.Invoke(this));
+            sleeveGrid.DataSource = SleeveDefinitions;
 
             // Column fields are bound by the property in each lambda, not by their names; for
             // example, sleeveNoteColumn shows HostSelectionFilter. The host and run filter columns
@@ -42,21 +44,25 @@ namespace alleBex
                     null, null, null)
                 .AddColumn<double>(sleeveWidthColumn, d => d.IncrementLengthValue, null,
                     IntConstants.Get(21244) != 0, IntConstants.Get(21248) != 0, IntConstants.Get(21252) != 0, IntConstants.Get(21256) != 0,
-                    null, null, DefaultProvider.Get());
+                    null, null, StorageKey.Length);
 
             sleeveBandedView.CellValueChanged += SleeveBandedView_CellValueChanged;
             sleeveBandedView.FocusedRowChanged += SleeveBandedView_FocusedRowChanged;
 
-            ConfigureComboBox(repoAlignCombo, SingletonHolder605.Invoke(Holder0064.Invoke(this)), (TextEditStyles)IntConstants.Get(21260));
-            ConfigureComboBox(repoLevelType, SingletonHolder605.Invoke(Thistle.Invoke(this)), (TextEditStyles)IntConstants.Get(21264));
+            ConfigureComboBox(repoAlignCombo, SleeveFamilyLookup.Keys, (TextEditStyles)IntConstants.Get(21260));
+            ConfigureComboBox(repoLevelType, BoxOutFamilyLookup.Keys, (TextEditStyles)IntConstants.Get(21264));
             // This combo lists the same IncrementByOption values that the IncrementWidthBy column
             // edits.
-            ConfigureComboBox(repoFamilyCombo, EnumValues.Get<IncrementByOption>(), (TextEditStyles)IntConstants.Get(21268));
-            ConfigureComboBox(repoStyleCombo, StyleItems.Invoke(InputStore.Invoke()), (TextEditStyles)IntConstants.Get(21272));
+            ConfigureComboBox(repoFamilyCombo, Enum.GetValues(typeof(IncrementByOption)), (TextEditStyles)IntConstants.Get(21268));
+            ConfigureComboBox(repoStyleCombo, new FilteredElementCollector(DialogResultProvider.ActiveDocument).OfClass(typeof(FillPatternElement)).Select(e => e.Name).ToList(), (TextEditStyles)IntConstants.Get(21272));
 
             // This runs after every column above has been added, so ApplyColumnAppearance reaches
             // all of them, including the filter columns.
-            CollectionHelper.ForEach<GridColumn>(Holder074.Invoke(sleeveBandedView), ApplyColumnAppearance);
+            sleeveBandedView.Columns.Select(column =>
+            {
+                ApplyColumnAppearance(column);
+                return column;
+            }).ToList();
         }
     }
 }

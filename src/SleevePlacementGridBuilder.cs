@@ -142,10 +142,9 @@ namespace alleBex
       boxOutDefinitions = new BindingList<BoxOutPlacementDefinition>();
 
       InitializeComponent();
-      ListBoxOptionSetter.Invoke(this.levelsList, 
-        IntConstants.GetValue(22732) != 0);
+      this.levelsList.CheckOnClick = IntConstants.GetValue(22732) != 0;
       
-      var checkedItems = CheckedItemsAccessor.Invoke(this.levelsList);
+      var checkedItems = this.levelsList.Items;
       // The linked models are read from the current document when the dialog is constructed, not
       // when it loads, so a document opened afterwards is not listed.
       var linkedDocuments = ElementQueries.GetLinkedDocuments(DialogResultProvider.CurrentDocument);
@@ -155,44 +154,34 @@ namespace alleBex
       var documentNames = linkedDocuments.Where((entry => entry.Value != null))
                                             .Select((entry => entry.Key)).ToArray();
 
-      ItemRangeAdder.Invoke(checkedItems, documentNames);
+      checkedItems.AddRange(documentNames);
       
-      var familyNames = Holder102.Get().
-                                                GetFamilyNames(DialogResultProvider.CurrentDocument);
+      var familyNames = SleevePlacer.Instance.GetFamilyNames(DialogResultProvider.CurrentDocument);
       
       // A null result takes the fallback branch, but an empty array still goes to FillComboItems
       // and leaves the combo with no family entries.
       if (familyNames == null)
-        InstanceHolder0314.Invoke(
-            ItemAccessor.Invoke(
-            ConstantGroup002.Invoke(
-            ComboEditAccessor.Invoke(this.familyComboBox)),
-            IntConstants.GetValue(22736)),
-            IntConstants.GetValue(22740) != 0);
+        this.familyComboBox.Properties.Buttons[IntConstants.GetValue(22736)].Visible =
+            IntConstants.GetValue(22740) != 0;
       else
-        this.FillComboItems(ComboEditAccessor.Invoke(this.familyComboBox),
+        this.FillComboItems(this.familyComboBox.Properties,
           familyNames, 
           (DevExpress.XtraEditors.Controls.TextEditStyles)IntConstants.GetValue(22744));
       
-      InstanceHolder0117.Invoke(
-        this.includeCheck,
-        Holder102.Get().IncludeSetting
-        );
+      this.includeCheck.Checked = SleevePlacer.Instance.IncludeSetting;
       
       // Both lookups are built from the same call and differ only in the flag, so any change to
       // the call's signature affects sleeves and box-outs alike.
-      this.sleeveFamilyMap = Holder102.Get().
-                                                GetFamilyLookup(IntConstants.GetValue(22748) != 0);
+      this.sleeveFamilyMap = SleevePlacer.Instance.GetFamilyLookup(IntConstants.GetValue(22748) != 0);
       
-      this.boxOutFamilyMap = Holder102.Get().
-                                                GetFamilyLookup(IntConstants.GetValue(22752) != 0);
+      this.boxOutFamilyMap = SleevePlacer.Instance.GetFamilyLookup(IntConstants.GetValue(22752) != 0);
       // Each tab's validation is bound with the same resource string, so the sleeves and levels
       // tabs are checked in the same way.
       VisibilityBinding sleevesBinding = BindingExtensions.Get(this).
                                                 Bind(
           () => this.ValidateSleeves(),
-          FileNames.Get(
-          Holder092.Invoke(this.sleevesTab),
+          string.Concat(
+          this.sleevesTab.Text,
           ResourceStrings.GetString(79832))
           );
       // The levels check is bound separately from the sleeves check, so either tab can fail
@@ -200,8 +189,8 @@ namespace alleBex
       BindingExtensions.Get(this).
                                                 Bind(
           () => this.ValidateLevels(),
-          FileNames.Get(
-          Holder092.Invoke(this.levelsTab),
+          string.Concat(
+          this.levelsTab.Text,
           ResourceStrings.GetString(79832))
           );
     }
@@ -225,14 +214,12 @@ namespace alleBex
       this.InitializeColumns();
       this.BuildBoxOutColumns();
       
-      Holder0563.Invoke(
-        ImageOptionsAccessor.Invoke(this.settingsButton), 
-        ImageLibrary.Image15436);
-      InstanceHolder563.Invoke(this.settingsButton, this.OnSettingsClick);
+      this.settingsButton.ImageOptions.Image = ImageLibrary.Image15436;
+      this.settingsButton.ItemClick += this.OnSettingsClick;
       EditorEventBinder.Attach(this.barManager);
       // Attached before the first RefreshGrids, so switching tabs after the load is always
       // handled.
-      Holder0243.Invoke(this.tabControl, this.OnTabChanged);
+      this.tabControl.SelectedPageChanged += this.OnTabChanged;
       this.RefreshGrids();
     }
   }
