@@ -51,11 +51,9 @@ namespace alleBex {
 
 			tileView.ColumnSet.GroupColumn = priceColumn;
 			statusColumn.Visible = false;
-			((IEnumerable<GridColumn>)gridView.Columns).AsEnumerable().Except(new GridColumn[] { notesColumn })
-				.Select(column => {
-					Cache.callbacks.ApplyColumnOption(column);
-					return column;
-				}).ToList();
+			CollectionHelper.ForEach<GridColumn>(
+				((IEnumerable<GridColumn>)gridView.Columns).AsEnumerable().Except(new GridColumn[] { notesColumn }),
+				new Action<GridColumn>(Cache.callbacks.ApplyColumnOption));
 			tileView.OptionsTiles.ShowGroupText = true;
 			tileView.RefreshData();
 

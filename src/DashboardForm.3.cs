@@ -123,11 +123,7 @@ namespace alleBex
 
       // Handlers are detached around the loop so that unchecking the other buttons does not run
       // this method again.
-      tuples.Select(tuple =>
-      {
-        UnsubscribeGroupButton(tuple);
-        return tuple;
-      }).ToList();
+      CollectionHelper.ForEach(tuples, UnsubscribeGroupButton);
 
       CheckButton clickedButton = (CheckButton)sender;
       foreach (var tuple in tuples)
@@ -140,11 +136,7 @@ namespace alleBex
           tuple.Button.Checked = false;
       }
 
-      tuples.Select(tuple =>
-      {
-        SubscribeGroupButton(tuple);
-        return tuple;
-      }).ToList();
+      CollectionHelper.ForEach(tuples, SubscribeGroupButton);
     }
   }
 }

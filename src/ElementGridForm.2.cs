@@ -85,22 +85,14 @@ namespace alleBex
             // Only data rows are exported; selected group rows are skipped.
             var rowHandles = gridView.GetSelectedRows().Where(rowHandle => gridView.IsDataRow(rowHandle)).ToArray();
 
-            columns.Select(pair =>
-            {
-                exportOptions.Cells[0, pair.Second].PutValue(pair.First.GetCaption());
-                return pair;
-            }).ToList();
+            CollectionHelper.ForEach(columns, pair => exportOptions.Cells[0, pair.Second].PutValue(pair.First.GetCaption()));
             // Row counter for the sheet despite its name; it starts at 1 because row 0 holds the
             // column captions.
             var columnIndex = 1;
             for (var i = 0; i < rowHandles.Length; i++)
             {
                 var sourceIndex = rowHandles[i];
-                columns.Select(pair =>
-                {
-                    exportOptions.Cells[columnIndex, pair.Second].PutValue(gridView.GetRowCellDisplayText(sourceIndex, pair.First));
-                    return pair;
-                }).ToList();
+                CollectionHelper.ForEach(columns, pair => exportOptions.Cells[columnIndex, pair.Second].PutValue(gridView.GetRowCellDisplayText(sourceIndex, pair.First)));
                 columnIndex++;
             }
 
@@ -185,11 +177,7 @@ namespace alleBex
                 return;
             }
 
-            points.Select(point =>
-            {
-                action(point);
-                return point;
-            }).ToList();
+            CollectionHelper.ForEach(points, action);
             gridControl.RefreshDataSource();
         }
     }

@@ -50,11 +50,7 @@ namespace alleBex
                 return IntConstants.GetValue(10540) != 0;
             }
 
-            selectedPoints.Select(point =>
-            {
-                ResetPoint(point);
-                return point;
-            }).ToList();
+            CollectionHelper.ForEach(selectedPoints, ResetPoint);
 
             TransactionGroup transactionGroup = new TransactionGroup(DialogResultProvider.CurrentDocument, Text);
             try
@@ -67,11 +63,7 @@ namespace alleBex
                         .SetMaximum(selectedPoints.Length)
                         .Run(b => GeneratePoints(b, transactionGroup, selectedPoints)) == IntConstants.GetValue(10544))
                 {
-                    Points.Where(IsGeneratedPoint).ToArray().Select(point =>
-                    {
-                        CommitPoint(point);
-                        return point;
-                    }).ToList();
+                    CollectionHelper.ForEach(Points.Where(IsGeneratedPoint).ToArray(), CommitPoint);
                 }
             }
             finally
@@ -85,16 +77,8 @@ namespace alleBex
             // Runs only after the transaction group has been disposed. Failed points are restored
             // using the selection made before generation, and new points that were never placed
             // are dropped.
-            Points.Where(IsFailedPoint).ToArray().Select(point =>
-            {
-                RestorePoint(point, selectedPoints);
-                return point;
-            }).ToList();
-            Points.Where(IsNewPoint).Where(IsUnplacedPoint).ToArray().Select(point =>
-            {
-                RemovePoint(point, selectedPoints);
-                return point;
-            }).ToList();
+            CollectionHelper.ForEach(Points.Where(IsFailedPoint).ToArray(), point => RestorePoint(point, selectedPoints));
+            CollectionHelper.ForEach(Points.Where(IsNewPoint).Where(IsUnplacedPoint).ToArray(), point => RemovePoint(point, selectedPoints));
 
             PointGenerationData data = ConfigurationHelper.LoadConfiguration<PointGenerationData>(DialogResultProvider.CurrentDocument);
             data.LastPointName = GetUniqueName(string.Empty);

@@ -48,11 +48,7 @@ namespace alleBex
             // The three coordinate columns (X, Y, Z) all get the same setup from
             // ConfigureCoordinateColumn.
             var coordinateColumns = new GridColumn[] { nameColumn, valueColumn, unitColumn };
-            coordinateColumns.Select(column =>
-            {
-                ConfigureCoordinateColumn(column);
-                return column;
-            }).ToList();
+            CollectionHelper.ForEach<GridColumn>(coordinateColumns, ConfigureCoordinateColumn);
 
             // Navigator, row, validation and display-text handlers are attached only after the
             // columns are bound and the rows loaded.

@@ -90,7 +90,7 @@ namespace alleBex
 				ElementQueries.ElementParameterMatcher matcher = new ElementQueries.ElementParameterMatcher();
 				matcher.parent = this;
 				matcher.match = match;
-				elements.Select(item => { matcher.TryAddParameter(item); return item; }).ToList();
+				CollectionHelper.ForEach<Element>(elements, new Action<Element>(matcher.TryAddParameter));
 			}
 			internal void AppendResult((string, string) entry)
 			{

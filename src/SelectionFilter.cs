@@ -161,12 +161,8 @@ namespace alleBex
                     // The property setter runs on the values returned by Clone, not on the filters
                     // passed in. ToArray materializes the sequence so the save receives a fixed
                     // array.
-                    JsonLoader.Save(filters.Select((alleBex.Core.Revit.SelectionFilter.SelectionFilter filter) => ResourceLoader.Clone(filter))
-                        .Select(filter =>
-                        {
-                            filter.IsNetworkFilter = new alleBex.Core.Revit.SelectionFilter.SelectionFilter().IsNetworkFilter;
-                            return filter;
-                        }).ToList().ToArray(),
+                    JsonLoader.Save(CollectionHelper.ForEach(filters.Select((alleBex.Core.Revit.SelectionFilter.SelectionFilter filter) => ResourceLoader.Clone(filter)),
+                        (alleBex.Core.Revit.SelectionFilter.SelectionFilter filter) => filter.IsNetworkFilter = new alleBex.Core.Revit.SelectionFilter.SelectionFilter().IsNetworkFilter).ToArray(),
                         xtraSaveFileDialog.FileName);
                     return IntConstants.Get(14892) != 0;
                 }

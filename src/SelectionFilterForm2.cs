@@ -55,11 +55,7 @@ namespace alleBex
             operatorColumn.FieldName = ResourceLoader.NameOf(operation, o => o.InputType);
             parameterColumn.FieldName = ResourceLoader.NameOf(operation, o => o.Value);
             operations = new ItemStore2<SelectionFilterOperation>(operandTree);
-            operandTree.Columns.Select(column =>
-            {
-                FormHandlers.FormHandlerCache.ConfigureColumn(column);
-                return column;
-            }).ToList();
+            CollectionHelper.ForEach<TreeListColumn>(operandTree.Columns, FormHandlers.FormHandlerCache.ConfigureColumn);
 
             categoryEditor.DataSource = LookupTable.From(new FilteredElementCollector(ActiveDocumentProvider.Invoke()).Where(e => e.Category != null).Select(e => e.Category.Name).Distinct().OrderBy(n => n).ToDictionary(n => n));
             categoryEditor.DisplayMember = ResourceStrings.GetString(5588);
@@ -70,12 +66,7 @@ namespace alleBex
             // Only operands passing IsOperandAvailable reach the editor, and each goes through
             // TrackOperand. ToDictionary throws ArgumentException if two operands yield the same
             // key.
-            parameterEditor.DataSource = LookupTable.From(Enum.GetValues(typeof(SelectionFilterOperand)).Cast<SelectionFilterOperand>().Where(IsOperandAvailable)
-                .Select(operand =>
-                {
-                    TrackOperand(operand);
-                    return operand;
-                }).ToList()
+            parameterEditor.DataSource = LookupTable.From(CollectionHelper.Each(Enum.GetValues(typeof(SelectionFilterOperand)).Cast<SelectionFilterOperand>().Where(IsOperandAvailable), TrackOperand)
                 .ToDictionary(FormHandlers.FormHandlerCache.SelectOperand, FormHandlers.FormHandlerCache.SelectOperandText));
             parameterEditor.DisplayMember = ResourceStrings.GetString(5588);
             parameterEditor.ValueMember = ResourceStrings.GetString(5595);
@@ -124,11 +115,7 @@ namespace alleBex
                 FormClosing += OnFormClosing;
             }
 
-            new SimpleButton[] { removeButton, addButton }.Select(button =>
-            {
-                StyleButton(button);
-                return button;
-            }).ToList();
+            CollectionHelper.ForEach(new SimpleButton[] { removeButton, addButton }, StyleButton);
 
             // This branch runs after LoadFilter, so it appends to the name that was loaded, not to
             // an empty box.
@@ -136,16 +123,8 @@ namespace alleBex
             {
                 nameBox.Text = string.Concat(nameBox.Text, ResourceStrings.GetString(21863));
                 Text = string.Concat(Text, ResourceStrings.GetString(61397));
-                new BaseControl[] { nameLabel, filterNameBox, valueLabel, valueBox }.Select(control =>
-                {
-                    FormHandlers.FormHandlerCache.StyleControl(control);
-                    return control;
-                }).ToList();
-                new GroupControl[] { detailsGroup, optionsGroup }.Select(group =>
-                {
-                    FormHandlers.FormHandlerCache.StyleGroup(group);
-                    return group;
-                }).ToList();
+                CollectionHelper.ForEach(new BaseControl[] { nameLabel, filterNameBox, valueLabel, valueBox }, FormHandlers.FormHandlerCache.StyleControl);
+                CollectionHelper.ForEach(new GroupControl[] { detailsGroup, optionsGroup }, FormHandlers.FormHandlerCache.StyleGroup);
             }
 
             EditorEventBinder.Register(toolbarManager);

@@ -88,7 +88,7 @@ namespace alleBex
                 HashSet<ElementId> packageElementIds = new HashSet<ElementId>(ElementQueries.GetIds(package.GetElements(IntConstants.GetValue(5692) != 0)));
                 // Each source element is tested against the ids of the updated package before
                 // processing.
-                sourceElements.Where(element => (packageElementIds.Contains(element.Id) ? 1 : 0) == IntConstants.GetValue(87812)).Select(element => { PreFabPackageProcessor.Process(element); return element; }).ToList();
+                CollectionHelper.ForEach(sourceElements.Where(element => (packageElementIds.Contains(element.Id) ? 1 : 0) == IntConstants.GetValue(87812)), element => PreFabPackageProcessor.Process(element));
                 package.Update(null, IntConstants.GetValue(5696) != 0);
 
                 List<string> missingNames = new List<string>();
@@ -117,12 +117,12 @@ namespace alleBex
                     if (MessageBoxPresenter.Confirm(string.Concat(ResourceStrings.GetString(20448), string.Join(ResourceStrings.GetString(4019), missingNames), ResourceStrings.GetString(20575)), ResourceStrings.GetString(2386)))
                     {
                         // Packages for the missing names are created only after the user confirms.
-                        missingNames.Select(missingName =>
+                        CollectionHelper.ForEach(missingNames.Select(missingName =>
                         {
                             IPreFabPackage group = new IPreFabPackage();
                             group.Name = missingName;
                             return group;
-                        }).Select(group => { group.Apply(IntConstants.GetValue(87832) != 0); return group; }).ToList();
+                        }), group => group.Apply(IntConstants.GetValue(87832) != 0));
                     }
                 }
 

@@ -53,8 +53,9 @@ namespace alleBex
         {
             // Every spool whose name matches the changed cell gets the change. No match does
             // nothing, and duplicates are all updated.
-            FindSpools(PreFabGridView.GetRowCellValue(e.RowHandle, ValueColumn)?.ToString())
-                .Select(spool => { DelegateCache.Instance.ApplySpoolChange(spool); return spool; }).ToList();
+            CollectionHelper.ForEach<TSpool>(
+                FindSpools(PreFabGridView.GetRowCellValue(e.RowHandle, ValueColumn)?.ToString()),
+                DelegateCache.Instance.ApplySpoolChange);
         }
 
         private void RefreshPackageNames()

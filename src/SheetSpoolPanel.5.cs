@@ -82,7 +82,7 @@ namespace alleBex
 
                 // Marks are written to the rows only after the package is created and added to the
                 // data, so a failure above leaves the rows untouched.
-                selection.Select(spool => { state.AssignMark(spool); return spool; }).ToList();
+                CollectionHelper.ForEach(selection, state.AssignMark);
 
                 ItemsView.RefreshData();
 

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Autodesk.Revit.DB;
 using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraGrid.Columns;
 using alleBex.Core.Revit.Framework;
 using alleBex.Core.Revit.Sleeves;
 
@@ -58,11 +59,7 @@ namespace alleBex
 
             // This runs after every column above has been added, so ApplyColumnAppearance reaches
             // all of them, including the filter columns.
-            sleeveBandedView.Columns.Select(column =>
-            {
-                ApplyColumnAppearance(column);
-                return column;
-            }).ToList();
+            CollectionHelper.ForEach<GridColumn>(sleeveBandedView.Columns, ApplyColumnAppearance);
         }
     }
 }

@@ -59,21 +59,20 @@ namespace alleBex
                 var separators = new char[IntConstants.Get(6252)];
                 separators[IntConstants.Get(6256)] = (char)IntConstants.Get(6260);
 
-                param.AsString()
-                    .Split(separators)
-                    .Select(val => val.Trim())
-                    .Where(val =>
-                        (val.Any() ? 1 : 0) == IntConstants.Get(88064)
-                    )
-                    .Select(val =>
+                CollectionHelper.ForEach(
+                    param.AsString()
+                        .Split(separators)
+                        .Select(val => val.Trim())
+                        .Where(val =>
+                            (val.Any() ? 1 : 0) == IntConstants.Get(88064)
+                        ),
+                    val =>
                     {
                         // Entries that are not whole numbers are dropped one by one instead of
                         // rejecting the whole list.
                         if (int.TryParse(val, out var intVal))
                             numberTagIgnoreIds.Add(intVal);
-                        return val;
-                    })
-                    .ToList();
+                    });
             }
 
             PlaceNumberTags = ElementQueries.GetParameterValue<bool>(
