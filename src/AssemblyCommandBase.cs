@@ -41,10 +41,7 @@ namespace alleBex
                 {
                     // An eligible element is dropped when none of its connections lead into the
                     // set and, for a family instance, its host is outside the set too.
-                    if (!ElementQueries.GetConnectors(element)
-                        .Where(connector => connector.ConnectorType == Autodesk.Revit.DB.ConnectorType.End || connector.ConnectorType == Autodesk.Revit.DB.ConnectorType.Curve)
-                        .SelectMany(c => c.AllRefs.Cast<Autodesk.Revit.DB.Connector>()).Select(c => c.Owner).Where(o => o.Id != element.Id).Distinct().ToList()
-                        .Any(connected => excludedIds.Contains(connected.Id)))
+                    if (!ElementRelations.GetConnected(element, ConnectorFilterCache.Predicate).Any(connected => excludedIds.Contains(connected.Id)))
                     {
                         var familyInstance = element as Autodesk.Revit.DB.FamilyInstance;
                         if (familyInstance != null)
@@ -65,9 +62,7 @@ namespace alleBex
                     // A non-eligible element pulls in its connected neighbours. An eligible
                     // neighbour comes in only when every one of its own connections is already in
                     // the set. Other neighbours depend on a configured flag.
-                    additionalElements.AddRange(ElementQueries.GetConnectors(element)
-                        .Where(connector => connector.ConnectorType == Autodesk.Revit.DB.ConnectorType.End || connector.ConnectorType == Autodesk.Revit.DB.ConnectorType.Curve)
-                        .SelectMany(c => c.AllRefs.Cast<Autodesk.Revit.DB.Connector>()).Select(c => c.Owner).Where(o => o.Id != element.Id).Distinct().ToList().Where(connected =>
+                    additionalElements.AddRange(ElementRelations.GetConnected(element, ConnectorFilterCache.Predicate).Where(connected =>
                     {
                         if (excludedIds.Contains(connected.Id))
                         {
@@ -76,10 +71,7 @@ namespace alleBex
 
                         if (IsEligible(connected))
                         {
-                            return !ElementQueries.GetConnectors(connected)
-                                .Where(connector => connector.ConnectorType == Autodesk.Revit.DB.ConnectorType.End || connector.ConnectorType == Autodesk.Revit.DB.ConnectorType.Curve)
-                                .SelectMany(c => c.AllRefs.Cast<Autodesk.Revit.DB.Connector>()).Select(c => c.Owner).Where(o => o.Id != connected.Id).Distinct().ToList()
-                                .Any(other => !excludedIds.Contains(other.Id));
+                            return !ElementRelations.GetConnected(connected, ConnectorFilterCache.Predicate).Any(other => !excludedIds.Contains(other.Id));
                         }
 
                         return IntConstants.Get(88040) != 0;
