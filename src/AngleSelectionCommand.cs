@@ -92,7 +92,7 @@ namespace alleBex
             }
             // The result is read as text and converted before being written back to the same
             // active document.
-            SingletonHolder0911.Apply(ActiveDocumentProvider.Invoke(), double.Parse(result.ToString()));
+            AngleSetting.Apply(ActiveDocumentProvider.Invoke(), double.Parse(result.ToString()));
             return (Autodesk.Revit.UI.Result)IntConstants.Get(3248);
         }
 

@@ -55,7 +55,7 @@ namespace alleBex
             // When the browser has no item list, neither names nor shortcuts are saved.
             if (DashboardForm.ContentItems != null)
             {
-                FamilyBrowserRememberedData rememberedData = StaticInstanceHolder94.GetRememberedData(ActiveDocumentProvider.GetActive());
+                FamilyBrowserRememberedData rememberedData = RememberedDataReader.GetRememberedData(ActiveDocumentProvider.GetActive());
 
                 FamilyContentItem[] LoadbuttonDataItems = DashboardForm.ContentItems;
 
@@ -90,7 +90,7 @@ namespace alleBex
 
 
 
-                StaticInstanceHolder94.GetRememberedData(ActiveDocumentProvider.GetActive()).HotKeyBindings = hotKeys;
+                RememberedDataReader.GetRememberedData(ActiveDocumentProvider.GetActive()).HotKeyBindings = hotKeys;
                 Revit.FamilyBrowser.RememberedDataToJSON(Revit.FamilyBrowser.RememberedDataJSONPath);
 
             }
@@ -113,7 +113,7 @@ namespace alleBex
             // A successful load places the symbol at the request's target and skips all reporting.
             if (TryLoadFamilySymbol(i_FamilyLinkageData.Target.Document, i_FamilyLinkageData.Item, IntConstants.GetInt(35096) != 0, out familySymbol, out error, out isSketchUpLibrary))
             {
-                Holder23.Place(i_FamilyLinkageData.Target, familySymbol);
+                FamilyInstancePlacement.Place(i_FamilyLinkageData.Target, familySymbol);
                 return;
             }
 

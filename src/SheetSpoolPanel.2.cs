@@ -22,7 +22,7 @@ namespace alleBex
             var sheetNames = SheetWriter.GetSheetNames(DialogResultProvider.ActiveDocument);
             // Conditions are collected and saved only when none are stored yet. Stored conditions
             // are never overwritten here.
-            if (ViewSheetCaster.IsNullOrEmpty(SpoolingConfigurationData.ConditionColors))
+            if (CollectionHelper.IsNullOrEmpty(SpoolingConfigurationData.ConditionColors))
             {
                 // Union also drops duplicates across the two sources. For example, spools "B",
                 // "A", "" and packages "B", "C" give "A", "B", "C", with empty entries excluded

@@ -163,7 +163,7 @@ namespace alleBex
         private void ExportSpools()
         {
             // With no rows selected, the export returns without any message.
-            if(ViewSheetCaster.IsNullOrEmpty(EditorEventBinder.GetSelectedRowHandles(ItemsView)))
+            if(CollectionHelper.IsNullOrEmpty(EditorEventBinder.GetSelectedRowHandles(ItemsView)))
                 return;
 
             var                        buttonCaption = refreshButton.Caption;
@@ -178,7 +178,7 @@ namespace alleBex
 
         private void ExportPackages()
         {
-            if(ViewSheetCaster.IsNullOrEmpty(EditorEventBinder.GetSelectedRowHandles(PreFabGridView)))
+            if(CollectionHelper.IsNullOrEmpty(EditorEventBinder.GetSelectedRowHandles(PreFabGridView)))
                 return;
 
             var                        caption = refreshButton.Caption;
