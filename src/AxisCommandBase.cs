@@ -132,7 +132,7 @@ namespace alleBex
 
                     if (refPoint == null)
                     {
-                        var b = existingRefPoints.Add(name);
+                        var added = existingRefPoints.Add(name);
                         MessageBoxPresenter.ShowMessage(name + ResourceStrings.GetString(13385), CommandName);
                         continue;
                     }

@@ -285,13 +285,13 @@ namespace alleBex
 
 			internal void SaveModels(ParameterBuilder progress)
 			{
-				int num = 1;
+				int position = 1;
 				// Process files in full-path order so progress and report rows follow a stable
 				// sequence.
 				foreach (BatchSaveCommand.ModelFile model in this.models.OrderBy(BatchSaveCommand.LambdaCache.ModelFileKey ?? (BatchSaveCommand.LambdaCache.ModelFileKey = new Func<BatchSaveCommand.ModelFile, string>(BatchSaveCommand.LambdaCache.Instance.GetFullPath))))
 				{
 					// Progress is 1-based and runs up to models.Count.
-					progress.SetProgress(num++, model.RelativePath);
+					progress.SetProgress(position++, model.RelativePath);
 					// RelativePath keeps its leading separator. Trimming it stops Path.Combine
 					// from treating the part as rooted and dropping the target folder. For
 					// example, "\a\b.rvt" becomes "a\b.rvt" under the target.
@@ -312,8 +312,8 @@ namespace alleBex
 							// Reactivate the starting document so the opened model is no longer
 							// active, since Revit cannot close the active document, also when the
 							// save-as fails. This is why Execute requires that document to have a path.
-							UIDocument uidocument2 = this.commandData.Application.OpenAndActivateDocument(this.document.PathName);
-							bool flag = uidocument.SaveAndClose();
+							UIDocument startingDocument = this.commandData.Application.OpenAndActivateDocument(this.document.PathName);
+							bool closed = uidocument.SaveAndClose();
 						}
 					}
 					else

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 
 namespace alleBex
 {
-	internal class CompositeExpression : Expression2
+	internal class CompositeExpression : RangeExpression
 	{
-		private List<Expression2> _Expr;
+		private List<RangeExpression> _Expr;
 
-		public List<Expression2> Expressions
+		public List<RangeExpression> Expressions
 		{
 			get { return _Expr; }
 			set { _Expr = value; }
@@ -15,7 +15,7 @@ namespace alleBex
 
 		public CompositeExpression(MatchMode operation) : base(operation)
 		{
-			_Expr = new List<Expression2>();
+			_Expr = new List<RangeExpression>();
 		}
 
 		public override bool Matches(ValueConverter min, ValueConverter max, BuildOptions parameters)

@@ -61,7 +61,7 @@ namespace alleBex
     }
 
     /// <summary>A toggle of three states.</summary>
-    internal enum ToggleState3
+    internal enum ToggleState
     {
         Off = 0,
         On = 1,

@@ -24,7 +24,7 @@ namespace alleBex
         private static FamilyContentItem[] contentItems;
 
         private System.ComponentModel.IContainer components;
-        private ItemStore itemStore;
+        private SpacerPanel spacerPanel;
         private DevExpress.Utils.ToolTipController toolTips;
         private DevExpress.XtraEditors.SimpleButton resetButton;
         private DevExpress.XtraEditors.LabelControl statusLabel;
@@ -34,11 +34,11 @@ namespace alleBex
         private DevExpress.XtraGrid.GridControl gridControl;
         private DevExpress.XtraGrid.Views.Grid.GridView gridView;
         /// <summary>
-        /// nameColumn2 is a grid view column, while nameColumn is a tile view column; the number
+        /// familyColumn is a grid view column, while libraryColumn is a tile view column; the number
         /// does not mark an order between them.
         /// </summary>
-        private DevExpress.XtraGrid.Columns.GridColumn nameColumn2;
-        private DevExpress.XtraGrid.Columns.GridColumn typeColumn;
+        private DevExpress.XtraGrid.Columns.GridColumn familyColumn;
+        private DevExpress.XtraGrid.Columns.GridColumn manufacturerColumn;
         private DevExpress.XtraGrid.Columns.GridColumn sizeColumn;
         private DevExpress.XtraGrid.Columns.GridColumn dateColumn;
         private DevExpress.XtraGrid.Columns.GridColumn ownerColumn;
@@ -54,7 +54,7 @@ namespace alleBex
         private DevExpress.XtraEditors.GroupControl filterGroup;
         private DevExpress.XtraGrid.GridControl tileGrid;
         private DevExpress.XtraGrid.Views.Tile.TileView tileView;
-        private DevExpress.XtraGrid.Columns.TileViewColumn nameColumn;
+        private DevExpress.XtraGrid.Columns.TileViewColumn libraryColumn;
         private DevExpress.XtraGrid.Columns.TileViewColumn tileImageColumn;
         private DevExpress.XtraGrid.Columns.TileViewColumn tileSubtitleColumn;
         private DevExpress.XtraGrid.Columns.TileViewColumn tileDateColumn;

@@ -295,7 +295,7 @@ namespace alleBex
                 // 300-wide control gives a 100-wide panel.
                 int widthPadding = formSize.Width - AnchorControl.Width;
                 Control.ControlCollection formControls = InputBoxForm.Controls;
-                ItemStore panel = new ItemStore();
+                SpacerPanel panel = new SpacerPanel();
                 panel.Anchor = (AnchorStyles)IntConstants.Get(87088);
                 panel.Width = widthPadding;
                 // Height and top are copied from the anchor so the panel lines up with the same

@@ -54,7 +54,7 @@ namespace alleBex
         internal static bool IsInvalid(Element element) => element == null || !element.IsValidObject;
 
         /// <summary>The fabrication service <paramref name="serviceId"/> that the document's configuration has loaded; null when it has none.</summary>
-        internal static FabricationService CreateService(Document document, int serviceId, (FabricationServiceButton, int) serviceButton, ToggleState3 state) =>
+        internal static FabricationService CreateService(Document document, int serviceId, (FabricationServiceButton, int) serviceButton, ToggleState state) =>
             FabricationConfiguration.GetFabricationConfiguration(document).GetAllLoadedServices().FirstOrDefault(service => service.ServiceId == serviceId);
 
         /// <summary>The element that <paramref name="connector"/> belongs to.</summary>

@@ -68,7 +68,7 @@ namespace alleBex
       ref string message,
       ElementSet elements)
     {
-      bool flag = (byte)IntConstants.Get(12392) != 0;
+      bool showNotice = (byte)IntConstants.Get(12392) != 0;
       using (SettingsForm mapSetupForm = new SettingsForm())
       {
         mapSetupForm.Text = ProductName;
@@ -87,7 +87,7 @@ namespace alleBex
             FormLauncherCommand.CallSiteCache.UserSettingsCallSite = CallSite<Func<CallSite, object, GlobalUserSettingsDataBase>>.Create(Binder.Convert((CSharpBinderFlags) IntConstants.Get(12408), typeof(GlobalUserSettingsDataBase), typeof(FormLauncherCommand)));
           FormLauncherCommand.CallSiteCache.UserSettingsCallSite.Target(FormLauncherCommand.CallSiteCache.UserSettingsCallSite, DocumentUserSettings.Of(ActiveDocumentProvider.Invoke()).GlobalUserSettings).Save();
           // Only a change to global settings leads to the notice after the dialog closes.
-          flag = (byte)IntConstants.Get(12412) != 0;
+          showNotice = (byte)IntConstants.Get(12412) != 0;
         }
         if (mapSetupForm.ClearEditorMessages.Checked)
           MessageResolver.TryGet(EditorEventBinder.MessageKey, out string _);
@@ -100,7 +100,7 @@ namespace alleBex
           DocumentUserSettings.Of(ActiveDocumentProvider.Invoke()).SuppressedMessages = Array.Empty<SuppressibleDialogMessage>();
       }
       // Runs after the form has been disposed, so the notice never sits above the dialog.
-      if (flag)
+      if (showNotice)
         MessageBoxPresenter.Show(ResourceStrings.GetString(46548), ResourceStrings.GetString(46678));
       return (Autodesk.Revit.UI.Result) IntConstants.Get(12416);
     }

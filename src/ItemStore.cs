@@ -8,16 +8,16 @@ using DevExpress.XtraTreeList;
 namespace alleBex
 {
     /// <summary>An empty panel that keeps room in a layout.</summary>
-    internal class ItemStore : Panel
+    internal class SpacerPanel : Panel
     {
     }
 
     /// <summary>The records of a tree list, a node each, in their order.</summary>
-    internal class ItemStore2<T> where T : class
+    internal class TreeListItems<T> where T : class
     {
         private readonly TreeList treeList;
 
-        internal ItemStore2(TreeList treeList)
+        internal TreeListItems(TreeList treeList)
         {
             this.treeList = treeList;
             treeList.DataSource = Items;

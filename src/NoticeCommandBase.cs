@@ -83,7 +83,7 @@ namespace alleBex
                         checkDontShowAgain.Checked = false;
                     };
 
-                    ItemStore spacer = new ItemStore();
+                    SpacerPanel spacer = new SpacerPanel();
                     spacer.Left = checkDontShowAgain.Right + IntConstants.Value(3680);
                     spacer.Top = labelKeyPress.Top;
                     spacer.Width = IntConstants.Value(3684);

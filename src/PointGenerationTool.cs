@@ -1,370 +1,65 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
-using System.Reflection;
-using Autodesk.Revit;
-using Autodesk.Revit.Attributes;
-using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Electrical;
-using Autodesk.Revit.UI;
+using System.Drawing;
+using System.Windows.Forms;
 using DevExpress.XtraEditors;
-using alleBex.Core.Revit.Points;
-using alleBex.UI;
 
-namespace alleBex
+namespace alleBex.UI
 {
     /// <summary>
-    /// Record that also carries its source and can rebuild its point as an XYZ from the inherited
-    /// coordinates.
+    /// Asks for the name that the first marker placed gets (the next ones are counted on from it) and, when the
+    /// command has a reference name, the value that every placed marker gets.
     /// </summary>
-    internal class PointLocator : PointRecord
+    internal class PointGenerationTool : XtraForm
     {
-        private string _eventSource;
-
-        public PointLocator()
-        {
-        }
-
-        public string Source
-        {
-            get
-            {
-                return this._eventSource;
-            }
-            set
-            {
-                this._eventSource = value;
-            }
-        }
-
-        public XYZ ComputePosition()
-        {
-            return new XYZ(this.X, this.Y, this.Z);
-        }
-    }
-
-    /// <summary>
-    /// Shared flow for marker placement. Load the settings and the symbol, then ask for a name and
-    /// a value. Next, place instances interactively and name every new one in a single transaction.
-    /// Last, save the settings back to the model.
-    /// </summary>
-    internal abstract class FamilyPlacementCommandBase : ExternalCommandBase
-    {
-        protected abstract string FamilyName { get; }
-
-        protected abstract FamilyInstance Host { get; set; }
-
-        protected abstract bool CanPlaceOn(UIDocument uiDocument);
-
-        protected abstract string ReferenceName { get; }
-
-        protected abstract FaceBasedPlacementType PlacementType { get; }
-
-        protected FamilyPlacementCommandBase()
-        {
-        }
-
-        protected static string DefaultTitle => FamilyLoader.FamilyFileName;
-
-        protected override Result Execute(
-          ExternalCommandData commandData,
-          ref string message,
-          ElementSet elements)
-        {
-            UIDocument uidocument = commandData.Application.ActiveUIDocument;
-            Document document = uidocument.Document;
-            // Stop before loading anything, so a refused command leaves the model untouched.
-            if (!this.CanPlaceOn(uidocument))
-                return Result.Cancelled;
-            PointGenerationData pointGenerationData = ConfigurationHelper.LoadConfiguration<PointGenerationData>(document);
-            FamilySymbol familySymbol = FamilyLoader.LoadFamilySymbol(document, this.FamilyName);
-            if ((object) familySymbol == null)
-            {
-                string errorMessage = ResourceStrings.GetString(36285) + this.FamilyName + ResourceStrings.GetString(36340) + FamilyLoader.FamilyName + ResourceStrings.GetString(36371);
-                MessageBoxPresenter.ShowError(errorMessage, ResourceStrings.GetString(2972));
-                return Result.Cancelled;
-            }
-            // Start from an empty text. A confirmed dialog replaces it.
-            string parameterValue = string.Empty;
-            string str = pointGenerationData.SetupForFamilyName;
-            string familyName = this.FamilyName;
-            string referenceName = this.ReferenceName;
-            // The dialog gets an empty string rather than null when there is no reference name.
-            if (referenceName == null)
-                referenceName = "";
-            PointGenerationTool generationTool = new PointGenerationTool(str, familyName, referenceName, this.GetType());
-            try
-            {
-                generationTool.Icon = this.FormIcon;
-                EditorEventBinder.Attach(generationTool, this, true);
-                // Cancelling here returns before any placement, and the settings are not saved.
-                if (generationTool.ShowDialog(DialogResultProvider.Owner) != System.Windows.Forms.DialogResult.OK)
-                    return Result.Cancelled;
-                pointGenerationData.SetupForFamilyName = generationTool.GetInstanceName();
-                parameterValue = generationTool.GetParameterValue();
-            }
-            finally
-            {
-                if (generationTool != null)
-                    generationTool.Dispose();
-            }
-            FamilyInstance[] familyInstances;
-            string[] fromFamily;
-            // Take a snapshot of the existing instances before placement. Only instances missing
-            // from this ID set are named later. The existing names go into the report so new names
-            // avoid them.
-            FamilyLoader.GetFamilyInstances(document, out familyInstances, out fromFamily, true);
-            HashSet<ElementId> elementIdSet = new HashSet<ElementId>(((IEnumerable<FamilyInstance>) familyInstances).Select<FamilyInstance, ElementId>(
-                    (x) => x.Id));
-            List<string> report = fromFamily.ToList<string>();
-            // Pressing Escape ends the placement prompt with OperationCanceledException.
-            // Swallowing it is the normal exit, and instances placed before that are still
-            // processed.
-            try
-            {
-                UIDocument uidoc = uidocument;
-                FamilySymbol symbol = familySymbol;
-                PromptForFamilyInstancePlacementOptions placementOptions = new PromptForFamilyInstancePlacementOptions();
-                placementOptions.FaceBasedPlacementType = this.PlacementType;
-                uidoc.PromptForFamilyInstancePlacement(symbol, placementOptions);
-            }
-            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
-            {
-            }
-            new ParameterBuilder()
-                .WithTitle(ResourceStrings.GetString(36470))
-                .SetMessage(ResourceStrings.GetString(36501))
-                .WithOwner(this.OwnerWindow)
-                .Run(progress =>
-            {
-                FamilyInstance[] currentInstances;
-                string[] currentNames;
-                FamilyLoader.GetFamilyInstances(document, out currentInstances, out currentNames, true);
-                // Only instances added during this run. If none were placed, the loop does nothing
-                // and an empty transaction is committed.
-                FamilyInstance[] familyInstanceList = ((IEnumerable<FamilyInstance>) currentInstances).Where<FamilyInstance>((x) => !
-                        elementIdSet.Contains(x.Id)).ToArray<FamilyInstance>();
-                progress.SetMaximum(familyInstanceList.Length);
-                progress.SetMessage(ResourceStrings.GetString(261767));
-                // One transaction, so all the renaming is undone in a single step. Manual
-                // transaction mode on the commands requires opening it here.
-                using (Transaction transaction = new Transaction(document, ResourceStrings.GetString(261808)))
-                {
-                    TransactionStatus transactionStatus = transaction.Start();
-                    bool flag = false;
-                    int index = 0;
-                    while (index < familyInstanceList.Length)
-                    {
-                        FamilyInstance familyInstance = familyInstanceList[index];
-                        // The third argument is false only for the first new instance. Each later
-                        // instance is resolved against the report, which grows with every name
-                        // given.
-                        var tuple = 
-                            FamilyLoader.ResolveUniqueName(pointGenerationData.SetupForFamilyName, 
-                                report, 
-                                index > 0);
-                        pointGenerationData.SetupForFamilyName = tuple.Item1;
-                        // Remember whether any resolution set the flag, so the warning appears
-                        // once, after the commit, and not once per instance.
-                        flag |= tuple.Item2;
-                        FamilyInstance fi = FamilyLoader.PlaceOrUpdateFamilyInstance(document
-                                , familyInstance
-                                , null
-                                , pointGenerationData.SetupForFamilyName
-                                , parameterValue
-                                , null
-                                , ""
-                            );
-                        // Add the name so the following instances cannot reuse it.
-                        report.Add(pointGenerationData.SetupForFamilyName);
-                        progress.IncrementProgress();
-                        ++index;
-                    }
-                    TransactionStatus transactionStatus2 = transaction.Commit();
-                    if (flag)
-                        MessageBoxPresenter.ShowWarning(ResourceStrings.GetString(261837), ResourceStrings.GetString(1889));
-                }
-            });
-            PointGenerationData generationData = pointGenerationData;
-            // Resolve once more against every name, including those just given, so the saved name
-            // is not one already in use.
-            var uniqueName = FamilyLoader.ResolveUniqueName(pointGenerationData.SetupForFamilyName, report, true);
-            generationData.SetupForFamilyName = uniqueName.Item1;
-            ConfigurationHelper.StoreInDocument(document, pointGenerationData);
-            return Result.Succeeded;
-        }
-    }
-
-    /// <summary>
-    /// Base for markers placed on any face. It always allows placement and has no reference name.
-    /// </summary>
-    internal abstract class FaceHostedPlacementCommand : FamilyPlacementCommandBase
-    {
-        private FamilyInstance _host;
-
-        protected FaceHostedPlacementCommand()
-        {
-        }
-
-        protected override string ButtonText => this.FamilyName;
-
-        protected override string ToolTip => ResourceStrings.GetString(36546) + this.FamilyName + ResourceStrings.GetString(36569);
-
-        protected override FamilyInstance Host
-        {
-            get
-            {
-                return this._host;
-            }
-            set
-            {
-                this._host = value;
-            }
-        }
-
-        protected override bool CanPlaceOn(UIDocument commandCaller)
-        {
-            return true;
-        }
-
-        protected override string ReferenceName
-        {
-            get
-            {
-                return null;
-            }
-        }
-
-        protected override FaceBasedPlacementType PlacementType
-        {
-            get
-            {
-                return FaceBasedPlacementType.PlaceOnFace;
-            }
-        }
-    }
-
-    /// <summary>
-    /// Manual transaction mode: the base Execute opens its own transaction.
-    /// </summary>
-    [Regeneration(RegenerationOption.Manual)]
-    [Transaction(TransactionMode.Manual)]
-    internal class PointPlacementCommandOne : FaceHostedPlacementCommand
-    {
-        private static string _helpLinkUrl;
-
-        public PointPlacementCommandOne()
-        {
-        }
+        private LabelControl nameLabel;
+        private TextEdit nameEdit;
+        private LabelControl valueLabel;
+        private TextEdit valueEdit;
+        private SimpleButton okButton;
+        private SimpleButton cancelButton;
+        private readonly bool asksValue;
 
         /// <summary>
-        /// Static, so one value is shared by every instance of this command.
+        /// The dialog of the command <paramref name="commandType"/> that places the family <paramref name="familyName"/>,
+        /// starting at the name <paramref name="instanceName"/>; the value is asked for under
+        /// <paramref name="referenceName"/>, and not at all when that is empty.
         /// </summary>
-        internal static string HelpLinkUrl
+        public PointGenerationTool(string instanceName, string familyName, string referenceName, Type commandType)
         {
-            get
-            {
-                return PointPlacementCommandOne._helpLinkUrl;
-            }
-            set
-            {
-                PointPlacementCommandOne._helpLinkUrl = value;
-            }
+            InitializeComponent();
+            Name = commandType.Name;
+            Text = familyName;
+            nameEdit.Text = instanceName;
+            valueLabel.Text = referenceName;
+            asksValue = !string.IsNullOrEmpty(referenceName);
+            valueLabel.Visible = valueEdit.Visible = asksValue;
         }
 
-        public override string HelpUrl => PointPlacementCommandOne.HelpLinkUrl;
+        /// <summary>The name that the first placed marker gets.</summary>
+        public string GetInstanceName() => nameEdit.Text;
 
-        public override Stream IconResource => ResourceLoader.GetIcon(
-            MethodBase.GetCurrentMethod().DeclaringType,
-            ResourceStrings.GetString(36644));
+        /// <summary>The value that the placed markers get; empty when it is not asked for.</summary>
+        public string GetParameterValue() => asksValue ? valueEdit.Text : "";
 
-        protected override string FamilyName
+        private void InitializeComponent()
         {
-            get
-            {
-                return ResourceStrings.GetString(36689);
-            }
-        }
-    }
-
-    [Regeneration(RegenerationOption.Manual)]
-    [Transaction(TransactionMode.Manual)]
-    internal class PointPlacementCommandTwo : FaceHostedPlacementCommand
-    {
-        private static string _helpLinkUrl;
-
-        public PointPlacementCommandTwo()
-        {
-        }
-
-        /// <summary>
-        /// Static, so one value is shared by every instance of this command.
-        /// </summary>
-        internal static string HelpLinkUrl
-        {
-            get
-            {
-                return PointPlacementCommandTwo._helpLinkUrl;
-            }
-            set
-            {
-                PointPlacementCommandTwo._helpLinkUrl = value;
-            }
-        }
-
-        public override string HelpUrl => PointPlacementCommandTwo.HelpLinkUrl;
-
-        public override Stream IconResource => ResourceLoader.GetIcon(
-            MethodBase.GetCurrentMethod().DeclaringType,
-            ResourceStrings.GetString(36716));
-
-        protected override string FamilyName
-        {
-            get
-            {
-                return ResourceStrings.GetString(36759);
-            }
-        }
-    }
-
-    [Regeneration(RegenerationOption.Manual)]
-    [Transaction(TransactionMode.Manual)]
-    internal class PointPlacementCommandThree : FaceHostedPlacementCommand
-    {
-        private static string _helpLinkUrl;
-
-        public PointPlacementCommandThree()
-        {
-        }
-
-        /// <summary>
-        /// Static, so one value is shared by every instance of this command.
-        /// </summary>
-        internal static string HelpLinkUrl
-        {
-            get
-            {
-                return PointPlacementCommandThree._helpLinkUrl;
-            }
-            set
-            {
-                PointPlacementCommandThree._helpLinkUrl = value;
-            }
-        }
-
-        public override string HelpUrl => PointPlacementCommandThree.HelpLinkUrl;
-
-        public override Stream IconResource => ResourceLoader.GetIcon(
-            MethodBase.GetCurrentMethod().DeclaringType,
-            ResourceStrings.GetString(36784));
-
-        protected override string FamilyName
-        {
-            get
-            {
-                return ResourceStrings.GetString(36835);
-            }
+            nameLabel = new LabelControl { Location = new Point(12, 15), Size = new Size(100, 14), Text = "Name", Name = "nameLabel" };
+            nameEdit = new TextEdit { Location = new Point(120, 12), Size = new Size(200, 20), Name = "nameEdit", TabIndex = 0 };
+            valueLabel = new LabelControl { AutoSize = false, AutoEllipsis = true, Location = new Point(12, 41), Size = new Size(100, 14), Name = "valueLabel" };
+            valueEdit = new TextEdit { Location = new Point(120, 38), Size = new Size(200, 20), Name = "valueEdit", TabIndex = 1 };
+            okButton = new SimpleButton { Location = new Point(164, 72), Size = new Size(75, 23), Text = "OK", Name = "okButton", DialogResult = DialogResult.OK, TabIndex = 2 };
+            cancelButton = new SimpleButton { Location = new Point(245, 72), Size = new Size(75, 23), Text = "Cancel", Name = "cancelButton", DialogResult = DialogResult.Cancel, TabIndex = 3 };
+            SuspendLayout();
+            AcceptButton = okButton;
+            CancelButton = cancelButton;
+            ClientSize = new Size(332, 107);
+            Controls.AddRange(new Control[] { nameLabel, nameEdit, valueLabel, valueEdit, okButton, cancelButton });
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            MaximizeBox = false;
+            MinimizeBox = false;
+            ShowInTaskbar = false;
+            StartPosition = FormStartPosition.CenterParent;
+            ResumeLayout(false);
         }
     }
 }

@@ -59,9 +59,9 @@ namespace alleBex
          // null, Esc is pressed, or an error breaks out.
          while (routineData != null)
          {
-            bool shouldAlign = routineData.IncludeInsulation;
-            bool performAlignment = routineData.RunElevationAlignment;
-            bool performRunAlignment = routineData.RunHorizontalSpacing;
+            bool includeInsulation = routineData.IncludeInsulation;
+            bool runElevationAlignment = routineData.RunElevationAlignment;
+            bool runHorizontalSpacing = routineData.RunHorizontalSpacing;
 
             Element pickedElement = null;
             NestedItemContainer.Item alignedItem = null;
@@ -77,10 +77,10 @@ namespace alleBex
                {
                   // Without this separate pick, pickedElement stays null and the first element of
                   // the multi-pick becomes the reference.
-                  if (performRunAlignment || performAlignment && (int)routineData.AlignmentBasis == 0)
+                  if (runHorizontalSpacing || runElevationAlignment && (int)routineData.AlignmentBasis == 0)
                   {
                      string prompt = ResourceStrings.GetString(9764);
-                     if (!performAlignment || (int)routineData.AlignmentBasis != 0)
+                     if (!runElevationAlignment || (int)routineData.AlignmentBasis != 0)
                         prompt = string.Concat(prompt, ResourceStrings.GetString(9807));
                      prompt = string.Concat(prompt, ResourceStrings.GetString(2969));
 
@@ -104,7 +104,7 @@ namespace alleBex
 
                   pickedElement = pickedElement ?? pickedElements.First();
 
-                  if (NestedItemContainer.TryCollect(pickedElement, pickedElements, shouldAlign, out alignedItem, out relatedItems))
+                  if (NestedItemContainer.TryCollect(pickedElement, pickedElements, includeInsulation, out alignedItem, out relatedItems))
                   {
                      picking = false;
                   }
@@ -116,7 +116,7 @@ namespace alleBex
                }
 
                picking = true;
-               while (picking && performAlignment && (int)routineData.AlignmentBasis == IntConstants.GetInt(2200))
+               while (picking && runElevationAlignment && (int)routineData.AlignmentBasis == IntConstants.GetInt(2200))
                {
                   Reference edgeReference = uidoc.Selection.PickObject((ObjectType)IntConstants.GetInt(2180), string.Concat(ResourceStrings.GetString(10204), promptCat));
                   Element edgeElement = doc.GetElement(edgeReference);
@@ -147,7 +147,7 @@ namespace alleBex
                   }
                }
 
-               if (performAlignment && (int)routineData.AlignmentBasis == IntConstants.GetInt(2204))
+               if (runElevationAlignment && (int)routineData.AlignmentBasis == IntConstants.GetInt(2204))
                {
                   // The plane is picked only when the stored plane id matches this value.
                   // Otherwise the stored plane is reused without a prompt.
@@ -177,15 +177,15 @@ namespace alleBex
                {
                   tx.Start();
 
-                  if (performAlignment)
+                  if (runElevationAlignment)
                   {
                      if (targetLine != null)
                      {
-                        alignedItem = NestedItemContainer.AlignToLine(alignedItem, targetLine, doc, (int)routineData.ElevationAlignmentType == IntConstants.GetInt(2220), shouldAlign);
+                        alignedItem = NestedItemContainer.AlignToLine(alignedItem, targetLine, doc, (int)routineData.ElevationAlignmentType == IntConstants.GetInt(2220), includeInsulation);
                      }
                      else if ((int)routineData.AlignmentBasis == IntConstants.GetInt(2224))
                      {
-                        alignedItem = NestedItemContainer.ApplyOffset(alignedItem, routineData.OffsetValue, doc, (int)routineData.ElevationAlignmentType == IntConstants.GetInt(2228), shouldAlign);
+                        alignedItem = NestedItemContainer.ApplyOffset(alignedItem, routineData.OffsetValue, doc, (int)routineData.ElevationAlignmentType == IntConstants.GetInt(2228), includeInsulation);
                      }
                      else if ((int)routineData.AlignmentBasis == IntConstants.GetInt(2232))
                      {
@@ -207,23 +207,23 @@ namespace alleBex
                         // example, a plane at 12.0 at this XY with the level at 10.0 gives an
                         // offset of 2.0.
                         double offset = ElementQueries.GetElevationOnPlane(referencePlane.GetPlane(), point) - levelElevation;
-                        alignedItem = NestedItemContainer.ApplyOffset(alignedItem, offset, doc, (int)routineData.ElevationAlignmentType == IntConstants.GetInt(2252), shouldAlign);
+                        alignedItem = NestedItemContainer.ApplyOffset(alignedItem, offset, doc, (int)routineData.ElevationAlignmentType == IntConstants.GetInt(2252), includeInsulation);
                      }
 
-                     NestedItemContainer.AlignRelated(alignedItem, relatedItems, routineData.ElevationAlignmentType, doc, shouldAlign);
+                     NestedItemContainer.AlignRelated(alignedItem, relatedItems, routineData.ElevationAlignmentType, doc, includeInsulation);
 
                      List<NestedItemContainer.Item> results = new List<NestedItemContainer.Item>();
                      // Items are rebuilt from fresh element lookups so that run alignment sees the
                      // positions after alignment.
-                     relatedItems.ForEach(item => results.Add(NestedItemContainer.CreateItem(doc.GetElement(item.Id), shouldAlign)));
+                     relatedItems.ForEach(item => results.Add(NestedItemContainer.CreateItem(doc.GetElement(item.Id), includeInsulation)));
                      relatedItems = results;
                   }
 
-                  if (performRunAlignment)
+                  if (runHorizontalSpacing)
                   {
                      try
                      {
-                        NestedItemContainer.RunAlignment(alignedItem, relatedItems, doc, configuration, shouldAlign);
+                        NestedItemContainer.RunAlignment(alignedItem, relatedItems, doc, configuration, includeInsulation);
                      }
                      catch (KeyNotFoundException)
                      {
@@ -234,9 +234,9 @@ namespace alleBex
 
                   tx.Commit();
                }
-               catch (Autodesk.Revit.Exceptions.InvalidOperationException ex1)
+               catch (Autodesk.Revit.Exceptions.InvalidOperationException ex)
                {
-                  MessageBoxPresenter.ShowError(ex1.Message, ResourceStrings.GetString(2972));
+                  MessageBoxPresenter.ShowError(ex.Message, ResourceStrings.GetString(2972));
                   break;
                }
             }

@@ -27,52 +27,52 @@ namespace alleBex
         /// </summary>
         static SelectionFilterStrings()
         {
-            var dictionary =
+            var operandTable =
                 new Dictionary<SelectionFilterOperand, string>();
-            dictionary.Add((SelectionFilterOperand) IntConstants.Get(14788),
+            operandTable.Add((SelectionFilterOperand) IntConstants.Get(14788),
                 ResourceStrings.GetString(52280));
-            dictionary.Add((SelectionFilterOperand) IntConstants.Get(14792),
+            operandTable.Add((SelectionFilterOperand) IntConstants.Get(14792),
                 ResourceStrings.GetString(52309));
-            dictionary.Add((SelectionFilterOperand) IntConstants.Get(14796),
+            operandTable.Add((SelectionFilterOperand) IntConstants.Get(14796),
                 ResourceStrings.GetString(52342));
-            dictionary.Add((SelectionFilterOperand) IntConstants.Get(14800),
+            operandTable.Add((SelectionFilterOperand) IntConstants.Get(14800),
                 ResourceStrings.GetString(52383));
-            dictionary.Add((SelectionFilterOperand) IntConstants.Get(14804),
+            operandTable.Add((SelectionFilterOperand) IntConstants.Get(14804),
                 ResourceStrings.GetString(52432));
             // The field is assigned only after every entry has been added, so no reader sees a
             // partly filled table.
-            operandStrings = dictionary;
-            var dictionary2 =
+            operandStrings = operandTable;
+            var operatorTable =
                 new Dictionary<SelectionFilterOperator, string>();
-            dictionary2.Add((SelectionFilterOperator) IntConstants.Get(14808),
+            operatorTable.Add((SelectionFilterOperator) IntConstants.Get(14808),
                 ResourceStrings.GetString(52485));
-            dictionary2.Add((SelectionFilterOperator) IntConstants.Get(14812),
+            operatorTable.Add((SelectionFilterOperator) IntConstants.Get(14812),
                 ResourceStrings.GetString(52508));
-            dictionary2.Add((SelectionFilterOperator) IntConstants.Get(14816),
+            operatorTable.Add((SelectionFilterOperator) IntConstants.Get(14816),
                 ResourceStrings.GetString(52539));
-            dictionary2.Add((SelectionFilterOperator) IntConstants.Get(14820),
+            operatorTable.Add((SelectionFilterOperator) IntConstants.Get(14820),
                 ResourceStrings.GetString(52556));
-            dictionary2.Add((SelectionFilterOperator) IntConstants.Get(14824),
+            operatorTable.Add((SelectionFilterOperator) IntConstants.Get(14824),
                 ResourceStrings.GetString(52589));
-            dictionary2.Add((SelectionFilterOperator) IntConstants.Get(14828),
+            operatorTable.Add((SelectionFilterOperator) IntConstants.Get(14828),
                 ResourceStrings.GetString(52612));
-            dictionary2.Add((SelectionFilterOperator) IntConstants.Get(14832),
+            operatorTable.Add((SelectionFilterOperator) IntConstants.Get(14832),
                 ResourceStrings.GetString(52651));
-            dictionary2.Add((SelectionFilterOperator) IntConstants.Get(14836),
+            operatorTable.Add((SelectionFilterOperator) IntConstants.Get(14836),
                 ResourceStrings.GetString(52670));
-            dictionary2.Add((SelectionFilterOperator) IntConstants.Get(14840),
+            operatorTable.Add((SelectionFilterOperator) IntConstants.Get(14840),
                 ResourceStrings.GetString(52705));
-            dictionary2.Add((SelectionFilterOperator) IntConstants.Get(14844),
+            operatorTable.Add((SelectionFilterOperator) IntConstants.Get(14844),
                 ResourceStrings.GetString(52736));
-            dictionary2.Add((SelectionFilterOperator) IntConstants.Get(14848),
+            operatorTable.Add((SelectionFilterOperator) IntConstants.Get(14848),
                 ResourceStrings.GetString(52791));
-            dictionary2.Add((SelectionFilterOperator) IntConstants.Get(14852),
+            operatorTable.Add((SelectionFilterOperator) IntConstants.Get(14852),
                 ResourceStrings.GetString(52816));
-            dictionary2.Add((SelectionFilterOperator) IntConstants.Get(14856),
+            operatorTable.Add((SelectionFilterOperator) IntConstants.Get(14856),
                 ResourceStrings.GetString(52865));
-            dictionary2.Add((SelectionFilterOperator) IntConstants.Get(14860),
+            operatorTable.Add((SelectionFilterOperator) IntConstants.Get(14860),
                 ResourceStrings.GetString(52882));
-            operatorStrings = dictionary2;
+            operatorStrings = operatorTable;
         }
 
         /// <summary>

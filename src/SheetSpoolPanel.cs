@@ -19,7 +19,7 @@ namespace alleBex
         private readonly SpoolGenerationData spoolGenerationSettings;
         private readonly Stream iconStream;
         private readonly PreFabPackageProcessor preFabWorker;
-        private IItemSource2 spoolingConfigStore;
+        private IConditionColorSource spoolingConfigStore;
         private IContainer components;
         private GridControl SpoolsGridControl;
         private GridView ItemsView;
@@ -129,7 +129,7 @@ namespace alleBex
         /// <summary>
         /// This is the only settable backing value. It stays null until something assigns it.
         /// </summary>
-        private IItemSource2 SpoolingConfigurationData
+        private IConditionColorSource SpoolingConfigurationData
         {
             get { return spoolingConfigStore; }
             set { spoolingConfigStore = value; }

@@ -49,7 +49,7 @@ namespace alleBex
         internal static void RunWithDefaultFailureHandling(Document document, string name, Action action) => ElementQueries.RunInTransaction(document, name, action);
     }
 
-    internal static class CollectionHelper2
+    internal static class CollectionUtils
     {
         /// <summary>The items by their keys, in the order that the keys first come.</summary>
         internal static Dictionary<TKey, T[]> GroupToDictionary<T, TKey>(IEnumerable<T> items, Func<T, TKey> key) => items.GroupBy(key).ToDictionary(g => g.Key, g => g.ToArray());

@@ -42,7 +42,7 @@ namespace alleBex
 
         internal static Func<string> GetDefaultStatus { get; set; } = () => "";
 
-        internal static Func<IItemSource2> GetSpoolingConfigData { get;  set; } = () => DialogResultProvider.ActiveDocument.LoadConfiguration<SpoolingConfigurationData>();
+        internal static Func<IConditionColorSource> GetSpoolingConfigData { get;  set; } = () => DialogResultProvider.ActiveDocument.LoadConfiguration<SpoolingConfigurationData>();
 
         internal static Func<bool> GetAssignTemplateSetting { get; set; } = () => IntConstants.GetValue(87844) != 0;
 
@@ -136,15 +136,15 @@ namespace alleBex
             // assignments have sheets.
             if (GeneratorFactory.GetAssignments(spoolManager).GenerateSheets)
             {
-                sheets.ForEach(temp1 =>
+                sheets.ForEach(sheet =>
                 {
-                    temp1.TitleBlock = GeneratorFactory.GetAssignments(spoolManager).TitleBlock;
-                    temp1.Refresh();
+                    sheet.TitleBlock = GeneratorFactory.GetAssignments(spoolManager).TitleBlock;
+                    sheet.Refresh();
                 });
                 if (GeneratorFactory.GetAssignments(spoolManager).OpenSheets)
                 {
                     // Only results that are ViewSheet instances are passed to the writer.
-                    var currentSheets = sheets.Select(temp1 => temp1.Sheet).OfType<ViewSheet>().ToArray();
+                    var currentSheets = sheets.Select(sheet => sheet.Sheet).OfType<ViewSheet>().ToArray();
                     bool cres = SheetWriter.Write(DialogResultProvider.DefaultValue.ActiveUIDocument, currentSheets);
                 }
             }

@@ -85,7 +85,7 @@ namespace alleBex
         /// <param name="includedNames">The included names.</param>
         /// <param name="excludedNames">The excluded names.</param>
         /// <returns><see langword="true"/> if filters were found; otherwise, <see langword="false"/>.</returns>
-        public abstract bool TryGetFilters(IItemSource2 source, out HashSet<string> includedNames, out HashSet<string> excludedNames);
+        public abstract bool TryGetFilters(IConditionColorSource source, out HashSet<string> includedNames, out HashSet<string> excludedNames);
 
         /// <summary>
         /// Gets the parameter names.

@@ -41,7 +41,7 @@ namespace alleBex
         }
 
         /// <summary>A spool sheet filters by no names.</summary>
-        public override bool TryGetFilters(IItemSource2 source, out HashSet<string> includedNames, out HashSet<string> excludedNames)
+        public override bool TryGetFilters(IConditionColorSource source, out HashSet<string> includedNames, out HashSet<string> excludedNames)
         {
             includedNames = new HashSet<string>();
             excludedNames = new HashSet<string>();

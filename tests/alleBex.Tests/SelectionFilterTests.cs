@@ -71,7 +71,7 @@ namespace alleBex.Tests
         /// <summary>Clicks the check boxes of <paramref name="names"/> in the editor's categories, then its OK at once.</summary>
         private static void ClickCategoriesAndOk(Form form, params string[] names)
         {
-            var grid = form.Controls.Find("operationTree", true).OfType<TreeList>().Single().Controls.OfType<DataGridView>().Single();
+            var grid = form.Controls.Find("categoryTree", true).OfType<TreeList>().Single().Controls.OfType<DataGridView>().Single();
             foreach (DataGridViewRow row in grid.Rows.Cast<DataGridViewRow>().Where(r => names.Contains(r.Cells[1].Value)))
             {
                 Rectangle box = grid.GetCellDisplayRectangle(0, row.Index, false);
@@ -91,10 +91,10 @@ namespace alleBex.Tests
             {
                 HostSession.CloseDialogs(() => press("New"), form =>
                 {
-                    if (form is SelectionFilterForm2)
+                    if (form is SelectionFilterEditorForm)
                     {
                         form.Controls.Find("nameBox", true).Single().Text = "WALLS";
-                        var rules = (IList)((TreeList)form.Controls.Find("operandTree", true).Single()).DataSource;
+                        var rules = (IList)((TreeList)form.Controls.Find("operationTree", true).Single()).DataSource;
                         rules.Add(new SelectionFilterOperation { InputType = SelectionFilterOperand.Level, Value = "Level 1" });
                         ClickCategoriesAndOk(form, "Walls", "Doors");
                     }
@@ -103,7 +103,7 @@ namespace alleBex.Tests
                 Assert.Equal(new[] { 11, 20 }, Selected(host));
                 HostSession.CloseDialogs(() => press("Edit"), form =>
                 {
-                    if (form is SelectionFilterForm2)
+                    if (form is SelectionFilterEditorForm)
                     {
                         ClickCategoriesAndOk(form, "Doors");
                     }

@@ -43,7 +43,7 @@ namespace alleBex.Core.Revit.Spooling
 
     /// <summary>The conditions of the spools and packages, each with its colour, as the spool sheet panel collected them.</summary>
     [Serializable]
-    internal class SpoolingConfigurationData : ConfigurationDataBase, IItemSource2
+    internal class SpoolingConfigurationData : ConfigurationDataBase, IConditionColorSource
     {
         internal override Guid RevitStorageSchemaGuid => new Guid("8d2b4f17-6c3e-4a90-b5d1-0e7f3a9c2b64");
 

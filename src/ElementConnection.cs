@@ -3,9 +3,9 @@ using Autodesk.Revit.DB;
 namespace alleBex
 {
     /// <summary>An element with the connector by which it is connected.</summary>
-    internal sealed class Element2
+    internal sealed class ElementConnection
     {
-        internal Element2(Element element, Connector connector)
+        internal ElementConnection(Element element, Connector connector)
         {
             Element = element;
             Connector = connector;

@@ -4,7 +4,7 @@ namespace alleBex
 {
     interface IConnectorMatcher
     {
-        bool IsSameElement(Element2 first, Element2 second);
+        bool CanConnect(ElementConnection first, ElementConnection second);
         bool AreConnected(Connector first, Connector second);
         ConnectorCompatibilityRule Connectors { get; }
     }

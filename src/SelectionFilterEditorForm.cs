@@ -11,9 +11,9 @@ using System.Windows.Forms;
 
 namespace alleBex
 {
-    internal partial class SelectionFilterForm2 : SelectionFilterFormBase
+    internal partial class SelectionFilterEditorForm : SelectionFilterFormBase
     {
-        public SelectionFilterForm2(SelectionFilter filter, string title = null, bool allowMultiple = false, Predicate<Category> categoryPredicate = null)
+        public SelectionFilterEditorForm(SelectionFilter filter, string title = null, bool allowMultiple = false, Predicate<Category> categoryPredicate = null)
         {
             // Set before InitializeComponent, so the set exists before any later setup code or
             // handler can use it.
@@ -26,21 +26,21 @@ namespace alleBex
             allowsMultiple = allowMultiple;
             EditorEventBinder.Attach(invertCheck);
 
-            operandStore = new ItemStore2<FilterItem>(operationTree);
+            categories = new TreeListItems<FilterItem>(categoryTree);
             // The sample is used only to read property names, so its empty name has no effect.
             FilterItem sample = new FilterItem("");
             // Binding names come from the properties, so renaming a property keeps the tree bound.
-            operationTree.CheckBoxFieldName = ResourceLoader.NameOf(sample, x => x.IsSelected);
-            operationColumn.FieldName = ResourceLoader.NameOf(sample, x => x.Name);
-            operationTree.OptionsView.ShowIndicator = IntConstants.Get(17516) != 0;
-            operationTree.OptionsView.ShowColumns = IntConstants.Get(17520) != 0;
-            operationTree.OptionsView.ShowHorzLines = IntConstants.Get(17524) != 0;
-            operationTree.OptionsBehavior.Editable = IntConstants.Get(17528) != 0;
-            operationTree.OptionsBehavior.ImmediateEditor = IntConstants.Get(17532) != 0;
-            operationTree.BestFitColumns();
+            categoryTree.CheckBoxFieldName = ResourceLoader.NameOf(sample, x => x.IsSelected);
+            categoryColumn.FieldName = ResourceLoader.NameOf(sample, x => x.Name);
+            categoryTree.OptionsView.ShowIndicator = IntConstants.Get(17516) != 0;
+            categoryTree.OptionsView.ShowColumns = IntConstants.Get(17520) != 0;
+            categoryTree.OptionsView.ShowHorzLines = IntConstants.Get(17524) != 0;
+            categoryTree.OptionsBehavior.Editable = IntConstants.Get(17528) != 0;
+            categoryTree.OptionsBehavior.ImmediateEditor = IntConstants.Get(17532) != 0;
+            categoryTree.BestFitColumns();
             ShowInTaskbar = IntConstants.Get(17536) != 0;
-            operationTree.NodeChanged += OnNodeChanged;
-            operationTree.CustomRowFilter += OnCustomRowFilter;
+            categoryTree.NodeChanged += OnNodeChanged;
+            categoryTree.CustomRowFilter += OnCustomRowFilter;
 
             embedCheck.Text = string.Format(embedCheck.Text, nameGroup.Text);
             embedCheck.CheckedChanged += new EventHandler(OnTreeListChanged);
@@ -49,13 +49,13 @@ namespace alleBex
             SelectionFilterOperation operation = new SelectionFilterOperation();
             // Each column binds to the property given here, not to the one its variable name
             // suggests.
-            nameColumn.FieldName = ResourceLoader.NameOf(operation, o => o.AndOr);
-            valueColumn.FieldName = ResourceLoader.NameOf(operation, o => o.ParameterName);
-            typeColumn.FieldName = ResourceLoader.NameOf(operation, o => o.Operator);
-            operatorColumn.FieldName = ResourceLoader.NameOf(operation, o => o.InputType);
-            parameterColumn.FieldName = ResourceLoader.NameOf(operation, o => o.Value);
-            operations = new ItemStore2<SelectionFilterOperation>(operandTree);
-            CollectionHelper.ForEach<TreeListColumn>(operandTree.Columns, FormHandlers.FormHandlerCache.ConfigureColumn);
+            andOrColumn.FieldName = ResourceLoader.NameOf(operation, o => o.AndOr);
+            parameterNameColumn.FieldName = ResourceLoader.NameOf(operation, o => o.ParameterName);
+            operatorColumn.FieldName = ResourceLoader.NameOf(operation, o => o.Operator);
+            inputTypeColumn.FieldName = ResourceLoader.NameOf(operation, o => o.InputType);
+            valueColumn.FieldName = ResourceLoader.NameOf(operation, o => o.Value);
+            operations = new TreeListItems<SelectionFilterOperation>(operationTree);
+            CollectionHelper.ForEach<TreeListColumn>(operationTree.Columns, FormHandlers.FormHandlerCache.ConfigureColumn);
 
             categoryEditor.DataSource = LookupTable.From(new FilteredElementCollector(ActiveDocumentProvider.Invoke()).Where(e => e.Category != null).Select(e => e.Category.Name).Distinct().OrderBy(n => n).ToDictionary(n => n));
             categoryEditor.DisplayMember = ResourceStrings.GetString(5588);
@@ -73,12 +73,12 @@ namespace alleBex
             parameterEditor.ShowHeader = IntConstants.Get(17584) != 0;
             parameterEditor.TextEditStyle = (TextEditStyles)IntConstants.Get(17588);
 
-            operandTree.Validating += OnOperationsValidating;
-            operandTree.CustomNodeCellEdit += new GetCustomNodeCellEditEventHandler(OnGetCellEditor);
-            operandTree.GetNodeDisplayValue += OnGetDisplayValue;
-            operandTree.SelectionChanged += new EventHandler(OnOperationsChanged);
-            operandTree.MouseDown += new MouseEventHandler(OnOperationsMouseDown);
-            operandTree.AfterDropNode += OnNodeDropped;
+            operationTree.Validating += OnOperationsValidating;
+            operationTree.CustomNodeCellEdit += new GetCustomNodeCellEditEventHandler(OnGetCellEditor);
+            operationTree.GetNodeDisplayValue += OnGetDisplayValue;
+            operationTree.SelectionChanged += new EventHandler(OnOperationsChanged);
+            operationTree.MouseDown += new MouseEventHandler(OnOperationsMouseDown);
+            operationTree.AfterDropNode += OnNodeDropped;
 
             EditorEventBinder.Link(invertCheck, typeCombo);
             typeCombo.Properties.Items.AddRange(Enum.GetValues(typeof(SelectionFilterAction)).Cast<SelectionFilterAction>().Where(a => a != SelectionFilterAction.None).Select(FormHandlers.FormHandlerCache.SelectActionText).ToList());
@@ -139,7 +139,7 @@ namespace alleBex
                 ResourceStrings.GetString(61455),
                 filterGroup.Text,
                 ResourceStrings.GetString(61480),
-                operatorColumn.Caption,
+                inputTypeColumn.Caption,
                 ResourceStrings.GetString(2969)));
             // The required-name rule takes its caption from operandGroup, not from nameBox's own
             // label.

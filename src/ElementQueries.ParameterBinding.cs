@@ -163,7 +163,7 @@ namespace alleBex
                     // a failed binding is never silently skipped.
                     if (!parameterBindings.Insert(Definition, instanceBinding))
                     {
-                        throw new InvalidOperationException(string.Format(Resources3.RsCannotBindExtensibleParameter, Matcher.Candidate.ParameterName));
+                        throw new InvalidOperationException(string.Format(Resources.RsCannotBindExtensibleParameter, Matcher.Candidate.ParameterName));
                     }
                 }
             }

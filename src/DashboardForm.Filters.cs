@@ -54,7 +54,7 @@ namespace alleBex
             categoryButton = new CheckButton { Name = nameof(categoryButton), Text = "By manufacturer", Location = new Point(820, 20), Size = new Size(120, 26) };
             resetButton = new SimpleButton { Name = nameof(resetButton), Text = "Reset", Location = new Point(820, 50), Size = new Size(120, 26) };
             helpLink = new HyperlinkLabelControl { Text = "Library folder", Location = new Point(820, 85) };
-            itemStore = new ItemStore { Dock = DockStyle.Right, Width = 10 };
+            spacerPanel = new SpacerPanel { Dock = DockStyle.Right, Width = 10 };
             statusLabel = new LabelControl { Dock = DockStyle.Bottom };
             mainTabs = new TabPane { Name = nameof(mainTabs), Dock = DockStyle.Fill };
             gridPage = new TabNavigationPage { Caption = "List" };
@@ -64,11 +64,11 @@ namespace alleBex
             tileGrid = new GridControl { Name = nameof(tileGrid), Dock = DockStyle.Fill };
             tileView = new TileView { Name = nameof(tileView) };
 
-            nameColumn2 = new GridColumn { Caption = "Family", VisibleIndex = 0 };
+            familyColumn = new GridColumn { Caption = "Family", VisibleIndex = 0 };
             pathColumn = new GridColumn { Caption = "Type", VisibleIndex = 1 };
             statusColumn = new GridColumn { Caption = "Category", VisibleIndex = 2 };
             countColumn = new GridColumn { Caption = "Subcategory", VisibleIndex = 3 };
-            typeColumn = new GridColumn { Caption = "Manufacturer", VisibleIndex = 4 };
+            manufacturerColumn = new GridColumn { Caption = "Manufacturer", VisibleIndex = 4 };
             sizeColumn = new GridColumn { Caption = "Model", VisibleIndex = 5 };
             priorityColumn = new GridColumn { Caption = "Finish", VisibleIndex = 6 };
             ratingColumn = new GridColumn { Caption = "Size", VisibleIndex = 7 };
@@ -76,7 +76,7 @@ namespace alleBex
             ownerColumn = new GridColumn { Caption = "Library", VisibleIndex = 9 };
             notesColumn = new GridColumn { Caption = "Hotkey", VisibleIndex = 10 };
             dateColumn = new GridColumn { Caption = "File", VisibleIndex = 11 };
-            nameColumn = new TileViewColumn { Caption = "Library", VisibleIndex = 0 };
+            libraryColumn = new TileViewColumn { Caption = "Library", VisibleIndex = 0 };
             tileImageColumn = new TileViewColumn { Caption = "Picture", VisibleIndex = 1 };
             tileSubtitleColumn = new TileViewColumn { Caption = "Family", VisibleIndex = 2 };
             tileDateColumn = new TileViewColumn { Caption = "Type", VisibleIndex = 3 };
@@ -87,16 +87,16 @@ namespace alleBex
 
             gridControl.MainView = gridView;
             gridView.GridControl = gridControl;
-            gridView.Columns.AddRange(new[] { nameColumn2, pathColumn, statusColumn, countColumn, typeColumn, sizeColumn, priorityColumn, ratingColumn, linkColumn, ownerColumn, notesColumn, dateColumn });
+            gridView.Columns.AddRange(new[] { familyColumn, pathColumn, statusColumn, countColumn, manufacturerColumn, sizeColumn, priorityColumn, ratingColumn, linkColumn, ownerColumn, notesColumn, dateColumn });
             tileGrid.MainView = tileView;
             tileView.GridControl = tileGrid;
-            tileView.Columns.AddRange(new GridColumn[] { nameColumn, tileImageColumn, tileSubtitleColumn, tileDateColumn, categoryColumn, tileStatusColumn, priceColumn, stockColumn });
+            tileView.Columns.AddRange(new GridColumn[] { libraryColumn, tileImageColumn, tileSubtitleColumn, tileDateColumn, categoryColumn, tileStatusColumn, priceColumn, stockColumn });
             gridControl.ToolTipController = toolTips;
             tileGrid.ToolTipController = toolTips;
             gridPage.Controls.Add(gridControl);
             alternatePage.Controls.Add(tileGrid);
             mainTabs.Pages.AddRange(new[] { gridPage, alternatePage });
-            filterGroup.Controls.AddRange(new Control[] { tagLabel, familyComboBox, yearLabel, nameComboBox, monthLabel, monthFilter, regionLabel, parameterComboBox, exportButton, filterButtonSecond, applyButton, groupButtonFirst, groupButton, groupButtonThird, categoryButton, resetButton, helpLink, itemStore });
+            filterGroup.Controls.AddRange(new Control[] { tagLabel, familyComboBox, yearLabel, nameComboBox, monthLabel, monthFilter, regionLabel, parameterComboBox, exportButton, filterButtonSecond, applyButton, groupButtonFirst, groupButton, groupButtonThird, categoryButton, resetButton, helpLink, spacerPanel });
             Controls.AddRange(new Control[] { mainTabs, filterGroup, statusLabel });
             ClientSize = new Size(960, 600);
             Text = new ApplicationInfo().Title;
@@ -222,12 +222,12 @@ namespace alleBex
             }
         }
 
-        private static class Fjord
+        private static class FilterCheckButtonsReader
         {
             internal static CheckButton[] Get(DashboardForm form) => form.FilterCheckButtons;
         }
 
-        private static class ConstantGroup022
+        private static class CardViewGroupCheckButtonsReader
         {
             internal static CheckButton[] Get(DashboardForm form) => form.CardViewGroupCheckButtons;
         }

@@ -10,14 +10,14 @@ namespace alleBex
     /// free connector to a free connector of the nearest panel, and from its next free connector down to the base, the
     /// point under the panels' centre at the sensor's level.
     /// </summary>
-    internal sealed class ElectricalUtilties
+    internal sealed class ElectricalUtilities
     {
         private readonly IConnectorMatcher matcher;
         private readonly Document document;
         private readonly Element[] sensors;
         private readonly Element[] panels;
 
-        internal ElectricalUtilties(IConnectorMatcher matcher, Document document, Element[] sensors, Element[] panels)
+        internal ElectricalUtilities(IConnectorMatcher matcher, Document document, Element[] sensors, Element[] panels)
         {
             this.matcher = matcher;
             this.document = document;
@@ -59,7 +59,7 @@ namespace alleBex
                     Connector from = SensorConnector != null && SensorConnector.Owner.Id == sensor.Id && !SensorConnector.IsConnected ? SensorConnector : FreeConnectors(new[] { sensor }).FirstOrDefault()
                         ?? throw new CommandException(sensor.Name + ": no free connector.");
                     Connector to = PanelConnector != null && !PanelConnector.IsConnected ? PanelConnector : FreeConnectors(panels).OrderBy(c => c.Origin.DistanceTo(from.Origin))
-                        .FirstOrDefault(c => matcher.IsSameElement(new Element2(sensor, from), new Element2(c.Owner, c)))
+                        .FirstOrDefault(c => matcher.CanConnect(new ElementConnection(sensor, from), new ElementConnection(c.Owner, c)))
                         ?? throw new CommandException(sensor.Name + ": no free panel connector.");
                     Wire.Create(document, ElementId.InvalidElementId, document.ActiveView?.Id, WiringType.Chamfer, new[] { from.Origin, to.Origin }, from, to);
                 }

@@ -348,7 +348,7 @@ namespace alleBex
 				// load call is made.
 				if (this.loadOptions != null)
 				{
-					bool flag = this.document.LoadFamily(this.familyPath, this.loadOptions, out family);
+					bool loaded = this.document.LoadFamily(this.familyPath, this.loadOptions, out family);
 					return;
 				}
 				this.document.LoadFamily(this.familyPath, out family);

@@ -19,13 +19,13 @@ namespace alleBex
     /// The filter editor: the filter's name, group and sub-group, its own action, the categories that it
     /// searches (one, or several where allowed) and its rules, a row each.
     /// </summary>
-    internal partial class SelectionFilterForm2
+    internal partial class SelectionFilterEditorForm
     {
         private readonly HashSet<SelectionFilterOperand> operands;
         private readonly Predicate<Category> categoryFilter;
         private readonly bool allowsMultiple;
-        private readonly ItemStore2<FilterItem> operandStore;
-        private readonly ItemStore2<SelectionFilterOperation> operations;
+        private readonly TreeListItems<FilterItem> categories;
+        private readonly TreeListItems<SelectionFilterOperation> operations;
         private readonly List<SelectionFilterAction> actions = Enum.GetValues(typeof(SelectionFilterAction)).Cast<SelectionFilterAction>().Where(a => a != SelectionFilterAction.None).ToList();
         private SelectionFilter loadedFilter;
 
@@ -58,15 +58,15 @@ namespace alleBex
         private ComboBoxEdit typeCombo;
         private GroupControl nameGroup;
         private CheckEdit embedCheck;
-        private TreeList operationTree;
-        private TreeListColumn operationColumn;
+        private TreeList categoryTree;
+        private TreeListColumn categoryColumn;
         private GroupControl filterGroup;
-        private TreeList operandTree;
-        private TreeListColumn nameColumn;
-        private TreeListColumn valueColumn;
-        private TreeListColumn typeColumn;
+        private TreeList operationTree;
+        private TreeListColumn andOrColumn;
+        private TreeListColumn parameterNameColumn;
         private TreeListColumn operatorColumn;
-        private TreeListColumn parameterColumn;
+        private TreeListColumn inputTypeColumn;
+        private TreeListColumn valueColumn;
         private SimpleButton addButton;
         private SimpleButton removeButton;
         private RepositoryItemLookUpEdit categoryEditor;
@@ -82,7 +82,7 @@ namespace alleBex
             Group = filterNameBox.Text,
             SubGroup = valueBox.Text,
             SelectionFilterAction = invertCheck.Checked && typeCombo.SelectedIndex >= 0 ? actions[typeCombo.SelectedIndex] : SelectionFilterAction.None,
-            Categories = operandStore.Items.Where(i => i.IsSelected).Select(i => i.Name).ToList(),
+            Categories = categories.Items.Where(i => i.IsSelected).Select(i => i.Name).ToList(),
             Operations = operations.Items.ToList()
         };
 
@@ -120,15 +120,15 @@ namespace alleBex
             typeCombo = new ComboBoxEdit { Name = nameof(typeCombo), Location = new Point(120, 22), Width = 150 };
             nameGroup = new GroupControl { Text = "Categories", Location = new Point(10, 155), Size = new Size(580, 150) };
             embedCheck = new CheckEdit { Name = nameof(embedCheck), Text = "Only checked {0}", Location = new Point(10, 20), AutoSize = true };
-            operationTree = new TreeList { Name = nameof(operationTree), Location = new Point(10, 45), Size = new Size(560, 95) };
-            operationColumn = new TreeListColumn { Caption = "Category", VisibleIndex = 0 };
+            categoryTree = new TreeList { Name = nameof(categoryTree), Location = new Point(10, 45), Size = new Size(560, 95) };
+            categoryColumn = new TreeListColumn { Caption = "Category", VisibleIndex = 0 };
             filterGroup = new GroupControl { Text = "Rules", Location = new Point(10, 310), Size = new Size(580, 190) };
-            operandTree = new TreeList { Name = nameof(operandTree), Location = new Point(10, 20), Size = new Size(480, 160) };
-            nameColumn = new TreeListColumn { Caption = "And/Or", VisibleIndex = 0 };
-            valueColumn = new TreeListColumn { Caption = "Parameter", VisibleIndex = 2 };
-            typeColumn = new TreeListColumn { Caption = "Operator", VisibleIndex = 3 };
-            operatorColumn = new TreeListColumn { Caption = "Input", VisibleIndex = 1 };
-            parameterColumn = new TreeListColumn { Caption = "Value", VisibleIndex = 4 };
+            operationTree = new TreeList { Name = nameof(operationTree), Location = new Point(10, 20), Size = new Size(480, 160) };
+            andOrColumn = new TreeListColumn { Caption = "And/Or", VisibleIndex = 0 };
+            parameterNameColumn = new TreeListColumn { Caption = "Parameter", VisibleIndex = 2 };
+            operatorColumn = new TreeListColumn { Caption = "Operator", VisibleIndex = 3 };
+            inputTypeColumn = new TreeListColumn { Caption = "Input", VisibleIndex = 1 };
+            valueColumn = new TreeListColumn { Caption = "Value", VisibleIndex = 4 };
             addButton = new SimpleButton { Name = nameof(addButton), Text = "Add", Location = new Point(500, 20), Size = new Size(70, 25) };
             removeButton = new SimpleButton { Name = nameof(removeButton), Text = "Remove", Location = new Point(500, 50), Size = new Size(70, 25) };
             categoryEditor = new RepositoryItemLookUpEdit();
@@ -137,13 +137,13 @@ namespace alleBex
             operatorEditor = CreateLookUp(SelectionFilterStrings.OperatorStrings);
             activeSelection = new ActionButton { Name = nameof(activeSelection), ButtonText = "Select matching", Description = "Selects the model's elements that the filter matches.", Location = new Point(10, 510), Size = new Size(150, 30) };
 
-            operationTree.Columns.Add(operationColumn);
-            operandTree.Columns.AddRange(new[] { nameColumn, operatorColumn, valueColumn, typeColumn, parameterColumn });
+            categoryTree.Columns.Add(categoryColumn);
+            operationTree.Columns.AddRange(new[] { andOrColumn, inputTypeColumn, parameterNameColumn, operatorColumn, valueColumn });
             operandGroup.Controls.Add(nameBox);
             detailsGroup.Controls.AddRange(new Control[] { nameLabel, filterNameBox, valueLabel, valueBox });
             optionsGroup.Controls.AddRange(new Control[] { invertCheck, typeCombo });
-            nameGroup.Controls.AddRange(new Control[] { embedCheck, operationTree });
-            filterGroup.Controls.AddRange(new Control[] { operandTree, addButton, removeButton });
+            nameGroup.Controls.AddRange(new Control[] { embedCheck, categoryTree });
+            filterGroup.Controls.AddRange(new Control[] { operationTree, addButton, removeButton });
             ClientSize = new Size(600, 550);
             Controls.AddRange(new Control[] { operandGroup, detailsGroup, optionsGroup, nameGroup, filterGroup, activeSelection });
             toolbarManager.Form = this;
@@ -178,7 +178,7 @@ namespace alleBex
             invertCheck.Checked = filter.SelectionFilterAction != SelectionFilterAction.None;
             typeCombo.SelectedIndex = actions.IndexOf(filter.SelectionFilterAction == SelectionFilterAction.None ? SelectionFilterAction.Select : filter.SelectionFilterAction);
             IEnumerable<string> names = ModelCategories().Where(c => categoryFilter(c)).Select(c => c.Name).Union(filter.Categories).OrderBy(n => n);
-            operandStore.Load(names.Select(n => new FilterItem(n) { IsSelected = filter.Categories.Contains(n) }).ToList());
+            categories.Load(names.Select(n => new FilterItem(n) { IsSelected = filter.Categories.Contains(n) }).ToList());
             operations.Load(filter.Operations.Select(ResourceLoader.Clone).ToList());
             OnOperationsChanged(this, EventArgs.Empty);
         }
@@ -189,45 +189,45 @@ namespace alleBex
         /// <summary>Keeps one category checked unless several are allowed.</summary>
         private void OnNodeChanged(object sender, NodeChangedEventArgs e)
         {
-            var changed = (FilterItem)operationTree.GetDataRecordByNode(e.Node);
+            var changed = (FilterItem)categoryTree.GetDataRecordByNode(e.Node);
             if (e.ChangeType == NodeChangeTypeEnum.CheckedState && changed.IsSelected && !allowsMultiple)
             {
-                foreach (FilterItem item in operandStore.Items.Where(i => i != changed))
+                foreach (FilterItem item in categories.Items.Where(i => i != changed))
                 {
                     item.IsSelected = false;
                 }
-                operationTree.RefreshDataSource();
+                categoryTree.RefreshDataSource();
             }
         }
 
         /// <summary>With the embed box checked, shows only the checked categories.</summary>
         private void OnCustomRowFilter(object sender, CustomRowFilterEventArgs e) =>
-            e.Visible = !embedCheck.Checked || ((FilterItem)operationTree.GetDataRecordByNode(e.Node)).IsSelected;
+            e.Visible = !embedCheck.Checked || ((FilterItem)categoryTree.GetDataRecordByNode(e.Node)).IsSelected;
 
-        private void OnTreeListChanged(object sender, EventArgs e) => operationTree.RefreshDataSource();
+        private void OnTreeListChanged(object sender, EventArgs e) => categoryTree.RefreshDataSource();
 
         private bool IsOperandAvailable(SelectionFilterOperand operand) => !operands.Contains(operand);
 
         private void TrackOperand(SelectionFilterOperand operand) => operands.Add(operand);
 
         /// <summary>Keeps the rule being typed when the rules lose the focus.</summary>
-        private void OnOperationsValidating(object sender, CancelEventArgs e) => operandTree.PostEditor();
+        private void OnOperationsValidating(object sender, CancelEventArgs e) => operationTree.PostEditor();
 
         /// <summary>Gives each rule's cell its editor: look-ups for the join, the input, the operator and a category value.</summary>
         private void OnGetCellEditor(object sender, GetCustomNodeCellEditEventArgs e)
         {
-            var operation = (SelectionFilterOperation)operandTree.GetDataRecordByNode(e.Node);
-            e.RepositoryItem = e.Column == nameColumn ? joinEditor
-                : e.Column == operatorColumn ? parameterEditor
-                : e.Column == typeColumn ? operatorEditor
-                : e.Column == parameterColumn && operation.InputType == SelectionFilterOperand.Category ? categoryEditor
+            var operation = (SelectionFilterOperation)operationTree.GetDataRecordByNode(e.Node);
+            e.RepositoryItem = e.Column == andOrColumn ? joinEditor
+                : e.Column == inputTypeColumn ? parameterEditor
+                : e.Column == operatorColumn ? operatorEditor
+                : e.Column == valueColumn && operation.InputType == SelectionFilterOperand.Category ? categoryEditor
                 : null;
         }
 
         /// <summary>Shows a rule's yes-or-no value in words.</summary>
         private void OnGetDisplayValue(object sender, GetNodeDisplayValueEventArgs e)
         {
-            if (e.Column == parameterColumn)
+            if (e.Column == valueColumn)
             {
                 e.Value = SelectionFilterStrings.LocalizeBoolean(Convert.ToString(e.Value));
             }
@@ -246,13 +246,13 @@ namespace alleBex
         /// <summary>A double click below the rules adds one.</summary>
         private void OnOperationsMouseDown(object sender, MouseEventArgs e)
         {
-            if (e.Clicks == 2 && operandTree.CalcHitInfo(e.Location).Node == null)
+            if (e.Clicks == 2 && operationTree.CalcHitInfo(e.Location).Node == null)
             {
                 OnAddClicked(sender, e);
             }
         }
 
-        private void OnNodeDropped(object sender, AfterDropNodeEventArgs e) => operandTree.RefreshDataSource();
+        private void OnNodeDropped(object sender, AfterDropNodeEventArgs e) => operationTree.RefreshDataSource();
 
         /// <summary>Exports the filter as the editor holds it.</summary>
         private void OnSaveClicked(object sender, EventArgs e) => SelectionFilterApplication.ExportFilters(new[] { Filter }, new CommandContext().UserFolder);
@@ -270,7 +270,7 @@ namespace alleBex
         private void OnAddClicked(object sender, EventArgs e)
         {
             operations.Items.Add(new SelectionFilterOperation());
-            operandTree.FocusedNode = operandTree.FindNodeByID(operations.Items.Count - 1);
+            operationTree.FocusedNode = operationTree.FindNodeByID(operations.Items.Count - 1);
             OnOperationsChanged(sender, e);
         }
 
@@ -287,7 +287,7 @@ namespace alleBex
         /// <summary>Closes with OK; the closing checks the filter first.</summary>
         private void OnOkClicked(object sender, EventArgs e)
         {
-            operandTree.PostEditor();
+            operationTree.PostEditor();
             DialogResult = DialogResult.OK;
         }
 
@@ -298,7 +298,7 @@ namespace alleBex
         private static void StyleButton(SimpleButton button) => button.FlatStyle = FlatStyle.Flat;
 
         /// <summary>Whether the filter searches a category or has a rule.</summary>
-        private bool IsFilterValid() => operandStore.Items.Any(i => i.IsSelected) || operations.Items.Any();
+        private bool IsFilterValid() => categories.Items.Any(i => i.IsSelected) || operations.Items.Any();
 
         /// <summary>Whether each rule has an operator, and a parameter where it reads one.</summary>
         private bool CanApply() => operations.Items.All(o => o.Operator.IsOperatorValid() && (o.InputType != SelectionFilterOperand.Parameter || !string.IsNullOrWhiteSpace(o.ParameterName)));

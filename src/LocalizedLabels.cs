@@ -10,7 +10,7 @@ namespace alleBex
     /// </summary>
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
-    internal class ResourceStrings2
+    internal class LocalizedLabels
     {
         
         /// <summary>
@@ -27,7 +27,7 @@ namespace alleBex
         /// Carries no state. All members are static, so an instance is never needed to read a
         /// label.
         /// </summary>
-        internal ResourceStrings2()
+        internal LocalizedLabels()
         {
         }
         
@@ -42,7 +42,7 @@ namespace alleBex
                 {
                     // Built from a key and the assembly of this class. Later reads skip this
                     // and reuse the cached instance.
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager(ResourceStrings.GetString(201866), typeof(ResourceStrings2).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager(ResourceStrings.GetString(201866), typeof(LocalizedLabels).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

@@ -8,9 +8,9 @@ namespace alleBex
     }
 
     /// <summary>A rule that a range of values, from <c>min</c> to <c>max</c>, matches or not.</summary>
-    internal abstract class Expression2
+    internal abstract class RangeExpression
     {
-        protected Expression2(MatchMode operation)
+        protected RangeExpression(MatchMode operation)
         {
             Operation = operation;
         }

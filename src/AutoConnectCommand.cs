@@ -52,9 +52,9 @@ namespace alleBex {
             // This filter does more than accept or reject. Each element it accepts overwrites
             // baseConn, and PickConnector returns that value after a successful pick. Changing the
             // filter therefore changes which connector gets picked.
-            Func<Reference, XYZ, bool> BaseConnectorsFilter = (Reference arg1, XYZ point) =>
+            Func<Reference, XYZ, bool> BaseConnectorsFilter = (Reference reference, XYZ point) =>
             {
-                Connector c = ListOfConnections(uidoc, doc.GetElement(arg1), arg1);
+                Connector c = ListOfConnections(uidoc, doc.GetElement(reference), reference);
                 if (c != null)
                 {
                     baseConn = c;
@@ -115,7 +115,7 @@ namespace alleBex {
                 if (accPanels == null) break;
                 try
                 {
-                    ElectricalUtilties elec = new ElectricalUtilties(this, doc, sensors, accPanels);
+                    ElectricalUtilities elec = new ElectricalUtilities(this, doc, sensors, accPanels);
                     elec.TransformCenterPointOfAccessoryPanels();
                     // Both checks are combined here only to decide whether to warn. Answering the
                     // dialog negatively goes back to fixture selection.
@@ -152,7 +152,7 @@ namespace alleBex {
             return (Result)IntConstants.Get(18864);
         }
 
-        public bool IsSameElement(Element2 first, Element2 second)
+        public bool CanConnect(ElementConnection first, ElementConnection second)
         {
             // Compatibility is tested only for comparable connectors. Otherwise the fixed result
             // is returned.

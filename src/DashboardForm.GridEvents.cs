@@ -115,7 +115,7 @@ namespace alleBex
     {
       (CheckButton Button, TileViewColumn Column)[] tuples = new (CheckButton Button, TileViewColumn Column)[]
       {
-        (groupButtonFirst, nameColumn),
+        (groupButtonFirst, libraryColumn),
         (groupButton, priceColumn),
         (groupButtonThird, stockColumn),
         (categoryButton, categoryColumn),

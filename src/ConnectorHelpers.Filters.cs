@@ -22,10 +22,10 @@ namespace alleBex
    internal bool Intersects(ConnectedElement pipe)
    {
     bool flag = pipe.element.Id == start.element.Id;
-    IntersectionResult val = line.Project(pipe.point);
+    IntersectionResult projection = line.Project(pipe.point);
     if (!flag)
     {
-     return val.Distance < IntConstants.GetDouble(91192);
+     return projection.Distance < IntConstants.GetDouble(91192);
     }
 
     return IntConstants.GetInt(91200) != 0;

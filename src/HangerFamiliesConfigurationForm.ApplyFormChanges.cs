@@ -33,26 +33,26 @@ namespace alleBex
             // Each of the four strut tiers gets its own StrutTierData, so no two tiers share one
             // object. Each tier is fully filled from its own bearer, size and type controls before
             // it is passed to the profile.
-            StrutTierData strutTierData = new StrutTierData();
-            strutTierData.ContentToBearer = (ContentToBearer)ControlValueReader.Invoke(this.ContentToBearerLookUp);
-            strutTierData.StrutSize = (TrapezeHangerStrutSize)ControlValueReader.Invoke(this.StrutSizeLookUp);
-            strutTierData.StrutType = (StrutType)ControlValueReader.Invoke(this.orientationRadio);
-            p.StrutTier = strutTierData;
-            StrutTierData strutTierData2 = new StrutTierData();
-            strutTierData2.ContentToBearer = (ContentToBearer)ControlValueReader.Invoke(this.SecondContentToBearerLookUp);
-            strutTierData2.StrutSize = (TrapezeHangerStrutSize)ControlValueReader.Invoke(this.SecondStrutSizeLookUp);
-            strutTierData2.StrutType = (StrutType)ControlValueReader.Invoke(this.SecondStrutTypeRadioGroup);
-            p.SecondStrutTier = strutTierData2;
-            StrutTierData strutTierData3 = new StrutTierData();
-            strutTierData3.ContentToBearer = (ContentToBearer)ControlValueReader.Invoke(this.ThirdContentToBearerLookUp);
-            strutTierData3.StrutSize = (TrapezeHangerStrutSize)ControlValueReader.Invoke(this.ThirdStrutSizeLookUp);
-            strutTierData3.StrutType = (StrutType)ControlValueReader.Invoke(this.ThirdStrutTypeRadioGroup);
-            p.ThirdStrutTier = strutTierData3;
-            StrutTierData strutTierData4 = new StrutTierData();
-            strutTierData4.ContentToBearer = (ContentToBearer)ControlValueReader.Invoke(this.FourthContentToBearerLookUp);
-            strutTierData4.StrutSize = (TrapezeHangerStrutSize)ControlValueReader.Invoke(this.FourthStrutSizeLookUp);
-            strutTierData4.StrutType = (StrutType)ControlValueReader.Invoke(this.FourthStrutTypeRadioGroup);
-            p.FourthStrutTier = strutTierData4;
+            StrutTierData firstStrutTier = new StrutTierData();
+            firstStrutTier.ContentToBearer = (ContentToBearer)ControlValueReader.Invoke(this.ContentToBearerLookUp);
+            firstStrutTier.StrutSize = (TrapezeHangerStrutSize)ControlValueReader.Invoke(this.StrutSizeLookUp);
+            firstStrutTier.StrutType = (StrutType)ControlValueReader.Invoke(this.orientationRadio);
+            p.StrutTier = firstStrutTier;
+            StrutTierData secondStrutTier = new StrutTierData();
+            secondStrutTier.ContentToBearer = (ContentToBearer)ControlValueReader.Invoke(this.SecondContentToBearerLookUp);
+            secondStrutTier.StrutSize = (TrapezeHangerStrutSize)ControlValueReader.Invoke(this.SecondStrutSizeLookUp);
+            secondStrutTier.StrutType = (StrutType)ControlValueReader.Invoke(this.SecondStrutTypeRadioGroup);
+            p.SecondStrutTier = secondStrutTier;
+            StrutTierData thirdStrutTier = new StrutTierData();
+            thirdStrutTier.ContentToBearer = (ContentToBearer)ControlValueReader.Invoke(this.ThirdContentToBearerLookUp);
+            thirdStrutTier.StrutSize = (TrapezeHangerStrutSize)ControlValueReader.Invoke(this.ThirdStrutSizeLookUp);
+            thirdStrutTier.StrutType = (StrutType)ControlValueReader.Invoke(this.ThirdStrutTypeRadioGroup);
+            p.ThirdStrutTier = thirdStrutTier;
+            StrutTierData fourthStrutTier = new StrutTierData();
+            fourthStrutTier.ContentToBearer = (ContentToBearer)ControlValueReader.Invoke(this.FourthContentToBearerLookUp);
+            fourthStrutTier.StrutSize = (TrapezeHangerStrutSize)ControlValueReader.Invoke(this.FourthStrutSizeLookUp);
+            fourthStrutTier.StrutType = (StrutType)ControlValueReader.Invoke(this.FourthStrutTypeRadioGroup);
+            p.FourthStrutTier = fourthStrutTier;
             p.MaxSpacing = (double)(ControlValueReader.Invoke(this.MaxSpacingTextBox) ?? IntConstants.GetDouble(28360));
             p.BracingSpacing = (double)(ControlValueReader.Invoke(this.BracingSpacingTextBox) ?? IntConstants.GetDouble(28368));
             // The centred flag is applied before the rod-centre option is read from its group.

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace alleBex
 {
-    internal interface IItemSource2
+    internal interface IConditionColorSource
     {
         INamedColor[] Items
         {

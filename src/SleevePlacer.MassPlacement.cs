@@ -128,7 +128,7 @@ namespace alleBex
 
             SleevesConfigurationData sleeveconfigData = ConfigurationHelper.LoadConfiguration<SleevesConfigurationData>(doc);
 
-            IEnumerable<KeyValuePair<string, SleeveInstance[]>> linkedWallElementCollection = CollectionHelper2.GroupToDictionary(linkedWallIds, DelegateCache.Handlers.GetLinkedElementId)
+            IEnumerable<KeyValuePair<string, SleeveInstance[]>> linkedWallElementCollection = CollectionUtils.GroupToDictionary(linkedWallIds, DelegateCache.Handlers.GetLinkedElementId)
                                                                                                    .Select(DelegateCache.Handlers.GroupByName)
                                                                                                    .Select(DelegateCache.Handlers.ExpandGroups)
                                                                                                    .SelectMany(DelegateCache.Handlers.SelectGroups)
@@ -140,7 +140,7 @@ namespace alleBex
                 // parameters are given. Walls with neither are skipped below.
                 BoxOutPlacementDefinition boxoutDefinition = manualParameters == null ? sleeveconfigData.BoxoutPlacementDefinitions.FirstOrDefault(definition => definition.Name == linkedWallName) : default;
 
-                if (!CollectionHelper2.IsNullOrEmpty(wallElementIds))
+                if (!CollectionUtils.IsNullOrEmpty(wallElementIds))
                 {
                     if (manualParameters != null || boxoutDefinition != null)
                     {

@@ -28,7 +28,7 @@ namespace alleBex {
 			BindControls();
 
 			ColumnViewExtensions.ToColumnQuery<FamilyContentItem>(gridView, null, true)
-				.AddColumn<string>(nameColumn, item => item.LibraryName, null, true, true, true, false, null, null, null)
+				.AddColumn<string>(libraryColumn, item => item.LibraryName, null, true, true, true, false, null, null, null)
 				.AddColumn<System.Drawing.Image>(tileImageColumn, item => item.Image, null, false, true, false, false, null, null, null)
 				.AddColumn<string>(tileSubtitleColumn, item => item.Family, null, true, true, true, false, null, null, null)
 				.AddColumn<string>(tileDateColumn, item => item.TypeDisplay, null, true, false, false, false, null, null, null)
@@ -38,8 +38,8 @@ namespace alleBex {
 				.AddColumn<string>(stockColumn, item => item.SubCategoryId, null, true, true, true, false, null, null, null)
 				.AddColumn<string>(statusColumn, item => item.CategoryId, null, false, true, false, false, null, null, null)
 				.AddColumn<string>(countColumn, item => item.SubCategoryId, null, false, true, false, false, null, null, null)
-				.AddColumn<string>(nameColumn2, item => item.Family, null, false, true, false, false, null, null, null)
-				.AddColumn<string>(typeColumn, item => item.Manufacturer, null, true, true, true, false, null, null, null)
+				.AddColumn<string>(familyColumn, item => item.Family, null, false, true, false, false, null, null, null)
+				.AddColumn<string>(manufacturerColumn, item => item.Manufacturer, null, true, true, true, false, null, null, null)
 				.AddColumn<string>(ownerColumn, item => item.LibraryName, null, true, false, false, false, null, null, null)
 				.AddColumn<string>(pathColumn, item => item.TypeDisplay, null, true, false, false, false, null, null, null)
 				.AddColumn<string>(sizeColumn, item => item.Model, null, true, true, true, false, null, null, null)
@@ -63,7 +63,7 @@ namespace alleBex {
 			toolTips.GetActiveObjectInfo += new ToolTipControllerGetActiveObjectInfoEventHandler(ShowToolTip);
 			resetButton.Click += new EventHandler(Cache.callbacks.OnToggleClicked);
 
-			CheckButton[] buttons = Fjord.Get(this);
+			CheckButton[] buttons = FilterCheckButtonsReader.Get(this);
 			for (int index = 0; index < buttons.Length; index++) {
 				CheckButtonHandler handler = new CheckButtonHandler();
 				handler.Owner = this;
@@ -71,7 +71,7 @@ namespace alleBex {
 				handler.Button.Click += new EventHandler(handler.OnClick);
 			}
 
-			buttons = ConstantGroup022.Get(this);
+			buttons = CardViewGroupCheckButtonsReader.Get(this);
 			for (int index = 0; index < buttons.Length; index++) {
 				SecondaryButtonHandler handler = new SecondaryButtonHandler();
 				handler.Owner = this;

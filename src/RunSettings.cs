@@ -129,7 +129,7 @@ namespace alleBex
   /// </summary>
   public virtual void ExecuteRun(Document doc)
   {
-   PlacementType = ElementQueries.CreateService(doc, ServiceId, ServiceButton, (ToggleState3)IntConstants.GetInt(25040))?.Name;
+   PlacementType = ElementQueries.CreateService(doc, ServiceId, ServiceButton, (ToggleState)IntConstants.GetInt(25040))?.Name;
   }
 
   /// <summary>
@@ -186,17 +186,17 @@ namespace alleBex
     ConnectorComparers.cachedSortKey = sortKey;
    }
 
-   Connector[] array = align.OrderBy(sortKey).ToArray();
+   Connector[] sorted = align.OrderBy(sortKey).ToArray();
    // With no connectors, both results stay null. If the count does not exceed the table value,
    // second stays null.
    Connector first = null;
    Connector second = null;
-   if (array.Length != 0)
+   if (sorted.Length != 0)
    {
-    first = array[IntConstants.GetInt(25096)];
-    if (array.Length > IntConstants.GetInt(25100))
+    first = sorted[IntConstants.GetInt(25096)];
+    if (sorted.Length > IntConstants.GetInt(25100))
     {
-     second = array[IntConstants.GetInt(25104)];
+     second = sorted[IntConstants.GetInt(25104)];
     }
    }
 
