@@ -11,19 +11,7 @@ namespace alleBex
         internal static UIApplication Application { get; set; }
 
         /// <summary>The active document.</summary>
-        internal static Document Invoke() => Application?.ActiveUIDocument?.Document;
-
-        /// <summary>As <see cref="Invoke"/>.</summary>
-        internal static Document Get() => Invoke();
-
-        /// <summary>As <see cref="Invoke"/>.</summary>
-        internal static Document Call() => Invoke();
-
-        /// <summary>As <see cref="GetCurrent"/>.</summary>
-        internal static DocumentContext GetActive() => GetCurrent();
-
-        /// <summary>As <see cref="GetCurrent"/>.</summary>
-        internal static DocumentContext GetActiveDocument() => GetCurrent();
+        internal static Document Get() => Application?.ActiveUIDocument?.Document;
 
         /// <summary>What the active document offers the family browser.</summary>
         internal static DocumentContext GetCurrent() => new DocumentContext(Application?.ActiveUIDocument);

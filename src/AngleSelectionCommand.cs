@@ -67,12 +67,12 @@ namespace alleBex
 
         protected override Autodesk.Revit.UI.Result Execute(Autodesk.Revit.UI.ExternalCommandData commandData, ref string message, Autodesk.Revit.DB.ElementSet elements)
         {
-            IWin32Window owner = DialogResultProvider.OwnerWindow;
+            IWin32Window owner = AddinContext.OwnerWindow;
             string prompt = ResourceStrings.GetString(14684);
             string caption = DialogCaption;
             // The starting value is read from the active document before the box is built, so the
             // box opens on the current setting.
-            double defaultValue = DocumentUserSettings.Of(ActiveDocumentProvider.Invoke()).Angle;
+            double defaultValue = DocumentUserSettings.Of(ActiveDocumentProvider.Get()).Angle;
             DevExpress.XtraEditors.XtraInputBoxArgs args = new DevExpress.XtraEditors.XtraInputBoxArgs(owner, prompt, caption, defaultValue.ToString());
             DevExpress.XtraEditors.ComboBoxEdit editor = new DevExpress.XtraEditors.ComboBoxEdit();
             ComboBoxItemCollection items = editor.Properties.Items;
@@ -92,7 +92,7 @@ namespace alleBex
             }
             // The result is read as text and converted before being written back to the same
             // active document.
-            AngleSetting.Apply(ActiveDocumentProvider.Invoke(), double.Parse(result.ToString()));
+            AngleSetting.Apply(ActiveDocumentProvider.Get(), double.Parse(result.ToString()));
             return (Autodesk.Revit.UI.Result)IntConstants.Get(3248);
         }
 

@@ -130,7 +130,7 @@ namespace alleBex
                 dlg._UI_TEMPLATE_COMBO.Text = currentTemplate;
                 // Cropping is read from and saved to the active document's settings, not those of
                 // the document passed in.
-                dlg._UI_CROPPING_CHECK.Checked = ActiveDocumentProvider.GetActive().Settings.ViewCropping;
+                dlg._UI_CROPPING_CHECK.Checked = ActiveDocumentProvider.GetCurrent().Settings.ViewCropping;
                 // When disabled, the box keeps the saved value, so OK writes that same value back.
                 dlg._UI_CROPPING_CHECK.Enabled = allowCropping;
 
@@ -138,7 +138,7 @@ namespace alleBex
                 // an empty string and leaves the setting as it was.
                 if (DialogResult.OK == dlg.ShowDialog(parentForm))
                 {
-                    ActiveDocumentProvider.GetActive().Settings.ViewCropping = dlg.SelectedCropping;
+                    ActiveDocumentProvider.GetCurrent().Settings.ViewCropping = dlg.SelectedCropping;
                     // An OK with no string value also returns an empty string, which callers
                     // cannot tell apart from Cancel.
                     return dlg.SelectedTemplate ?? "";

@@ -31,7 +31,7 @@ namespace alleBex {
             ElementSet elements)
         {
             #region Application Declarations
-            UIDocument uidoc = DialogResultProvider.ActiveUiDocument;
+            UIDocument uidoc = AddinContext.ActiveUiDocument;
             Document doc = uidoc.Document;
             Predicate<Element>[] pickPredicates = new Predicate<Element>[IntConstants.Get(18848)];
             pickPredicates[IntConstants.Get(18852)] = delegate (Element elem)
@@ -164,9 +164,9 @@ namespace alleBex {
         bool IConnectorMatcher.AreConnected(Connector con1, Connector con2)
         {
             // Connectors in different domains are never passed to AreConnected.
-            bool rcv = HaveSameDomain(con1, con2, DialogResultProvider.ConnectorDomain);
+            bool rcv = HaveSameDomain(con1, con2, AddinContext.ConnectorDomain);
             if (rcv)
-                return AreConnected(con1, con2, DialogResultProvider.ConnectorDomain);
+                return AreConnected(con1, con2, AddinContext.ConnectorDomain);
             return IntConstants.Get(18872) != 0;
         }
     }

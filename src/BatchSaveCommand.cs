@@ -104,7 +104,7 @@ namespace alleBex
 			Result result;
 			try
 			{
-				if (sourceDialog.ShowDialog(DialogResultProvider.Owner) == DialogResult.OK)
+				if (sourceDialog.ShowDialog(AddinContext.OwnerWindow) == DialogResult.OK)
 				{
 					context.sourceFolder = sourceDialog.SelectedPath;
 				}
@@ -154,7 +154,7 @@ namespace alleBex
 				FolderBrowserDialog targetDialog = folderDialog;
 				try
 				{
-					if (targetDialog.ShowDialog(DialogResultProvider.Owner) == DialogResult.OK)
+					if (targetDialog.ShowDialog(AddinContext.OwnerWindow) == DialogResult.OK)
 					{
 						context.targetFolder = targetDialog.SelectedPath;
 					}
@@ -190,7 +190,7 @@ namespace alleBex
 			// Overwrite so rerunning into a target that already has the files does not fail.
 			options.OverwriteExistingFile = true;
 			batch.saveOptions = options;
-			var runner = new ParameterBuilder().WithOwner(DialogResultProvider.Owner).WithTitle(CommandTitle).WithTotal(context.models.Count).WithReport(this.Report).Run(new Action<ParameterBuilder>(context.SaveModels));
+			var runner = new ParameterBuilder().WithOwner(AddinContext.OwnerWindow).WithTitle(CommandTitle).WithTotal(context.models.Count).WithReport(this.Report).Run(new Action<ParameterBuilder>(context.SaveModels));
 			return Result.Succeeded;
 		}
 

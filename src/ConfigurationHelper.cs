@@ -93,7 +93,7 @@ namespace alleBex
 
         public static string GetConfigurationPath(this ConfigurationDataBase config, bool useUserFolder = false)
         {
-            string path = Path.Combine(DialogResultProvider.ConfigurationDirectory, config.DefaultConfigurationFileName);
+            string path = Path.Combine(AddinContext.ConfigurationDirectory, config.DefaultConfigurationFileName);
 
             // && binds tighter than ||, so the second folder is used when asked for, or when the
             // flag holds and the first file is missing.
@@ -208,7 +208,7 @@ namespace alleBex
                         : (MessageBoxPresenter.Confirm(ResourceStrings.GetString(11967), ResourceStrings.GetString(12119)) ? 1 : 0) == IntConstants.Get(86896) ? 1 : 0) != 0;
                 };
 
-                return form.ShowDialog(DialogResultProvider.Owner);
+                return form.ShowDialog(AddinContext.OwnerWindow);
             }
             finally
             {

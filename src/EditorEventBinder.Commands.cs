@@ -32,7 +32,7 @@ namespace alleBex
         internal static void LaunchForm(XtraForm form, ExternalCommandBase command, bool centerOnOwner)
         {
             Bind(form, command, centerOnOwner);
-            form.ShowDialog(DialogResultProvider.OwnerWindow);
+            form.ShowDialog(AddinContext.OwnerWindow);
         }
 
         /// <summary>

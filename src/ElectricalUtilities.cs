@@ -84,7 +84,7 @@ namespace alleBex
         }
 
         private static IEnumerable<Connector> FreeConnectors(IEnumerable<Element> elements) =>
-            elements.SelectMany(e => e.GetOpenConnectors()).Where(c => c.Domain == DialogResultProvider.ConnectorDomain);
+            elements.SelectMany(e => e.GetOpenConnectors()).Where(c => c.Domain == AddinContext.ConnectorDomain);
 
         private static XYZ Center(Element[] elements)
         {

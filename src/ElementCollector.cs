@@ -36,7 +36,7 @@ namespace alleBex
             Func<Form> create = Windows[command.GetType()];
             Form window = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Tag == (object)create) ?? create();
             window.Tag = create;
-            window.Show(DialogResultProvider.OwnerWindow);
+            window.Show(AddinContext.OwnerWindow);
             window.Activate();
             return window;
         }

@@ -34,7 +34,7 @@ namespace alleBex
             {
                 // A failure here is only reported. Generation still goes ahead with the points
                 // already in the grid.
-                ConfigurationHelper.StoreInDocument(DialogResultProvider.CurrentDocument, Settings);
+                ConfigurationHelper.StoreInDocument(AddinContext.ActiveDocument, Settings);
                 LoadPoints(Settings.Points);
             }
             catch (Exception ex)
@@ -52,7 +52,7 @@ namespace alleBex
 
             CollectionHelper.ForEach(selectedPoints, ResetPoint);
 
-            TransactionGroup transactionGroup = new TransactionGroup(DialogResultProvider.CurrentDocument, Text);
+            TransactionGroup transactionGroup = new TransactionGroup(AddinContext.ActiveDocument, Text);
             try
             {
                 ParameterBuilder builder = new ParameterBuilder();
@@ -80,9 +80,9 @@ namespace alleBex
             CollectionHelper.ForEach(Points.Where(IsFailedPoint).ToArray(), point => RestorePoint(point, selectedPoints));
             CollectionHelper.ForEach(Points.Where(IsNewPoint).Where(IsUnplacedPoint).ToArray(), point => RemovePoint(point, selectedPoints));
 
-            PointGenerationData data = ConfigurationHelper.LoadConfiguration<PointGenerationData>(DialogResultProvider.CurrentDocument);
+            PointGenerationData data = ConfigurationHelper.LoadConfiguration<PointGenerationData>(AddinContext.ActiveDocument);
             data.LastPointName = GetUniqueName(string.Empty);
-            ConfigurationHelper.StoreInDocument(DialogResultProvider.CurrentDocument, data);
+            ConfigurationHelper.StoreInDocument(AddinContext.ActiveDocument, data);
 
             gridControl.RefreshDataSource();
 

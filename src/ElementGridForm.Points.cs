@@ -55,7 +55,7 @@ namespace alleBex
         {
             get
             {
-                Document document = DialogResultProvider.CurrentDocument;
+                Document document = AddinContext.ActiveDocument;
                 string categoryName = Settings.OriginPoint == OriginPoint.ProjectBasePoint ? "Project Base Point" : Settings.OriginPoint == OriginPoint.SurveyPoint ? "Survey Point" : null;
                 Element origin = categoryName == null || document == null ? null : new FilteredElementCollector(document).WhereElementIsNotElementType().FirstOrDefault(e => e.Category?.Name == categoryName);
                 if (!(origin?.Location is LocationPoint location))
@@ -72,7 +72,7 @@ namespace alleBex
         /// <summary>Loads the setup, the stored last point name and the points, once the grid shows.</summary>
         private void OnDeferredLoad()
         {
-            Document document = DialogResultProvider.CurrentDocument;
+            Document document = AddinContext.ActiveDocument;
             PointCoordinateSystemData stored = ConfigurationHelper.LoadConfiguration<PointCoordinateSystemData>(document);
             Settings.OriginPoint = stored.OriginPoint;
             Settings.UseTrueNorth = stored.UseTrueNorth;
@@ -177,7 +177,7 @@ namespace alleBex
         /// </summary>
         private void GeneratePoints(ParameterBuilder progress, TransactionGroup transactionGroup, SurveyPoint[] points)
         {
-            Document document = DialogResultProvider.CurrentDocument;
+            Document document = AddinContext.ActiveDocument;
             // The type of the model's points, or else the first type whose instances get a point number.
             FamilySymbol symbol = new FilteredElementCollector(document).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
                 .FirstOrDefault(instance => instance.LookupParameter(NumberParameter) != null)?.Symbol

@@ -25,21 +25,21 @@ namespace alleBex
         /// The value of the parameter <paramref name="name"/> where <paramref name="scope"/> looks, else of the built-in
         /// parameter <paramref name="builtInParameter"/>; the default of <typeparamref name="T"/> when neither has one.
         /// </summary>
-        internal static T ec77b5fcf45cecef43f6869d16f0131d420<T>(Element element, string name, BuiltInParameter builtInParameter, ParameterScope scope) =>
+        internal static T GetParameterOrBuiltInValue<T>(Element element, string name, BuiltInParameter builtInParameter, ParameterScope scope) =>
             GetParameterValue(element, TryGetParameter(element, name, out _, scope) ? name : element.get_Parameter(builtInParameter)?.Definition.Name, default(T), scope);
 
         /// <summary>The name of <paramref name="element"/>'s type; null when it has none.</summary>
-        internal static string ec08d19acd5031a04d47908067c9603e280(Element element) => element.Document.GetElement(element.GetTypeId())?.Name;
+        internal static string GetTypeName(Element element) => element.Document.GetElement(element.GetTypeId())?.Name;
 
         /// <summary>The name of <paramref name="element"/>'s family: its type's family's, else its category's.</summary>
-        internal static string ec212c00d1bb38c1b574beb6da23bfeaaf0(Element element) =>
+        internal static string GetFamilyOrCategoryName(Element element) =>
             (element.Document.GetElement(element.GetTypeId()) as FamilySymbol)?.Family?.Name ?? element.Category?.Name;
 
         /// <summary>The type of <paramref name="faceWall"/>.</summary>
-        internal static Element ec7c0099cef8a5bd403b76aaeda83684ef0(FaceWall faceWall) => faceWall.Document.GetElement(faceWall.GetTypeId());
+        internal static Element GetFaceWallType(FaceWall faceWall) => faceWall.Document.GetElement(faceWall.GetTypeId());
 
         /// <summary>The title of <paramref name="document"/>.</summary>
-        internal static string ec472268c634692f139917f3e5d141d10e0(Document document) => document.Title;
+        internal static string GetDocumentTitle(Document document) => document.Title;
 
         /// <summary>The linked models of <paramref name="document"/>, by their names, with their documents (null for one that is not loaded).</summary>
         internal static IEnumerable<KeyValuePair<string, Document>> GetLinkedDocuments(Document document) =>

@@ -15,7 +15,7 @@ namespace alleBex
         /// </summary>
         internal static void Select(IEnumerable<PointRecord> records, UIDocument document, Func<Element, bool> filter, string[] parameterNames)
         {
-            document = document ?? DialogResultProvider.ActiveUiDocument;
+            document = document ?? AddinContext.ActiveUiDocument;
             var numbers = new HashSet<string>(records.Select(record => record.Number).Where(number => !string.IsNullOrEmpty(number)));
             var collector = new FilteredElementCollector(document.Document).WhereElementIsNotElementType();
             List<ElementId> ids = collector.Where(element => filter == null || filter(element))

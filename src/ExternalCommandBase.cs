@@ -87,7 +87,7 @@ namespace alleBex
         protected string TransactionName => DisplayName;
 
         /// <summary>The add-in's log, under the command's name.</summary>
-        protected Talnelia.Util.Logging.Logger CommandLogger => DialogResultProvider.CreateLogger(GetType(), CommandName);
+        protected Talnelia.Util.Logging.Logger CommandLogger => AddinContext.CreateLogger(GetType(), CommandName);
 
         /// <summary>The icon of the command's windows: its button's icon, or null when it has none.</summary>
         protected Icon FormIcon
@@ -102,7 +102,7 @@ namespace alleBex
         }
 
         /// <summary>The window that the command's dialogs belong to.</summary>
-        protected System.Windows.Forms.IWin32Window OwnerWindow => DialogResultProvider.OwnerWindow;
+        protected System.Windows.Forms.IWin32Window OwnerWindow => AddinContext.OwnerWindow;
 
         /// <summary>Whether the command aligns elements.</summary>
         protected virtual bool IsAlignmentEnabled => false;

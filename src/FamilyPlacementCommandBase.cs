@@ -99,7 +99,7 @@ namespace alleBex
                 generationTool.Icon = this.FormIcon;
                 EditorEventBinder.Attach(generationTool, this, true);
                 // Cancelling here returns before any placement, and the settings are not saved.
-                if (generationTool.ShowDialog(DialogResultProvider.Owner) != System.Windows.Forms.DialogResult.OK)
+                if (generationTool.ShowDialog(AddinContext.OwnerWindow) != System.Windows.Forms.DialogResult.OK)
                     return Result.Cancelled;
                 pointGenerationData.SetupForFamilyName = generationTool.GetInstanceName();
                 parameterValue = generationTool.GetParameterValue();

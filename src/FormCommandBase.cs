@@ -62,7 +62,7 @@ namespace alleBex
             {
                 form.Text = CommandName;
                 EditorEventBinder.Bind(form, this, IntConstants.GetInt(9784) != 0);
-                form.ShowDialog(DialogResultProvider.OwnerWindow);
+                form.ShowDialog(AddinContext.OwnerWindow);
             }
             finally
             {

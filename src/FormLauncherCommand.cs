@@ -78,14 +78,14 @@ namespace alleBex
         EditorEventBinder.Bind((XtraForm) mapSetupForm, (ExternalCommandBase) this, IntConstants.Get(12396) != 0);
         mapSetupForm.Size = size;
         // Any other dialog result returns at once, so nothing below runs and no notice is shown.
-        if ((int) mapSetupForm.ShowDialog(DialogResultProvider.Owner) != IntConstants.Get(12400))
+        if ((int) mapSetupForm.ShowDialog(AddinContext.OwnerWindow) != IntConstants.Get(12400))
           return (Autodesk.Revit.UI.Result) IntConstants.Get(12404);
         if (mapSetupForm.GlobalSettingsChanged.Checked)
         {
           // The call site is built on first use and reused by every later run of the command.
           if (FormLauncherCommand.CallSiteCache.UserSettingsCallSite == null)
             FormLauncherCommand.CallSiteCache.UserSettingsCallSite = CallSite<Func<CallSite, object, GlobalUserSettingsDataBase>>.Create(Binder.Convert((CSharpBinderFlags) IntConstants.Get(12408), typeof(GlobalUserSettingsDataBase), typeof(FormLauncherCommand)));
-          FormLauncherCommand.CallSiteCache.UserSettingsCallSite.Target(FormLauncherCommand.CallSiteCache.UserSettingsCallSite, DocumentUserSettings.Of(ActiveDocumentProvider.Invoke()).GlobalUserSettings).Save();
+          FormLauncherCommand.CallSiteCache.UserSettingsCallSite.Target(FormLauncherCommand.CallSiteCache.UserSettingsCallSite, DocumentUserSettings.Of(ActiveDocumentProvider.Get()).GlobalUserSettings).Save();
           // Only a change to global settings leads to the notice after the dialog closes.
           showNotice = (byte)IntConstants.Get(12412) != 0;
         }
@@ -97,7 +97,7 @@ namespace alleBex
           WarningMessages.Shown.Refresh();
         }
         if (mapSetupForm.ResetDocumentMessages.Checked)
-          DocumentUserSettings.Of(ActiveDocumentProvider.Invoke()).SuppressedMessages = Array.Empty<SuppressibleDialogMessage>();
+          DocumentUserSettings.Of(ActiveDocumentProvider.Get()).SuppressedMessages = Array.Empty<SuppressibleDialogMessage>();
       }
       // Runs after the form has been disposed, so the notice never sits above the dialog.
       if (showNotice)

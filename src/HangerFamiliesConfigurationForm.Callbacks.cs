@@ -32,7 +32,7 @@ namespace alleBex
 
             internal string FormatLength(double length)
             {
-                return ElementQueries.FormatValue(length, DialogResultProvider.Value, StorageKey.Length, IntConstants.GetInt(91564) != 0);
+                return ElementQueries.FormatValue(length, AddinContext.ApplicationDataFolder, StorageKey.Length, IntConstants.GetInt(91564) != 0);
             }
             internal double ToDisplayDistance(double value) => value / IntConstants.GetDouble(91568);
 
@@ -42,7 +42,7 @@ namespace alleBex
             /// </summary>
             internal string FormatDistance(double length)
             {
-                return ElementQueries.FormatValue(length, DialogResultProvider.Value, StorageKey.Length, IntConstants.GetInt(91576) != 0);
+                return ElementQueries.FormatValue(length, AddinContext.ApplicationDataFolder, StorageKey.Length, IntConstants.GetInt(91576) != 0);
             }
 
             internal void StyleFirstLabel(BaseControl control)

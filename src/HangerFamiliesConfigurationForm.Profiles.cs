@@ -29,8 +29,8 @@ namespace alleBex
             {
                 profiles = value.Profiles.ToList();
                 RestoreColor(value);
-                MaterialLookUp.Properties.DataSource = ElementQueries.GetFamilies(DialogResultProvider.ActiveDocument)
-                    .SelectMany(f => f.GetFamilySymbolIds().Select(id => DialogResultProvider.ActiveDocument.GetElement(id).Name)).Prepend("").Distinct().ToList();
+                MaterialLookUp.Properties.DataSource = ElementQueries.GetFamilies(AddinContext.ActiveDocument)
+                    .SelectMany(f => f.GetFamilySymbolIds().Select(id => AddinContext.ActiveDocument.GetElement(id).Name)).Prepend("").Distinct().ToList();
                 SkipValidation = true;
                 PopulateProfileCombo(profiles.FirstOrDefault()?.NominalSize() ?? "");
             }

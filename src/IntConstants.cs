@@ -178,6 +178,6 @@ namespace alleBex
         internal static int GetInt32(int key) => Get(key);
         internal static int GetValue(int key) => Get(key);
         internal static int Value(int key) => Get(key);
-        internal static Autodesk.Revit.DB.BuiltInParameter ec216a47017ed0592c79f2c6b6cb44c8b90(int key) => (Autodesk.Revit.DB.BuiltInParameter)Get(key);
+        internal static Autodesk.Revit.DB.BuiltInParameter GetBuiltInParameter(int key) => (Autodesk.Revit.DB.BuiltInParameter)Get(key);
     }
 }

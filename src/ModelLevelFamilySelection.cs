@@ -55,7 +55,7 @@ namespace alleBex
             // When the browser has no item list, neither names nor shortcuts are saved.
             if (DashboardForm.ContentItems != null)
             {
-                FamilyBrowserRememberedData rememberedData = RememberedDataReader.GetRememberedData(ActiveDocumentProvider.GetActive());
+                FamilyBrowserRememberedData rememberedData = RememberedDataReader.GetRememberedData(ActiveDocumentProvider.GetCurrent());
 
                 FamilyContentItem[] LoadbuttonDataItems = DashboardForm.ContentItems;
 
@@ -90,7 +90,7 @@ namespace alleBex
 
 
 
-                RememberedDataReader.GetRememberedData(ActiveDocumentProvider.GetActive()).HotKeyBindings = hotKeys;
+                RememberedDataReader.GetRememberedData(ActiveDocumentProvider.GetCurrent()).HotKeyBindings = hotKeys;
                 Revit.FamilyBrowser.RememberedDataToJSON(Revit.FamilyBrowser.RememberedDataJSONPath);
 
             }

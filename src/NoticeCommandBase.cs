@@ -132,7 +132,7 @@ namespace alleBex
                     }
                 };
 
-                DialogResult result = xtraForm.ShowDialog(DialogResultProvider.MainWindow);
+                DialogResult result = xtraForm.ShowDialog(AddinContext.OwnerWindow);
             }
             finally
             {

@@ -18,6 +18,6 @@ namespace alleBex
 
         protected override ElementPredicateFilter CreateFilter() => new ElementPredicateFilter(new Predicate<Element>[] { element => element is Pipe });
 
-        protected override RunAlignmentConfigurationDataBase GetConfiguration() => ActiveDocumentProvider.Call().LoadConfiguration<PipeRunAlignmentConfigurationData>();
+        protected override RunAlignmentConfigurationDataBase GetConfiguration() => ActiveDocumentProvider.Get().LoadConfiguration<PipeRunAlignmentConfigurationData>();
     }
 }

@@ -121,7 +121,7 @@ namespace alleBex
                 form?.Dispose();
             }
             // This is also reached when the form closes without OK, which still reports Succeeded.
-            ElementQueries.Refresh(DialogResultProvider.ActiveUiDocument.Document);
+            ElementQueries.Refresh(AddinContext.ActiveUiDocument.Document);
             return Result.Succeeded;
         }
     }

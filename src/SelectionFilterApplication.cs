@@ -79,7 +79,7 @@ namespace alleBex
         internal const string FilterFileExtension = ".eVFilter";
 
         private static string LegacyStoragePath => Path.Combine(
-           DialogResultProvider.Value, ResourceStrings.GetString(3542),
+           AddinContext.ApplicationDataFolder, ResourceStrings.GetString(3542),
            ResourceStrings.GetString(52948));
 
         internal static string PaneIdValue

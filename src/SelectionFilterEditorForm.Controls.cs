@@ -184,7 +184,7 @@ namespace alleBex
         }
 
         private static IEnumerable<Category> ModelCategories() =>
-            new FilteredElementCollector(ActiveDocumentProvider.Invoke()).Select(e => e.Category).Where(c => c != null).GroupBy(c => c.Name).Select(g => g.First());
+            new FilteredElementCollector(ActiveDocumentProvider.Get()).Select(e => e.Category).Where(c => c != null).GroupBy(c => c.Name).Select(g => g.First());
 
         /// <summary>Keeps one category checked unless several are allowed.</summary>
         private void OnNodeChanged(object sender, NodeChangedEventArgs e)

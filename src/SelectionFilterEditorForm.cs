@@ -57,10 +57,10 @@ namespace alleBex
             operations = new TreeListItems<SelectionFilterOperation>(operationTree);
             CollectionHelper.ForEach<TreeListColumn>(operationTree.Columns, FormHandlers.FormHandlerCache.ConfigureColumn);
 
-            categoryEditor.DataSource = LookupTable.From(new FilteredElementCollector(ActiveDocumentProvider.Invoke()).Where(e => e.Category != null).Select(e => e.Category.Name).Distinct().OrderBy(n => n).ToDictionary(n => n));
+            categoryEditor.DataSource = LookupTable.From(new FilteredElementCollector(ActiveDocumentProvider.Get()).Where(e => e.Category != null).Select(e => e.Category.Name).Distinct().OrderBy(n => n).ToDictionary(n => n));
             categoryEditor.DisplayMember = ResourceStrings.GetString(5588);
             categoryEditor.ValueMember = ResourceStrings.GetString(5595);
-            categoryEditor.DropDownRows = new FilteredElementCollector(ActiveDocumentProvider.Invoke()).Where(e => e.Category != null).Select(e => e.Category.Name).Distinct().OrderBy(n => n).ToDictionary(n => n).Count;
+            categoryEditor.DropDownRows = new FilteredElementCollector(ActiveDocumentProvider.Get()).Where(e => e.Category != null).Select(e => e.Category.Name).Distinct().OrderBy(n => n).ToDictionary(n => n).Count;
             categoryEditor.TextEditStyle = (TextEditStyles)IntConstants.Get(17580);
 
             // Only operands passing IsOperandAvailable reach the editor, and each goes through
@@ -105,7 +105,7 @@ namespace alleBex
 
             // The closing handler is attached only in the else branch. When this check is true,
             // the form gets a changed title and no closing handler.
-            if (ActiveDocumentProvider.Invoke() == null)
+            if (ActiveDocumentProvider.Get() == null)
             {
                 Text = string.Concat(Text, ResourceStrings.GetString(61340));
                 activeSelection.IsActive = IntConstants.Get(17596) != 0;

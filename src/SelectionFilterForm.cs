@@ -34,8 +34,8 @@ namespace alleBex
                 // Any result other than OK, including closing the window, returns the stored
                 // SelectionFilterStore.Filter rather than null. SelectedFilter() is read here,
                 // inside the using block, while the grid still exists. A null owner falls back to
-                // DialogResultProvider.DefaultOwner.
-                return form.ShowDialog(owner ?? DialogResultProvider.DefaultOwner) == DialogResult.OK ? form.SelectedFilter() : SelectionFilterStore.Filter;
+                // AddinContext.OwnerWindow.
+                return form.ShowDialog(owner ?? AddinContext.OwnerWindow) == DialogResult.OK ? form.SelectedFilter() : SelectionFilterStore.Filter;
             }
         }
 

@@ -72,7 +72,7 @@ namespace alleBex
             // The runner is reset before any step is queued below.
             GeneratorStepRunner.Reset();
             IPreFabPackage package = new IPreFabPackage(sourceElements.First());
-            package.FindSheet(IPreFabPackage.GetSheets(ActiveDocumentProvider.Invoke(), null));
+            package.FindSheet(IPreFabPackage.GetSheets(ActiveDocumentProvider.Get(), null));
             package.AddElements(pickedElements);
             // ToDictionary throws ArgumentException if two sheets resolve to the same name.
             Dictionary<string, ViewSheet> sheetsByName = IPreFabPackage.GetSheets(document, packageName).ToDictionary(sheet => PreFabPackageProcessor.GetName(sheet), sheet => sheet);

@@ -20,9 +20,9 @@ namespace alleBex
             sheetGenerated = null;
             failureMessage = null;
 
-            var logger = DialogResultProvider.CreateLogger(GetType(), Text);
+            var logger = AddinContext.CreateLogger(GetType(), Text);
 
-            SheetGenerator.SetSheetData(DialogResultProvider.CurrentDocument, request.Item.Name, logger);
+            SheetGenerator.SetSheetData(AddinContext.ActiveDocument, request.Item.Name, logger);
 
             // SetSheetData must run first, because this check reads the document and name it
             // stored.
@@ -36,7 +36,7 @@ namespace alleBex
                 {
                     // Views are aligned in their own transaction before the sheet is generated
                     // from viewIds.
-                    ElementQueries.CreateTransaction(DialogResultProvider.CurrentDocument, ResourceStrings.GetString(31535) + request.Item.SheetNumber, new Action(request.AutoAlignViews));
+                    ElementQueries.CreateTransaction(AddinContext.ActiveDocument, ResourceStrings.GetString(31535) + request.Item.SheetNumber, new Action(request.AutoAlignViews));
 
                     sheetGenerated = SheetGenerator.GenerateNewSheet(request.Item.SheetName, request.Item.SheetNumber, viewIds);
                 }
@@ -79,7 +79,7 @@ namespace alleBex
 
             // An empty result means the picker was cancelled, and generation stops before any item
             // is touched.
-            context.Result2 = AssignmentPickerForm.ShowAssignmentDialog(DialogResultProvider.CurrentDocument, this, GenerateButton.Caption,
+            context.Result2 = AssignmentPickerForm.ShowAssignmentDialog(AddinContext.ActiveDocument, this, GenerateButton.Caption,
                 ResourceStrings.GetString(32032), IconResource, IntConstants.Get(8104) != 0, IntConstants.Get(8108) != 0);
 
             if (string.IsNullOrEmpty(context.Result2))
@@ -98,7 +98,7 @@ namespace alleBex
                     MessageBoxPresenter.Show(ResourceStrings.GetString(32073) + NameColumn.Caption + ResourceStrings.GetString(32106)
                         + SheetsTab.Text + ResourceStrings.GetString(32131), ResourceStrings.GetString(1889));
 
-                    context.Result2 = AssignmentPickerForm.ShowAssignmentDialog(DialogResultProvider.CurrentDocument, this, GenerateButton.Caption,
+                    context.Result2 = AssignmentPickerForm.ShowAssignmentDialog(AddinContext.ActiveDocument, this, GenerateButton.Caption,
                         SpoolGenerationConfig.DefaultAssignment, IconResource, IntConstants.Get(8136) != 0, IntConstants.Get(8140) != 0);
 
                     if (string.IsNullOrEmpty(context.Result2))
@@ -117,7 +117,7 @@ namespace alleBex
                 ((IStatusInfoProvider)item).StatusInfo.Status = (ChangeTrackerState)IntConstants.Get(8148);
             }
 
-            FinishGeneration(ActiveDocumentProvider.GetActiveDocument().Settings.ViewCropping);
+            FinishGeneration(ActiveDocumentProvider.GetCurrent().Settings.ViewCropping);
         }
         #endregion
 
@@ -141,7 +141,7 @@ namespace alleBex
             var caption = SpoolsTab.Text + ResourceStrings.GetString(3539) + GenerateButton.Caption;
             var icon = new SpoolGenerationCommand().IconResource;
 
-            context.Result2 = AssignmentPickerForm.ShowAssignmentDialog(DialogResultProvider.CurrentDocument, this, caption,
+            context.Result2 = AssignmentPickerForm.ShowAssignmentDialog(AddinContext.ActiveDocument, this, caption,
                 ResourceStrings.GetString(32032), icon, IntConstants.Get(8156) != 0, IntConstants.Get(8160) != 0);
 
             if (string.IsNullOrEmpty(context.Result2))
@@ -158,7 +158,7 @@ namespace alleBex
 
                     // This second picker starts with an empty value instead of a configured
                     // default.
-                    context.Result2 = AssignmentPickerForm.ShowAssignmentDialog(DialogResultProvider.CurrentDocument, this, caption,
+                    context.Result2 = AssignmentPickerForm.ShowAssignmentDialog(AddinContext.ActiveDocument, this, caption,
                         "", icon, IntConstants.Get(8188) != 0, IntConstants.Get(8192) != 0);
 
                     if (string.IsNullOrEmpty(context.Result2))

@@ -289,7 +289,7 @@ namespace alleBex
         /// <summary>Logs each exported cell of a package.</summary>
         private void FormatPackageCell(GridColumn column, object value) => exportLog.Debug(SpoolsTab.Text + " " + column.Caption + ": " + value);
 
-        private readonly Talnelia.Util.Logging.Logger exportLog = DialogResultProvider.CreateLogger(typeof(SheetSpoolPanel<TSpool>), "Export");
+        private readonly Talnelia.Util.Logging.Logger exportLog = AddinContext.CreateLogger(typeof(SheetSpoolPanel<TSpool>), "Export");
 
         /// <summary>
         /// Makes the views of <paramref name="item"/>'s sheet, after the ones of an earlier generation (the assembly's, and
@@ -336,7 +336,7 @@ namespace alleBex
         private bool GenerateSpoolSheet(TSpool item, out ViewSheet sheet, out string failureMessage)
         {
             sheet = null;
-            if (!SpoolTitleBlock.Check(item.Spool.Document, item.TitleBlock, DialogResultProvider.CreateLogger(GetType(), Text)))
+            if (!SpoolTitleBlock.Check(item.Spool.Document, item.TitleBlock, AddinContext.CreateLogger(GetType(), Text)))
             {
                 failureMessage = item.Name + ": " + item.TitleBlock;
                 return false;
@@ -382,7 +382,7 @@ namespace alleBex
                 }
                 foreach (string name in Owner.SpoolsData.Select(s => s.PreFabPackageName).Where(n => !string.IsNullOrEmpty(n)).Distinct().OrderBy(n => n))
                 {
-                    Owner.PreFabPackagesData.Add(IPreFabPackage.FindPackages(DialogResultProvider.Document, false, true, name)[0]);
+                    Owner.PreFabPackagesData.Add(IPreFabPackage.FindPackages(AddinContext.ActiveDocument, false, true, name)[0]);
                 }
             }
         }

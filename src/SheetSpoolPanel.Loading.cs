@@ -70,7 +70,7 @@ namespace alleBex
 
         private static ViewSheet[] GetViewSheets()
         {
-            return new FilteredElementCollector(DialogResultProvider.Document).OfClass(typeof(ViewSheet))
+            return new FilteredElementCollector(AddinContext.ActiveDocument).OfClass(typeof(ViewSheet))
                     .Cast<ViewSheet>().ToArray();
         }
 
@@ -83,7 +83,7 @@ namespace alleBex
             SpoolsData.Clear();
             PreFabPackagesData.Clear();
             Dictionary<ElementId, GeneratorStepRunner.StepInfo> spoolableAssemblies =
-                GeneratorStepRunner.GetAssemblies(DialogResultProvider.Document);
+                GeneratorStepRunner.GetAssemblies(AddinContext.ActiveDocument);
             context.Assemblies = spoolableAssemblies.Select(DelegateCache.Instance.GetAssemblyInstance).ToArray();
             context.Sheets = GetViewSheets();
 
@@ -162,7 +162,7 @@ namespace alleBex
             if (updateSheets)
             {
                 // Only items that generation added to AffectedItems are written.
-                bool wasUpdated = SheetWriter.Write(new UIDocument(DialogResultProvider.Document), context.AffectedItems);
+                bool wasUpdated = SheetWriter.Write(new UIDocument(AddinContext.ActiveDocument), context.AffectedItems);
             }
 
             RefreshGrids();

@@ -97,7 +97,7 @@ namespace alleBex
                     // The sheet is opened only when both worker options are on.
                     if(GeneratorFactory.Invoke(PreFabPackageWorker).OpenSheets)
                     {
-                        var uiDocument = new UIDocument(DialogResultProvider.ActiveDocument);
+                        var uiDocument = new UIDocument(AddinContext.ActiveDocument);
                         var views      = new ViewSheet[IntConstants.GetValue(8228)];
 
                         views[IntConstants.GetValue(8232)] = package.Sheet;
@@ -140,7 +140,7 @@ namespace alleBex
                 return;
 
             // The assignment itself happens in state.Run, executed against the active document.
-            ElementQueries.Execute(DialogResultProvider.ActiveDocument, packageButton.Caption, state.Run);
+            ElementQueries.Execute(AddinContext.ActiveDocument, packageButton.Caption, state.Run);
 
             RefreshPanel();
         }
@@ -153,7 +153,7 @@ namespace alleBex
         {
             var viewSheets = sheets.ToArray();
 
-            if(SheetWriter.OpenSheets(new UIDocument(DialogResultProvider.ActiveDocument), viewSheets))
+            if(SheetWriter.OpenSheets(new UIDocument(AddinContext.ActiveDocument), viewSheets))
             {
                 if(tab != viewSheets.Length)
                     MessageBoxPresenter.ShowWarning(string.Concat(ResourceStrings.GetString(32594), page.Text, ResourceStrings.GetString(32623)), ResourceStrings.GetString(1889));
@@ -206,7 +206,7 @@ namespace alleBex
                 if((int)form.ShowDialog(this) != IntConstants.GetValue(8264))
                     return;
 
-                var prefabPackage = new IRunContext(DialogResultProvider.ActiveDocument, form.GetReportName(), PreFabPackagesData, selection);
+                var prefabPackage = new IRunContext(AddinContext.ActiveDocument, form.GetReportName(), PreFabPackagesData, selection);
 
                 // Sheets are reloaded only when the run reports a change.
                 if(prefabPackage.Run(this, DelegateCache.Instance.RenameItem))
@@ -232,7 +232,7 @@ namespace alleBex
                 if((int)form.ShowDialog(this) != IntConstants.GetValue(8276))
                     return;
 
-                state.Context = new IRunContext(DialogResultProvider.ActiveDocument, form.GetReportName(), SpoolsData, selection);
+                state.Context = new IRunContext(AddinContext.ActiveDocument, form.GetReportName(), SpoolsData, selection);
 
                 if(state.Context.Run(this, state.OnRename))
                     ReloadSheets();
@@ -249,7 +249,7 @@ namespace alleBex
             if(sheets == null || !sheets.Any())
                 return IntConstants.GetValue(8280) != 0;
 
-            var service = new SheetSetExporter(DialogResultProvider.ActiveDocument, IconResource);
+            var service = new SheetSetExporter(AddinContext.ActiveDocument, IconResource);
 
             return service.PrintSheetSet(this, sheets, ref mark);
         }

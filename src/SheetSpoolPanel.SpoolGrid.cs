@@ -19,7 +19,7 @@ namespace alleBex
             var spoolTemplate = SpoolsData.FirstOrDefault() ?? new TSpool();
             // Sheet names are read once here and fill the combo items below. Sheets added later do
             // not appear until this runs again.
-            var sheetNames = SheetWriter.GetSheetNames(DialogResultProvider.ActiveDocument);
+            var sheetNames = SheetWriter.GetSheetNames(AddinContext.ActiveDocument);
             // Conditions are collected and saved only when none are stored yet. Stored conditions
             // are never overwritten here.
             if (CollectionHelper.IsNullOrEmpty(SpoolingConfigurationData.ConditionColors))
@@ -29,7 +29,7 @@ namespace alleBex
                 // and the result sorted.
                 SpoolingConfigurationData.SetConditions(SpoolsData.Select(a => a.SpoolSheetCondition).Distinct().Union(PreFabPackagesData.Select(b => b.GetSheetCondition())).Where(item => !string.IsNullOrEmpty(item)).OrderBy(d => d).ToArray());
                 // Persisting to the document means later openings skip the collection step above.
-                ConfigurationHelper.StoreInDocument(DialogResultProvider.ActiveDocument, SpoolingConfigurationData as ConfigurationDataBase);
+                ConfigurationHelper.StoreInDocument(AddinContext.ActiveDocument, SpoolingConfigurationData as ConfigurationDataBase);
             }
 
             statusComponent.Register(PreFabGridView);
@@ -48,7 +48,7 @@ namespace alleBex
             ItemsView.OptionsClipboard.CopyColumnHeaders = DevExpress.Utils.DefaultBoolean.False;
             // Runs after the shared spool columns are built, so type-specific setup is applied on
             // top of them.
-            spoolTemplate.ConfigureGrid(ItemsView, DialogResultProvider.ActiveDocument);
+            spoolTemplate.ConfigureGrid(ItemsView, AddinContext.ActiveDocument);
 
             PreFabGridControl.DataSource = PreFabPackagesData;
             var packageColumns = ColumnViewExtensions.ToColumnQuery<IPreFabPackage>(PreFabGridView, null, IntConstants.Get(7900) != 0);
@@ -86,7 +86,7 @@ namespace alleBex
             packageButton.ItemClick += AssignPackages;
             // GetSelectedSpools is passed as a method rather than a list, so the menu can read the
             // selection whenever it needs it.
-            spoolTemplate.BuildMenu(mainBar, ItemsView, DialogResultProvider.ActiveDocument, GetSelectedSpools);
+            spoolTemplate.BuildMenu(mainBar, ItemsView, AddinContext.ActiveDocument, GetSelectedSpools);
             EditorEventBinder.Bind(barManager);
         }
     }

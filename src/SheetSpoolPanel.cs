@@ -78,7 +78,7 @@ namespace alleBex
             sheetGeneratorRef = sheetGenerator;
             // Settings are read once from the active document when the form opens. The field is
             // readonly, so later changes in the project are not seen by this form.
-            spoolGenerationSettings = ConfigurationHelper.LoadConfiguration<SpoolGenerationData>(DialogResultProvider.ActiveDocument);
+            spoolGenerationSettings = ConfigurationHelper.LoadConfiguration<SpoolGenerationData>(AddinContext.ActiveDocument);
             Text = caption;
             iconStream = iconResource;
 
@@ -88,7 +88,7 @@ namespace alleBex
             // InitializeComponent and InitializeControls have run.
             viewLifecycle.SetAction(new Action(OnViewActivated));
 
-            preFabWorker = new PreFabPackageProcessor(DialogResultProvider.ActiveDocument, SpoolGenerationConfig, this);
+            preFabWorker = new PreFabPackageProcessor(AddinContext.ActiveDocument, SpoolGenerationConfig, this);
             FormClosing += closeHandler;
             FormClosed += closedHandler;
             IGridBinding<TSpool> spoolView = BindingExtensions.Bind(this).

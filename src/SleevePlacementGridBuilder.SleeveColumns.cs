@@ -55,7 +55,7 @@ namespace alleBex
             // This combo lists the same IncrementByOption values that the IncrementWidthBy column
             // edits.
             ConfigureComboBox(repoFamilyCombo, Enum.GetValues(typeof(IncrementByOption)), (TextEditStyles)IntConstants.Get(21268));
-            ConfigureComboBox(repoStyleCombo, new FilteredElementCollector(DialogResultProvider.ActiveDocument).OfClass(typeof(FillPatternElement)).Select(e => e.Name).ToList(), (TextEditStyles)IntConstants.Get(21272));
+            ConfigureComboBox(repoStyleCombo, new FilteredElementCollector(AddinContext.ActiveDocument).OfClass(typeof(FillPatternElement)).Select(e => e.Name).ToList(), (TextEditStyles)IntConstants.Get(21272));
 
             // This runs after every column above has been added, so ApplyColumnAppearance reaches
             // all of them, including the filter columns.

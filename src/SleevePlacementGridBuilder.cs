@@ -147,7 +147,7 @@ namespace alleBex
       var checkedItems = this.levelsList.Items;
       // The linked models are read from the current document when the dialog is constructed, not
       // when it loads, so a document opened afterwards is not listed.
-      var linkedDocuments = ElementQueries.GetLinkedDocuments(DialogResultProvider.CurrentDocument);
+      var linkedDocuments = ElementQueries.GetLinkedDocuments(AddinContext.ActiveDocument);
       
       // Entries whose document value is null are dropped, so only links that have a document
       // appear as checkable names; the names are the dictionary keys.
@@ -156,7 +156,7 @@ namespace alleBex
 
       checkedItems.AddRange(documentNames);
       
-      var familyNames = SleevePlacer.Instance.GetFamilyNames(DialogResultProvider.CurrentDocument);
+      var familyNames = SleevePlacer.Instance.GetFamilyNames(AddinContext.ActiveDocument);
       
       // A null result takes the fallback branch, but an empty array still goes to FillComboItems
       // and leaves the combo with no family entries.

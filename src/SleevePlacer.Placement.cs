@@ -36,7 +36,7 @@ namespace alleBex
         /// <summary>The families of the active document, each with the names of its types.</summary>
         internal Dictionary<string, string[]> GetFamilyLookup(bool boxOuts)
         {
-            Document document = DialogResultProvider.ActiveDocument;
+            Document document = AddinContext.ActiveDocument;
             return ElementQueries.GetFamilies(document).ToDictionary(f => f.Name, f => f.GetFamilySymbolIds().Select(id => document.GetElement(id).Name).OrderBy(n => n).ToArray());
         }
 

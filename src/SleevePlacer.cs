@@ -172,7 +172,7 @@ namespace alleBex
                 string[] content =
                 [
                     ResourceStrings.GetString(71965),
-                    DialogResultProvider.Separator,
+                    AddinContext.Separator,
                     ResourceStrings.GetString(72139),
                     new SleeveConfigurationCommand().CommandName,
                     ResourceStrings.GetString(2969)

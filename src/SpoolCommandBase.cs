@@ -27,7 +27,7 @@ namespace alleBex
             {
                 EditorEventBinder.Bind(form, this, IntConstants.Get(6240) != 0);
 
-                form.ShowDialog(DialogResultProvider.Owner);
+                form.ShowDialog(AddinContext.OwnerWindow);
             }
             finally
             {

@@ -42,7 +42,7 @@ namespace alleBex
 
         internal static Func<string> GetDefaultStatus { get; set; } = () => "";
 
-        internal static Func<IConditionColorSource> GetSpoolingConfigData { get;  set; } = () => DialogResultProvider.ActiveDocument.LoadConfiguration<SpoolingConfigurationData>();
+        internal static Func<IConditionColorSource> GetSpoolingConfigData { get;  set; } = () => AddinContext.ActiveDocument.LoadConfiguration<SpoolingConfigurationData>();
 
         internal static Func<bool> GetAssignTemplateSetting { get; set; } = () => IntConstants.GetValue(87844) != 0;
 
@@ -145,7 +145,7 @@ namespace alleBex
                 {
                     // Only results that are ViewSheet instances are passed to the writer.
                     var currentSheets = sheets.Select(sheet => sheet.Sheet).OfType<ViewSheet>().ToArray();
-                    bool cres = SheetWriter.Write(DialogResultProvider.DefaultValue.ActiveUIDocument, currentSheets);
+                    bool cres = SheetWriter.Write(AddinContext.Application.ActiveUIDocument, currentSheets);
                 }
             }
             return Result.Succeeded;

@@ -359,7 +359,7 @@ namespace alleBex
                 , (parameters ?? Array.Empty<ProjectParameterData>())
                     .Where(parameter => parameter.Visible)
                     .Select(parameter => parameter.Name)
-                    .Select(parameterName => ElementQueries.FindParameterElement(DialogResultProvider.Current, parameterName))
+                    .Select(parameterName => ElementQueries.FindParameterElement(AddinContext.ActiveDocument, parameterName))
                 , null
                 , (first, second) => string.Equals(first, second, StringComparison.OrdinalIgnoreCase)
             );

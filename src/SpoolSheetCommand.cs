@@ -19,7 +19,7 @@ namespace alleBex
         /// <summary>The panel, whose sheets are numbered and made as the document's package configuration sets out.</summary>
         protected override object CreateForm()
         {
-            SpoolGenerationData configuration = DialogResultProvider.ActiveDocument.LoadConfiguration<SpoolGenerationData>();
+            SpoolGenerationData configuration = AddinContext.ActiveDocument.LoadConfiguration<SpoolGenerationData>();
             var generator = new ParameterSheetGenerator(configuration.FirstNumber, configuration.TitleBlock, configuration.GenerateSheets, configuration.OpenSheets);
             return new SheetSpoolPanel<SpoolSheet>(generator, ButtonText, IconResource);
         }

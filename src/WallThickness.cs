@@ -26,12 +26,12 @@ namespace alleBex
             isValid = true;
 
             element = sourceElement;
-            typeName = ElementQueries.ec08d19acd5031a04d47908067c9603e280(sourceElement);
-            familyName = ElementQueries.ec212c00d1bb38c1b574beb6da23bfeaaf0(sourceElement);
+            typeName = ElementQueries.GetTypeName(sourceElement);
+            familyName = ElementQueries.GetFamilyOrCategoryName(sourceElement);
             // Runs before the bounding-box check, so faces are collected even for elements later
             // marked invalid. It reads the element field, so it must stay after that is set.
             // ToArray runs the lazy iterator once, here.
-            faces = GetPlanarFaces(DialogResultProvider.ecd373a0b605007c1b9f8707eb7c0ad8e00).ToArray();
+            faces = GetPlanarFaces(AddinContext.ActiveDocument).ToArray();
 
             if (sourceElement.get_BoundingBox(null) == null)
             {
@@ -50,20 +50,20 @@ namespace alleBex
             WallFoundation foundation = sourceElement as WallFoundation;
             if (foundation != null)
             {
-                double volume = ElementQueries.ec77b5fcf45cecef43f6869d16f0131d420<double>(
+                double volume = ElementQueries.GetParameterOrBuiltInValue<double>(
                     foundation,
                     ResourceStrings.GetString(73192),
-                    IntConstants.ec216a47017ed0592c79f2c6b6cb44c8b90(20428),
+                    IntConstants.GetBuiltInParameter(20428),
                     Talnelia.Autodesk.Revit.PublicDefinitions.ParameterScope.OnlyInstanceParameters);
-                double length = ElementQueries.ec77b5fcf45cecef43f6869d16f0131d420<double>(
+                double length = ElementQueries.GetParameterOrBuiltInValue<double>(
                     foundation,
                     ResourceStrings.GetString(30164),
-                    IntConstants.ec216a47017ed0592c79f2c6b6cb44c8b90(20440),
+                    IntConstants.GetBuiltInParameter(20440),
                     Talnelia.Autodesk.Revit.PublicDefinitions.ParameterScope.OnlyInstanceParameters);
-                double width = ElementQueries.ec77b5fcf45cecef43f6869d16f0131d420<double>(
+                double width = ElementQueries.GetParameterOrBuiltInValue<double>(
                     foundation,
                     ResourceStrings.GetString(73205),
-                    IntConstants.ec216a47017ed0592c79f2c6b6cb44c8b90(20452),
+                    IntConstants.GetBuiltInParameter(20452),
                     Talnelia.Autodesk.Revit.PublicDefinitions.ParameterScope.OnlyInstanceParameters);
 
                 // Thickness is volume over plan area, e.g. 3.0 / (10 × 0.5) = 0.6. A zero length
@@ -83,7 +83,7 @@ namespace alleBex
             if (faceWall != null)
             {
                 // Face walls take their thickness from the width of their wall type.
-                thickness = (ElementQueries.ec7c0099cef8a5bd403b76aaeda83684ef0(faceWall) as WallType).Width;
+                thickness = (ElementQueries.GetFaceWallType(faceWall) as WallType).Width;
                 return;
             }
 
@@ -153,8 +153,8 @@ namespace alleBex
         {
             // Links are matched on a text value taken from each document.
             return string.Equals(
-                ElementQueries.ec472268c634692f139917f3e5d141d10e0(link.Item2),
-                ElementQueries.ec472268c634692f139917f3e5d141d10e0(element.Document));
+                ElementQueries.GetDocumentTitle(link.Item2),
+                ElementQueries.GetDocumentTitle(element.Document));
         }
     }
 }

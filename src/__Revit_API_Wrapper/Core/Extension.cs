@@ -22,6 +22,6 @@ namespace __Revit_API_Wrapper.Core.Extension
             levels.First(entry => entry.Level.Id == level.Id);
 
         /// <summary>The element <paramref name="id"/> of the active document, as <typeparamref name="T"/>.</summary>
-        internal static T ToElement<T>(this ElementId id) where T : Element => alleBex.ActiveDocumentProvider.Invoke().GetElement(id) as T;
+        internal static T ToElement<T>(this ElementId id) where T : Element => alleBex.ActiveDocumentProvider.Get().GetElement(id) as T;
     }
 }

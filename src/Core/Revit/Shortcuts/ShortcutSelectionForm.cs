@@ -57,7 +57,7 @@ namespace alleBex.Core.Revit.Shortcuts
         {
             Text = command.DialogCaption;
             EditorEventBinder.Bind(this, command, centerOnOwner);
-            return ShowDialog(DialogResultProvider.OwnerWindow);
+            return ShowDialog(AddinContext.OwnerWindow);
         }
     }
 }

@@ -4,41 +4,20 @@ using System.Windows.Forms;
 
 namespace alleBex
 {
-    /// <summary>What the add-in's dialogs open on.</summary>
-    internal static class DialogResultProvider
+    /// <summary>What the add-in runs in: the window that owns its dialogs, the host's session and active document, and its folders and log.</summary>
+    internal static class AddinContext
     {
         /// <summary>The window that owns the add-in's dialogs: the host's active window.</summary>
         internal static IWin32Window OwnerWindow => Form.ActiveForm;
 
-        /// <summary>As <see cref="OwnerWindow"/>.</summary>
-        internal static IWin32Window Owner => OwnerWindow;
-
-        /// <summary>As <see cref="OwnerWindow"/>.</summary>
-        internal static IWin32Window MainWindow => OwnerWindow;
-
-        /// <summary>As <see cref="OwnerWindow"/>.</summary>
-        internal static IWin32Window DefaultOwner => OwnerWindow;
-
         /// <summary>The document of the running command.</summary>
-        internal static Autodesk.Revit.DB.Document ActiveDocument => ActiveDocumentProvider.Invoke();
-
-        /// <summary>As <see cref="ActiveDocument"/>.</summary>
-        internal static Autodesk.Revit.DB.Document CurrentDocument => ActiveDocument;
-
-        /// <summary>As <see cref="ActiveDocument"/>.</summary>
-        internal static Autodesk.Revit.DB.Document Document => ActiveDocument;
+        internal static Autodesk.Revit.DB.Document ActiveDocument => ActiveDocumentProvider.Get();
 
         /// <summary>The window of the active document.</summary>
         internal static Autodesk.Revit.UI.UIDocument ActiveUiDocument => ActiveDocumentProvider.Application?.ActiveUIDocument;
 
         /// <summary>The domain of the connectors that the sensors and panels connect by.</summary>
         internal static Autodesk.Revit.DB.Domain ConnectorDomain => Autodesk.Revit.DB.Domain.DomainElectrical;
-
-        /// <summary>As <see cref="ActiveDocument"/>.</summary>
-        internal static Autodesk.Revit.DB.Document Current => ActiveDocument;
-
-        /// <summary>As <see cref="ActiveDocument"/>.</summary>
-        internal static Autodesk.Revit.DB.Document ecd373a0b605007c1b9f8707eb7c0ad8e00 => ActiveDocument;
 
         /// <summary>What parts a message's paragraphs.</summary>
         internal static string Separator => Environment.NewLine;
@@ -52,12 +31,12 @@ namespace alleBex
                 new System.Collections.Generic.Dictionary<string, string> { ["LogFolder"] = new CommandContext().UserFolder });
 
         /// <summary>The folder of the add-in's shared configuration files: the folder of its assembly.</summary>
-        internal static string ConfigurationDirectory => System.IO.Path.GetDirectoryName(typeof(DialogResultProvider).Assembly.Location);
+        internal static string ConfigurationDirectory => System.IO.Path.GetDirectoryName(typeof(AddinContext).Assembly.Location);
 
         /// <summary>The host's session of the running command.</summary>
-        internal static Autodesk.Revit.UI.UIApplication DefaultValue => ActiveDocumentProvider.Application;
+        internal static Autodesk.Revit.UI.UIApplication Application => ActiveDocumentProvider.Application;
 
         /// <summary>The user's application data folder, which older versions kept their files in.</summary>
-        internal static string Value => Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+        internal static string ApplicationDataFolder => Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
     }
 }
