@@ -16,9 +16,9 @@ namespace alleBex
 		/// </summary>
 		public override IEnumerable<ValueConverter> BuildSlots(ValueConverter value, IEnumerable<ValueConverter> existing, BuildOptions options)
 		{
-			ValueConverter[] array = new ValueConverter[IntConstants.Get(84636)];
-			array[IntConstants.Get(84640)] = value;
-			return array;
+			ValueConverter[] slots = new ValueConverter[IntConstants.Get(84636)];
+			slots[IntConstants.Get(84640)] = value;
+			return slots;
 		}
 
 		public static readonly ArraySlotBuilder Instance = new ArraySlotBuilder();

@@ -156,16 +156,16 @@ namespace alleBex {
         {
             // Compatibility is tested only for comparable connectors. Otherwise the fixed result
             // is returned.
-            bool rcv = AreComparable(first.Connector, second.Connector);
-            if (rcv)
+            bool comparable = AreComparable(first.Connector, second.Connector);
+            if (comparable)
                 return AreCompatible(first.Connector, second.Connector);
             return IntConstants.Get(18868) != 0;
         }
         bool IConnectorMatcher.AreConnected(Connector con1, Connector con2)
         {
             // Connectors in different domains are never passed to AreConnected.
-            bool rcv = HaveSameDomain(con1, con2, AddinContext.ConnectorDomain);
-            if (rcv)
+            bool sameDomain = HaveSameDomain(con1, con2, AddinContext.ConnectorDomain);
+            if (sameDomain)
                 return AreConnected(con1, con2, AddinContext.ConnectorDomain);
             return IntConstants.Get(18872) != 0;
         }

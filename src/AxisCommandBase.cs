@@ -107,7 +107,7 @@ namespace alleBex
 
             // Rotation angle in radians: multiplier times the application's angle tolerance times
             // a fixed scale.
-            var ddl = factor * ActiveDocumentProvider.GetApplication().AngleTolerance * IntConstants.GetDouble(3048);
+            var angle = factor * ActiveDocumentProvider.GetApplication().AngleTolerance * IntConstants.GetDouble(3048);
 
             using (var tx = new Transaction(doc, CommandName))
             {
@@ -137,13 +137,13 @@ namespace alleBex
                         continue;
                     }
 
-                    XYZ p1;
+                    XYZ axisEnd;
 
                     // Floor plans use the model axes; other views use the view's own right, up and
                     // view directions.
                     if (view.ViewType == ViewType.FloorPlan)
                     {
-                        p1 = new XYZ(
+                        axisEnd = new XYZ(
                             refPoint.X + (Direction == Axis.X ? 1 : 0),
                             refPoint.Y + (Direction == Axis.Y ? 1 : 0),
                             refPoint.Z + (Direction == Axis.Z ? 1 : 0));
@@ -166,14 +166,14 @@ namespace alleBex
                         }
 
                         // The offset has unit length, so the axis line is one foot long.
-                        p1 = new XYZ(refPoint.X + offset.X, refPoint.Y + offset.Y, refPoint.Z + offset.Z);
+                        axisEnd = new XYZ(refPoint.X + offset.X, refPoint.Y + offset.Y, refPoint.Z + offset.Z);
                     }
 
-                    var refP = Line.CreateBound(refPoint, p1);
+                    var axis = Line.CreateBound(refPoint, axisEnd);
 
                     // Rotates about a line through the element's own first curve point, so it
                     // turns in place.
-                    var res = g.Location.Rotate(refP, ddl);
+                    var rotated = g.Location.Rotate(axis, angle);
                 }
 
                 status = tx.Commit();

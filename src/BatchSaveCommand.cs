@@ -130,10 +130,9 @@ namespace alleBex
 				MessageBoxPresenter.ShowWarning(ResourceStrings.GetString(107886), ResourceStrings.GetString(1889));
 				return Result.Failed;
 			}
-			string[] array = new string[2];
-			array[0] = ResourceStrings.GetString(107979);
-			array[1] = ResourceStrings.GetString(107986);
-			string[] patterns = array;
+			string[] patterns = new string[2];
+			patterns[0] = ResourceStrings.GetString(107979);
+			patterns[1] = ResourceStrings.GetString(107986);
 			// Add the files matching each related-file pattern to the same list, so they are also
 			// counted in the progress total and copied.
 			patterns.Select(BatchSaveCommand.LambdaCache.PathFormatter ?? (BatchSaveCommand.LambdaCache.PathFormatter = new Func<string, string>(BatchSaveCommand.LambdaCache.Instance.FormatName))).ToList().ForEach(new Action<string>(context.AddModels));

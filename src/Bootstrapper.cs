@@ -102,7 +102,7 @@ namespace alleBex
     /// </summary>
     internal class FlagAvailability : IExternalCommandAvailability
     {
-        public bool IsCommandAvailable(UIApplication application, CategorySet b)
+        public bool IsCommandAvailable(UIApplication application, CategorySet selectedCategories)
         {
             // Both commands use this check, so Revit greys their buttons out whenever no document
             // is open in the UI.

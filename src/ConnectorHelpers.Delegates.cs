@@ -207,10 +207,10 @@ namespace alleBex
             {
                 // Item1 and Item2 are passed to the constructor in that order, so swapping them
                 // swaps which end the ConnectedElement treats as first.
-                var valueTuple = ElementExtensions.GetEndConnectors(element);
-                Connector a = valueTuple.Item1;
-                Connector b = valueTuple.Item2;
-                return new ConnectedElement(element, a, b);
+                var endConnectors = ElementExtensions.GetEndConnectors(element);
+                Connector first = endConnectors.Item1;
+                Connector second = endConnectors.Item2;
+                return new ConnectedElement(element, first, second);
             }
 
             internal double SumLengths(List<ConnectedElement> list)

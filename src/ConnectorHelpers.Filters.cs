@@ -21,9 +21,9 @@ namespace alleBex
    /// </summary>
    internal bool Intersects(ConnectedElement pipe)
    {
-    bool flag = pipe.element.Id == start.element.Id;
+    bool isStartElement = pipe.element.Id == start.element.Id;
     IntersectionResult projection = line.Project(pipe.point);
-    if (!flag)
+    if (!isStartElement)
     {
      return projection.Distance < IntConstants.GetDouble(91192);
     }

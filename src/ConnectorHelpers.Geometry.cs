@@ -33,15 +33,15 @@ namespace alleBex
 
         private UV ComputeProjectedPoint(IEnumerable<Element> elements, bool projectingOntoCeilings)
         {
-            var xyz = PickPoint(elements, projectingOntoCeilings);
-            if (xyz != null)
+            var pickedPoint = PickPoint(elements, projectingOntoCeilings);
+            if (pickedPoint != null)
             {
-                trace(xyz);
+                trace(pickedPoint);
                 UV uv;
                 double D;
                 // The depth along the normal is discarded, so only the in-plane coordinates are
                 // returned. The result is null when no point was picked.
-                parentPlane.Project(xyz, out uv, out D);
+                parentPlane.Project(pickedPoint, out uv, out D);
                 return uv;
             }
             else

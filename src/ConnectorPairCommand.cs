@@ -80,16 +80,16 @@ namespace alleBex
         protected override Autodesk.Revit.UI.Result Execute(Autodesk.Revit.UI.ExternalCommandData commandData, ref string commandMessage, ElementSet elements)
         {
             Document document = commandData.Application.ActiveUIDocument.Document;
-            string text = string.Empty;
+            string errorMessage = string.Empty;
             // The command runs until a selection attempt fails. Only that failure ends it, with
             // the text from TrySelectConnectors shown first when it is not empty.
             while (true)
             {
-                if (!TrySelectConnectors(commandData.Application.ActiveUIDocument, out var firstConnector, out var secondConnector, ref text))
+                if (!TrySelectConnectors(commandData.Application.ActiveUIDocument, out var firstConnector, out var secondConnector, ref errorMessage))
                 {
-                    if (!string.IsNullOrEmpty(text))
+                    if (!string.IsNullOrEmpty(errorMessage))
                     {
-                        MessageBoxPresenter.Show(text, ResourceStrings.GetString(2972));
+                        MessageBoxPresenter.Show(errorMessage, ResourceStrings.GetString(2972));
                     }
                     return (Autodesk.Revit.UI.Result)IntConstants.Get(18340);
                 }

@@ -24,25 +24,25 @@ namespace alleBex
 					while (enumerator.MoveNext())
 					{
 						Definition definition = enumerator.Current;
-						int num = ProcessedCount;
-						int num2;
+						int countBefore = ProcessedCount;
+						int increment;
 						// The increment depends only on this check; it does not stop the walk for
 						// definitions that fail it.
 						if (!TargetDocument.ParameterBindings.Contains(definition))
 						{
-							num2 = IntConstants.Get(95576);
+							increment = IntConstants.Get(95576);
 						}
 						else
 						{
-							num2 = IntConstants.Get(95580);
+							increment = IntConstants.Get(95580);
 						}
-						ProcessedCount = num + num2;
+						ProcessedCount = countBefore + increment;
 						// Only internal definitions go on to the element lookup; any other
 						// Definition is counted and then skipped.
 						InternalDefinition internalDefinition = definition as InternalDefinition;
 						if (internalDefinition != null)
 						{
-							ICollection<ElementId> collection = TargetDocument.Delete(internalDefinition.Id);
+							ICollection<ElementId> deletedIds = TargetDocument.Delete(internalDefinition.Id);
 						}
 					}
 				}
@@ -252,8 +252,8 @@ namespace alleBex
 
 			bool System.Collections.IEnumerator.MoveNext()
 			{
-				int num = state;
-				if (num == 0)
+				int entryState = state;
+				if (entryState == 0)
 				{
 					state = IntConstants.Get(95604);
 					// The field count is read once on the first MoveNext, so fields added later in
@@ -261,11 +261,10 @@ namespace alleBex
 					count = definition.GetFieldCount();
 					index = IntConstants.Get(95608);
 				}
-				else if (num == IntConstants.Get(95596))
+				else if (entryState == IntConstants.Get(95596))
 				{
 					state = IntConstants.Get(95620);
-					int num2 = index;
-					index = num2 + IntConstants.Get(95624);
+					index = index + IntConstants.Get(95624);
 				}
 				else
 				{

@@ -152,7 +152,7 @@ namespace alleBex
                 using (Transaction transaction = new Transaction(document, ResourceStrings.GetString(261808)))
                 {
                     TransactionStatus transactionStatus = transaction.Start();
-                    bool flag = false;
+                    bool anyAdjusted = false;
                     int index = 0;
                     while (index < familyInstanceList.Length)
                     {
@@ -167,7 +167,7 @@ namespace alleBex
                         pointGenerationData.SetupForFamilyName = tuple.Item1;
                         // Remember whether any resolution set the flag, so the warning appears
                         // once, after the commit, and not once per instance.
-                        flag |= tuple.Item2;
+                        anyAdjusted |= tuple.Item2;
                         FamilyInstance fi = FamilyLoader.PlaceOrUpdateFamilyInstance(document
                                 , familyInstance
                                 , null
@@ -182,7 +182,7 @@ namespace alleBex
                         ++index;
                     }
                     TransactionStatus commitStatus = transaction.Commit();
-                    if (flag)
+                    if (anyAdjusted)
                         MessageBoxPresenter.ShowWarning(ResourceStrings.GetString(261837), ResourceStrings.GetString(1889));
                 }
             });

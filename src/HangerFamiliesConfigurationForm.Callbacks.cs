@@ -11,11 +11,10 @@ namespace alleBex
         {
             internal void ShowPictureWithCaption(ValueTuple<PictureEdit, string> item)
             {
-                ValueTuple<PictureEdit, string> tuple = item;
-                PictureEdit pictureEdit = tuple.Item1;
-                string text = tuple.Item2;
+                PictureEdit pictureEdit = item.Item1;
+                string imageName = item.Item2;
                 pictureEdit.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
-                pictureEdit.Image = ImageFactory.Get(ResourceLoader.Combine(System.Reflection.Assembly.GetExecutingAssembly(), text));
+                pictureEdit.Image = ImageFactory.Get(ResourceLoader.Combine(System.Reflection.Assembly.GetExecutingAssembly(), imageName));
             }
 
             internal string GetFamilySymbolLabel(FamilySymbol symbol) => symbol?.Name;

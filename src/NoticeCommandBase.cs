@@ -35,7 +35,7 @@ namespace alleBex
         {
             // Filled by the KeyDown handler and read only after ShowDialog returns; stays empty if
             // the timer closes the form before any key.
-            string text = "";
+            string typedKeys = "";
             XtraForm xtraForm = new XtraForm();
             try
             {
@@ -112,7 +112,7 @@ namespace alleBex
                     {
                         if (e.KeyCode == Keys.Space)
                         {
-                            text = "";
+                            typedKeys = "";
                         }
                         xtraForm.Close();
                     }
@@ -123,8 +123,8 @@ namespace alleBex
                     {
                         // Stop before changing Interval so the new limit counts from this key.
                         timer.Stop();
-                        text = text + e.KeyCode.ToString().Last();
-                        if (labelKeyPress != null) labelKeyPress.Text = text;
+                        typedKeys = typedKeys + e.KeyCode.ToString().Last();
+                        if (labelKeyPress != null) labelKeyPress.Text = typedKeys;
                         timer.Interval = DocumentUserSettings.Of(ActiveDocumentProvider.Get()).HotKeySettings.SubsequentKeyListenTime;
                         timer.Start();
                         // Keeps accepted keys from reaching the form's controls.
@@ -142,11 +142,11 @@ namespace alleBex
                 }
             }
             // Empty or whitespace input skips ResolveAction entirely.
-            if (!string.IsNullOrWhiteSpace(text))
+            if (!string.IsNullOrWhiteSpace(typedKeys))
             {
-                if ((int)ResolveAction(text) == IntConstants.Value(3708))
+                if ((int)ResolveAction(typedKeys) == IntConstants.Value(3708))
                 {
-                    NoticeDialog.Show(null, CommandName, ResourceStrings.GetString(16426) + text + ResourceStrings.GetString(16453), CommandName, ResourceStrings.GetString(3161), ResourceStrings.GetString(3101), IntConstants.Value(3712) != 0, (NoticeDialog.NoticeKind)IntConstants.Value(3716));
+                    NoticeDialog.Show(null, CommandName, ResourceStrings.GetString(16426) + typedKeys + ResourceStrings.GetString(16453), CommandName, ResourceStrings.GetString(3161), ResourceStrings.GetString(3101), IntConstants.Value(3712) != 0, (NoticeDialog.NoticeKind)IntConstants.Value(3716));
                 }
             }
             // Returned result does not depend on what ResolveAction returned.

@@ -18,30 +18,28 @@ using System.Reflection.Emit;
 namespace alleBex
 {
  /// <summary>
- /// The property names differ from their backing fields: ServiceId stores refreshRate, Spacing
- /// stores absHitsNorm, and so on. The constructor sets ServiceId, EndDistance and
- /// IncludeInsulation from the table. PlacementType starts null, Spacing starts at 0 and
- /// ServiceButton starts at its default.
+ /// The constructor sets ServiceId, EndDistance and IncludeInsulation from the table.
+ /// PlacementType starts null, Spacing starts at 0 and ServiceButton starts at its default.
  /// </summary>
  internal class RunSettings
  {
-  private int refreshRate;
+  private int serviceId;
 
-  private string sceneUrl;
+  private string placementType;
 
-  private double absHitsNorm;
+  private double spacing;
 
-  private double bondInterval;
+  private double endDistance;
 
-  private bool visible;
+  private bool includeInsulation;
 
-  private ValueTuple<FabricationServiceButton, int> coeff;
+  private ValueTuple<FabricationServiceButton, int> serviceButton;
 
   public RunSettings()
   {
-   refreshRate = IntConstants.GetInt(25048);
-   bondInterval = IntConstants.GetDouble(25052);
-   visible = IntConstants.GetInt(25060) != 0;
+   serviceId = IntConstants.GetInt(25048);
+   endDistance = IntConstants.GetDouble(25052);
+   includeInsulation = IntConstants.GetInt(25060) != 0;
   }
 
   public MultiRunActionModes ActionMode { get; set; }
@@ -50,12 +48,12 @@ namespace alleBex
   {
    get
    {
-    return refreshRate;
+    return serviceId;
    }
 
    set
    {
-    refreshRate = value;
+    serviceId = value;
    }
   }
 
@@ -63,12 +61,12 @@ namespace alleBex
   {
    get
    {
-    return sceneUrl;
+    return placementType;
    }
 
    set
    {
-    sceneUrl = value;
+    placementType = value;
    }
   }
 
@@ -76,12 +74,12 @@ namespace alleBex
   {
    get
    {
-    return absHitsNorm;
+    return spacing;
    }
 
    set
    {
-    absHitsNorm = value;
+    spacing = value;
    }
   }
 
@@ -89,12 +87,12 @@ namespace alleBex
   {
    get
    {
-    return bondInterval;
+    return endDistance;
    }
 
    set
    {
-    bondInterval = value;
+    endDistance = value;
    }
   }
 
@@ -102,12 +100,12 @@ namespace alleBex
   {
    get
    {
-    return visible;
+    return includeInsulation;
    }
 
    set
    {
-    visible = value;
+    includeInsulation = value;
    }
   }
 
@@ -115,12 +113,12 @@ namespace alleBex
   {
    get
    {
-    return coeff;
+    return serviceButton;
    }
 
    set
    {
-    coeff = value;
+    serviceButton = value;
    }
   }
 
@@ -176,7 +174,7 @@ namespace alleBex
 
   internal static (Connector first, Connector second) GetEndConnectors(this Element pipe)
   {
-   IEnumerable<Connector> align = ElementQueries.GetConnectors(pipe);
+   IEnumerable<Connector> connectors = ElementQueries.GetConnectors(pipe);
    // The delegate is created once and cached in a shared static, so later calls skip the
    // allocation.
    Func<Connector, int> sortKey = ConnectorComparers.cachedSortKey;
@@ -186,7 +184,7 @@ namespace alleBex
     ConnectorComparers.cachedSortKey = sortKey;
    }
 
-   Connector[] sorted = align.OrderBy(sortKey).ToArray();
+   Connector[] sorted = connectors.OrderBy(sortKey).ToArray();
    // With no connectors, both results stay null. If the count does not exceed the table value,
    // second stays null.
    Connector first = null;
@@ -203,18 +201,18 @@ namespace alleBex
    return (first, second);
   }
 
-  internal static double GetProjectedLength(this Line plumbingPipes, XYZ p)
+  internal static double GetProjectedLength(this Line line, XYZ p)
   {
-   return plumbingPipes.Project(p).Parameter;
+   return line.Project(p).Parameter;
   }
 
-  internal static double GetPlaneU(this Plane groundSpace, XYZ point)
+  internal static double GetPlaneU(this Plane plane, XYZ point)
   {
-   UV face = default;
-   double component = default;
-   // The projection fills both face and component; only U is returned.
-   groundSpace.Project(point, out face, out component);
-   return face.U;
+   UV projection = default;
+   double distance = default;
+   // Project fills both projection and distance; only U is returned.
+   plane.Project(point, out projection, out distance);
+   return projection.U;
   }
 
   internal static bool IsNearEndConnector(this Element pipe, XYZ pickedPoint)

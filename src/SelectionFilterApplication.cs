@@ -114,7 +114,7 @@ namespace alleBex
         /// </summary>
         internal static alleBex.Core.Revit.SelectionFilter.SelectionFilter[] ImportFilters(string initialDirectory)
         {
-            var array = Array.Empty<alleBex.Core.Revit.SelectionFilter.SelectionFilter>();
+            var filters = Array.Empty<alleBex.Core.Revit.SelectionFilter.SelectionFilter>();
             var xtraOpenFileDialog = EditorEventBinder.CreateDialog<XtraOpenFileDialog>(
                 "*" + FilterFileExtension + "|*" + FilterFileExtension, initialDirectory,
                ResourceStrings.GetString(53013));
@@ -122,18 +122,18 @@ namespace alleBex
             {
                 if ((int) xtraOpenFileDialog.ShowDialog() != IntConstants.Get(14872))
                 {
-                    return array;
+                    return filters;
                 }
-                array = JsonLoader.Load<alleBex.Core.Revit.SelectionFilter.SelectionFilter[]>(
-                    xtraOpenFileDialog.FileName, IntConstants.Get(14876) != 0, IntConstants.Get(14880) != 0) ?? array;
+                filters = JsonLoader.Load<alleBex.Core.Revit.SelectionFilter.SelectionFilter[]>(
+                    xtraOpenFileDialog.FileName, IntConstants.Get(14876) != 0, IntConstants.Get(14880) != 0) ?? filters;
                 // The empty result is still returned after the message, so callers must handle an
                 // empty array.
-                if (array == null || !array.Cast<object>().Any())
+                if (filters == null || !filters.Cast<object>().Any())
                 {
                     MessageBoxPresenter.Show(ResourceStrings.GetString(53074),
                        ResourceStrings.GetString(2972));
                 }
-                return array;
+                return filters;
             }
             finally
             {
@@ -180,10 +180,10 @@ namespace alleBex
         /// </summary>
         static SelectionFilterApplication()
         {
-            var array = new BuiltInCategory[IntConstants.Get(14900)];
-            array[IntConstants.Get(14904)] = (BuiltInCategory) IntConstants.Get(14908);
-            array[IntConstants.Get(14912)] = (BuiltInCategory) IntConstants.Get(14916);
-            containerCategories = new HashSet<BuiltInCategory>(array);
+            var categories = new BuiltInCategory[IntConstants.Get(14900)];
+            categories[IntConstants.Get(14904)] = (BuiltInCategory) IntConstants.Get(14908);
+            categories[IntConstants.Get(14912)] = (BuiltInCategory) IntConstants.Get(14916);
+            containerCategories = new HashSet<BuiltInCategory>(categories);
         }
     }
 }

@@ -92,8 +92,8 @@ namespace alleBex
                 var xtraInputBoxArgs = new XtraInputBoxArgs(form, ResourceStrings.GetString(8074), ResourceStrings.GetString(8004), defaultInputValue);
                 var comboBox = new ComboBoxEdit();
                 var items = comboBox.Properties.Items;
-                var array = AvailableSets.Select(x => x.Name).ToArray();
-                items.AddRange(array);
+                var setNames = AvailableSets.Select(x => x.Name).ToArray();
+                items.AddRange(setNames);
                 // Standard style lets the user type a new name as well as pick an existing one.
                 comboBox.Properties.TextEditStyle = TextEditStyles.Standard;
                 xtraInputBoxArgs.Editor = comboBox;

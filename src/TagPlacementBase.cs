@@ -62,15 +62,15 @@ namespace alleBex
                 CollectionHelper.ForEach(
                     param.AsString()
                         .Split(separators)
-                        .Select(val => val.Trim())
-                        .Where(val =>
-                            (val.Any() ? 1 : 0) == IntConstants.Get(88064)
+                        .Select(entry => entry.Trim())
+                        .Where(entry =>
+                            (entry.Any() ? 1 : 0) == IntConstants.Get(88064)
                         ),
-                    val =>
+                    entry =>
                     {
                         // Entries that are not whole numbers are dropped one by one instead of
                         // rejecting the whole list.
-                        if (int.TryParse(val, out var intVal))
+                        if (int.TryParse(entry, out var intVal))
                             numberTagIgnoreIds.Add(intVal);
                     });
             }
