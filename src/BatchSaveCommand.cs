@@ -97,11 +97,9 @@ namespace alleBex
 				MessageBoxPresenter.ShowError(ResourceStrings.GetString(107585), ResourceStrings.GetString(11424));
 				return Result.Failed;
 			}
-			FolderBrowserDialog dialog = new FolderBrowserDialog();
-			dialog.Description = string.Concat(ResourceStrings.GetString(107745), Environment.NewLine, ResourceStrings.GetString(107511));
-			dialog.ShowNewFolderButton = true;
-			FolderBrowserDialog sourceDialog = dialog;
-			Result result;
+			FolderBrowserDialog sourceDialog = new FolderBrowserDialog();
+			sourceDialog.Description = string.Concat(ResourceStrings.GetString(107745), Environment.NewLine, ResourceStrings.GetString(107511));
+			sourceDialog.ShowNewFolderButton = true;
 			try
 			{
 				if (sourceDialog.ShowDialog(AddinContext.OwnerWindow) == DialogResult.OK)
@@ -110,8 +108,7 @@ namespace alleBex
 				}
 				else
 				{
-					result = Result.Cancelled;
-					return result;
+					return Result.Cancelled;
 				}
 			}
 			finally
@@ -138,8 +135,8 @@ namespace alleBex
 			patterns.Select(BatchSaveCommand.LambdaCache.PathFormatter ?? (BatchSaveCommand.LambdaCache.PathFormatter = new Func<string, string>(BatchSaveCommand.LambdaCache.Instance.FormatName))).ToList().ForEach(new Action<string>(context.AddModels));
 			while (true)
 			{
-				FolderBrowserDialog folderDialog = new FolderBrowserDialog();
-				folderDialog.Description = string.Concat(new string[]
+				FolderBrowserDialog targetDialog = new FolderBrowserDialog();
+				targetDialog.Description = string.Concat(new string[]
 				{
 					ResourceStrings.GetString(107993),
 					Environment.NewLine,
@@ -147,10 +144,9 @@ namespace alleBex
 					string.Join(ResourceStrings.GetString(4019), patterns),
 					ResourceStrings.GetString(108458)
 				});
-				folderDialog.ShowNewFolderButton = true;
+				targetDialog.ShowNewFolderButton = true;
 				// On a retry, preselect the rejected choice. The first time, this is empty.
-				folderDialog.SelectedPath = context.targetFolder;
-				FolderBrowserDialog targetDialog = folderDialog;
+				targetDialog.SelectedPath = context.targetFolder;
 				try
 				{
 					if (targetDialog.ShowDialog(AddinContext.OwnerWindow) == DialogResult.OK)
@@ -159,8 +155,7 @@ namespace alleBex
 					}
 					else
 					{
-						result = Result.Cancelled;
-						return result;
+						return Result.Cancelled;
 					}
 				}
 				finally
@@ -184,11 +179,10 @@ namespace alleBex
 					context.targetFolder
 				}), ResourceStrings.GetString(2972));
 			}
-			BatchSaveCommand.BatchContext batch = context;
 			SaveAsOptions options = new SaveAsOptions();
 			// Overwrite so rerunning into a target that already has the files does not fail.
 			options.OverwriteExistingFile = true;
-			batch.saveOptions = options;
+			context.saveOptions = options;
 			var runner = new ParameterBuilder().WithOwner(AddinContext.OwnerWindow).WithTitle(CommandTitle).WithTotal(context.models.Count).WithReport(this.Report).Run(new Action<ParameterBuilder>(context.SaveModels));
 			return Result.Succeeded;
 		}

@@ -150,7 +150,6 @@ namespace alleBex
                 return (DialogResult)IntConstants.Get(892);
             }
 
-            SelectionFilterFormBase dialog = form;
             try
             {
                 bool perUser = config.IsUserSpecific;
@@ -213,9 +212,9 @@ namespace alleBex
             finally
             {
                 // Runs on every path past this point, including when showing the dialog throws.
-                if (dialog != null)
+                if (form != null)
                 {
-                    dialog.Dispose();
+                    form.Dispose();
                 }
             }
         }

@@ -203,8 +203,7 @@ namespace alleBex
                     return loop;
                 }
                 var origin = loop[0].point - reference;
-                var result = loop.OrderBy(point => ProximityTo(point, origin)).ToList();
-                return result;
+                return loop.OrderBy(point => ProximityTo(point, origin)).ToList();
             }
             return loop;
         }

@@ -59,8 +59,6 @@ namespace alleBex
             {
                 return IntConstants.Get(18332) != 0;
             }
-            var activeDocument = uiDocument;
-            IEnumerable<Element> candidates = pickedElements;
             // Delegates are created once and cached in static fields, so repeated picks reuse
             // them.
             Func<Element, ElementConnectors> wrap = Callbacks.WrapFunc;
@@ -69,7 +67,7 @@ namespace alleBex
                 wrap = new Func<Element, ElementConnectors>(Callbacks.Instance.WrapElement);
                 Callbacks.WrapFunc = wrap;
             }
-            if (!TryChooseConnector(activeDocument, candidates.Select(wrap).ToArray(), out firstConnector, out message))
+            if (!TryChooseConnector(uiDocument, pickedElements.Select(wrap).ToArray(), out firstConnector, out message))
             {
                 return IntConstants.Get(18336) != 0;
             }

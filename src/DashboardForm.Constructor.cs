@@ -19,7 +19,7 @@ namespace alleBex {
 			int matchCount = items.RemoveAll(new Predicate<FamilyContentItem>(Cache.callbacks.MatchItem));
 			if (matchCount > IntConstants.GetValue(34540)) {
 				MessageBoxPresenter.Show(
-					string.Concat(MessageResolver.Resolve(string.Format(ResourceStrings.GetString(106189), (object)matchCount)), ResourceStrings.GetString(106212)),
+					string.Concat(MessageResolver.Resolve(string.Format(ResourceStrings.GetString(106189), matchCount)), ResourceStrings.GetString(106212)),
 					string.Concat(new ApplicationInfo().Title, ResourceStrings.GetString(106342)));
 			}
 			ContentItems = items.ToArray();

@@ -51,12 +51,9 @@ namespace alleBex
 		{
 			bandedGridView.SetRowCellValue(e.RowHandle, bandColumn, IsNewRowAllowed);
 
-			int nHandle = e.RowHandle;
-			BandedGridColumn BGC = insertBandColumn;
-
 			// The new row's order id is based on the highest existing FieldOrderId, not on the row
 			// count, so gaps left by deleted fields are not reused.
-			bandedGridView.SetRowCellValue(nHandle, BGC, FieldDefinitions.Max(p => p.FieldOrderId) + IntConstants.Get(26836));
+			bandedGridView.SetRowCellValue(e.RowHandle, insertBandColumn, FieldDefinitions.Max(p => p.FieldOrderId) + IntConstants.Get(26836));
 		}
 
 		private void OnDefinitionRowChanged(object sender, RowObjectEventArgs e)

@@ -115,7 +115,7 @@ namespace alleBex
             // from this ID set are named later. The existing names go into the report so new names
             // avoid them.
             FamilyLoader.GetFamilyInstances(document, out familyInstances, out fromFamily, true);
-            HashSet<ElementId> elementIdSet = new HashSet<ElementId>(((IEnumerable<FamilyInstance>) familyInstances).Select<FamilyInstance, ElementId>(
+            HashSet<ElementId> elementIdSet = new HashSet<ElementId>(familyInstances.Select<FamilyInstance, ElementId>(
                     (x) => x.Id));
             List<string> report = fromFamily.ToList<string>();
             // Pressing Escape ends the placement prompt with OperationCanceledException.
@@ -123,11 +123,9 @@ namespace alleBex
             // processed.
             try
             {
-                UIDocument uidoc = uidocument;
-                FamilySymbol symbol = familySymbol;
                 PromptForFamilyInstancePlacementOptions placementOptions = new PromptForFamilyInstancePlacementOptions();
                 placementOptions.FaceBasedPlacementType = this.PlacementType;
-                uidoc.PromptForFamilyInstancePlacement(symbol, placementOptions);
+                uidocument.PromptForFamilyInstancePlacement(familySymbol, placementOptions);
             }
             catch (Autodesk.Revit.Exceptions.OperationCanceledException)
             {
@@ -143,7 +141,7 @@ namespace alleBex
                 FamilyLoader.GetFamilyInstances(document, out currentInstances, out currentNames, true);
                 // Only instances added during this run. If none were placed, the loop does nothing
                 // and an empty transaction is committed.
-                FamilyInstance[] familyInstanceList = ((IEnumerable<FamilyInstance>) currentInstances).Where<FamilyInstance>((x) => !
+                FamilyInstance[] familyInstanceList = currentInstances.Where<FamilyInstance>((x) => !
                         elementIdSet.Contains(x.Id)).ToArray<FamilyInstance>();
                 progress.SetMaximum(familyInstanceList.Length);
                 progress.SetMessage(ResourceStrings.GetString(261767));
@@ -186,11 +184,10 @@ namespace alleBex
                         MessageBoxPresenter.ShowWarning(ResourceStrings.GetString(261837), ResourceStrings.GetString(1889));
                 }
             });
-            PointGenerationData generationData = pointGenerationData;
             // Resolve once more against every name, including those just given, so the saved name
             // is not one already in use.
             var uniqueName = FamilyLoader.ResolveUniqueName(pointGenerationData.SetupForFamilyName, report, true);
-            generationData.SetupForFamilyName = uniqueName.Item1;
+            pointGenerationData.SetupForFamilyName = uniqueName.Item1;
             ConfigurationHelper.StoreInDocument(document, pointGenerationData);
             return Result.Succeeded;
         }

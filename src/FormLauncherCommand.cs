@@ -75,7 +75,7 @@ namespace alleBex
         // The size is read before binding and applied again after it, so binding leaves the dialog
         // at that size.
         Size size = mapSetupForm.Size;
-        EditorEventBinder.Bind((XtraForm) mapSetupForm, (ExternalCommandBase) this, IntConstants.Get(12396) != 0);
+        EditorEventBinder.Bind(mapSetupForm, this, IntConstants.Get(12396) != 0);
         mapSetupForm.Size = size;
         // Any other dialog result returns at once, so nothing below runs and no notice is shown.
         if ((int) mapSetupForm.ShowDialog(AddinContext.OwnerWindow) != IntConstants.Get(12400))

@@ -77,36 +77,35 @@ namespace alleBex
                 new XtraInputBoxArgs(null, null, null, null, null, null, 0, DefaultBoolean.Default, MessageBeepSound.None);
             args.Owner = this;
             args.Caption = e.Item.Caption;
-            XtraInputBoxArgs ba = args;
-            ba.Showing += ShowMessageDialog;
+            args.Showing += ShowMessageDialog;
             Action<string> invokeAfterAction;
             // An addButton click on a reserved name matches no branch and returns without
             // prompting.
             if (e.Item == browseItem)
             {
-                ba.Prompt = ResourceStrings.GetString(88131) + profileGroup.Text;
+                args.Prompt = ResourceStrings.GetString(88131) + profileGroup.Text;
                 invokeAfterAction = context.RenameProfile;
             }
             else if (e.Item == addButton && FamilyComboBox.Text != HangerFamiliesConfigurationProfileBase.ReservedName)
             {
-                ba.Prompt =
+                args.Prompt =
                     ResourceStrings.GetString(88182) +
                     profileGroup.Text +
                     ResourceStrings.GetString(14833) +
                     FamilyComboBox.Text +
                     ResourceStrings.GetString(4504);
-                ba.DefaultResponse = FamilyComboBox.Text;
+                args.DefaultResponse = FamilyComboBox.Text;
                 invokeAfterAction = context.ApplyValue;
             }
             else if (e.Item == deleteButton)
             {
-                ba.Prompt =
+                args.Prompt =
                     ResourceStrings.GetString(88233) +
                     profileGroup.Text +
                     ResourceStrings.GetString(14833) +
                     FamilyComboBox.Text +
                     ResourceStrings.GetString(4504);
-                ba.DefaultResponse = ResourceStrings.GetString(88296) + FamilyComboBox.Text;
+                args.DefaultResponse = ResourceStrings.GetString(88296) + FamilyComboBox.Text;
                 invokeAfterAction = context.ReplaceProfile;
             }
             else
@@ -119,7 +118,7 @@ namespace alleBex
             while (true)
             {
                 match = new NameMatchContext();
-                object result = XtraInputBox.Show(ba);
+                object result = XtraInputBox.Show(args);
                 match.ExpectedName = result as string;
                 if (match.ExpectedName == null)
                     return;
@@ -134,7 +133,7 @@ namespace alleBex
                 );
                 // The rejected name is offered again so the user can edit it rather than retype
                 // it.
-                ba.DefaultResponse = match.ExpectedName;
+                args.DefaultResponse = match.ExpectedName;
             }
             // Current edits are saved before the chosen action receives the new name.
             SaveProfile();

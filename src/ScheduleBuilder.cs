@@ -58,8 +58,6 @@ namespace alleBex
         {
             base.Execute(context, document);
 
-            var scheduleBuilderForEdit = this;
-
             // When the element lacks this parameter, an empty text becomes the name of the
             // schedule to copy.
             Parameter scheduleParameter = context.Element
@@ -72,9 +70,8 @@ namespace alleBex
             else
                 parameterValue = scheduleParameter.AsString();
 
-            scheduleBuilderForEdit.ScheduleToCopy = parameterValue;
+            this.ScheduleToCopy = parameterValue;
 
-            var scheduleBuilderForTypeEdit = this;
             // A ViewFamilyType that is already set is kept. Only a missing one falls back to the
             // document's default schedule type. CreateSchedule reads ViewFamilyType.Id, so Execute
             // must run first.
@@ -83,7 +80,7 @@ namespace alleBex
                     document.GetElement(
                         document.GetDefaultElementTypeId(ElementTypeGroup.ViewTypeSchedule)) as ViewFamilyType;
 
-            scheduleBuilderForTypeEdit.ViewFamilyType = scheduleType;
+            this.ViewFamilyType = scheduleType;
         }
 
         internal override ViewSchedule CreateSchedule(Document document, ElementId elementId, Element[] elements)

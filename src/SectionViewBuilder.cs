@@ -163,14 +163,12 @@ namespace alleBex
             sectionViewBoundingBox.Min = new XYZ(left, boundingBox.Min.Z, near);
             sectionViewBoundingBox.Transform = sectionTransform;
 
-            var sectionBox = sectionViewBoundingBox;
-
             // A detail-family type needs CreateDetail, and every other family goes to
             // CreateSection.
             if (this.ViewFamilyType.ViewFamily != ViewFamily.Detail)
-                return ViewSection.CreateSection(document, this.ViewFamilyType.Id, sectionBox);
+                return ViewSection.CreateSection(document, this.ViewFamilyType.Id, sectionViewBoundingBox);
 
-            return ViewSection.CreateDetail(document, this.ViewFamilyType.Id, sectionBox);
+            return ViewSection.CreateDetail(document, this.ViewFamilyType.Id, sectionViewBoundingBox);
         }
     }
 }

@@ -105,15 +105,14 @@ namespace alleBex.Core.Revit.Sleeves
       }
       set
       {
-        var temp = value;
         if (IncrementWidthBy == IncrementByOption.IncrementByValue)
         {
-          IncrementWidthValue = ElementQueries.ConvertDouble(temp, UnitTypeId.Inches);
+          IncrementWidthValue = ElementQueries.ConvertDouble(value, UnitTypeId.Inches);
         }
         else
         {
           // An unmatched label yields 0.
-          IncrementWidthValue = IncrementByIndexOptions.Where(kvp => kvp.Value == temp).Select(kvp => kvp.Key).FirstOrDefault();
+          IncrementWidthValue = IncrementByIndexOptions.Where(kvp => kvp.Value == value).Select(kvp => kvp.Key).FirstOrDefault();
         }
       }
     }

@@ -153,11 +153,10 @@ namespace alleBex.Core.Revit.UI
 				if (this.StatusComboBox != null)
 				{
 					this.StatusComboBox.DrawItem += this.OnStatusComboBoxDrawItem;
-					StatusComponent component = this;
 					Pen pen = new Pen(this.BlackBrush);
 					pen.Alignment = PenAlignment.Center;
 					pen.DashStyle = DashStyle.Dot;
-					component.SelectedPen = pen;
+					this.SelectedPen = pen;
 				}
 			}
 		}
