@@ -14,13 +14,13 @@ namespace alleBex.Core.Revit.Sleeves
   public class BoxOutPlacementDefinition : IStatusInfoProvider, ISerializationCallback
   {
     [NonSerialized]
-    private readonly ChangeTracker _assesment;
+    private readonly ChangeTracker _assessment;
     [NonSerialized]
     private FamilySymbol _boxOutFamilySymbol;
 
     public BoxOutPlacementDefinition()
     {
-      _assesment = new ChangeTracker(true, BoxValidation);
+      _assessment = new ChangeTracker(true, BoxValidation);
     }
 
     public string RuleName { get; set; }
@@ -49,7 +49,7 @@ namespace alleBex.Core.Revit.Sleeves
     public double CollinearTolerance { get; set; }
 
     [Newtonsoft.Json.JsonIgnore]
-    public ChangeTracker StatusInfo => _assesment;
+    public ChangeTracker StatusInfo => _assessment;
 
     private FamilySymbol BoxOutFamilySymbol
     {
