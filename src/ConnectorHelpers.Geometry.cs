@@ -33,15 +33,15 @@ namespace alleBex
 
         private UV ComputeProjectedPoint(IEnumerable<Element> elements, bool projectingOntoCeilings)
         {
-            var xyz = PickPoint(elements, projectingOntoCeilings);
-            if (xyz != null)
+            var pickedPoint = PickPoint(elements, projectingOntoCeilings);
+            if (pickedPoint != null)
             {
-                trace(xyz);
+                trace(pickedPoint);
                 UV uv;
                 double D;
                 // The depth along the normal is discarded, so only the in-plane coordinates are
                 // returned. The result is null when no point was picked.
-                parentPlane.Project(xyz, out uv, out D);
+                parentPlane.Project(pickedPoint, out uv, out D);
                 return uv;
             }
             else
@@ -203,8 +203,7 @@ namespace alleBex
                     return loop;
                 }
                 var origin = loop[0].point - reference;
-                var result = loop.OrderBy(point => ProximityTo(point, origin)).ToList();
-                return result;
+                return loop.OrderBy(point => ProximityTo(point, origin)).ToList();
             }
             return loop;
         }

@@ -59,8 +59,6 @@ namespace alleBex
             {
                 return IntConstants.Get(18332) != 0;
             }
-            var activeDocument = uiDocument;
-            IEnumerable<Element> candidates = pickedElements;
             // Delegates are created once and cached in static fields, so repeated picks reuse
             // them.
             Func<Element, ElementConnectors> wrap = Callbacks.WrapFunc;
@@ -69,7 +67,7 @@ namespace alleBex
                 wrap = new Func<Element, ElementConnectors>(Callbacks.Instance.WrapElement);
                 Callbacks.WrapFunc = wrap;
             }
-            if (!TryChooseConnector(activeDocument, candidates.Select(wrap).ToArray(), out firstConnector, out message))
+            if (!TryChooseConnector(uiDocument, pickedElements.Select(wrap).ToArray(), out firstConnector, out message))
             {
                 return IntConstants.Get(18336) != 0;
             }
@@ -80,16 +78,16 @@ namespace alleBex
         protected override Autodesk.Revit.UI.Result Execute(Autodesk.Revit.UI.ExternalCommandData commandData, ref string commandMessage, ElementSet elements)
         {
             Document document = commandData.Application.ActiveUIDocument.Document;
-            string text = string.Empty;
+            string errorMessage = string.Empty;
             // The command runs until a selection attempt fails. Only that failure ends it, with
             // the text from TrySelectConnectors shown first when it is not empty.
             while (true)
             {
-                if (!TrySelectConnectors(commandData.Application.ActiveUIDocument, out var firstConnector, out var secondConnector, ref text))
+                if (!TrySelectConnectors(commandData.Application.ActiveUIDocument, out var firstConnector, out var secondConnector, ref errorMessage))
                 {
-                    if (!string.IsNullOrEmpty(text))
+                    if (!string.IsNullOrEmpty(errorMessage))
                     {
-                        MessageBoxPresenter.Show(text, ResourceStrings.GetString(2972));
+                        MessageBoxPresenter.Show(errorMessage, ResourceStrings.GetString(2972));
                     }
                     return (Autodesk.Revit.UI.Result)IntConstants.Get(18340);
                 }

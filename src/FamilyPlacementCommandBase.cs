@@ -115,7 +115,7 @@ namespace alleBex
             // from this ID set are named later. The existing names go into the report so new names
             // avoid them.
             FamilyLoader.GetFamilyInstances(document, out familyInstances, out fromFamily, true);
-            HashSet<ElementId> elementIdSet = new HashSet<ElementId>(((IEnumerable<FamilyInstance>) familyInstances).Select<FamilyInstance, ElementId>(
+            HashSet<ElementId> elementIdSet = new HashSet<ElementId>(familyInstances.Select<FamilyInstance, ElementId>(
                     (x) => x.Id));
             List<string> report = fromFamily.ToList<string>();
             // Pressing Escape ends the placement prompt with OperationCanceledException.
@@ -123,11 +123,9 @@ namespace alleBex
             // processed.
             try
             {
-                UIDocument uidoc = uidocument;
-                FamilySymbol symbol = familySymbol;
                 PromptForFamilyInstancePlacementOptions placementOptions = new PromptForFamilyInstancePlacementOptions();
                 placementOptions.FaceBasedPlacementType = this.PlacementType;
-                uidoc.PromptForFamilyInstancePlacement(symbol, placementOptions);
+                uidocument.PromptForFamilyInstancePlacement(familySymbol, placementOptions);
             }
             catch (Autodesk.Revit.Exceptions.OperationCanceledException)
             {
@@ -143,7 +141,7 @@ namespace alleBex
                 FamilyLoader.GetFamilyInstances(document, out currentInstances, out currentNames, true);
                 // Only instances added during this run. If none were placed, the loop does nothing
                 // and an empty transaction is committed.
-                FamilyInstance[] familyInstanceList = ((IEnumerable<FamilyInstance>) currentInstances).Where<FamilyInstance>((x) => !
+                FamilyInstance[] familyInstanceList = currentInstances.Where<FamilyInstance>((x) => !
                         elementIdSet.Contains(x.Id)).ToArray<FamilyInstance>();
                 progress.SetMaximum(familyInstanceList.Length);
                 progress.SetMessage(ResourceStrings.GetString(261767));
@@ -152,7 +150,7 @@ namespace alleBex
                 using (Transaction transaction = new Transaction(document, ResourceStrings.GetString(261808)))
                 {
                     TransactionStatus transactionStatus = transaction.Start();
-                    bool flag = false;
+                    bool anyAdjusted = false;
                     int index = 0;
                     while (index < familyInstanceList.Length)
                     {
@@ -167,7 +165,7 @@ namespace alleBex
                         pointGenerationData.SetupForFamilyName = tuple.Item1;
                         // Remember whether any resolution set the flag, so the warning appears
                         // once, after the commit, and not once per instance.
-                        flag |= tuple.Item2;
+                        anyAdjusted |= tuple.Item2;
                         FamilyInstance fi = FamilyLoader.PlaceOrUpdateFamilyInstance(document
                                 , familyInstance
                                 , null
@@ -182,15 +180,14 @@ namespace alleBex
                         ++index;
                     }
                     TransactionStatus commitStatus = transaction.Commit();
-                    if (flag)
+                    if (anyAdjusted)
                         MessageBoxPresenter.ShowWarning(ResourceStrings.GetString(261837), ResourceStrings.GetString(1889));
                 }
             });
-            PointGenerationData generationData = pointGenerationData;
             // Resolve once more against every name, including those just given, so the saved name
             // is not one already in use.
             var uniqueName = FamilyLoader.ResolveUniqueName(pointGenerationData.SetupForFamilyName, report, true);
-            generationData.SetupForFamilyName = uniqueName.Item1;
+            pointGenerationData.SetupForFamilyName = uniqueName.Item1;
             ConfigurationHelper.StoreInDocument(document, pointGenerationData);
             return Result.Succeeded;
         }
