@@ -48,7 +48,7 @@ namespace alleBex
             {
                 // Doubled braces in the interpolated string print as single literal braces around
                 // the message text.
-                MessageBoxPresenter.ErrorMsg($"{{You are operating outside the scope of Revit itself, and are thus disallowed by Autodesk to access Revit's Ribbon Menus when already running Revit}}", $"{DevNullMessage}");
+                MessageBoxPresenter.ShowError($"{{You are operating outside the scope of Revit itself, and are thus disallowed by Autodesk to access Revit's Ribbon Menus when already running Revit}}", $"{DevNullMessage}");
                 return Result.Cancelled;
             }
             else

@@ -9,10 +9,7 @@ namespace alleBex
         internal static bool Confirm(string text, string caption) => MessageBox.Show(text, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
 
         /// <summary>Shows an error.</summary>
-        internal static void ErrorMsg(string text, string caption) => MessageBox.Show(text, caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
-
-        /// <summary>Shows an error.</summary>
-        internal static void ShowError(string text, string caption) => ErrorMsg(text, caption);
+        internal static void ShowError(string text, string caption) => MessageBox.Show(text, caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
         /// <summary>Shows a warning.</summary>
         internal static void ShowWarning(string text, string caption) => MessageBox.Show(text, caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -20,19 +17,13 @@ namespace alleBex
         /// <summary>Shows a message.</summary>
         internal static void Show(string text, string caption) => MessageBox.Show(text, caption);
 
-        /// <summary>Shows a message.</summary>
+        /// <summary>Shows a message with the information icon.</summary>
         internal static void ShowMessage(string text, string caption) => MessageBox.Show(text, caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
 
         /// <summary>As <see cref="ShowMessage"/>.</summary>
         internal static void ShowInformation(string text, string caption) => ShowMessage(text, caption);
 
-        /// <summary>As <see cref="ShowInformation"/>.</summary>
-        internal static void ShowInfo(string text, string caption) => ShowInformation(text, caption);
-
         /// <summary>As <see cref="Confirm"/>.</summary>
         internal static bool AskYesNo(string text, string caption) => Confirm(text, caption);
-
-        /// <summary>As <see cref="Confirm"/>.</summary>
-        internal static bool ShowQuestion(string text, string caption) => Confirm(text, caption);
     }
 }

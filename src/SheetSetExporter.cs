@@ -79,7 +79,7 @@ namespace alleBex
 
             lastSelectedSetName = setName;
 
-            MessageBoxPresenter.ShowInformation(ResourceStrings.GetString(8037), ResourceStrings.GetString(1889));
+            MessageBoxPresenter.ShowMessage(ResourceStrings.GetString(8037), ResourceStrings.GetString(1889));
             return true;
         }
 

@@ -144,7 +144,7 @@ namespace alleBex
                     .SetMaximum(context.Spools.Length + context.Packages.Length)
                     .Run(context.Generate) == IntConstants.Get(8072))
             {
-                MessageBoxPresenter.ShowInformation(ResourceStrings.GetString(31220), ResourceStrings.GetString(11424));
+                MessageBoxPresenter.ShowMessage(ResourceStrings.GetString(31220), ResourceStrings.GetString(11424));
             }
 
             if (context.Errors.Any())

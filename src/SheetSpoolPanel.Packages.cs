@@ -56,7 +56,7 @@ namespace alleBex
                 packageStrings[IntConstants.GetValue(8220)] = packageColumn.Caption;
                 packageStrings[IntConstants.GetValue(8224)] = ResourceStrings.GetString(32406);
 
-                MessageBoxPresenter.ShowInformation(string.Concat(packageStrings), ResourceStrings.GetString(11424));
+                MessageBoxPresenter.ShowMessage(string.Concat(packageStrings), ResourceStrings.GetString(11424));
 
                 return;
             }

@@ -37,12 +37,6 @@ namespace alleBex
         internal const string SleeveUpdate = "Update sleeves";
     }
 
-    /// <summary>As <see cref="MessageBoxPresenter"/>.</summary>
-    internal static class MessageBoxHelper
-    {
-        internal static void ShowInformation(string text, string caption) => MessageBoxPresenter.ShowInformation(text, caption);
-    }
-
     internal static class CommandUtils
     {
         /// <summary>As <see cref="ElementQueries.RunInTransaction"/>.</summary>

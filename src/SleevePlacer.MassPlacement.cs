@@ -65,7 +65,7 @@ namespace alleBex
             // no message.
             if (isStandAlone)
             {
-                MessageBoxHelper.ShowInformation(Summary, Messages.SleeveCountTitle);
+                MessageBoxPresenter.ShowMessage(Summary, Messages.SleeveCountTitle);
 
 
                 CommandUtils.RunWithDefaultFailureHandling(doc, Messages.SleeveUpdate, () =>

@@ -77,7 +77,7 @@ namespace alleBex
                 if (refs == null)
                     return null;
 
-                MessageBoxPresenter.ShowInfo("No sleeves selected", "All selected elements were ignored by alleBex.");
+                MessageBoxPresenter.ShowMessage("No sleeves selected", "All selected elements were ignored by alleBex.");
             }
 
             return refs.ToArray();
@@ -131,7 +131,7 @@ namespace alleBex
                         if (CanContinue(selectedElements))
                             return selectedElements.ToArray();
 
-                        MessageBoxPresenter.ShowInfo(ResourceStrings.GetString(71733), "All selected elements were ignored by alleBex.");
+                        MessageBoxPresenter.ShowMessage(ResourceStrings.GetString(71733), "All selected elements were ignored by alleBex.");
                     }
                     catch (Autodesk.Revit.Exceptions.OperationCanceledException)
                     {
@@ -188,7 +188,7 @@ namespace alleBex
             // When some linked model of the document is not loaded, the user must confirm. Declining
             // cancels before any selection starts.
             if (ElementQueries.GetLinkedDocuments(uiDoc.Document).Any(link => link.Value == null))
-                if (!MessageBoxPresenter.ShowQuestion(ResourceStrings.GetString(72170), ResourceStrings.GetString(2386)))
+                if (!MessageBoxPresenter.Confirm(ResourceStrings.GetString(72170), ResourceStrings.GetString(2386)))
                     return Result.Cancelled;
 
             bool isContinuousSelection = EditorEventBinder.IsContinuousSelection(uiDoc);
