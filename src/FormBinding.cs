@@ -93,13 +93,8 @@ namespace alleBex
     {
         private static readonly ConditionalWeakTable<Form, FormBinding> Bindings = new ConditionalWeakTable<Form, FormBinding>();
 
-        internal static FormBinding Get(Form form) => Bindings.GetValue(form, f => new FormBinding(f));
-
-        /// <summary>As <see cref="Get"/>.</summary>
-        internal static FormBinding GetBinding(this Form form) => Get(form);
-
-        /// <summary>As <see cref="Get"/>.</summary>
-        internal static FormBinding Bind(Form form) => Get(form);
+        /// <summary>The rules of <paramref name="form"/>, made on first use.</summary>
+        internal static FormBinding GetBinding(this Form form) => Bindings.GetValue(form, f => new FormBinding(f));
     }
 
     /// <summary>Binds a grid view's columns to the members of its records.</summary>

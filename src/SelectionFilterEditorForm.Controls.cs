@@ -293,7 +293,7 @@ namespace alleBex
 
         /// <summary>Keeps the editor open while an OK meets a rule that fails.</summary>
         private void OnFormClosing(object sender, FormClosingEventArgs e) =>
-            e.Cancel = DialogResult == DialogResult.OK && !BindingExtensions.Get(this).Validate();
+            e.Cancel = DialogResult == DialogResult.OK && !BindingExtensions.GetBinding(this).Validate();
 
         private static void StyleButton(SimpleButton button) => button.FlatStyle = FlatStyle.Flat;
 

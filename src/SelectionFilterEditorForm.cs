@@ -134,8 +134,8 @@ namespace alleBex
             undoItem.ImageOptions.Image = ImageLibrary.Image15463;
 
             // Rules are added last, after the filter has loaded and every control is filled.
-            BindingExtensions.Get(this).AddRule(IsFilterValid, string.Concat(ResourceStrings.GetString(4651), nameGroup.Text, ResourceStrings.GetString(61434)));
-            BindingExtensions.Get(this).AddRule(CanApply, string.Concat(
+            BindingExtensions.GetBinding(this).AddRule(IsFilterValid, string.Concat(ResourceStrings.GetString(4651), nameGroup.Text, ResourceStrings.GetString(61434)));
+            BindingExtensions.GetBinding(this).AddRule(CanApply, string.Concat(
                 ResourceStrings.GetString(61455),
                 filterGroup.Text,
                 ResourceStrings.GetString(61480),
@@ -143,7 +143,7 @@ namespace alleBex
                 ResourceStrings.GetString(2969)));
             // The required-name rule takes its caption from operandGroup, not from nameBox's own
             // label.
-            BindingExtensions.Get(this).Require<TextEdit>(nameBox, nameof(SelectionFilter.Name)).WithCaption(operandGroup.Text);
+            BindingExtensions.GetBinding(this).Require<TextEdit>(nameBox, nameof(SelectionFilter.Name)).WithCaption(operandGroup.Text);
         }
     }
 }

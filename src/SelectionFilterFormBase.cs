@@ -36,6 +36,6 @@ namespace alleBex
         internal void ApplySelection() => DialogResult = System.Windows.Forms.DialogResult.OK;
 
         /// <summary>Whether the editor's settings can be kept; an editor with rules tells the user of the first that fails.</summary>
-        internal virtual bool ValidateSettings() => BindingExtensions.Get(this).Validate();
+        internal virtual bool ValidateSettings() => BindingExtensions.GetBinding(this).Validate();
     }
 }

@@ -91,9 +91,9 @@ namespace alleBex
             preFabWorker = new PreFabPackageProcessor(AddinContext.ActiveDocument, SpoolGenerationConfig, this);
             FormClosing += closeHandler;
             FormClosed += closedHandler;
-            IGridBinding<TSpool> spoolView = BindingExtensions.Bind(this).
+            IGridBinding<TSpool> spoolView = BindingExtensions.GetBinding(this).
                 ToControl<TSpool>(ItemsView, SheetsTab.Text);
-            IGridBinding<IPreFabPackage> packageView = BindingExtensions.Bind(this).
+            IGridBinding<IPreFabPackage> packageView = BindingExtensions.GetBinding(this).
                 ToControl<IPreFabPackage>(PreFabGridView, SpoolsTab.Text);
         }
 

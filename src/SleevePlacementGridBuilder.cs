@@ -177,7 +177,7 @@ namespace alleBex
       this.boxOutFamilyMap = SleevePlacer.Instance.GetFamilyLookup(IntConstants.GetValue(22752) != 0);
       // Each tab's validation is bound with the same resource string, so the sleeves and levels
       // tabs are checked in the same way.
-      VisibilityBinding sleevesBinding = BindingExtensions.Get(this).
+      VisibilityBinding sleevesBinding = BindingExtensions.GetBinding(this).
                                                 Bind(
           () => this.ValidateSleeves(),
           string.Concat(
@@ -186,7 +186,7 @@ namespace alleBex
           );
       // The levels check is bound separately from the sleeves check, so either tab can fail
       // validation without the other.
-      BindingExtensions.Get(this).
+      BindingExtensions.GetBinding(this).
                                                 Bind(
           () => this.ValidateLevels(),
           string.Concat(

@@ -33,7 +33,7 @@ namespace alleBex.Toolset.DesignSync
             Controls.Add(new Label { Text = "Values to check", Location = new Point(10, 143), Size = new Size(140, 20) });
             Controls.AddRange(new Control[] { projectIdEdit, extensionsEdit, categoriesList });
             Controls.Add(new ActionButton { ButtonText = "OK", IsDialog = true, CancelVisible = true, CancelCaption = "Cancel" });
-            BindingExtensions.Get(this).AddRule(() => ProjectId > 0, "The project id is a whole number above 0.");
+            BindingExtensions.GetBinding(this).AddRule(() => ProjectId > 0, "The project id is a whole number above 0.");
         }
 
         private int ProjectId => int.TryParse(projectIdEdit.Text, NumberStyles.Integer, CultureInfo.InvariantCulture, out int id) ? id : 0;
