@@ -48,7 +48,7 @@ namespace alleBex
             typeof(FlagAvailability).FullName;
 
         public override System.IO.Stream IconResource =>
-            ResourceLoader.LoadStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(14637));
+            ResourceLoader.GetEmbeddedResourceStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(14637));
 
         protected override bool IsEnabled =>
             IntConstants.Get(3236) != 0;

@@ -23,7 +23,7 @@ namespace alleBex {
             set { AutoConnectCommand<TApp>.helpLinkUrl = value; }
         }
         public override string HelpLink => AutoConnectCommand<TApp>.HelpLinkUrl;
-        public override System.IO.Stream IconResource => ResourceLoader.GetResourceStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(67034));     
+        public override System.IO.Stream IconResource => ResourceLoader.GetEmbeddedResourceStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(67034));     
         protected override bool IsEnabled => IntConstants.Get(18844) != 0;
         ConnectorCompatibilityRule IConnectorMatcher.Connectors => (ConnectorCompatibilityRule)Product;
 

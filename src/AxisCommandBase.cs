@@ -46,7 +46,7 @@ namespace alleBex
         {
             get
             {
-                return ResourceLoader.GetResourceStream(Assembly.GetExecutingAssembly(), string.Format(ResourceStrings.GetString(13022), Direction));
+                return ResourceLoader.GetEmbeddedResourceStream(Assembly.GetExecutingAssembly(), string.Format(ResourceStrings.GetString(13022), Direction));
             }
         }
 

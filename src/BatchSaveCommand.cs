@@ -62,7 +62,7 @@ namespace alleBex
 		{
 			get
 			{
-				return ResourceLoader.LoadStream(Assembly.GetExecutingAssembly(), ResourceStrings.GetString(107528));
+				return ResourceLoader.GetEmbeddedResourceStream(Assembly.GetExecutingAssembly(), ResourceStrings.GetString(107528));
 			}
 		}
 

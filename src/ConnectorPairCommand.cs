@@ -35,7 +35,7 @@ namespace alleBex
         {
             get
             {
-                return ResourceLoader.GetStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(63034));
+                return ResourceLoader.GetEmbeddedResourceStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(63034));
             }
         }
         protected override bool ConnectorsMatch(Connector firstConnector, Connector secondConnector)

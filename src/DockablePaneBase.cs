@@ -101,7 +101,7 @@ namespace alleBex
         /// <summary>Edits a copy of <paramref name="filter"/>, or a new filter when it is null, and stores it on OK.</summary>
         private void Edit(SelectionFilter filter)
         {
-            using (var editor = new SelectionFilterEditorForm(filter == null ? null : ResourceLoader.Clone(filter), null, true))
+            using (var editor = new SelectionFilterEditorForm(filter == null ? null : ResourceLoader.DeepClone(filter), null, true))
             {
                 if (editor.ShowDialog(FindForm()) == DialogResult.OK)
                 {

@@ -22,7 +22,7 @@ namespace alleBex
 
         protected override string ButtonText => ResourceStrings.GetString(36868);
         protected override string ToolTipText => ResourceStrings.GetString(36893);
-        public override System.IO.Stream IconResource => ResourceLoader.LoadStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(37006));
+        public override System.IO.Stream IconResource => ResourceLoader.GetEmbeddedResourceStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(37006));
         internal static string HelpLinkUrl
         {
             get => helpLinkUrl;

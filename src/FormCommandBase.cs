@@ -28,7 +28,7 @@ namespace alleBex
         }
 
         public override string ClassName => typeof(DefaultAvailability).FullName;
-        public override System.IO.Stream IconResource => ResourceLoader.LoadStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(37117));
+        public override System.IO.Stream IconResource => ResourceLoader.GetEmbeddedResourceStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(37117));
         /// <summary>
         /// Passed to the ElementGridForm constructor, so each concrete command chooses whether its
         /// form is modal.

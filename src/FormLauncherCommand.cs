@@ -46,7 +46,7 @@ namespace alleBex
     {
       get
       {
-        return ResourceLoader.LoadStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(46477));
+        return ResourceLoader.GetEmbeddedResourceStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(46477));
       }
     }
 

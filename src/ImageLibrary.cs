@@ -19,7 +19,7 @@ namespace alleBex
             // If the factory returns null, the cast passes it through and the caller receives null
             // rather than an exception. A non-null result that is not an Image makes the cast
             // throw InvalidCastException here.
-            return (System.Drawing.Image)(ImageFactory.CreateImage(ResourceLoader.Load(System.Reflection.Assembly.GetExecutingAssembly(), resourceName)));
+            return (System.Drawing.Image)(ImageFactory.CreateImage(ResourceLoader.GetEmbeddedResourceStream(System.Reflection.Assembly.GetExecutingAssembly(), resourceName)));
         }
         /// <summary>
         /// Each read repeats the name lookup and the load, because nothing in this class keeps the

@@ -17,26 +17,11 @@ namespace alleBex
             return resource == null ? null : assembly.GetManifestResourceStream(resource);
         }
 
-        /// <summary>As <see cref="GetEmbeddedResourceStream"/>.</summary>
-        internal static Stream GetResourceStream(Assembly assembly, string name) => GetEmbeddedResourceStream(assembly, name);
-
-        /// <summary>As <see cref="GetEmbeddedResourceStream"/>.</summary>
-        internal static Stream LoadStream(Assembly assembly, string name) => GetEmbeddedResourceStream(assembly, name);
-
         /// <summary>The icon <paramref name="name"/> embedded in the assembly of <paramref name="type"/>, or null.</summary>
         internal static Stream GetIcon(Type type, string name) => GetEmbeddedResourceStream(type.Assembly, name);
 
-        /// <summary>As <see cref="GetEmbeddedResourceStream"/>.</summary>
-        internal static Stream GetStream(Assembly assembly, string name) => GetEmbeddedResourceStream(assembly, name);
-
-        /// <summary>As <see cref="GetEmbeddedResourceStream"/>.</summary>
-        internal static Stream Load(Assembly assembly, string name) => GetEmbeddedResourceStream(assembly, name);
-
         /// <summary>The resource <paramref name="name"/> embedded in the add-in's assembly, or null.</summary>
         internal static Stream GetEmbededResource(string name) => GetEmbeddedResourceStream(typeof(ResourceLoader).Assembly, name);
-
-        /// <summary>As <see cref="GetEmbeddedResourceStream"/>.</summary>
-        internal static Stream Combine(Assembly assembly, string name) => GetEmbeddedResourceStream(assembly, name);
 
         /// <summary>Copies the values of <paramref name="source"/>'s public properties onto <paramref name="target"/>'s properties of the same names that can be written.</summary>
         internal static void CopyProperties<TSource, TTarget>(TSource source, TTarget target)
@@ -50,9 +35,6 @@ namespace alleBex
                 }
             }
         }
-
-        /// <summary>As <see cref="DeepClone"/>.</summary>
-        internal static T Clone<T>(T value) => DeepClone(value);
 
         /// <summary>The name of the property that <paramref name="member"/> reads from <paramref name="sample"/>.</summary>
         internal static string NameOf<T>(T sample, Expression<Func<T, object>> member) =>

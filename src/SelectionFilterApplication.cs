@@ -158,10 +158,10 @@ namespace alleBex
             {
                 if ((int) xtraSaveFileDialog.ShowDialog() == IntConstants.Get(14888))
                 {
-                    // The property setter runs on the values returned by Clone, not on the filters
+                    // The property setter runs on the values returned by DeepClone, not on the filters
                     // passed in. ToArray materializes the sequence so the save receives a fixed
                     // array.
-                    JsonLoader.Save(CollectionHelper.ForEach(filters.Select((alleBex.Core.Revit.SelectionFilter.SelectionFilter filter) => ResourceLoader.Clone(filter)),
+                    JsonLoader.Save(CollectionHelper.ForEach(filters.Select((alleBex.Core.Revit.SelectionFilter.SelectionFilter filter) => ResourceLoader.DeepClone(filter)),
                         (alleBex.Core.Revit.SelectionFilter.SelectionFilter filter) => filter.IsNetworkFilter = new alleBex.Core.Revit.SelectionFilter.SelectionFilter().IsNetworkFilter).ToArray(),
                         xtraSaveFileDialog.FileName);
                     return IntConstants.Get(14892) != 0;

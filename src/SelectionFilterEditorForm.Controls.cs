@@ -179,7 +179,7 @@ namespace alleBex
             typeCombo.SelectedIndex = actions.IndexOf(filter.SelectionFilterAction == SelectionFilterAction.None ? SelectionFilterAction.Select : filter.SelectionFilterAction);
             IEnumerable<string> names = ModelCategories().Where(c => categoryFilter(c)).Select(c => c.Name).Union(filter.Categories).OrderBy(n => n);
             categories.Load(names.Select(n => new FilterItem(n) { IsSelected = filter.Categories.Contains(n) }).ToList());
-            operations.Load(filter.Operations.Select(ResourceLoader.Clone).ToList());
+            operations.Load(filter.Operations.Select(ResourceLoader.DeepClone).ToList());
             OnOperationsChanged(this, EventArgs.Empty);
         }
 

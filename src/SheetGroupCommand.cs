@@ -186,7 +186,7 @@ namespace alleBex
 
         public override System.IO.Stream IconResource
         {
-            get { return ResourceLoader.LoadStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(19930)); }
+            get { return ResourceLoader.GetEmbeddedResourceStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(19930)); }
         }
     }
 }

@@ -53,7 +53,7 @@ namespace alleBex
         {
             get
             {
-                return ResourceLoader.GetStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(21084));
+                return ResourceLoader.GetEmbeddedResourceStream(System.Reflection.Assembly.GetExecutingAssembly(), ResourceStrings.GetString(21084));
             }
         }
         #endregion
