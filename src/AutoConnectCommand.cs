@@ -40,7 +40,7 @@ namespace alleBex {
                 {
                     // A fixture passes only if at least one of its connectors meets both
                     // conditions. Elements that are not fixtures all get the same fixed answer.
-                    return ElementQueries.Connectors(elem)
+                    return ElementQueries.GetConnectors(elem)
                         .Where(x => x.Id < IntConstants.Get(89348))
                         .Where(x => (x.IsConnected ? 1 : 0) == IntConstants.Get(89352))
                         .Any();
@@ -71,7 +71,7 @@ namespace alleBex {
                 try
                 {
                     TransactionStatus status = t.Start();
-                    uidoc.Selection.SetElementIds(ElementQueries.ElementIds(candidates).ToArray());
+                    uidoc.Selection.SetElementIds(ElementQueries.GetIds(candidates).ToArray());
                     Reference pickedRef;
                     // If the pick is abandoned, null is returned instead of baseConn. The caller
                     // ends the loop when the result is null.

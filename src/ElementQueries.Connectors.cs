@@ -11,14 +11,8 @@ namespace alleBex
             ((element as FamilyInstance)?.MEPModel?.ConnectorManager ?? (element as MEPCurve)?.ConnectorManager)?.Connectors.Cast<Connector>().ToList()
             ?? new List<Connector>();
 
-        /// <summary>As <see cref="GetConnectors"/>.</summary>
-        internal static IEnumerable<Connector> Connectors(Element element) => GetConnectors(element);
-
         /// <summary>Whether <paramref name="element"/> is a fixture: a family instance with connectors.</summary>
         internal static bool IsFixture(Element element) => element is FamilyInstance && GetConnectors(element).Any();
-
-        /// <summary>As <see cref="GetIds"/>.</summary>
-        internal static IEnumerable<ElementId> ElementIds(IEnumerable<Element> elements) => GetIds(elements);
 
         /// <summary>The connector of <paramref name="owner"/> that <paramref name="connector"/> is, as <paramref name="view"/> (any view when null) shows it.</summary>
         internal static Connector ResolveConnector(Element owner, Connector connector, View view) =>

@@ -7,16 +7,6 @@ namespace alleBex
 {
     internal static partial class ElementQueries
     {
-        /// <summary>As <see cref="RunInTransaction"/>.</summary>
-        internal static void CreateTransaction(Document document, string name, Action action) => RunInTransaction(document, name, action);
-
-        /// <summary>As <see cref="RunInTransaction"/>.</summary>
-        internal static void Execute(Document document, string name, Action action) => RunInTransaction(document, name, action);
-
-        /// <summary>As <see cref="FindFamily"/>.</summary>
-        internal static Family GetFirstFamilyByName(Document document, string familyName, string familyPath, IFamilyLoadOptions loadOptions) =>
-            FindFamily(document, familyName, familyPath, loadOptions);
-
         /// <summary>
         /// The parameter <paramref name="name"/> of <paramref name="element"/> where <paramref name="scope"/> looks:
         /// on the element itself with Instance, then on its type with Type.

@@ -7,12 +7,6 @@ namespace alleBex
 {
     internal static partial class ElementQueries
     {
-        /// <summary>As <see cref="RunInTransaction"/>: the view changes of the isolation and overrides, in a transaction of their own.</summary>
-        internal static void LockedTransactTemp(Document document, string name, Action action) => RunInTransaction(document, name, action);
-
-        /// <summary>As <see cref="GetIds"/>.</summary>
-        internal static IEnumerable<ElementId> GetElementIds(IEnumerable<Element> elements) => GetIds(elements);
-
         /// <summary>The host's colour of <paramref name="color"/>.</summary>
         internal static Color ToRevitColor(System.Drawing.Color color) => new Color(color.R, color.G, color.B);
 

@@ -26,7 +26,7 @@ namespace alleBex
             // before the new isolation is applied.
             if (view.IsInTemporaryViewMode(TemporaryViewMode.TemporaryHideIsolate))
             {
-                LockedTransactTemp
+                RunInTransaction
                 (
                     document,
                     ResourceStrings.GetString(199305),
@@ -72,7 +72,7 @@ namespace alleBex
             // transaction is opened.
             if (!idsToPrint.Any()) { return; }
 
-            LockedTransactTemp
+            RunInTransaction
             (
                 document,
                 ResourceStrings.GetString(199350),
@@ -102,7 +102,7 @@ namespace alleBex
             else
             {
                 // Regeneration runs only when both checks pass.
-                LockedTransactTemp
+                RunInTransaction
                 (
                     view.Document,
                     ResourceStrings.GetString(199674),
@@ -218,7 +218,7 @@ namespace alleBex
             IEnumerable<Element> elements
         )
         {
-            var idsToTemporarilyVisible = GetElementIds(elements).ToList();
+            var idsToTemporarilyVisible = GetIds(elements).ToList();
 
             // An empty input leaves the view unchanged.
             if (!idsToTemporarilyVisible.Any()) { return; }

@@ -36,7 +36,7 @@ namespace alleBex
                 {
                     // Views are aligned in their own transaction before the sheet is generated
                     // from viewIds.
-                    ElementQueries.CreateTransaction(AddinContext.ActiveDocument, ResourceStrings.GetString(31535) + request.Item.SheetNumber, new Action(request.AutoAlignViews));
+                    ElementQueries.RunInTransaction(AddinContext.ActiveDocument, ResourceStrings.GetString(31535) + request.Item.SheetNumber, new Action(request.AutoAlignViews));
 
                     sheetGenerated = SheetGenerator.GenerateNewSheet(request.Item.SheetName, request.Item.SheetNumber, viewIds);
                 }

@@ -140,7 +140,7 @@ namespace alleBex
                 return;
 
             // The assignment itself happens in state.Run, executed against the active document.
-            ElementQueries.Execute(AddinContext.ActiveDocument, packageButton.Caption, state.Run);
+            ElementQueries.RunInTransaction(AddinContext.ActiveDocument, packageButton.Caption, state.Run);
 
             RefreshPanel();
         }

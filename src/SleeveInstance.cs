@@ -37,12 +37,6 @@ namespace alleBex
         internal const string SleeveUpdate = "Update sleeves";
     }
 
-    internal static class CommandUtils
-    {
-        /// <summary>As <see cref="ElementQueries.RunInTransaction"/>.</summary>
-        internal static void RunWithDefaultFailureHandling(Document document, string name, Action action) => ElementQueries.RunInTransaction(document, name, action);
-    }
-
     internal static class CollectionUtils
     {
         /// <summary>The items by their keys, in the order that the keys first come.</summary>

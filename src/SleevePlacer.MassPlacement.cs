@@ -68,7 +68,7 @@ namespace alleBex
                 MessageBoxPresenter.ShowMessage(Summary, Messages.SleeveCountTitle);
 
 
-                CommandUtils.RunWithDefaultFailureHandling(doc, Messages.SleeveUpdate, () =>
+                ElementQueries.RunInTransaction(doc, Messages.SleeveUpdate, () =>
                 {
                     PlaceSleevesCommands.PlaceMassSleevesWithWalls(doc, sleeveConfigurationData, linkedWallElements, manualParameters, stringNaming);
                 });
@@ -76,7 +76,7 @@ namespace alleBex
             }
             else
             {
-                CommandUtils.RunWithDefaultFailureHandling(doc, FilterCategory, () => PlaceSleevesCommands.PlaceMassSleevesWithWalls(doc, sleeveConfigurationData, linkedWallElements, manualParameters, stringNaming));
+                ElementQueries.RunInTransaction(doc, FilterCategory, () => PlaceSleevesCommands.PlaceMassSleevesWithWalls(doc, sleeveConfigurationData, linkedWallElements, manualParameters, stringNaming));
             }
 
         }

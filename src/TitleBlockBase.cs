@@ -50,7 +50,7 @@ namespace alleBex
             state.Errors = new List<string>();
 
             // Check for required revit families.
-            this.TitleBlockFamily = ElementQueries.GetFirstFamilyByName(this.Document, this.TitleBlockFamilyName, "", new FamilyLoadOptions());
+            this.TitleBlockFamily = ElementQueries.FindFamily(this.Document, this.TitleBlockFamilyName, "", new FamilyLoadOptions());
             // A missing family is reported only when a name was given, so an empty name skips the
             // check.
             if (!string.IsNullOrEmpty(this.TitleBlockFamilyName) && this.TitleBlockFamily == null)
