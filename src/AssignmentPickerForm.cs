@@ -123,7 +123,7 @@ namespace alleBex
             using (var dlg = new AssignmentPickerForm())
             {
                 dlg.Text = dlgTitle;
-                EditorEventBinder.ApplyStyle(dlg, dlgSizing, null, true);
+                EditorEventBinder.Bind(dlg, dlgSizing, null, true);
                 if (includeCurrentlyAssigned)
                     dlg._UI_TEMPLATE_COMBO.Properties.Items.Add(ResourceStrings.GetString(32032));
                 dlg._UI_TEMPLATE_COMBO.Properties.Items.AddRange(templates);

@@ -25,9 +25,6 @@ namespace alleBex
         /// <summary>Whether the hosts are picked in the active view: unless Shift is held, which takes them from the rules.</summary>
         internal static bool IsActiveViewOnly(UIDocument document) => !IsAlternateMode(document);
 
-        /// <summary>As <see cref="IsActiveViewOnly"/>: whether the hosts are picked, pass after pass.</summary>
-        internal static bool IsContinuousSelection(UIDocument document) => IsActiveViewOnly(document);
-
         /// <summary>Styles <paramref name="form"/> as <paramref name="command"/>'s window, and shows it as a dialog.</summary>
         internal static void LaunchForm(XtraForm form, ExternalCommandBase command, bool centerOnOwner)
         {
@@ -48,9 +45,6 @@ namespace alleBex
             return chosen is string key && options.TryGetValue(key, out T value) ? value : default(T);
         }
 
-        /// <summary>As <see cref="Register"/>.</summary>
-        internal static void Attach(BarManager barManager) => Register(barManager);
-
         /// <summary>Offers the keys of <paramref name="options"/> in <paramref name="editor"/>'s list, shown by their labels.</summary>
         internal static void Bind<T>(DevExpress.XtraEditors.Repository.RepositoryItemLookUpEdit editor, Dictionary<T, string> options, string caption, string nullText)
         {
@@ -62,9 +56,6 @@ namespace alleBex
         /// <summary>Gives <paramref name="control"/> the hint titled <paramref name="title"/> that says <paramref name="text"/>.</summary>
         internal static void Bind(BaseControl control, Image image, string title, string text) =>
             new ToolTip { ToolTipTitle = title }.SetToolTip((Control)control, text);
-
-        /// <summary>As <see cref="Bind(Form, Stream, string, bool)"/>: styles a box that is about to show.</summary>
-        internal static void ShowDialog(XtraForm form, Stream icon, string helpPath, bool centerOnOwner) => Bind(form, icon, helpPath, centerOnOwner);
 
         /// <summary>
         /// Gives a command's dialog the command's help on F1 and, with <paramref name="centerOnOwner"/>, opens
@@ -92,14 +83,8 @@ namespace alleBex
             }
         }
 
-        /// <summary>Gives a form's bars the add-in's look: their buttons show their captions as tips.</summary>
-        internal static void Bind(BarManager manager) => manager.ShowScreenTipsInToolbars = true;
-
         /// <summary>The records of <paramref name="view"/>'s selected rows.</summary>
         internal static IEnumerable<T> GetSelectedItems<T>(GridView view) => GridViewExtensions.GetSelectedItems<T>(view);
-
-        /// <summary>As <see cref="GetSelectedItems"/>.</summary>
-        internal static IEnumerable<T> GetSelectedRows<T>(GridView view) => GridViewExtensions.GetSelectedItems<T>(view);
 
         /// <summary>The handles of <paramref name="view"/>'s selected rows.</summary>
         internal static int[] GetSelectedRowHandles(GridView view) => view.GetSelectedRows();
@@ -130,15 +115,6 @@ namespace alleBex
                 };
             }
         }
-
-        /// <summary>As <see cref="Bind(Form, Stream, string, bool)"/>.</summary>
-        internal static void ApplyStyle(Form form, Stream icon, string helpPath, bool centerOnOwner) => Bind(form, icon, helpPath, centerOnOwner);
-
-        /// <summary>As <see cref="Bind(Form, Stream, string, bool)"/>.</summary>
-        internal static void SetupForm(Form form, Stream icon, string helpPath, bool centerOnOwner) => Bind(form, icon, helpPath, centerOnOwner);
-
-        /// <summary>As <see cref="Bind(XtraForm, ExternalCommandBase, bool)"/>.</summary>
-        internal static void CenterToParent(XtraForm form, ExternalCommandBase command, bool centerOnOwner) => Bind(form, command, centerOnOwner);
 
         /// <summary>
         /// Gives a form the add-in's look: the <paramref name="theme"/> font, the <paramref name="icon"/> when one

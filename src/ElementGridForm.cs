@@ -100,7 +100,7 @@ namespace alleBex
             // The check item's click and the origin point's edit-value change both route to the
             // same OnOriginPointChanged handler.
             checkItem.CheckedChanged += new ItemClickEventHandler(OnOriginPointChanged);
-            EditorEventBinder.Attach(editorHost);
+            EditorEventBinder.Register(editorHost);
         }
         #endregion
     }

@@ -97,7 +97,7 @@ namespace alleBex
             try
             {
                 generationTool.Icon = this.FormIcon;
-                EditorEventBinder.Attach(generationTool, this, true);
+                EditorEventBinder.Bind(generationTool, this, true);
                 // Cancelling here returns before any placement, and the settings are not saved.
                 if (generationTool.ShowDialog(AddinContext.OwnerWindow) != System.Windows.Forms.DialogResult.OK)
                     return Result.Cancelled;

@@ -60,7 +60,7 @@ namespace alleBex
             {
                 // The cast throws InvalidCastException unless e.Form is an XtraForm. A new
                 // MessageDialogOptions is built for every message.
-                EditorEventBinder.ShowDialog((XtraForm)e.Form, new MessageDialogOptions().Icon, (string)null, IntConstants.GetInt(91580) != 0);
+                EditorEventBinder.Bind((XtraForm)e.Form, new MessageDialogOptions().Icon, (string)null, IntConstants.GetInt(91580) != 0);
             }
 
             internal bool IsChecked(CheckEdit checkEdit) => checkEdit.Checked;

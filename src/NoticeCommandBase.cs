@@ -92,7 +92,7 @@ namespace alleBex
 
                     xtraForm.AutoSize = true;
                     xtraForm.AutoSizeMode = AutoSizeMode.GrowAndShrink;
-                    EditorEventBinder.CenterToParent(xtraForm, this, IntConstants.Value(3700) != 0);
+                    EditorEventBinder.Bind(xtraForm, this, IntConstants.Value(3700) != 0);
                 }
 
                 // Timeout counts from when the form is shown. With defaults: 200 ms for the first

@@ -167,7 +167,7 @@ namespace alleBex
         /// <summary>Reads the conditions and the rows, and binds the grids as the form loads.</summary>
         private void InitializeControls()
         {
-            EditorEventBinder.SetupForm(this, IconResource, null, true);
+            EditorEventBinder.Bind(this, IconResource, null, true);
             Initialize();
             LoadSpools();
             Load += InitializeSpoolGrid;
@@ -215,7 +215,7 @@ namespace alleBex
         private void PrintSheets(object sender, ItemClickEventArgs e)
         {
             IEnumerable<ViewSheet> sheets = tabControl.SelectedTabPage == SpoolsTab
-                ? EditorEventBinder.GetSelectedRows<IPreFabPackage>(PreFabGridView).Select(p => p.Sheet).ToArray()
+                ? EditorEventBinder.GetSelectedItems<IPreFabPackage>(PreFabGridView).Select(p => p.Sheet).ToArray()
                 : GetSelectedSpools().Select(s => s.ViewSheet).ToArray();
             string setName = printSetName;
             if (ValidateSheets(sheets, ref setName))
@@ -238,7 +238,7 @@ namespace alleBex
         #endregion
 
         #region Helpers
-        private SpoolSheetBase[] GetSelectedSpools() => EditorEventBinder.GetSelectedRows<TSpool>(ItemsView).ToArray();
+        private SpoolSheetBase[] GetSelectedSpools() => EditorEventBinder.GetSelectedItems<TSpool>(ItemsView).ToArray();
 
         /// <summary>Whether rows were given a template that no sheet has yet.</summary>
         private bool HasPendingChanges => SpoolsData.Any(s => s.IsDefined) || PreFabPackagesData.Any(p => p.IsDefined);

@@ -30,7 +30,7 @@ namespace alleBex
             var state     = new CreatePackageState();
             // Materialised once because the same rows feed the assembly lookup and, later, the
             // mark assignment.
-            var selection = EditorEventBinder.GetSelectedRows<TSpool>(ItemsView).ToArray();
+            var selection = EditorEventBinder.GetSelectedItems<TSpool>(ItemsView).ToArray();
 
             if(selection == null || !selection.Any())
             {
@@ -124,7 +124,7 @@ namespace alleBex
             var state = new AssignPackagesState();
 
             state.Owner    = this;
-            state.Packages = EditorEventBinder.GetSelectedRows<IPreFabPackage>(PreFabGridView).ToArray();
+            state.Packages = EditorEventBinder.GetSelectedItems<IPreFabPackage>(PreFabGridView).ToArray();
 
             if(state.Packages == null || !state.Packages.Any())
             {
@@ -193,14 +193,14 @@ namespace alleBex
 
         private void PreviewPackages(object sender, ItemClickEventArgs e)
         {
-            var selection = EditorEventBinder.GetSelectedRows<IPreFabPackage>(PreFabGridView);
+            var selection = EditorEventBinder.GetSelectedItems<IPreFabPackage>(PreFabGridView);
 
             if(selection == null || !selection.Any() || IsActionBlocked(IntConstants.GetValue(8256) != 0))
                 return;
 
             using(var form = new ReportForm(e.Item.Caption))
             {
-                EditorEventBinder.SetupForm(form, IconResource, null, IntConstants.GetValue(8260) != 0);
+                EditorEventBinder.Bind(form, IconResource, null, IntConstants.GetValue(8260) != 0);
 
                 // Anything but the expected dialog result abandons the preview.
                 if((int)form.ShowDialog(this) != IntConstants.GetValue(8264))
@@ -220,14 +220,14 @@ namespace alleBex
 
             state.Owner = this;
 
-            var selection = EditorEventBinder.GetSelectedRows<TSpool>(ItemsView);
+            var selection = EditorEventBinder.GetSelectedItems<TSpool>(ItemsView);
 
             if(selection == null || !selection.Any() || IsActionBlocked(IntConstants.GetValue(8268) != 0))
                 return;
 
             using(var form = new ReportForm(e.Item.Caption))
             {
-                EditorEventBinder.SetupForm(form, IconResource, null, IntConstants.GetValue(8272) != 0);
+                EditorEventBinder.Bind(form, IconResource, null, IntConstants.GetValue(8272) != 0);
 
                 if((int)form.ShowDialog(this) != IntConstants.GetValue(8276))
                     return;

@@ -87,7 +87,7 @@ namespace alleBex
             // GetSelectedSpools is passed as a method rather than a list, so the menu can read the
             // selection whenever it needs it.
             spoolTemplate.BuildMenu(mainBar, ItemsView, AddinContext.ActiveDocument, GetSelectedSpools);
-            EditorEventBinder.Bind(barManager);
+            EditorEventBinder.Register(barManager);
         }
     }
 }

@@ -216,7 +216,7 @@ namespace alleBex
       
       this.settingsButton.ImageOptions.Image = ImageLibrary.Image15436;
       this.settingsButton.ItemClick += this.OnSettingsClick;
-      EditorEventBinder.Attach(this.barManager);
+      EditorEventBinder.Register(this.barManager);
       // Attached before the first RefreshGrids, so switching tabs after the load is always
       // handled.
       this.tabControl.SelectedPageChanged += this.OnTabChanged;

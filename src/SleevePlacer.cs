@@ -191,7 +191,7 @@ namespace alleBex
                 if (!MessageBoxPresenter.Confirm(ResourceStrings.GetString(72170), ResourceStrings.GetString(2386)))
                     return Result.Cancelled;
 
-            bool isContinuousSelection = EditorEventBinder.IsContinuousSelection(uiDoc);
+            bool isContinuousSelection = EditorEventBinder.IsActiveViewOnly(uiDoc);
 
             // Passing false adds the placement-definition predicates to this first pick, whatever
             // the editor's continuous mode is.
