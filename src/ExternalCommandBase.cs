@@ -80,9 +80,6 @@ namespace alleBex
         /// <summary>The title of the command's windows: its button's text.</summary>
         protected string CommandTitle => ButtonText;
 
-        /// <summary>As <see cref="CommandTitle"/>.</summary>
-        protected string Title => ButtonText;
-
         /// <summary>The name of the command's transaction, as the host's undo list shows it.</summary>
         protected string TransactionName => DisplayName;
 

@@ -8,7 +8,7 @@ namespace alleBex
     {
         protected abstract object CreateForm();
 
-        public override string Description => string.Concat(ResourceStrings.GetString(24985), Title);
+        public override string Description => string.Concat(ResourceStrings.GetString(24985), CommandTitle);
 
         protected override Result CommandResult => (Result)IntConstants.Get(6236);
 
