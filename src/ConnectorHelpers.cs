@@ -245,7 +245,7 @@ namespace alleBex
                 selFilter.ExcludedCategories.AddRange(categoriesToSkip);
             }
 
-            if (!ElementIteratorHelper.TrySelectElements(
+            if (!ElementIteratorHelper.SelectElements(
                 selFilter,
                 UIDocument,
                 IntConstants.GetInt(23984) != 0,

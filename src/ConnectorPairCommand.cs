@@ -55,7 +55,7 @@ namespace alleBex
             }
             Predicate<Element>[] filters = new Predicate<Element>[IntConstants.Get(18316)];
             filters[IntConstants.Get(18320)] = IsCandidate;
-            if (!ElementIteratorHelper.TryPickElements(new ElementPredicateFilter(filters), uiDocument, IntConstants.Get(18324) != 0, ResourceStrings.GetString(63091), out IEnumerable<Element> pickedElements, null, IntConstants.Get(18328) != 0))
+            if (!ElementIteratorHelper.SelectElements(new ElementPredicateFilter(filters), uiDocument, IntConstants.Get(18324) != 0, ResourceStrings.GetString(63091), out IEnumerable<Element> pickedElements, null, IntConstants.Get(18328) != 0))
             {
                 return IntConstants.Get(18332) != 0;
             }
@@ -123,7 +123,7 @@ namespace alleBex
             // An element qualifies only if it passes validation, is not pinned, and has a
             // connector accepted by IsConnected. Its category must also be one of
             // Product.AllowedCategories.
-            if (element != null && ElementValidator.Call(element) && !element.Pinned && ElementQueries.GetConnectors(element).Any<Connector>(Callbacks.ConnectedFilter ?? (Callbacks.ConnectedFilter = new Func<Connector, bool>(Callbacks.Instance.IsConnected))))
+            if (element != null && ElementValidator.IsValid(element) && !element.Pinned && ElementQueries.GetConnectors(element).Any<Connector>(Callbacks.ConnectedFilter ?? (Callbacks.ConnectedFilter = new Func<Connector, bool>(Callbacks.Instance.IsConnected))))
             {
                 return Product.AllowedCategories.Contains(ElementQueries.GetCategory(element));
             }

@@ -34,9 +34,6 @@ namespace alleBex
         internal static string GetPackageNumber(Element element) =>
             element is ViewSheet sheet ? sheet.SheetNumber : element.LookupParameter(PackageParameter)?.AsString();
 
-        /// <summary>As <see cref="GetPackageNumber"/>: a package's name is its number.</summary>
-        internal static string GetName(Element element) => GetPackageNumber(element);
-
         /// <summary>Puts <paramref name="element"/> in the package <paramref name="number"/>; needs an open transaction.</summary>
         internal static void SetPackageNumber(Element element, string number) => element.LookupParameter(PackageParameter)?.Set(number);
 
@@ -68,9 +65,6 @@ namespace alleBex
 
         /// <summary>Ends a round of packages: the next number starts after the round's.</summary>
         internal void Complete() => Generator.IncrementNumber();
-
-        /// <summary>As <see cref="Complete"/>.</summary>
-        internal void Close() => Complete();
 
         /// <summary>Brings the document up to date after a package was made.</summary>
         internal void Refresh() => ElementQueries.Refresh(document);
@@ -109,7 +103,7 @@ namespace alleBex
         }
 
         /// <summary>The package of <paramref name="element"/>, with the elements that carry its name.</summary>
-        internal IPreFabPackage(Element element) : this(element.Document, PreFabPackageProcessor.GetName(element))
+        internal IPreFabPackage(Element element) : this(element.Document, PreFabPackageProcessor.GetPackageNumber(element))
         {
             elements.AddRange(Members(element.Document, Name));
         }
@@ -145,7 +139,7 @@ namespace alleBex
         internal string GetPdfName() => Name;
 
         private static IEnumerable<Element> Members(Document document, string name) =>
-            new FilteredElementCollector(document).WhereElementIsNotElementType().Where(e => !(e is ViewSheet) && PreFabPackageProcessor.GetName(e) == name);
+            new FilteredElementCollector(document).WhereElementIsNotElementType().Where(e => !(e is ViewSheet) && PreFabPackageProcessor.GetPackageNumber(e) == name);
 
         /// <summary>The packages of <paramref name="document"/> named <paramref name="name"/>: the one of its elements, or of its sheet when it has no elements.</summary>
         internal static IPreFabPackage[] FindPackages(Document document, bool includeEmpty, bool findSheet, string name)
@@ -224,9 +218,6 @@ namespace alleBex
 
         /// <summary>Makes or updates the package's sheet in a transaction of its own.</summary>
         internal void Refresh() => ElementQueries.RunInTransaction(Document, "Sheet " + Name, () => Apply(true));
-
-        /// <summary>As <see cref="Refresh"/>.</summary>
-        internal void Apply() => Refresh();
     }
 
     /// <summary>The steps that a package edit queues for after its transaction: sheets to make.</summary>
@@ -342,34 +333,18 @@ namespace alleBex
                 return false;
             }
         }
-
-        /// <summary>As <see cref="SelectElements"/>.</summary>
-        internal static bool TrySelectElements(ISelectionFilter filter, UIDocument document, bool keepSelection, string prompt, out IEnumerable<Element> elements, IList<Reference> preselected, bool allowEmpty) =>
-            SelectElements(filter, document, keepSelection, prompt, out elements, preselected, allowEmpty);
-
-        /// <summary>As <see cref="SelectElements"/>.</summary>
-        internal static bool TryPickElements(ISelectionFilter filter, UIDocument document, bool keepSelection, string prompt, out IEnumerable<Element> elements, IList<Reference> preselected, bool allowEmpty) =>
-            SelectElements(filter, document, keepSelection, prompt, out elements, preselected, allowEmpty);
-
-        /// <summary>As <see cref="SelectElements"/>.</summary>
-        internal static bool PickElements(ISelectionFilter filter, UIDocument document, bool keepSelection, string prompt, out IEnumerable<Element> elements, IList<Reference> preselected, bool allowEmpty) =>
-            SelectElements(filter, document, keepSelection, prompt, out elements, preselected, allowEmpty);
     }
 
     /// <summary>Whether an element can be part of a package: a model element, not a view, a family or a type.</summary>
     internal static class ElementValidator
     {
         internal static bool IsValid(Element element) => element.IsValidObject && element.Category != null && !(element is View) && !(element is Family) && !(element is FamilySymbol);
-
-        internal static bool Call(Element element) => IsValid(element);
     }
 
     /// <summary>Gives the package numbering and sheet settings of a processor.</summary>
     internal static class GeneratorFactory
     {
         internal static SheetGeneratorBase GetAssignments(PreFabPackageProcessor processor) => processor.Generator;
-
-        internal static SheetGeneratorBase Invoke(PreFabPackageProcessor processor) => processor.Generator;
     }
 
     /// <summary>Numbers the picked elements of a package.</summary>
@@ -416,7 +391,7 @@ namespace alleBex
         private const string TitleBlocks = "Title Blocks";
 
         /// <summary>Opens each of <paramref name="sheets"/>; true when there was one to open.</summary>
-        internal static bool Write(UIDocument document, IEnumerable<ViewSheet> sheets)
+        internal static bool OpenSheets(UIDocument document, IEnumerable<ViewSheet> sheets)
         {
             ViewSheet[] opened = sheets.Where(s => s != null).ToArray();
             foreach (ViewSheet sheet in opened)
@@ -425,9 +400,6 @@ namespace alleBex
             }
             return opened.Length > 0;
         }
-
-        /// <summary>As <see cref="Write"/>.</summary>
-        internal static bool OpenSheets(UIDocument document, ViewSheet[] sheets) => Write(document, sheets);
 
         /// <summary>The title sheet templates of <paramref name="document"/>: the names of its title block families.</summary>
         internal static string[] GetTemplates(Document document) =>

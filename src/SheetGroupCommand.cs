@@ -37,11 +37,11 @@ namespace alleBex
             // ends the command at once.
             while (packageName == null)
             {
-                if (!ElementIteratorHelper.PickElements(packageFilter, uiDocument, IntConstants.GetValue(5640) != 0, ResourceStrings.GetString(19991), out var selectedElements, null, IntConstants.GetValue(5644) != 0)) return (Result)IntConstants.GetValue(5648);
+                if (!ElementIteratorHelper.SelectElements(packageFilter, uiDocument, IntConstants.GetValue(5640) != 0, ResourceStrings.GetString(19991), out var selectedElements, null, IntConstants.GetValue(5644) != 0)) return (Result)IntConstants.GetValue(5648);
 
                 // Distinct is deferred, so Count and First each enumerate the picked elements and
                 // call GetName again.
-                var packageNames = selectedElements.Select(PreFabPackageProcessor.GetName).Distinct();
+                var packageNames = selectedElements.Select(PreFabPackageProcessor.GetPackageNumber).Distinct();
                 if (packageNames.Count() > IntConstants.GetValue(5652))
                 {
                     MessageBoxPresenter.Show(ResourceStrings.GetString(20068), ResourceStrings.GetString(20268));
@@ -67,7 +67,7 @@ namespace alleBex
             // existing membership instead of rebuilding it.
             List<Reference> preselected = packageElements.Concat(assemblies).Select(element => new Reference(element)).ToList();
 
-            if (!ElementIteratorHelper.PickElements(elementFilter, uiDocument, IntConstants.GetValue(5680) != 0, ResourceStrings.GetString(20339), out var pickedElements, preselected, IntConstants.GetValue(5684) != 0)) return (Result)IntConstants.GetValue(5688);
+            if (!ElementIteratorHelper.SelectElements(elementFilter, uiDocument, IntConstants.GetValue(5680) != 0, ResourceStrings.GetString(20339), out var pickedElements, preselected, IntConstants.GetValue(5684) != 0)) return (Result)IntConstants.GetValue(5688);
 
             // The runner is reset before any step is queued below.
             GeneratorStepRunner.Reset();
@@ -75,7 +75,7 @@ namespace alleBex
             package.FindSheet(IPreFabPackage.GetSheets(ActiveDocumentProvider.Get(), null));
             package.AddElements(pickedElements);
             // ToDictionary throws ArgumentException if two sheets resolve to the same name.
-            Dictionary<string, ViewSheet> sheetsByName = IPreFabPackage.GetSheets(document, packageName).ToDictionary(sheet => PreFabPackageProcessor.GetName(sheet), sheet => sheet);
+            Dictionary<string, ViewSheet> sheetsByName = IPreFabPackage.GetSheets(document, packageName).ToDictionary(sheet => PreFabPackageProcessor.GetPackageNumber(sheet), sheet => sheet);
 
             // One transaction covers every change, including those made after the confirmation
             // dialogs. Declining a dialog skips only that group of changes.
@@ -84,7 +84,7 @@ namespace alleBex
                 transaction.Start();
                 // The source package name is checked along with the picked elements' names. Nulls
                 // are dropped and duplicates removed, so each name is looked up once.
-                string[] names = pickedElements.Select(PreFabPackageProcessor.GetName).Concat(new[] { packageName }).Where(item => item != null).Distinct().ToArray();
+                string[] names = pickedElements.Select(PreFabPackageProcessor.GetPackageNumber).Concat(new[] { packageName }).Where(item => item != null).Distinct().ToArray();
                 HashSet<ElementId> packageElementIds = new HashSet<ElementId>(ElementQueries.GetIds(package.GetElements(IntConstants.GetValue(5692) != 0)));
                 // Each source element is tested against the ids of the updated package before
                 // processing.
@@ -98,7 +98,7 @@ namespace alleBex
                     string name = names[i];
                     // A new collector runs for every name, so the cost grows with names times
                     // elements.
-                    Element[] matches = new FilteredElementCollector(document).WhereElementIsNotElementType().Where(ElementValidator.IsValid).Where(element => string.Equals(PreFabPackageProcessor.GetName(element), name)).ToArray();
+                    Element[] matches = new FilteredElementCollector(document).WhereElementIsNotElementType().Where(ElementValidator.IsValid).Where(element => string.Equals(PreFabPackageProcessor.GetPackageNumber(element), name)).ToArray();
 
                     // A name with matches but no sheet lands in neither list and is ignored.
                     if (matches == null || !matches.Any())
@@ -156,9 +156,9 @@ namespace alleBex
         /// </summary>
         private static bool IsSelectableElement(Element element)
         {
-            if (element != null && ElementValidator.Call(element) && ElementValidator.IsValid(element))
+            if (element != null && ElementValidator.IsValid(element) && ElementValidator.IsValid(element))
             {
-                return (!string.IsNullOrEmpty(PreFabPackageProcessor.GetName(element)) ? 1 : 0) == IntConstants.GetValue(87816);
+                return (!string.IsNullOrEmpty(PreFabPackageProcessor.GetPackageNumber(element)) ? 1 : 0) == IntConstants.GetValue(87816);
             }
             return IntConstants.GetValue(87820) != 0;
         }
@@ -169,7 +169,7 @@ namespace alleBex
         /// </summary>
         private static bool IsSelectableWithLocation(Element element)
         {
-            if (element != null && ElementValidator.Call(element) && ElementValidator.IsValid(element))
+            if (element != null && ElementValidator.IsValid(element) && ElementValidator.IsValid(element))
             {
                 return (ElementQueries.IsValid(element.Id) ? 1 : 0) == IntConstants.GetValue(87824);
             }

@@ -162,7 +162,7 @@ namespace alleBex
             if (updateSheets)
             {
                 // Only items that generation added to AffectedItems are written.
-                bool wasUpdated = SheetWriter.Write(new UIDocument(AddinContext.ActiveDocument), context.AffectedItems);
+                bool wasUpdated = SheetWriter.OpenSheets(new UIDocument(AddinContext.ActiveDocument), context.AffectedItems);
             }
 
             RefreshGrids();

@@ -70,7 +70,7 @@ namespace alleBex
 
             // Made unique against the chosen assemblies before creation, so the stored mark and
             // the package name match.
-            state.Mark = GeneratorFactory.Invoke(PreFabPackageWorker).GetUniqueName(assemblies, state.Mark);
+            state.Mark = GeneratorFactory.GetAssignments(PreFabPackageWorker).GetUniqueName(assemblies, state.Mark);
 
             try
             {
@@ -86,16 +86,16 @@ namespace alleBex
 
                 ItemsView.RefreshData();
 
-                if(GeneratorFactory.Invoke(PreFabPackageWorker).GenerateSheets)
+                if(GeneratorFactory.GetAssignments(PreFabPackageWorker).GenerateSheets)
                 {
-                    // Sheet parameters are set before Apply so that the applied package carries
+                    // Sheet parameters are set before Refresh so that the refreshed package carries
                     // them.
-                    package.TitleBlock = GeneratorFactory.Invoke(PreFabPackageWorker).TitleBlock;
+                    package.TitleBlock = GeneratorFactory.GetAssignments(PreFabPackageWorker).TitleBlock;
 
-                    package.Apply();
+                    package.Refresh();
 
                     // The sheet is opened only when both worker options are on.
-                    if(GeneratorFactory.Invoke(PreFabPackageWorker).OpenSheets)
+                    if(GeneratorFactory.GetAssignments(PreFabPackageWorker).OpenSheets)
                     {
                         var uiDocument = new UIDocument(AddinContext.ActiveDocument);
                         var views      = new ViewSheet[IntConstants.GetValue(8228)];
@@ -106,7 +106,7 @@ namespace alleBex
                     }
                 }
 
-                PreFabPackageWorker.Close();
+                PreFabPackageWorker.Complete();
             }
             catch(Exception eX)
             {

@@ -145,7 +145,7 @@ namespace alleBex
                 {
                     // Only results that are ViewSheet instances are passed to the writer.
                     var currentSheets = sheets.Select(sheet => sheet.Sheet).OfType<ViewSheet>().ToArray();
-                    bool cres = SheetWriter.Write(AddinContext.Application.ActiveUIDocument, currentSheets);
+                    bool cres = SheetWriter.OpenSheets(AddinContext.Application.ActiveUIDocument, currentSheets);
                 }
             }
             return Result.Succeeded;
