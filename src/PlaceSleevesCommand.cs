@@ -56,7 +56,7 @@ namespace alleBex
             var useActiveView = EditorEventBinder.IsActiveViewOnly(uidoc);
             var settings = ConfigurationHelper.LoadConfiguration<SleevesConfigurationData>(doc);
             var placer = SleevePlacer.Instance;
-            Dictionary<string, string[]> createdTypes = placer.GetSleeveTypeNames(false);
+            Dictionary<string, string[]> createdTypes = placer.GetFamilyLookup(false);
             Element[] mepElements = placer.GetSleeveElements(doc, false);
             // A null selection means the user backed out, so no dialog is shown.
             if (mepElements == null)

@@ -40,9 +40,6 @@ namespace alleBex
             return ElementQueries.GetFamilies(document).ToDictionary(f => f.Name, f => f.GetFamilySymbolIds().Select(id => document.GetElement(id).Name).OrderBy(n => n).ToArray());
         }
 
-        /// <summary>As <see cref="GetFamilyLookup"/>.</summary>
-        internal Dictionary<string, string[]> GetSleeveTypeNames(bool boxOuts) => GetFamilyLookup(boxOuts);
-
         internal string[] GetFamilyNames(Document document) => ElementQueries.GetFamilies(document).Select(f => f.Name).ToArray();
 
         /// <summary>Whether <paramref name="element"/> is a placed sleeve: a hosted family instance with a sleeve's length.</summary>
