@@ -133,9 +133,6 @@ namespace alleBex
             editor.TextEditStyle = style;
         }
 
-        /// <summary>As <see cref="ConfigureComboBox"/>.</summary>
-        private void FillComboItems(RepositoryItemComboBox editor, string[] items, TextEditStyles style) => ConfigureComboBox(editor, items, style);
-
         /// <summary>Gives a column without a caption its property's name.</summary>
         private void ApplyColumnAppearance(GridColumn column) => column.Caption = string.IsNullOrEmpty(column.Caption) ? column.FieldName : column.Caption;
 

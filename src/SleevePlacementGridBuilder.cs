@@ -158,13 +158,13 @@ namespace alleBex
       
       var familyNames = SleevePlacer.Instance.GetFamilyNames(AddinContext.ActiveDocument);
       
-      // A null result takes the fallback branch, but an empty array still goes to FillComboItems
+      // A null result takes the fallback branch, but an empty array still goes to ConfigureComboBox
       // and leaves the combo with no family entries.
       if (familyNames == null)
         this.familyComboBox.Properties.Buttons[IntConstants.GetValue(22736)].Visible =
             IntConstants.GetValue(22740) != 0;
       else
-        this.FillComboItems(this.familyComboBox.Properties,
+        this.ConfigureComboBox(this.familyComboBox.Properties,
           familyNames, 
           (DevExpress.XtraEditors.Controls.TextEditStyles)IntConstants.GetValue(22744));
       
