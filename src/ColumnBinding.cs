@@ -102,10 +102,6 @@ namespace alleBex
         /// <summary>Ends the binding: the view, with its columns bound.</summary>
         internal ColumnView Build() => view;
 
-        /// <summary>As <see cref="AddColumn"/>.</summary>
-        internal ColumnBinding<T> Bind<V>(GridColumn column, Expression<Func<T, V>> member, RepositoryItem columnEdit, bool allowGroup, bool allowSort, bool isOrdered, bool readOnly, Func<object, bool> readOnlyPredicate, Func<object, RepositoryItem> columnEditorFunction, StorageKey? storageKey) =>
-            AddColumn(column, member, columnEdit, allowGroup, allowSort, isOrdered, readOnly, readOnlyPredicate, columnEditorFunction, storageKey);
-
         /// <summary>Ends the columns; the binding goes on to its rows.</summary>
         internal ColumnBinding<T> EndColumns() => this;
 
