@@ -32,7 +32,7 @@ namespace alleBex
                 ConfigurationHelper.StoreInDocument(AddinContext.ActiveDocument, SpoolingConfigurationData as ConfigurationDataBase);
             }
 
-            statusComponent.Register(PreFabGridView);
+            statusComponent.AddColoringToView(PreFabGridView);
             SpoolsGridControl.DataSource = SpoolsData;
             var spoolColumns = ColumnViewExtensions.ToColumnQuery<SpoolSheetBase>(ItemsView, null, IntConstants.Get(7740) != 0);
             var spoolConditionColumns = spoolColumns.AddColumn<string>(spoolsColumnPrimary, x => x.SpoolSheetCondition, null, IntConstants.Get(7752) != 0, IntConstants.Get(7756) != 0, IntConstants.Get(7760) != 0, IntConstants.Get(7764) != 0, null, null, null);

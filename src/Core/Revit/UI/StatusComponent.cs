@@ -118,13 +118,11 @@ namespace alleBex.Core.Revit.UI
 			return statusDefinition.Color;
 		}
 
+		/// <summary>Colours the rows of <paramref name="view"/> by their status.</summary>
 		internal void AddColoringToView(GridView view)
 		{
 			view.RowStyle += this.CreateRowStyleHandler(view);
 		}
-
-		/// <summary>As <see cref="AddColoringToView"/>.</summary>
-		internal void Register(GridView view) => AddColoringToView(view);
 
 		void ISupportInitialize.BeginInit()
 		{
