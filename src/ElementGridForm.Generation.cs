@@ -43,7 +43,7 @@ namespace alleBex
             }
 
             SurveyPoint[] selectedPoints = Points.Where(IsPointToGenerate).ToArray();
-            // With nothing selected, no transaction group is opened and LastPointName is not
+            // With nothing selected, no transaction group is opened and NextPointNumber is not
             // stored.
             if (!selectedPoints.Any())
             {
@@ -81,7 +81,7 @@ namespace alleBex
             CollectionHelper.ForEach(Points.Where(IsNewPoint).Where(IsUnplacedPoint).ToArray(), point => RemovePoint(point, selectedPoints));
 
             PointGenerationData data = ConfigurationHelper.LoadConfiguration<PointGenerationData>(AddinContext.ActiveDocument);
-            data.LastPointName = GetUniqueName(string.Empty);
+            data.NextPointNumber = GetUniqueName(string.Empty);
             ConfigurationHelper.StoreInDocument(AddinContext.ActiveDocument, data);
 
             gridControl.RefreshDataSource();

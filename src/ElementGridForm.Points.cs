@@ -76,7 +76,7 @@ namespace alleBex
             PointCoordinateSystemData stored = ConfigurationHelper.LoadConfiguration<PointCoordinateSystemData>(document);
             Settings.OriginPoint = stored.OriginPoint;
             Settings.UseTrueNorth = stored.UseTrueNorth;
-            lastPointName = ConfigurationHelper.LoadConfiguration<PointGenerationData>(document).LastPointName;
+            lastPointName = ConfigurationHelper.LoadConfiguration<PointGenerationData>(document).NextPointNumber;
             Transform coordinateSystem = CurrentCoordinateSystem;
             IEnumerable<SurveyPoint> points = createPoints(document, coordinateSystem) ??
                 new FilteredElementCollector(document).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()

@@ -87,7 +87,7 @@ namespace alleBex
             }
             // Start from an empty text. A confirmed dialog replaces it.
             string parameterValue = string.Empty;
-            string setupFamilyName = pointGenerationData.SetupForFamilyName;
+            string setupFamilyName = pointGenerationData.NextPointNumber;
             string familyName = this.FamilyName;
             string referenceName = this.ReferenceName;
             // The dialog gets an empty string rather than null when there is no reference name.
@@ -101,7 +101,7 @@ namespace alleBex
                 // Cancelling here returns before any placement, and the settings are not saved.
                 if (generationTool.ShowDialog(AddinContext.OwnerWindow) != System.Windows.Forms.DialogResult.OK)
                     return Result.Cancelled;
-                pointGenerationData.SetupForFamilyName = generationTool.GetInstanceName();
+                pointGenerationData.NextPointNumber = generationTool.GetInstanceName();
                 parameterValue = generationTool.GetParameterValue();
             }
             finally
@@ -161,23 +161,23 @@ namespace alleBex
                         // instance is resolved against the report, which grows with every name
                         // given.
                         var tuple = 
-                            FamilyLoader.ResolveUniqueName(pointGenerationData.SetupForFamilyName, 
+                            FamilyLoader.ResolveUniqueName(pointGenerationData.NextPointNumber, 
                                 report, 
                                 index > 0);
-                        pointGenerationData.SetupForFamilyName = tuple.Item1;
+                        pointGenerationData.NextPointNumber = tuple.Item1;
                         // Remember whether any resolution set the flag, so the warning appears
                         // once, after the commit, and not once per instance.
                         flag |= tuple.Item2;
                         FamilyInstance fi = FamilyLoader.PlaceOrUpdateFamilyInstance(document
                                 , familyInstance
                                 , null
-                                , pointGenerationData.SetupForFamilyName
+                                , pointGenerationData.NextPointNumber
                                 , parameterValue
                                 , null
                                 , ""
                             );
                         // Add the name so the following instances cannot reuse it.
-                        report.Add(pointGenerationData.SetupForFamilyName);
+                        report.Add(pointGenerationData.NextPointNumber);
                         progress.IncrementProgress();
                         ++index;
                     }
@@ -189,8 +189,8 @@ namespace alleBex
             PointGenerationData generationData = pointGenerationData;
             // Resolve once more against every name, including those just given, so the saved name
             // is not one already in use.
-            var uniqueName = FamilyLoader.ResolveUniqueName(pointGenerationData.SetupForFamilyName, report, true);
-            generationData.SetupForFamilyName = uniqueName.Item1;
+            var uniqueName = FamilyLoader.ResolveUniqueName(pointGenerationData.NextPointNumber, report, true);
+            generationData.NextPointNumber = uniqueName.Item1;
             ConfigurationHelper.StoreInDocument(document, pointGenerationData);
             return Result.Succeeded;
         }

@@ -11,20 +11,6 @@ namespace alleBex.Core.Revit.Points;
     /// </summary>
     public string NextPointNumber { get; set; } = ResourceStrings.GetString(37704);
 
-    /// <summary>As <see cref="NextPointNumber"/>: the name that the next placed point gets.</summary>
-    internal string SetupForFamilyName
-    {
-        get => NextPointNumber;
-        set => NextPointNumber = value;
-    }
-
-    /// <summary>As <see cref="NextPointNumber"/>: the name that the point grid gives its next point.</summary>
-    internal string LastPointName
-    {
-        get => NextPointNumber;
-        set => NextPointNumber = value;
-    }
-
     /// <summary>
     /// Parsed on every read, so an invalid GUID string throws FormatException.
     /// </summary>
