@@ -138,7 +138,7 @@ namespace alleBex
             {
                 // A wall type's placement definition is looked up by name only when no manual
                 // parameters are given. Walls with neither are skipped below.
-                BoxOutPlacementDefinition boxoutDefinition = manualParameters == null ? sleeveconfigData.BoxoutPlacementDefinitions.FirstOrDefault(definition => definition.Name == linkedWallName) : default;
+                BoxOutPlacementDefinition boxoutDefinition = manualParameters == null ? sleeveconfigData.BoxOutSleevesPlacementDefinition.FirstOrDefault(definition => definition.RuleName == linkedWallName) : default;
 
                 if (!CollectionUtils.IsNullOrEmpty(wallElementIds))
                 {

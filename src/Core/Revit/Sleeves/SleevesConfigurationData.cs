@@ -23,10 +23,6 @@ namespace alleBex.Core.Revit.Sleeves
 
         public List<BoxOutPlacementDefinition> BoxOutSleevesPlacementDefinition { get; set; } = new List<BoxOutPlacementDefinition>();
 
-        /// <summary>As <see cref="BoxOutSleevesPlacementDefinition"/>.</summary>
-        [JsonIgnore]
-        public List<BoxOutPlacementDefinition> BoxoutPlacementDefinitions => BoxOutSleevesPlacementDefinition;
-
         /// <summary>The names of the parameters that hold a run's insulation thickness; a stored list replaces the default one.</summary>
         [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public List<string> CommonInsulationParameters { get; set; } = new List<string> { "Insulation Thickness" };
