@@ -57,10 +57,10 @@ namespace alleBex
             {
                 ParameterBuilder builder = new ParameterBuilder();
                 // Generated points are committed only when the dialog result matches this value.
-                if ((int)builder.SetOwner(this)
-                        .SetTitle(ResourceStrings.GetString(36470))
+                if ((int)builder.WithOwner(this)
+                        .WithTitle(ResourceStrings.GetString(36470))
                         .SetMessage(ResourceStrings.GetString(39511))
-                        .SetMaximum(selectedPoints.Length)
+                        .WithTotal(selectedPoints.Length)
                         .Run(b => GeneratePoints(b, transactionGroup, selectedPoints)) == IntConstants.GetValue(10544))
                 {
                     CollectionHelper.ForEach(Points.Where(IsGeneratedPoint).ToArray(), CommitPoint);

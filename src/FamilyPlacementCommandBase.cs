@@ -145,7 +145,7 @@ namespace alleBex
                 // and an empty transaction is committed.
                 FamilyInstance[] familyInstanceList = ((IEnumerable<FamilyInstance>) currentInstances).Where<FamilyInstance>((x) => !
                         elementIdSet.Contains(x.Id)).ToArray<FamilyInstance>();
-                progress.SetMaximum(familyInstanceList.Length);
+                progress.WithTotal(familyInstanceList.Length);
                 progress.SetMessage(ResourceStrings.GetString(261767));
                 // One transaction, so all the renaming is undone in a single step. Manual
                 // transaction mode on the commands requires opening it here.

@@ -23,17 +23,8 @@ namespace alleBex
         private bool showsBar = true;
         private bool cancelled;
 
-        internal ParameterBuilder SetOwner(IWin32Window window) => WithOwner(window);
-
+        /// <summary>As <see cref="WithTitle"/>.</summary>
         internal ParameterBuilder SetTitle(string text) => WithTitle(text);
-
-        internal ParameterBuilder SetCaption(string text) => WithTitle(text);
-
-        internal ParameterBuilder SetMaximum(int steps) => WithTotal(steps);
-
-        internal ParameterBuilder SetTotal(int steps) => WithTotal(steps);
-
-        internal ParameterBuilder WithCount(int steps) => WithTotal(steps);
 
         /// <summary>The text that the progress window shows: before the first step, or, while the work runs, from now on.</summary>
         internal ParameterBuilder SetMessage(string text)
@@ -47,6 +38,7 @@ namespace alleBex
             return this;
         }
 
+        /// <summary>As <see cref="WithTotal"/>.</summary>
         internal ParameterBuilder SetIterTotal(int steps) => WithTotal(steps);
 
         /// <summary>Whether the progress window has a Cancel button, which stops the work at its next step.</summary>

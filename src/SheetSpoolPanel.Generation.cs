@@ -170,8 +170,8 @@ namespace alleBex
 
             // Names are applied in one run, with progress counted over all selected spools.
             new ParameterBuilder()
-                .SetTotal(context.Spools.Length)
-                .SetCaption(caption)
+                .WithTotal(context.Spools.Length)
+                .WithTitle(caption)
                 .Run(new Action<ParameterBuilder>(context.ApplyNames));
 
             // The list is refreshed after names are applied so the grid shows the new values.

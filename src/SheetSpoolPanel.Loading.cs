@@ -93,11 +93,11 @@ namespace alleBex
             // with the compared result, both lists are cleared again, dropping whatever the load
             // had added.
             if ((int)new ParameterBuilder()
-                .SetTitle(string.Concat(ResourceStrings.GetString(31122), Text))
+                .WithTitle(string.Concat(ResourceStrings.GetString(31122), Text))
                 .SetMessage(string.Concat(ResourceStrings.GetString(31139),
                     SheetsTab.Text,
                     ResourceStrings.GetString(31180)))
-                .SetMaximum(assemblyInstanceCount + IntConstants.Get(8064))
+                .WithTotal(assemblyInstanceCount + IntConstants.Get(8064))
                 .Run(context.Load) == IntConstants.Get(8068))
             {
                 SpoolsData.Clear();
@@ -139,9 +139,9 @@ namespace alleBex
             var runner = new ParameterBuilder();
             // One step per selected spool and package, so 3 spools and 2 packages give a maximum
             // of 5.
-            if ((int)runner.SetOwner(this)
-                    .SetTitle(ResourceStrings.GetString(31187))
-                    .SetMaximum(context.Spools.Length + context.Packages.Length)
+            if ((int)runner.WithOwner(this)
+                    .WithTitle(ResourceStrings.GetString(31187))
+                    .WithTotal(context.Spools.Length + context.Packages.Length)
                     .Run(context.Generate) == IntConstants.Get(8072))
             {
                 MessageBoxPresenter.ShowMessage(ResourceStrings.GetString(31220), ResourceStrings.GetString(11424));

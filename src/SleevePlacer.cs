@@ -214,7 +214,7 @@ namespace alleBex
                 // been prepared.
                 _ = new ParameterBuilder()
                     .WithTitle(ResourceStrings.GetString(72340))
-                    .WithCount(sleevesToPlace.Length)
+                    .WithTotal(sleevesToPlace.Length)
                     .Run(progress => ConfigureSleeve(progress, sleevesToPlace, selectedElements, sleevesConfigData, placements));
 
                 CreateSleeves(doc, placements.ToArray(), sleeveParameters, iLogger, dataFingerPrint, loadFamilySymbol, false);
