@@ -280,9 +280,6 @@ namespace alleBex
             UpdateControlState();
         }
 
-        /// <summary>After a rename: the rows, with their sheets, read again.</summary>
-        private void ReloadSheets() => RefreshPanel();
-
         /// <summary>Logs each exported cell of a spool.</summary>
         private void FormatSpoolCell(GridColumn column, object value) => exportLog.Debug(SheetsTab.Text + " " + column.Caption + ": " + value);
 

@@ -210,7 +210,7 @@ namespace alleBex
 
                 // Sheets are reloaded only when the run reports a change.
                 if(prefabPackage.Run(this, DelegateCache.Instance.RenameItem))
-                    ReloadSheets();
+                    RefreshPanel();
             }
         }
 
@@ -235,7 +235,7 @@ namespace alleBex
                 state.Context = new IRunContext(AddinContext.ActiveDocument, form.GetReportName(), SpoolsData, selection);
 
                 if(state.Context.Run(this, state.OnRename))
-                    ReloadSheets();
+                    RefreshPanel();
             }
         }
 
