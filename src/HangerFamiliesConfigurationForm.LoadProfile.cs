@@ -52,7 +52,7 @@ namespace alleBex
             // the check state. OfType skips any other kind of control. First throws
             // InvalidOperationException when no CheckEdit matches, so every stored rod-center
             // value needs a matching CheckEdit.
-            CheckEditCollectionFinder.FindAll(this.RodCenterOptionsGroup, IntConstants.Get(28436) != 0)
+            CheckEditCollectionFinder.Find(this.RodCenterOptionsGroup, IntConstants.Get(28436) != 0)
                 .OfType<CheckEdit>()
                 .First(new Func<CheckEdit, bool>(context.IsRodCenterSelected))
                 .Checked = IntConstants.Get(28440) != 0;

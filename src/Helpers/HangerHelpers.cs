@@ -21,8 +21,6 @@ namespace alleBex
     internal static class CheckEditCollectionFinder
     {
         /// <summary>The controls of <paramref name="group"/>, with theirs when <paramref name="nested"/>.</summary>
-        internal static IEnumerable FindAll(GroupControl group, bool nested) => Find(group, nested);
-
         internal static IEnumerable Find(Control group, bool nested)
         {
             foreach (Control control in group.Controls)
