@@ -15,7 +15,7 @@ namespace alleBex
                 PictureEdit pictureEdit = tuple.Item1;
                 string text = tuple.Item2;
                 pictureEdit.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
-                pictureEdit.Image = ImageFactory.Get(ResourceLoader.GetEmbeddedResourceStream(System.Reflection.Assembly.GetExecutingAssembly(), text));
+                pictureEdit.Image = ImageFactory.CreateImage(ResourceLoader.GetEmbeddedResourceStream(System.Reflection.Assembly.GetExecutingAssembly(), text));
             }
 
             internal string GetFamilySymbolLabel(FamilySymbol symbol) => symbol?.Name;

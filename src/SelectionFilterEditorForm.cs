@@ -66,7 +66,7 @@ namespace alleBex
             // Only operands passing IsOperandAvailable reach the editor, and each goes through
             // TrackOperand. ToDictionary throws ArgumentException if two operands yield the same
             // key.
-            parameterEditor.DataSource = LookupTable.From(CollectionHelper.Each(Enum.GetValues(typeof(SelectionFilterOperand)).Cast<SelectionFilterOperand>().Where(IsOperandAvailable), TrackOperand)
+            parameterEditor.DataSource = LookupTable.From(CollectionHelper.ForEach(Enum.GetValues(typeof(SelectionFilterOperand)).Cast<SelectionFilterOperand>().Where(IsOperandAvailable), TrackOperand)
                 .ToDictionary(FormHandlers.FormHandlerCache.SelectOperand, FormHandlers.FormHandlerCache.SelectOperandText));
             parameterEditor.DisplayMember = ResourceStrings.GetString(5588);
             parameterEditor.ValueMember = ResourceStrings.GetString(5595);

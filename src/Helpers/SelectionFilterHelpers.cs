@@ -29,7 +29,6 @@ namespace alleBex
     internal static class CollectionHelper
     {
         internal static IEnumerable<T> ForEach<T>(IEnumerable<T> source, Action<T> action) => source.Select(item => { action(item); return item; }).ToList();
-        internal static IEnumerable<T> Each<T>(IEnumerable<T> source, Action<T> action) => ForEach(source, action);
         internal static IEnumerable<T> Flatten<T>(T root, Func<T, IEnumerable<T>> children) => new[] { root }.Concat(children(root).SelectMany(child => Flatten(child, children)));
         internal static bool IsNullOrEmpty(IEnumerable source) => source == null || !source.Cast<object>().Any();
         internal static IEnumerable<T> Filter<T>(IEnumerable<T> source, T[] excluded, int comparison) => source.Where(item => !excluded.Any(x => string.Equals(Convert.ToString(item), Convert.ToString(x), (StringComparison)comparison)));
@@ -43,6 +42,5 @@ namespace alleBex
     internal static class ImageFactory
     {
         internal static Image CreateImage(Stream stream) => stream == null ? null : Image.FromStream(stream);
-        internal static Image Get(Stream stream) => CreateImage(stream);
     }
 }
