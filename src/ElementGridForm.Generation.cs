@@ -43,7 +43,7 @@ namespace alleBex
             }
 
             SurveyPoint[] selectedPoints = Points.Where(IsPointToGenerate).ToArray();
-            // With nothing selected, no transaction group is opened and LastPointName is not
+            // With nothing selected, no transaction group is opened and NextPointNumber is not
             // stored.
             if (!selectedPoints.Any())
             {
@@ -57,10 +57,10 @@ namespace alleBex
             {
                 ParameterBuilder builder = new ParameterBuilder();
                 // Generated points are committed only when the dialog result matches this value.
-                if ((int)builder.SetOwner(this)
-                        .SetTitle(ResourceStrings.GetString(36470))
+                if ((int)builder.WithOwner(this)
+                        .WithTitle(ResourceStrings.GetString(36470))
                         .SetMessage(ResourceStrings.GetString(39511))
-                        .SetMaximum(selectedPoints.Length)
+                        .WithTotal(selectedPoints.Length)
                         .Run(b => GeneratePoints(b, transactionGroup, selectedPoints)) == IntConstants.GetValue(10544))
                 {
                     CollectionHelper.ForEach(Points.Where(IsGeneratedPoint).ToArray(), CommitPoint);
@@ -81,7 +81,7 @@ namespace alleBex
             CollectionHelper.ForEach(Points.Where(IsNewPoint).Where(IsUnplacedPoint).ToArray(), point => RemovePoint(point, selectedPoints));
 
             PointGenerationData data = ConfigurationHelper.LoadConfiguration<PointGenerationData>(AddinContext.ActiveDocument);
-            data.LastPointName = GetUniqueName(string.Empty);
+            data.NextPointNumber = GetUniqueName(string.Empty);
             ConfigurationHelper.StoreInDocument(AddinContext.ActiveDocument, data);
 
             gridControl.RefreshDataSource();

@@ -28,15 +28,15 @@ namespace alleBex
             // unitColumn hold X, Y and Z; captionColumn holds Number and valuesColumn holds
             // Description. Rows are loaded first, then limited to those IncludePoint accepts.
             ColumnViewExtensions.ToColumnQuery<SurveyPoint>(gridView, null, IntConstants.Get(10212) != 0)
-                .Bind<string>(captionColumn, p => p.Number, null, IntConstants.Get(10224) != 0, IntConstants.Get(10228) != 0, IntConstants.Get(10232) != 0, IntConstants.Get(10236) != 0, null, null, null)
-                .Bind<string>(valuesColumn, p => p.Description, null, IntConstants.Get(10248) != 0, IntConstants.Get(10252) != 0, IntConstants.Get(10256) != 0, IntConstants.Get(10260) != 0, null, null, null)
-                .Bind<string>(codeColumn, p => p.Code, null, IntConstants.Get(10272) != 0, IntConstants.Get(10276) != 0, IntConstants.Get(10280) != 0, IntConstants.Get(10284) != 0, null, null, null)
-                .Bind<string>(remarkColumn, p => p.Remark, null, IntConstants.Get(10296) != 0, IntConstants.Get(10300) != 0, IntConstants.Get(10304) != 0, IntConstants.Get(10308) != 0, null, null, null)
-                .Bind<string>(layerColumn, p => p.Layer, null, IntConstants.Get(10320) != 0, IntConstants.Get(10324) != 0, IntConstants.Get(10328) != 0, IntConstants.Get(10332) != 0, null, null, null)
-                .Bind<bool>(activeColumn, p => p.IsActive, null, IntConstants.Get(10344) != 0, IntConstants.Get(10348) != 0, IntConstants.Get(10352) != 0, IntConstants.Get(10356) != 0, null, null, null)
-                .Bind<double>(nameColumn, p => p.X, null, IntConstants.Get(10368) != 0, IntConstants.Get(10372) != 0, IntConstants.Get(10376) != 0, IntConstants.Get(10380) != 0, null, null, null)
-                .Bind<double>(valueColumn, p => p.Y, null, IntConstants.Get(10392) != 0, IntConstants.Get(10396) != 0, IntConstants.Get(10400) != 0, IntConstants.Get(10404) != 0, null, null, null)
-                .Bind<double>(unitColumn, p => p.Z, null, IntConstants.Get(10416) != 0, IntConstants.Get(10420) != 0, IntConstants.Get(10424) != 0, IntConstants.Get(10428) != 0, null, null, null)
+                .AddColumn<string>(captionColumn, p => p.Number, null, IntConstants.Get(10224) != 0, IntConstants.Get(10228) != 0, IntConstants.Get(10232) != 0, IntConstants.Get(10236) != 0, null, null, null)
+                .AddColumn<string>(valuesColumn, p => p.Description, null, IntConstants.Get(10248) != 0, IntConstants.Get(10252) != 0, IntConstants.Get(10256) != 0, IntConstants.Get(10260) != 0, null, null, null)
+                .AddColumn<string>(codeColumn, p => p.Code, null, IntConstants.Get(10272) != 0, IntConstants.Get(10276) != 0, IntConstants.Get(10280) != 0, IntConstants.Get(10284) != 0, null, null, null)
+                .AddColumn<string>(remarkColumn, p => p.Remark, null, IntConstants.Get(10296) != 0, IntConstants.Get(10300) != 0, IntConstants.Get(10304) != 0, IntConstants.Get(10308) != 0, null, null, null)
+                .AddColumn<string>(layerColumn, p => p.Layer, null, IntConstants.Get(10320) != 0, IntConstants.Get(10324) != 0, IntConstants.Get(10328) != 0, IntConstants.Get(10332) != 0, null, null, null)
+                .AddColumn<bool>(activeColumn, p => p.IsActive, null, IntConstants.Get(10344) != 0, IntConstants.Get(10348) != 0, IntConstants.Get(10352) != 0, IntConstants.Get(10356) != 0, null, null, null)
+                .AddColumn<double>(nameColumn, p => p.X, null, IntConstants.Get(10368) != 0, IntConstants.Get(10372) != 0, IntConstants.Get(10376) != 0, IntConstants.Get(10380) != 0, null, null, null)
+                .AddColumn<double>(valueColumn, p => p.Y, null, IntConstants.Get(10392) != 0, IntConstants.Get(10396) != 0, IntConstants.Get(10400) != 0, IntConstants.Get(10404) != 0, null, null, null)
+                .AddColumn<double>(unitColumn, p => p.Z, null, IntConstants.Get(10416) != 0, IntConstants.Get(10420) != 0, IntConstants.Get(10424) != 0, IntConstants.Get(10428) != 0, null, null, null)
                 .EndColumns()
                 .Load()
                 .Filter(IncludePoint);
@@ -100,7 +100,7 @@ namespace alleBex
             // The check item's click and the origin point's edit-value change both route to the
             // same OnOriginPointChanged handler.
             checkItem.CheckedChanged += new ItemClickEventHandler(OnOriginPointChanged);
-            EditorEventBinder.Attach(editorHost);
+            EditorEventBinder.Register(editorHost);
         }
         #endregion
     }

@@ -87,21 +87,21 @@ namespace alleBex
             }
             // Start from an empty text. A confirmed dialog replaces it.
             string parameterValue = string.Empty;
-            string setupFamilyName = pointGenerationData.SetupForFamilyName;
+            string instanceName = pointGenerationData.NextPointNumber;
             string familyName = this.FamilyName;
             string referenceName = this.ReferenceName;
             // The dialog gets an empty string rather than null when there is no reference name.
             if (referenceName == null)
                 referenceName = "";
-            PointGenerationTool generationTool = new PointGenerationTool(setupFamilyName, familyName, referenceName, this.GetType());
+            PointGenerationTool generationTool = new PointGenerationTool(instanceName, familyName, referenceName, this.GetType());
             try
             {
                 generationTool.Icon = this.FormIcon;
-                EditorEventBinder.Attach(generationTool, this, true);
+                EditorEventBinder.Bind(generationTool, this, true);
                 // Cancelling here returns before any placement, and the settings are not saved.
                 if (generationTool.ShowDialog(AddinContext.OwnerWindow) != System.Windows.Forms.DialogResult.OK)
                     return Result.Cancelled;
-                pointGenerationData.SetupForFamilyName = generationTool.GetInstanceName();
+                pointGenerationData.NextPointNumber = generationTool.GetInstanceName();
                 parameterValue = generationTool.GetParameterValue();
             }
             finally
@@ -143,7 +143,7 @@ namespace alleBex
                 // and an empty transaction is committed.
                 FamilyInstance[] familyInstanceList = currentInstances.Where<FamilyInstance>((x) => !
                         elementIdSet.Contains(x.Id)).ToArray<FamilyInstance>();
-                progress.SetMaximum(familyInstanceList.Length);
+                progress.WithTotal(familyInstanceList.Length);
                 progress.SetMessage(ResourceStrings.GetString(261767));
                 // One transaction, so all the renaming is undone in a single step. Manual
                 // transaction mode on the commands requires opening it here.
@@ -159,23 +159,23 @@ namespace alleBex
                         // instance is resolved against the report, which grows with every name
                         // given.
                         var tuple = 
-                            FamilyLoader.ResolveUniqueName(pointGenerationData.SetupForFamilyName, 
+                            FamilyLoader.ResolveUniqueName(pointGenerationData.NextPointNumber, 
                                 report, 
                                 index > 0);
-                        pointGenerationData.SetupForFamilyName = tuple.Item1;
+                        pointGenerationData.NextPointNumber = tuple.Item1;
                         // Remember whether any resolution set the flag, so the warning appears
                         // once, after the commit, and not once per instance.
                         anyAdjusted |= tuple.Item2;
                         FamilyInstance fi = FamilyLoader.PlaceOrUpdateFamilyInstance(document
                                 , familyInstance
                                 , null
-                                , pointGenerationData.SetupForFamilyName
+                                , pointGenerationData.NextPointNumber
                                 , parameterValue
                                 , null
                                 , ""
                             );
                         // Add the name so the following instances cannot reuse it.
-                        report.Add(pointGenerationData.SetupForFamilyName);
+                        report.Add(pointGenerationData.NextPointNumber);
                         progress.IncrementProgress();
                         ++index;
                     }
@@ -186,8 +186,8 @@ namespace alleBex
             });
             // Resolve once more against every name, including those just given, so the saved name
             // is not one already in use.
-            var uniqueName = FamilyLoader.ResolveUniqueName(pointGenerationData.SetupForFamilyName, report, true);
-            pointGenerationData.SetupForFamilyName = uniqueName.Item1;
+            var uniqueName = FamilyLoader.ResolveUniqueName(pointGenerationData.NextPointNumber, report, true);
+            pointGenerationData.NextPointNumber = uniqueName.Item1;
             ConfigurationHelper.StoreInDocument(document, pointGenerationData);
             return Result.Succeeded;
         }

@@ -14,7 +14,7 @@ namespace alleBex
                 PictureEdit pictureEdit = item.Item1;
                 string imageName = item.Item2;
                 pictureEdit.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
-                pictureEdit.Image = ImageFactory.Get(ResourceLoader.Combine(System.Reflection.Assembly.GetExecutingAssembly(), imageName));
+                pictureEdit.Image = ImageFactory.CreateImage(ResourceLoader.GetEmbeddedResourceStream(System.Reflection.Assembly.GetExecutingAssembly(), imageName));
             }
 
             internal string GetFamilySymbolLabel(FamilySymbol symbol) => symbol?.Name;
@@ -59,7 +59,7 @@ namespace alleBex
             {
                 // The cast throws InvalidCastException unless e.Form is an XtraForm. A new
                 // MessageDialogOptions is built for every message.
-                EditorEventBinder.ShowDialog((XtraForm)e.Form, new MessageDialogOptions().Icon, null, IntConstants.GetInt(91580) != 0);
+                EditorEventBinder.Bind((XtraForm)e.Form, new MessageDialogOptions().Icon, (string)null, IntConstants.GetInt(91580) != 0);
             }
 
             internal bool IsChecked(CheckEdit checkEdit) => checkEdit.Checked;

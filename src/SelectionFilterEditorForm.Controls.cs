@@ -179,7 +179,7 @@ namespace alleBex
             typeCombo.SelectedIndex = actions.IndexOf(filter.SelectionFilterAction == SelectionFilterAction.None ? SelectionFilterAction.Select : filter.SelectionFilterAction);
             IEnumerable<string> names = ModelCategories().Where(c => categoryFilter(c)).Select(c => c.Name).Union(filter.Categories).OrderBy(n => n);
             categories.Load(names.Select(n => new FilterItem(n) { IsSelected = filter.Categories.Contains(n) }).ToList());
-            operations.Load(filter.Operations.Select(ResourceLoader.Clone).ToList());
+            operations.Load(filter.Operations.Select(ResourceLoader.DeepClone).ToList());
             OnOperationsChanged(this, EventArgs.Empty);
         }
 
@@ -293,7 +293,7 @@ namespace alleBex
 
         /// <summary>Keeps the editor open while an OK meets a rule that fails.</summary>
         private void OnFormClosing(object sender, FormClosingEventArgs e) =>
-            e.Cancel = DialogResult == DialogResult.OK && !BindingExtensions.Get(this).Validate();
+            e.Cancel = DialogResult == DialogResult.OK && !BindingExtensions.GetBinding(this).Validate();
 
         private static void StyleButton(SimpleButton button) => button.FlatStyle = FlatStyle.Flat;
 

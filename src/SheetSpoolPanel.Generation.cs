@@ -36,7 +36,7 @@ namespace alleBex
                 {
                     // Views are aligned in their own transaction before the sheet is generated
                     // from viewIds.
-                    ElementQueries.CreateTransaction(AddinContext.ActiveDocument, ResourceStrings.GetString(31535) + request.Item.SheetNumber, new Action(request.AutoAlignViews));
+                    ElementQueries.RunInTransaction(AddinContext.ActiveDocument, ResourceStrings.GetString(31535) + request.Item.SheetNumber, new Action(request.AutoAlignViews));
 
                     sheetGenerated = SheetGenerator.GenerateNewSheet(request.Item.SheetName, request.Item.SheetNumber, viewIds);
                 }
@@ -170,8 +170,8 @@ namespace alleBex
 
             // Names are applied in one run, with progress counted over all selected spools.
             new ParameterBuilder()
-                .SetTotal(context.Spools.Length)
-                .SetCaption(caption)
+                .WithTotal(context.Spools.Length)
+                .WithTitle(caption)
                 .Run(new Action<ParameterBuilder>(context.ApplyNames));
 
             // The list is refreshed after names are applied so the grid shows the new values.

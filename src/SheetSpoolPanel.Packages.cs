@@ -30,7 +30,7 @@ namespace alleBex
             var state     = new CreatePackageState();
             // Materialised once because the same rows feed the assembly lookup and, later, the
             // mark assignment.
-            var selection = EditorEventBinder.GetSelectedRows<TSpool>(ItemsView).ToArray();
+            var selection = EditorEventBinder.GetSelectedItems<TSpool>(ItemsView).ToArray();
 
             if(selection == null || !selection.Any())
             {
@@ -56,7 +56,7 @@ namespace alleBex
                 packageStrings[IntConstants.GetValue(8220)] = packageColumn.Caption;
                 packageStrings[IntConstants.GetValue(8224)] = ResourceStrings.GetString(32406);
 
-                MessageBoxPresenter.ShowInformation(string.Concat(packageStrings), ResourceStrings.GetString(11424));
+                MessageBoxPresenter.ShowMessage(string.Concat(packageStrings), ResourceStrings.GetString(11424));
 
                 return;
             }
@@ -70,7 +70,7 @@ namespace alleBex
 
             // Made unique against the chosen assemblies before creation, so the stored mark and
             // the package name match.
-            state.Mark = GeneratorFactory.Invoke(PreFabPackageWorker).GetUniqueName(assemblies, state.Mark);
+            state.Mark = GeneratorFactory.GetAssignments(PreFabPackageWorker).GetUniqueName(assemblies, state.Mark);
 
             try
             {
@@ -86,16 +86,16 @@ namespace alleBex
 
                 ItemsView.RefreshData();
 
-                if(GeneratorFactory.Invoke(PreFabPackageWorker).GenerateSheets)
+                if(GeneratorFactory.GetAssignments(PreFabPackageWorker).GenerateSheets)
                 {
-                    // Sheet parameters are set before Apply so that the applied package carries
+                    // Sheet parameters are set before Refresh so that the refreshed package carries
                     // them.
-                    package.TitleBlock = GeneratorFactory.Invoke(PreFabPackageWorker).TitleBlock;
+                    package.TitleBlock = GeneratorFactory.GetAssignments(PreFabPackageWorker).TitleBlock;
 
-                    package.Apply();
+                    package.Refresh();
 
                     // The sheet is opened only when both worker options are on.
-                    if(GeneratorFactory.Invoke(PreFabPackageWorker).OpenSheets)
+                    if(GeneratorFactory.GetAssignments(PreFabPackageWorker).OpenSheets)
                     {
                         var uiDocument = new UIDocument(AddinContext.ActiveDocument);
                         var views      = new ViewSheet[IntConstants.GetValue(8228)];
@@ -106,7 +106,7 @@ namespace alleBex
                     }
                 }
 
-                PreFabPackageWorker.Close();
+                PreFabPackageWorker.Complete();
             }
             catch(Exception eX)
             {
@@ -124,7 +124,7 @@ namespace alleBex
             var state = new AssignPackagesState();
 
             state.Owner    = this;
-            state.Packages = EditorEventBinder.GetSelectedRows<IPreFabPackage>(PreFabGridView).ToArray();
+            state.Packages = EditorEventBinder.GetSelectedItems<IPreFabPackage>(PreFabGridView).ToArray();
 
             if(state.Packages == null || !state.Packages.Any())
             {
@@ -140,7 +140,7 @@ namespace alleBex
                 return;
 
             // The assignment itself happens in state.Run, executed against the active document.
-            ElementQueries.Execute(AddinContext.ActiveDocument, packageButton.Caption, state.Run);
+            ElementQueries.RunInTransaction(AddinContext.ActiveDocument, packageButton.Caption, state.Run);
 
             RefreshPanel();
         }
@@ -193,14 +193,14 @@ namespace alleBex
 
         private void PreviewPackages(object sender, ItemClickEventArgs e)
         {
-            var selection = EditorEventBinder.GetSelectedRows<IPreFabPackage>(PreFabGridView);
+            var selection = EditorEventBinder.GetSelectedItems<IPreFabPackage>(PreFabGridView);
 
             if(selection == null || !selection.Any() || IsActionBlocked(IntConstants.GetValue(8256) != 0))
                 return;
 
             using(var form = new ReportForm(e.Item.Caption))
             {
-                EditorEventBinder.SetupForm(form, IconResource, null, IntConstants.GetValue(8260) != 0);
+                EditorEventBinder.Bind(form, IconResource, null, IntConstants.GetValue(8260) != 0);
 
                 // Anything but the expected dialog result abandons the preview.
                 if((int)form.ShowDialog(this) != IntConstants.GetValue(8264))
@@ -210,7 +210,7 @@ namespace alleBex
 
                 // Sheets are reloaded only when the run reports a change.
                 if(prefabPackage.Run(this, DelegateCache.Instance.RenameItem))
-                    ReloadSheets();
+                    RefreshPanel();
             }
         }
 
@@ -220,14 +220,14 @@ namespace alleBex
 
             state.Owner = this;
 
-            var selection = EditorEventBinder.GetSelectedRows<TSpool>(ItemsView);
+            var selection = EditorEventBinder.GetSelectedItems<TSpool>(ItemsView);
 
             if(selection == null || !selection.Any() || IsActionBlocked(IntConstants.GetValue(8268) != 0))
                 return;
 
             using(var form = new ReportForm(e.Item.Caption))
             {
-                EditorEventBinder.SetupForm(form, IconResource, null, IntConstants.GetValue(8272) != 0);
+                EditorEventBinder.Bind(form, IconResource, null, IntConstants.GetValue(8272) != 0);
 
                 if((int)form.ShowDialog(this) != IntConstants.GetValue(8276))
                     return;
@@ -235,7 +235,7 @@ namespace alleBex
                 state.Context = new IRunContext(AddinContext.ActiveDocument, form.GetReportName(), SpoolsData, selection);
 
                 if(state.Context.Run(this, state.OnRename))
-                    ReloadSheets();
+                    RefreshPanel();
             }
         }
 

@@ -37,18 +37,6 @@ namespace alleBex
         internal const string SleeveUpdate = "Update sleeves";
     }
 
-    /// <summary>As <see cref="MessageBoxPresenter"/>.</summary>
-    internal static class MessageBoxHelper
-    {
-        internal static void ShowInformation(string text, string caption) => MessageBoxPresenter.ShowInformation(text, caption);
-    }
-
-    internal static class CommandUtils
-    {
-        /// <summary>As <see cref="ElementQueries.RunInTransaction"/>.</summary>
-        internal static void RunWithDefaultFailureHandling(Document document, string name, Action action) => ElementQueries.RunInTransaction(document, name, action);
-    }
-
     internal static class CollectionUtils
     {
         /// <summary>The items by their keys, in the order that the keys first come.</summary>

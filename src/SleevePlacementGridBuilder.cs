@@ -158,13 +158,13 @@ namespace alleBex
       
       var familyNames = SleevePlacer.Instance.GetFamilyNames(AddinContext.ActiveDocument);
       
-      // A null result takes the fallback branch, but an empty array still goes to FillComboItems
+      // A null result takes the fallback branch, but an empty array still goes to ConfigureComboBox
       // and leaves the combo with no family entries.
       if (familyNames == null)
         this.familyComboBox.Properties.Buttons[IntConstants.GetValue(22736)].Visible =
             IntConstants.GetValue(22740) != 0;
       else
-        this.FillComboItems(this.familyComboBox.Properties,
+        this.ConfigureComboBox(this.familyComboBox.Properties,
           familyNames, 
           (DevExpress.XtraEditors.Controls.TextEditStyles)IntConstants.GetValue(22744));
       
@@ -177,7 +177,7 @@ namespace alleBex
       this.boxOutFamilyMap = SleevePlacer.Instance.GetFamilyLookup(IntConstants.GetValue(22752) != 0);
       // Each tab's validation is bound with the same resource string, so the sleeves and levels
       // tabs are checked in the same way.
-      VisibilityBinding sleevesBinding = BindingExtensions.Get(this).
+      VisibilityBinding sleevesBinding = BindingExtensions.GetBinding(this).
                                                 Bind(
           () => this.ValidateSleeves(),
           string.Concat(
@@ -186,7 +186,7 @@ namespace alleBex
           );
       // The levels check is bound separately from the sleeves check, so either tab can fail
       // validation without the other.
-      BindingExtensions.Get(this).
+      BindingExtensions.GetBinding(this).
                                                 Bind(
           () => this.ValidateLevels(),
           string.Concat(
@@ -216,7 +216,7 @@ namespace alleBex
       
       this.settingsButton.ImageOptions.Image = ImageLibrary.Image15436;
       this.settingsButton.ItemClick += this.OnSettingsClick;
-      EditorEventBinder.Attach(this.barManager);
+      EditorEventBinder.Register(this.barManager);
       // Attached before the first RefreshGrids, so switching tabs after the load is always
       // handled.
       this.tabControl.SelectedPageChanged += this.OnTabChanged;

@@ -65,10 +65,10 @@ namespace alleBex
             // no message.
             if (isStandAlone)
             {
-                MessageBoxHelper.ShowInformation(Summary, Messages.SleeveCountTitle);
+                MessageBoxPresenter.ShowMessage(Summary, Messages.SleeveCountTitle);
 
 
-                CommandUtils.RunWithDefaultFailureHandling(doc, Messages.SleeveUpdate, () =>
+                ElementQueries.RunInTransaction(doc, Messages.SleeveUpdate, () =>
                 {
                     PlaceSleevesCommands.PlaceMassSleevesWithWalls(doc, sleeveConfigurationData, linkedWallElements, manualParameters, stringNaming);
                 });
@@ -76,7 +76,7 @@ namespace alleBex
             }
             else
             {
-                CommandUtils.RunWithDefaultFailureHandling(doc, FilterCategory, () => PlaceSleevesCommands.PlaceMassSleevesWithWalls(doc, sleeveConfigurationData, linkedWallElements, manualParameters, stringNaming));
+                ElementQueries.RunInTransaction(doc, FilterCategory, () => PlaceSleevesCommands.PlaceMassSleevesWithWalls(doc, sleeveConfigurationData, linkedWallElements, manualParameters, stringNaming));
             }
 
         }
@@ -138,7 +138,7 @@ namespace alleBex
             {
                 // A wall type's placement definition is looked up by name only when no manual
                 // parameters are given. Walls with neither are skipped below.
-                BoxOutPlacementDefinition boxoutDefinition = manualParameters == null ? sleeveconfigData.BoxoutPlacementDefinitions.FirstOrDefault(definition => definition.Name == linkedWallName) : default;
+                BoxOutPlacementDefinition boxoutDefinition = manualParameters == null ? sleeveconfigData.BoxOutSleevesPlacementDefinition.FirstOrDefault(definition => definition.RuleName == linkedWallName) : default;
 
                 if (!CollectionUtils.IsNullOrEmpty(wallElementIds))
                 {

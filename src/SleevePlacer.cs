@@ -77,7 +77,7 @@ namespace alleBex
                 if (refs == null)
                     return null;
 
-                MessageBoxPresenter.ShowInfo("No sleeves selected", "All selected elements were ignored by alleBex.");
+                MessageBoxPresenter.ShowMessage("No sleeves selected", "All selected elements were ignored by alleBex.");
             }
 
             return refs.ToArray();
@@ -131,7 +131,7 @@ namespace alleBex
                         if (CanContinue(selectedElements))
                             return selectedElements.ToArray();
 
-                        MessageBoxPresenter.ShowInfo(ResourceStrings.GetString(71733), "All selected elements were ignored by alleBex.");
+                        MessageBoxPresenter.ShowMessage(ResourceStrings.GetString(71733), "All selected elements were ignored by alleBex.");
                     }
                     catch (Autodesk.Revit.Exceptions.OperationCanceledException)
                     {
@@ -188,10 +188,10 @@ namespace alleBex
             // When some linked model of the document is not loaded, the user must confirm. Declining
             // cancels before any selection starts.
             if (ElementQueries.GetLinkedDocuments(uiDoc.Document).Any(link => link.Value == null))
-                if (!MessageBoxPresenter.ShowQuestion(ResourceStrings.GetString(72170), ResourceStrings.GetString(2386)))
+                if (!MessageBoxPresenter.Confirm(ResourceStrings.GetString(72170), ResourceStrings.GetString(2386)))
                     return Result.Cancelled;
 
-            bool isContinuousSelection = EditorEventBinder.IsContinuousSelection(uiDoc);
+            bool isContinuousSelection = EditorEventBinder.IsActiveViewOnly(uiDoc);
 
             // Passing false adds the placement-definition predicates to this first pick, whatever
             // the editor's continuous mode is.
@@ -214,7 +214,7 @@ namespace alleBex
                 // been prepared.
                 _ = new ParameterBuilder()
                     .WithTitle(ResourceStrings.GetString(72340))
-                    .WithCount(sleevesToPlace.Length)
+                    .WithTotal(sleevesToPlace.Length)
                     .Run(progress => ConfigureSleeve(progress, sleevesToPlace, selectedElements, sleevesConfigData, placements));
 
                 CreateSleeves(doc, placements.ToArray(), sleeveParameters, iLogger, dataFingerPrint, loadFamilySymbol, false);
