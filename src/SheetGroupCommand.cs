@@ -156,7 +156,7 @@ namespace alleBex
         /// </summary>
         private static bool IsSelectableElement(Element element)
         {
-            if (element != null && ElementValidator.IsValid(element) && ElementValidator.IsValid(element))
+            if (element != null && ElementValidator.IsValid(element))
             {
                 return (!string.IsNullOrEmpty(PreFabPackageProcessor.GetPackageNumber(element)) ? 1 : 0) == IntConstants.GetValue(87816);
             }
@@ -169,7 +169,7 @@ namespace alleBex
         /// </summary>
         private static bool IsSelectableWithLocation(Element element)
         {
-            if (element != null && ElementValidator.IsValid(element) && ElementValidator.IsValid(element))
+            if (element != null && ElementValidator.IsValid(element))
             {
                 return (ElementQueries.IsValid(element.Id) ? 1 : 0) == IntConstants.GetValue(87824);
             }
