@@ -218,7 +218,7 @@ namespace alleBex
                 // Lengths are selected, summed and then passed through Math.Abs, so the
                 // returned value is that call's result rather than the raw sum.
                 return Math.Abs(
-                    SelectLengths.Invoke(
+                    SelectLengths.Of(
                         list,
                         IntConstants.Value(91016)
                     ).Sum()

@@ -100,7 +100,7 @@ namespace alleBex
             Controls.AddRange(new Control[] { mainTabs, filterGroup, statusLabel });
             ClientSize = new Size(960, 600);
             Text = new ApplicationInfo().Title;
-            helpLink.Click += (sender, e) => LibraryFolderHandler.Handle(ContentLibrary.Folder);
+            helpLink.Click += (sender, e) => LibraryFolderHandler.Open(ContentLibrary.Folder);
             FormClosing += (sender, e) => SaveBrowserState();
         }
 

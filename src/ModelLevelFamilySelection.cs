@@ -122,7 +122,7 @@ namespace alleBex
             if (isSketchUpLibrary)
             {
                 MessageDialog.Show(null, new DialogImages().Warning, ResourceStrings.GetString(106386), ResourceStrings.GetString(106996), ResourceStrings.GetString(3161), ResourceStrings.GetString(3101), IntConstants.GetInt(35100) != 0, (MessageDialog.DialogButtons)IntConstants.GetInt(35104));
-                LibraryFolderHandler.Handle(i_FamilyLinkageData.Item.Path);
+                LibraryFolderHandler.Open(i_FamilyLinkageData.Item.Path);
                 System.Windows.Forms.Application.OpenForms.OfType<DashboardForm>().FirstOrDefault()?.ShowStatus(ResourceStrings.GetString(107035));
                 return;
             }

@@ -95,7 +95,7 @@ namespace alleBex
             if (!File.Exists(SelectionFilterRememberedData.UserStoragePath) &&
                 File.Exists(LegacyStoragePath))
             {
-                FileRelocator.Get(LegacyStoragePath, SelectionFilterRememberedData.UserStoragePath);
+                FileRelocator.Move(LegacyStoragePath, SelectionFilterRememberedData.UserStoragePath);
             }
             ElementCollector.RegisterPane<SelectionFilterPane,
                 FilterRecord>();

@@ -40,6 +40,6 @@ namespace alleBex
 
     internal static class LibraryFolderHandler
     {
-        internal static void Handle(string path) => Process.Start(Directory.Exists(path) ? path : Path.GetDirectoryName(path));
+        internal static void Open(string path) => Process.Start(Directory.Exists(path) ? path : Path.GetDirectoryName(path));
     }
 }

@@ -12,7 +12,7 @@ namespace alleBex
     internal static class ControlValueReader
     {
         /// <summary>A text field's number (null when it holds none), or another editor's value.</summary>
-        internal static object Invoke(Control control) =>
+        internal static object Read(Control control) =>
             control is TextEdit || control is ComboBoxEdit
                 ? (double.TryParse(control.Text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double number) ? (object)number : null)
                 : ((BaseEdit)control).EditValue;

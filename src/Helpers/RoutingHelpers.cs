@@ -9,7 +9,7 @@ namespace alleBex
 {
     internal static class SelectLengths
     {
-        internal static IEnumerable<double> Invoke(List<ConnectedElement> parts, int unused) => parts.Select(part => part.length());
+        internal static IEnumerable<double> Of(List<ConnectedElement> parts, int unused) => parts.Select(part => part.length());
     }
 
     internal static class GeometryHelpers

@@ -19,7 +19,7 @@ namespace alleBex
 {
     internal static class FileRelocator
     {
-        internal static void Get(string source, string target)
+        internal static void Move(string source, string target)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(target));
             File.Move(source, target);
