@@ -34,8 +34,7 @@ namespace alleBex
         private DevExpress.XtraGrid.GridControl gridControl;
         private DevExpress.XtraGrid.Views.Grid.GridView gridView;
         /// <summary>
-        /// familyColumn is a grid view column, while libraryColumn is a tile view column; the number
-        /// does not mark an order between them.
+        /// familyColumn is a grid view column, while libraryColumn is a tile view column.
         /// </summary>
         private DevExpress.XtraGrid.Columns.GridColumn familyColumn;
         private DevExpress.XtraGrid.Columns.GridColumn manufacturerColumn;

@@ -86,14 +86,13 @@ namespace alleBex
             var rowHandles = gridView.GetSelectedRows().Where(rowHandle => gridView.IsDataRow(rowHandle)).ToArray();
 
             CollectionHelper.ForEach(columns, pair => exportOptions.Cells[0, pair.Second].PutValue(pair.First.GetCaption()));
-            // Row counter for the sheet despite its name; it starts at 1 because row 0 holds the
-            // column captions.
-            var columnIndex = 1;
+            // The sheet row; it starts at 1 because row 0 holds the column captions.
+            var rowIndex = 1;
             for (var i = 0; i < rowHandles.Length; i++)
             {
                 var sourceIndex = rowHandles[i];
-                CollectionHelper.ForEach(columns, pair => exportOptions.Cells[columnIndex, pair.Second].PutValue(gridView.GetRowCellDisplayText(sourceIndex, pair.First)));
-                columnIndex++;
+                CollectionHelper.ForEach(columns, pair => exportOptions.Cells[rowIndex, pair.Second].PutValue(gridView.GetRowCellDisplayText(sourceIndex, pair.First)));
+                rowIndex++;
             }
 
             exportOptions.Name = Text;

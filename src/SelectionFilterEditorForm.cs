@@ -47,8 +47,7 @@ namespace alleBex
 
             // This instance also serves only to read property names for the column bindings.
             SelectionFilterOperation operation = new SelectionFilterOperation();
-            // Each column binds to the property given here, not to the one its variable name
-            // suggests.
+            // Each column binds to the property that it is named after.
             andOrColumn.FieldName = ResourceLoader.NameOf(operation, o => o.AndOr);
             parameterNameColumn.FieldName = ResourceLoader.NameOf(operation, o => o.ParameterName);
             operatorColumn.FieldName = ResourceLoader.NameOf(operation, o => o.Operator);
