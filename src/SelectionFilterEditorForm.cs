@@ -56,10 +56,11 @@ namespace alleBex
             operations = new TreeListItems<SelectionFilterOperation>(operationTree);
             CollectionHelper.ForEach<TreeListColumn>(operationTree.Columns, FormHandlers.FormHandlerCache.ConfigureColumn);
 
-            categoryEditor.DataSource = LookupTable.From(new FilteredElementCollector(ActiveDocumentProvider.Get()).Where(e => e.Category != null).Select(e => e.Category.Name).Distinct().OrderBy(n => n).ToDictionary(n => n));
+            Dictionary<string, string> categoryNames = new FilteredElementCollector(ActiveDocumentProvider.Get()).Where(e => e.Category != null).Select(e => e.Category.Name).Distinct().OrderBy(n => n).ToDictionary(n => n);
+            categoryEditor.DataSource = LookupTable.From(categoryNames);
             categoryEditor.DisplayMember = ResourceStrings.GetString(5588);
             categoryEditor.ValueMember = ResourceStrings.GetString(5595);
-            categoryEditor.DropDownRows = new FilteredElementCollector(ActiveDocumentProvider.Get()).Where(e => e.Category != null).Select(e => e.Category.Name).Distinct().OrderBy(n => n).ToDictionary(n => n).Count;
+            categoryEditor.DropDownRows = categoryNames.Count;
             categoryEditor.TextEditStyle = (TextEditStyles)IntConstants.Get(17580);
 
             // Only operands passing IsOperandAvailable reach the editor, and each goes through
